@@ -1,0 +1,138 @@
+using System;
+using System.Threading.Tasks;
+using Peldatro.Abstract.Enum;
+using Peldatro.Infra.Caching;
+
+namespace Peldatro.Shared.Application.Contracts.Material;
+
+/// <summary>
+/// The cache provider is NonSerialized. Every deserialized copy needs SetCacheProvider before the
+/// Find methods can return anything; until then they return null.
+/// </summary>
+[Serializable]
+public class ArchPanelMaterial
+{
+    /// <summary>
+    /// 缓存服务提供者
+    /// </summary>
+    [NonSerialized]
+    // ReSharper disable once InconsistentNaming
+    private Lazy<ICacheProvider> _cacheProvider;    
+
+    /// <summary>
+    /// 构造基础数据
+    /// </summary>
+    /// <param name="cacheProvider"></param>
+    public void SetCacheProvider(Lazy<ICacheProvider> cacheProvider) => this._cacheProvider = cacheProvider;
+
+    /// <summary>
+    /// 名称 Name of the application type obejct.
+    /// </summary>
+    public string Name { get; set; }
+
+    /// <summary>
+    /// Measurement unit. 计量单位
+    /// </summary>
+    public string MeasurementUnit { get; set; }
+
+    /// <summary>
+    /// 单价 unit price
+    /// </summary>
+    public double UnitPrice { get; set; }
+
+    /// <summary>
+    /// unit load
+    /// </summary>
+    public double UnitLoad { get; set; }
+
+    /// <summary>
+    /// heat conductivity
+    /// </summary>
+    public double HeatConductivity { get; set; }
+
+    /// <summary>
+    /// 材料防火等级
+    /// </summary>
+    public MaterialFireRating MaterialFireRating { get; set; }
+
+    /// <summary>
+    /// 材料防水等级
+    /// </summary>
+    public MaterialWaterProofGrade MaterialWaterProofGrade { get; set; }
+
+    /// <summary>
+    /// 供应商
+    /// </summary>
+    public string Supplier { get; set; }
+
+    /// <summary>
+    /// 施工方
+    /// </summary>
+    public string Implementer { get; set; }
+
+    /// <summary>
+    /// 贴画Id
+    /// </summary>
+    public long TexturingId { get; set; }
+
+    /// <summary>
+    /// 总平图索引
+    /// </summary>
+    public long GeneralDrawingHatchPatternId { get; set; }
+
+    /// <summary>
+    /// 详图图索引
+    /// </summary>
+    public long DetailDrawingHatchPatternId { get; set; }
+
+    /// <summary>
+    /// 查找纹理
+    /// </summary>
+    public async Task<MaterialTexturing> FindTexturingAsync()
+    {
+        // A missing provider returns null, the same as a cache miss, so callers cannot tell the
+        // two apart.
+        if (this._cacheProvider == null)
+        {
+            return null;
+        }
+
+        // The key must match MaterialTexturing's own key pattern. For example, TexturingId 12
+        // reads MaterialTexturing:12.
+        var generalDrawingKeyPattern = $"MaterialTexturing:{this.TexturingId}";
+        // The Lazy provider is created on the first lookup, not when it is set.
+        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(generalDrawingKeyPattern))?.Value;
+    }
+
+    /// <summary>
+    /// 总平面填充图案
+    /// </summary>
+    /// <returns></returns>
+    public async Task<MaterialHatchPattern> FindGeneralDrawingHatchPatternAsync()
+    {
+        if (this._cacheProvider == null)
+        {
+            return null;
+        }
+
+        // The general and detail drawing patterns share the MaterialHatchPattern key space. They
+        // differ only in which id is used.
+        var keyPattern = $"MaterialHatchPattern:{this.GeneralDrawingHatchPatternId}";
+        return (await this._cacheProvider.Value.GetAsync<MaterialHatchPattern>(keyPattern))?.Value;
+    }
+
+    /// <summary>
+    /// 详图填充图案
+    /// </summary>
+    /// <returns></returns>
+    public async Task<MaterialHatchPattern> FindDetailDrawingHatchPatternAsync()
+    {
+        if (this._cacheProvider == null)
+        {
+            return null;
+        }
+
+        var keyPattern = $"MaterialHatchPattern:{this.DetailDrawingHatchPatternId}";
+        return (await this._cacheProvider.Value.GetAsync<MaterialHatchPattern>(keyPattern))?.Value;
+    }
+}

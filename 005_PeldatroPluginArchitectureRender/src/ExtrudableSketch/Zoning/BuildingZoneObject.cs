@@ -1,0 +1,19 @@
+using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Zoning.Application.Contracts.DTOs;
+
+
+namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Zoning
+{
+    /// <summary>
+    /// Building zone; all of its behaviour comes from ZoningBaseObject and only the input type
+    /// changes here.
+    /// </summary>
+    public class BuildingZoneObject : ZoningBaseObject
+    {
+        public override string EnglishName => PeldatroObjectType.BuildingZone.ToString();
+        public override IShapeInput Input { get; set; } = new BuildingZoneInputDTO();
+
+
+    }
+}

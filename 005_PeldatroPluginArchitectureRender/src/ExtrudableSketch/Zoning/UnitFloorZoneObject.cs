@@ -1,0 +1,19 @@
+using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Zoning.Application.Contracts.DTOs;
+
+
+namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Zoning
+{
+    /// <summary>
+    /// Unit floor zone; all of its behaviour comes from ZoningBaseObject and only the input type
+    /// changes here.
+    /// </summary>
+    public class UnitFloorZoneObject : ZoningBaseObject
+    {
+        public override string EnglishName => PeldatroObjectType.UnitFloorZone.ToString();
+        public override IShapeInput Input { get; set; } = new UnitFloorZoneInputDTO();
+
+
+    }
+}

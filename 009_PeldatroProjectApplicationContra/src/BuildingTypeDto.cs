@@ -1,0 +1,35 @@
+using Peldatro.Shared.Application.Contracts.Dtos;
+
+namespace Peldatro.Project.Application.Contracts.Dtos
+{
+    /// <summary>
+    /// 建筑物类型DTO
+    /// </summary>
+    public class BuildingTypeDto : OutputBaseAuditDto
+    {
+        /// <summary>
+        /// 建筑类型名称
+        /// </summary>
+        public string Name { get; set; }
+        /// <summary>
+        /// 是否系统级类型
+        /// </summary>
+        public bool IsSystem { get; set; } = false;
+
+        /// <summary>
+        /// 建筑类型分类Id
+        /// </summary>
+        public long? BuildingCategoryId { get; set; }
+
+        /// <summary>
+        /// 建筑类型分类名称
+        /// </summary>
+        public string BuildingCategoryName { get; set; }
+
+        /// <summary>
+        /// 建筑物工料汇总是否已初始化
+        /// </summary>
+        public bool IsSummaryTemplateInitialized { get; set; }
+    }
+
+}

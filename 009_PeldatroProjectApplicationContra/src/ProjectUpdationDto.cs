@@ -1,0 +1,9 @@
+namespace Peldatro.Project.Application.Contracts.Dtos
+{
+    /// <summary>
+    /// 工程修改DTO
+    /// </summary>
+    public class ProjectUpdationDto : ProjectCreationDto
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Peldatro.Abstract;
+using Rhino.Geometry;
+
+namespace Peldatro.Solid.Application.Contracts.Dtos
+{
+    /// <summary>
+    /// Opening cut in a wall, tied to its frame and placed by Plane.
+    /// </summary>
+    public class SolidWallOpeningOutputDTO : SolidBaseOutputDto
+    {
+        public long SolidOpeningFrameId { get; set; }
+        public Plane Plane { get; set; }
+    }
+}

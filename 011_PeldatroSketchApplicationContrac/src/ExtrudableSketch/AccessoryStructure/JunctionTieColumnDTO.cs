@@ -1,0 +1,45 @@
+using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Common;
+using System;
+
+namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure
+{
+    /// <summary>
+    /// 墙结合处构造柱
+    /// </summary>
+    [Serializable]
+    public class JunctionTieColumnInputDTO : TieColumnBaseInputDTO
+    {
+        /// <summary>
+        /// 获取对象类型，为常量
+        /// </summary>
+        /// <value>
+        /// The type of the object.
+        /// </value>
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.JunctionTieColumn;
+
+        /// <summary>
+        /// 图元显示的名称，为常量
+        /// </summary>
+        /// <value>
+        /// The name of the display.
+        /// </value>
+        public override string DisplayName => "墙结合处构造柱";
+    }
+
+    /// <summary>
+    /// Output form of the wall-junction tie column; it converts back to JunctionTieColumnInputDTO.
+    /// </summary>
+    [Serializable]
+    public class JunctionTieColumnOutputDTO : TieColumnBaseOutputDTO
+    {
+        /// <summary>
+        /// Mapping to another input type would change the object type seen after editing.
+        /// </summary>
+        public override IShapeInput GetShapeInput()
+        {
+            return PeldatroAutoMapper.MapTo<JunctionTieColumnInputDTO>(this);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Common;
+using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance.Toilet;
+
+namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Output.WaterAppliance.Toliet
+{
+    public class SquatToiletOutputDto : WaterApplianceBaseOutputDto
+    {
+        public int SupplyHeight { get; set; }
+        public int ColdHorizontalDeviation { get; set; }
+        public int Diameter { get; set; }
+        public int DrainDistanceFromWall { get; set; }
+        /// <summary>
+        /// Copies the supply height, cold offset, drain diameter and drain distance into a
+        /// SquatToiletInputDto.
+        /// </summary>
+        public override IShapeInput GetShapeInput()
+        {
+            return PeldatroAutoMapper.MapTo<SquatToiletOutputDto, SquatToiletInputDto>(this);
+        }
+    }
+}
