@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Peldatro.Geometry
 {
-    public class BooleanOperation
+    public static class BooleanOperation
     {
         /// <summary>
         /// Creates the intersection of two (or more) groups of closed planar curves or one group of closed planar curves. 
@@ -30,7 +30,7 @@ namespace Peldatro.Geometry
         /// <param name="plane">Plane in which region containment will be tested.</param>
         /// <param name="tolerance">Tolerance value used during output.</param>
         /// <returns>Array of Brep regions on success. Return empty array or null.</returns>
-        public static async Task<IEnumerable<Brep>> CreatePlanarDifferenceAsync(IEnumerable<Brep> b0, IEnumerable<Brep> b1, Plane plane, double tolerance)
+        public static async Task<IEnumerable<Brep>> CreatePlanarDifferenceAsync(this IEnumerable<Brep> b0, IEnumerable<Brep> b1, Plane plane, double tolerance)
         {
             return await Task.Run(() => BrepCompute.CreatePlanarDifference(b0, b1, plane, tolerance));
         }
@@ -45,7 +45,7 @@ namespace Peldatro.Geometry
         /// <param name="plane">Plane in which face containment will be tested.</param>
         /// <param name="tolerance">Tolerance value used during output.</param>
         /// <returns>Array of output regions on success.</returns>
-        public static async Task<IEnumerable<Brep>> CreatePlanarIntersectionAsync(IEnumerable<Brep> b0, IEnumerable<Brep> b1, Plane plane, double tolerance)
+        public static async Task<IEnumerable<Brep>> CreatePlanarIntersectionAsync(this IEnumerable<Brep> b0, IEnumerable<Brep> b1, Plane plane, double tolerance)
         {
             return await Task.Run(() => BrepCompute.CreatePlanarIntersection(b0, b1, plane, tolerance));
         }
@@ -62,7 +62,7 @@ namespace Peldatro.Geometry
         /// <param name="plane">Plane to test co-planarity against. You can leave this point equal to Plane.Unset if you are unsure of your co-planarity.</param>
         /// <param name="tolerance">The tolerance to use for the differencing operation.</param>
         /// <returns>Output regions.</returns>
-        public static async Task<IEnumerable<Brep>> CreatePlanarUnionAsync(IEnumerable<Brep> breps, Plane plane, double tolerance)
+        public static async Task<IEnumerable<Brep>> CreatePlanarUnionAsync(this IEnumerable<Brep> breps, Plane plane, double tolerance)
         {
             return await Task.Run(() => BrepCompute.CreatePlanarUnion(breps, plane, tolerance));
         }

@@ -24,9 +24,9 @@ namespace Peldatro.User.Application.Contracts.Dtos
         public string Email { get; set; }
 
         /// <summary>
-        /// New instances default to Enabled when Status is not supplied.
+        /// New instances default to Normal when Status is not supplied.
         /// </summary>
-        public UserStatus Status { get; set; } = UserStatus.Enabled;
+        public UserStatus Status { get; set; } = UserStatus.Normal;
 
         public string StatusName => Status.ToName();
     }

@@ -14,6 +14,8 @@ namespace Peldatro.Abstract.Enum
         /// All is 99, so it sits apart from the numbered disciplines and leaves room for new ones.
         /// </summary>
         [Named("所有专业")]
-        All = 99
+        All = 99,
+        [Named("土建")]
+        Civil = 3
     }
 }

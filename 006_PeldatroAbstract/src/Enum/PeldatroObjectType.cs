@@ -235,6 +235,10 @@ namespace Peldatro.Abstract.Enum
         Facade = 184, 
 
         //实体楼层房间
-        SolidFloorRoom = 185
+        SolidFloorRoom = 185,
+
+        /*面积分区*/
+        TypicalFloor = 186, //标准层
+        BUnit = 187 //楼栋单元
     }
 }

@@ -19,7 +19,12 @@ namespace Peldatro.Abstract.Enum
         /// 图纸
         /// </summary>
         [Named("图纸")]
-        Documentation = 4
+        Documentation = 4,
+        /// <summary>
+        /// 无
+        /// </summary>
+        [Named("无")]
+        None = 0
 
     }
 }

@@ -1,10 +1,9 @@
 using Rhino.Geometry;
-using SegmentTable;
+using static Peldatro.Geometry.SegmentTable;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Layer = Peldatro.Geometry.Basic.Layer;
 using Point3d = Rhino.Geometry.Point3d;
 
 namespace Peldatro.Geometry.Annotation
@@ -143,7 +142,7 @@ namespace Peldatro.Geometry.Annotation
                 text = $"{Math.Round(Spacing, 2)}";
             }
 
-            var textgeo = text.CreatePeldatroText(textPlane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Center, justification: TextJustification.Center);
+            var textgeo = text.CreatePeldatroText(textPlane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Center, textJustification: TextJustification.Center);
             Texts.Add(textgeo);
         }
 

@@ -7,7 +7,7 @@ using Curve = Rhino.Geometry.Curve;
 using System.Drawing;
 using Rhino;
 using System.ComponentModel.DataAnnotations.Schema;
-using SegmentTable;
+using static Peldatro.Geometry.SegmentTable;
 
 namespace Peldatro.Geometry.Annotation
 {
@@ -182,7 +182,7 @@ namespace Peldatro.Geometry.Annotation
             if(Type == SpotElevationType.MasterPlan)
             {
                 // 标高文字
-                _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Center, justification: TextJustification.Center);
+                _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Center, textJustification: TextJustification.Center);
             }
             else
             {
@@ -194,18 +194,18 @@ namespace Peldatro.Geometry.Annotation
                 if ((Plane.XAxis * _locatePlane.XAxis) == -1)
                 {
                     plane.Rotate(Math.PI, Plane.ZAxis);
-                    _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Left, justification: TextJustification.Left);
+                    _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Left, textJustification: TextJustification.Left);
                 }
                 else
                 {
                     if (HorizontalReverse)
                     {
-                        _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Left, justification: TextJustification.Left);
+                        _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Left, textJustification: TextJustification.Left);
                         
                     }
                     else
                     {
-                        _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Right, justification: TextJustification.Right);
+                        _text = text.CreatePeldatroText(plane, textHeight, 1.0, Rhino.DocObjects.TextHorizontalAlignment.Right, textJustification: TextJustification.Right);
                     }
                 }
 

@@ -1,5 +1,5 @@
 using Rhino.Geometry;
-using SegmentTable;
+using static Peldatro.Geometry.SegmentTable;
 using System.Collections.Generic;
 using System.Drawing;
 

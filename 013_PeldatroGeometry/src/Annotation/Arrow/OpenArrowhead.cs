@@ -1,4 +1,4 @@
-using SegmentTable;
+using static Peldatro.Geometry.SegmentTable;
 using System;
 using System.Collections.Generic;
 using Rhino.Geometry;

@@ -1,6 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Geometry.SegmentTable;
+using static Peldatro.Geometry.SegmentTable;
 using Rhino.DocObjects;
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
         public string LayerName { get; set; }
         public string LayerColor { get; set; }
         public int LayerPriority { get; set; } = 0;
-        public LineType LineType { get; set; } = LineType.Solid;
+        public LineType LineType { get; set; } = LineType.Continuous;
         public string PlotLineColor { get; set; }
         public double PlotWeight { get; set; }
         public PlotStyleType PlotStyleType { get; set; }
@@ -63,7 +63,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
         private Color GetColorFromArgbString(string color)
         {
             var colorString = Regex.Replace(color, @"(.*\()(.*)(\).*)", "$2");
-            var argbArr = colorString.Split(",", StringSplitOptions.None);
+            var argbArr = colorString.Split(new[] { "," }, StringSplitOptions.None);
             var argbColor = Color.FromArgb(int.Parse(argbArr[3]), int.Parse(argbArr[0]), int.Parse(argbArr[1]), int.Parse(argbArr[2]));
             return argbColor;
         }

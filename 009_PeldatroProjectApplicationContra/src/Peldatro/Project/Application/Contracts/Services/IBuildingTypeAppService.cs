@@ -1,5 +1,4 @@
 using Peldatro.Project.Application.Contracts.Dtos;
-using Peldatro.Shared.Application.Contracts.ApplicationDtos;
 using Peldatro.Shared.Application.Contracts.Attributes;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Shared.Application.Contracts.Interfaces;

@@ -1,0 +1,8 @@
+namespace Peldatro.Shared.Application.Contracts.Interfaces;
+
+/// <summary>
+/// Marker of the application service contracts.
+/// </summary>
+public interface IAppService
+{
+}

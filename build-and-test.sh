@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Builds the plug-in, its host stand-in and the tests, runs the tests under Mono and Xvfb, and
+# ends with the line 'N passed, N failed'.
+set -o pipefail
+cd "$(dirname "$0")"
+rm -rf TestResults
+xvfb-run -a dotnet test tests/Peldatro.Plugin.Tests/Peldatro.Plugin.Tests.csproj \
+  --logger "trx;LogFileName=results.trx" --results-directory TestResults
+rc=$?
+if [ ! -f TestResults/results.trx ]; then
+  echo "0 passed, 1 failed"
+  exit 1
+fi
+c=$(grep -o '<Counters [^>]*>' TestResults/results.trx)
+get() { sed -E "s/.* $1=\"([0-9]+)\".*/\1/" <<<"$c"; }
+echo "$(get passed) passed, $(( $(get failed) + $(get error) + $(get timeout) + $(get aborted) )) failed"
+exit $rc
