@@ -75,7 +75,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
             var g = (byte)Convert.ToUInt32(hex.Substring(2, 2), 16);
             var b = (byte)Convert.ToUInt32(hex.Substring(4, 2), 16);
             var a = (byte)Convert.ToUInt32(hex.Substring(6, 2), 16);
-            var argbColor = Color.FromArgb(r, g, b, a);
+            var argbColor = Color.FromArgb(a, r, g, b);
             return argbColor;
         }
 
