@@ -1,3 +1,4 @@
+using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Geometry;
 using Rhino.Geometry;

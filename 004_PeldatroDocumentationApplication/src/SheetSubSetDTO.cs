@@ -1,5 +1,4 @@
 using Peldatro.Abstract;
-using Peldatro.Abstract.Entity;
 using Peldatro.Abstract.Enum;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using System;
@@ -330,7 +329,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
             ButtonLabel = "技术图及图纸",
             ButtonName = "编辑",
             BindMethodName = nameof(EditSheetAndDrawing),
-            PropertyWindowGroup = PropertyWindowGroup.Self,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             SortNo = 7,
             IsUpdateInput = false
         };

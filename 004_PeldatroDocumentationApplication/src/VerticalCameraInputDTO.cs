@@ -17,7 +17,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
         /// Vertical section camera. Unlike a horizontal camera, its view is bounded by floors and
         /// by offsets below and above them.
         /// </summary>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SheetVerticalSection;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.VerticalCamera;
         public override string DisplayName => "垂直相机";
 
         public override bool IsHorizontal => false;
@@ -54,7 +54,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
         /// </summary>
 
         [Field(Label = "楼层", GetOptionsName = nameof(GetAllFloors),
-            SortNo = 20, AllowInput = false, FieldSelectType = FieldSelectType.Multiple, ReadOnly = false, OnChangedMethod = "OnSelectdFloorChanged")]
+            SortNo = 20, AllowInput = false, FieldSelectType = FieldSelectType.MultiSelect, ReadOnly = false, OnChangedMethod = "OnSelectdFloorChanged")]
         public string[] FloorNameStrs
         {
             // Reading the property can trigger an HTTP request the first time, or whenever

@@ -48,7 +48,7 @@ namespace Peldatro.Abstract
         /// The event name and parameters go to subscribers unchanged; matching a name to a handler
         /// is left to the subscriber.
         /// </summary>
-        public static void TriggerShapePropertyWindowEvent(string eventName, object[] parameters)
+        public static void TriggerShapePropertyWindowEvent(string eventName, params object[] parameters)
         {
             OnShapePropertyWindowEventTrigered?.Invoke(eventName, parameters);
         }

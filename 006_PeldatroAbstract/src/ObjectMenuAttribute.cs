@@ -19,7 +19,7 @@ namespace Peldatro.Abstract
         /// ObjectType is a plain int here, not a PeldatroObjectType.
         /// </summary>
         public int ObjectType { get; }
-        public ObjectMenuAttribute(string name, string key, int orderNo, int objectType, string pKey)
+        public ObjectMenuAttribute(string name, string key, int orderNo, int objectType, string pKey = null)
         {
             this.Name = name;
             this.Key = key;

@@ -750,7 +750,7 @@ namespace Peldatro.Plugin.Sketch
                         }
                     });
                     break;
-                case PeldatroObjectType.WindowInputDTO:
+                case PeldatroObjectType.Window:
                     WindowInputDTO window = wallOpeningInput as WindowInputDTO;
                     try
                     {
@@ -900,7 +900,7 @@ namespace Peldatro.Plugin.Sketch
                 var walls = Workspace.Instance.Shapes
                     .OfType<WallBaseOutputDto>()
                     .Where(x => x.TypicalFloorId == Workspace.Instance.CurrentTypicalFloor.Id)
-                    .Where(x => x.Discipline == Discipline.Structural)
+                    .Where(x => x.Discipline == Discipline.Structure)
                     .Where(x => x.Id != exceptId)
                     .ToList();
                 double minDis = double.MaxValue;

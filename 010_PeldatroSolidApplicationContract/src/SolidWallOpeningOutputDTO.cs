@@ -10,5 +10,13 @@ namespace Peldatro.Solid.Application.Contracts.Dtos
     {
         public long SolidOpeningFrameId { get; set; }
         public Plane Plane { get; set; }
+
+        /// <summary>
+        /// Always returns null, as for the other openings: they give no shape input for editing.
+        /// </summary>
+        public override IShapeInput GetShapeInput()
+        {
+            return null;
+        }
     }
 }

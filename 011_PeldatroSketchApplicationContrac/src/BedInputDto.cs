@@ -29,7 +29,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
         [Field(Label = "宽度", AllowInput = true, Options = new object[] { 800,900,1000,1100,1200,1300,1400,1500 }, ReadOnly = false, DefaultValue = 1200)]
         public int Width { get; set; }
         public override PeldatroObjectType ObjectType => PeldatroObjectType.Bed;
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "床";
         public override byte[] Icon => Resources.Bed;
     }

@@ -12,7 +12,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     public class IShapeStairInputDTO : StairBaseInputDTO
     {
         public override PeldatroObjectType ObjectType => PeldatroObjectType.IShapeStair;
-        public override Discipline Discipline => Discipline.Xnone;
+        public override Discipline Discipline => Discipline.None;
 
         public override string DisplayName => "I型直跑楼梯";
 

@@ -17,7 +17,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     public class OpeningFrameInputDTO : SketchBaseInputDto
     {
         public override string DisplayName => "门窗框架";
-        public override Discipline Discipline => Discipline.Build;
+        public override Discipline Discipline => Discipline.Architecture;
         public override PeldatroObjectType ObjectType => PeldatroObjectType.OpeningFrame;
         /// <summary>
         /// Opening frames are always allowed to extend up or down across floors, unlike the base
@@ -65,17 +65,17 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
             // A null material name is passed on as an empty string.
             result.MaterialName = MaterialName ?? "";
             result.RefObjectId= RefObjectId;
-            Events.TriggerShapePropertyWindowEvent("EditOpen", result);
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent("EditOpen", result);
         }
         /// <summary>
         /// 防火等级类型名称
         /// </summary>
-        [Field(Label = "防火等级", AllowInput = true, ReadOnly = false, PropertyWindowGroup = PropertyWindowGroup.Content, SortNo = 5)]
+        [Field(Label = "防火等级", AllowInput = true, ReadOnly = false, PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 5)]
         public string FireRatingTypeName { get; set; }
         /// <summary>
         /// 材质类型
         /// </summary>
-        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, PropertyWindowGroup = PropertyWindowGroup.Content, SortNo = 6)]
+        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 6)]
         public string MaterialName { get; set; }
         public Brep OriginalBody { get; set; }
         public Brep SplitBody { get; set; }
@@ -95,7 +95,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
             ButtonName = "查看",
             BindMethodName = "EditOpen",
             IsUpdateInput = false,
-            PropertyWindowGroup = PropertyWindowGroup.Default,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             ButtonLabel = "应用位置",SortNo=4
         };
     }

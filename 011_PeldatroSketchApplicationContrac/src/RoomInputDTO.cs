@@ -4,7 +4,6 @@ using System.Linq;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Geometry.Core;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Properties;
@@ -110,7 +109,7 @@ public class RoomInputDto: RoomBaseInputDto
                 if (BuildingMeasureTables == null) GetBuildingMeasureTables();
                 // The table name must read "building type:table name", the format built by
                 // GetBuildingMeasureTables. Without a colon, names[1] is out of range.
-                var names = RoomMeasureTableName.Split(":");
+                var names = RoomMeasureTableName.Split(':');
                 RoomMeasuresTableId = BuildingMeasureTables
                     .FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;
             }
@@ -160,7 +159,7 @@ public class RoomInputDto: RoomBaseInputDto
     }
 
     [Field(
-        FieldSelectType = FieldSelectType.TreeSingle,
+        FieldSelectType = FieldSelectType.TreeSelect,
         GetOptionsName = nameof(GetRoomTypeTreeDatas),
         Label = "房间类型",
         ReadOnly = false,

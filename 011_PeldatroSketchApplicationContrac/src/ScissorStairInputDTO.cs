@@ -17,7 +17,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
         public override PeldatroObjectType ObjectType => PeldatroObjectType.ScissorStair;
 
         public override string DisplayName => "剪刀楼梯";
-        public override Discipline Discipline => Discipline.Xnone;
+        public override Discipline Discipline => Discipline.None;
 
         private List<StraightFlightDTO> _flights = new List<StraightFlightDTO>();
         private List<RectangleLandingDTO> _Landings = new List<RectangleLandingDTO>();

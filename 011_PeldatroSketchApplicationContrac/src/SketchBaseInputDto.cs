@@ -17,7 +17,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     /// walks all public properties.
     /// </summary>
     [Serializable]
-    public abstract class SketchBaseInputDto : IInputDto
+    public abstract class SketchBaseInputDto : IInputDto, IShapeInput
     {
         public abstract PeldatroObjectType ObjectType { get; }
         public long Id { get; set; }
@@ -157,7 +157,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
                 // The test for List uses the property type name but the test for IEnumerable uses
                 // the property name.
                 if (name.Contains("List") || propertyInfo.Name.Contains("IEnumerable") ||
-                    propertyInfo.IsArray())
+                    propertyInfo.PropertyType.IsArray)
                 {
                     var types = propertyInfo.PropertyType.GetGenericArguments();
                     // Only collections with a single generic argument are transformed; arrays have

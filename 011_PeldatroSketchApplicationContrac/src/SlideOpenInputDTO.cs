@@ -14,7 +14,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     {
         public override PeldatroObjectType ObjectType => PeldatroObjectType.SlideOpen;
         public override string DisplayName => "推拉开启";
-        public override Discipline Discipline => Discipline.Build;
+        public override Discipline Discipline => Discipline.Architecture;
         public long OpeningFrameId { get; set; }
         public int OpenLeafIndex { get; set; }
         public List<Curve> MarkLine { get; set; }

@@ -20,7 +20,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     {
 
         public override PeldatroObjectType ObjectType => PeldatroObjectType.UShapeStair;
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => " U型往返楼梯";
 
         /// <summary>

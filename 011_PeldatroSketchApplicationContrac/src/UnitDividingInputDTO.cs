@@ -13,7 +13,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     {
         public override PeldatroObjectType ObjectType => PeldatroObjectType.UnitDividing;
         public override string DisplayName => "单元分割线";
-        public override Discipline Discipline => Discipline.Build;
+        public override Discipline Discipline => Discipline.Architecture;
         /// <summary>
         /// 单元分割线
         /// 点字段，用来获取分割线的点集，水平线的情况下前端选择上方的点，垂直线的情况下前端选择右边的点

@@ -16,6 +16,14 @@ namespace Peldatro
             }
         }
 
+        /// <summary>
+        /// Removes the items the predicate holds for; returns how many went.
+        /// </summary>
+        public static int RemoveWhere<T>(this List<T> list, Func<T, bool> predicate)
+        {
+            return list.RemoveAll(item => predicate(item));
+        }
+
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
             foreach (var item in source)

@@ -16,6 +16,10 @@ namespace Peldatro.Abstract.Enum
         [Named("所有专业")]
         All = 99,
         [Named("土建")]
-        Civil = 3
+        Civil = 3,
+        [Named("无")]
+        None = 4,
+        [Named("机电")]
+        Electromechanics = 5
     }
 }

@@ -12,6 +12,10 @@ namespace Peldatro.Abstract.Enum
         [Named("几何参数")]
         Geometry = 1,
         [Named("材料做法")]
-        Material = 2
+        Material = 2,
+        [Named("其他")]
+        Other = 3,
+        [Named("技术措施")]
+        TechnicalMeasure = 4
     }
 }

@@ -180,7 +180,7 @@ public abstract class SketchBaseObject : RenderObjectBase, IMenu
 
             // Arch inputs with no display height get one 50 below the floor height, e.g. floor
             // 3000 gives display and bottom height 2950.
-            if (extrudableSketchBaseInputDto.Discipline == Discipline.Arch && extrudableSketchBaseInputDto.DisplayHeight == 0)
+            if (extrudableSketchBaseInputDto.Discipline == Discipline.Architecture && extrudableSketchBaseInputDto.DisplayHeight == 0)
             {
                 extrudableSketchBaseInputDto.DisplayHeight =
                     Workspace.Instance.CurrentTypicalFloor.Height - 50;
@@ -193,7 +193,7 @@ public abstract class SketchBaseObject : RenderObjectBase, IMenu
             // floor height.
             if (extrudableSketchBaseInputDto.TypicalFloorHeight != Workspace.Instance.CurrentTypicalFloor.Height)
             {
-                if (extrudableSketchBaseInputDto.Discipline == Discipline.Arch)
+                if (extrudableSketchBaseInputDto.Discipline == Discipline.Architecture)
                 {
                     extrudableSketchBaseInputDto.TypicalFloorHeight = Workspace.Instance.CurrentTypicalFloor.Height;
                     extrudableSketchBaseInputDto.DisplayHeight = extrudableSketchBaseInputDto.TypicalFloorHeight - 50;

@@ -15,7 +15,7 @@ namespace Peldatro.Solid.Application.Contracts.Dtos.Cladding
         /// Fixed for all cladding: no discipline, always added, and never copied, copied to floor
         /// or mirrored.
         /// </summary>
-        public Discipline Discipline => Discipline.Undefinded;
+        public Discipline Discipline => Discipline.None;
         public bool IsAdd => true;
         public bool IsDrawn { get; set; }
         public long Id { get; set; }

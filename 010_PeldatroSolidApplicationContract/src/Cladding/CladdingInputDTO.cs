@@ -16,7 +16,7 @@ namespace Peldatro.Solid.Application.Contracts.Dtos.Cladding
         /// <summary>
         /// 对象类型 面层
         /// </summary>
-        public PeldatroObjectType ObjectType => PeldatroObjectType.面层;
+        public PeldatroObjectType ObjectType => PeldatroObjectType.Cladding;
 
         /// <summary>
         /// Id
@@ -56,7 +56,7 @@ namespace Peldatro.Solid.Application.Contracts.Dtos.Cladding
         /// <summary>
         /// 专业
         /// </summary>
-        public Discipline Discipline => Discipline.建筑;
+        public Discipline Discipline => Discipline.Architecture;
 
         /// <summary>
         /// 构件添加 默认True(构件为点式构件放置图框，执行AddDone来放置构件，为其他情况(如：体构件、线构件)则默认执行)

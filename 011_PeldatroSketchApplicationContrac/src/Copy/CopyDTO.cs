@@ -18,9 +18,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Copy
     [Serializable]
     public class CopyInputDTO : SketchBaseInputDto
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.副本框;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Copy;
         public override string DisplayName => "副本框";
-        public override Discipline Discipline => Abstract.Enum.Discipline.无;
+        public override Discipline Discipline => Abstract.Enum.Discipline.None;
 
         /// <summary>
         /// 源本Id
@@ -128,7 +128,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Copy
                 var one = (Discipline)e;
                 // 无 is left out of the options, so it can never be selected, and
                 // OnDisciplineChanged never puts it into Disciplines.
-                if (one != Discipline.无)
+                if (one != Discipline.None)
                 {
                     res.Add(one.ToName());
                 }
@@ -140,7 +140,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Copy
         /// 专业类型Strs
         /// </summary>
         [Field(Label = "专业", GetOptionsName = nameof(GetDisciplines), 
-            AllowInput = false, FieldSelectType = FieldSelectType.OptionalMulti, 
+            AllowInput = false, FieldSelectType = FieldSelectType.MultiSelect, 
             ReadOnly = false, OnChangedMethod = nameof(OnDisciplineChanged))]
         public string[] DisciplineStrs { get; set; } = new string[]
         {

@@ -5,10 +5,8 @@ using System.Reflection;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Infra.Core.AutoMapper;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Project.Application.Contracts.Dtos.Project.ElectroEquipment;
-using Peldatro.Project.Application.Contracts.Dtos.Project.GeoBoundary;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Newtonsoft.Json;
@@ -101,11 +99,11 @@ public class ElevatorFloorInputDTO : SketchBaseInputDto
     [Field(Label = "冲顶高度", AllowInput = false, ReadOnly = true, GroupName = "一般参数", SortNo = 9, GroupSortNo = 3)]
     public int TopStationHeight => ChoosePrototype?.TopStationHeight ?? 0;
 
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.电梯层站;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.ElevatorFloor;
 
     public override string DisplayName => "电梯层站";
 
-    public override Discipline Discipline => Discipline.电梯;
+    public override Discipline Discipline => Discipline.Electromechanics;
 
     public List<Curve> DoorShapes { get; set; } = new List<Curve>();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Infra.Core.AutoMapper;
 
 namespace Peldatro.Sketch.Application.Contracts.Dtos.Elevator;
 
@@ -13,11 +12,11 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Elevator;
 [Serializable]
 public class ElevatorInstanceInputDTO : SketchBaseInputDto
 {
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.电梯实例;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.ElevatorInstance;
 
     public override string DisplayName => "电梯实例";
 
-    public override Discipline Discipline => Discipline.电梯;
+    public override Discipline Discipline => Discipline.Electromechanics;
 
     public long ElevatorPrototypeId { get; set; }
 

@@ -23,12 +23,12 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Room
         /// may be null.
         /// </summary>
         public List<Curve> InnerContours { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.板;
-        public override Discipline Discipline => Discipline.结构;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Slab;
+        public override Discipline Discipline => Discipline.Structure;
         /// <summary>
         /// For a slab, Height is the thickness, with a default of 120.
         /// </summary>
-        [Field(Label = "厚度",DefaultValue ="120", PropertyWindowGroup = PropertyWindowGroup.Base, AllowInput = true, ReadOnly = false)]
+        [Field(Label = "厚度",DefaultValue ="120", PropertyWindowGroup = PropertyWindowGroup.Basic, AllowInput = true, ReadOnly = false)]
         public override int Height { get; set; } = 120;
 
         [Field(Label = "材料", GetOptionsName = "GetMaterial", AllowInput = false, GroupName = "技术措施", GroupSortNo = 10, SortNo = 10)]

@@ -15,7 +15,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
         /// <summary>
         /// 截面类型
         /// </summary>
-        public override SectionType Type => SectionType.CustomPolygon;
+        public override SectionType Type => SectionType.Polygon;
 
         [Canvas(ShowEdit =true,GroupName ="自定义多边形截面")]
         public override Curve Profile { get; set; }

@@ -1,6 +1,6 @@
 using Peldatro.Abstract;
 using Rhino.Geometry;
-using static Peldatro.Abstract.Enum;
+using Peldatro.Abstract.Enum;
 using System;
 using System.Linq;
 using System.Reflection;
@@ -31,7 +31,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
             // Reads the attribute declared on YDeviation and sets its Show flag from
             // ShowDeviation, so the Y offset field is shown or hidden at runtime; First throws if
             // the property is missing.
-            var property = this.GetProperties().First(x => x.Name == nameof(YDeviation));
+            var property = this.GetType().GetProperties().First(x => x.Name == nameof(YDeviation));
             var _attribute = property.GetCustomAttribute<FieldAttribute>();
             _attribute.Show = ShowDeviation;
             return _attribute;

@@ -1,5 +1,5 @@
 using Peldatro.Abstract;
-using static Peldatro.Abstract.Enum;
+using Peldatro.Abstract.Enum;
 using System;
 
 namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
@@ -14,9 +14,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
         {
             switch (sectionType)
             {
-                case SectionType.实心矩形:
+                case SectionType.SolidRectangle:
                     return new SolidRectangleSection();
-                case SectionType.实心圆形:
+                case SectionType.SolidCircle:
                     return new SolidCircleSection();
                 default:
                     throw new NotImplementedException(sectionType.ToName() + "还未实现");

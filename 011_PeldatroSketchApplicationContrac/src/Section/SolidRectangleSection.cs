@@ -1,6 +1,6 @@
 using Peldatro.Abstract;
 using Rhino.Geometry;
-using static Peldatro.Abstract.Enum;
+using Peldatro.Abstract.Enum;
 using System;
 
 namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
@@ -9,7 +9,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
     public class SolidRectangleSection : RodSectionBase
     {
         #region 类型
-        public override SectionType Type => SectionType.实心矩形;
+        public override SectionType Type => SectionType.SolidRectangle;
 
         #endregion
 

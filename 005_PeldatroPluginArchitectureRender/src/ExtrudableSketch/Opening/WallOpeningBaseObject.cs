@@ -1262,8 +1262,8 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             lintelInputDTO.TypicalFloorId = Workspace.Instance.CurrentTypicalFloor.Id;
             lintelInputDTO.TypicalFloorName = Workspace.Instance.CurrentTypicalFloor.Name;
             lintelInputDTO.BuildingId = Workspace.Instance.BuildingId;
-            lintelInputDTO.Type = SectionType.Rectangle;
-            lintelInputDTO.SectionTypeStr = SectionType.Rectangle.ToName();
+            lintelInputDTO.Type = SectionType.SolidRectangle;
+            lintelInputDTO.SectionTypeStr = SectionType.SolidRectangle.ToName();
 
             // For a stored opening, an existing lintel is reused so its id and settings carry
             // over, and its geometry is then overwritten.
@@ -1318,9 +1318,9 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                 copingInputDTO.TypicalFloorId = Workspace.Instance.CurrentTypicalFloor.Id;
                 copingInputDTO.TypicalFloorName = Workspace.Instance.CurrentTypicalFloor.Name;
                 copingInputDTO.BuildingId = Workspace.Instance.BuildingId;
-                copingInputDTO.Type = SectionType.Rectangle;
+                copingInputDTO.Type = SectionType.SolidRectangle;
 
-                copingInputDTO.SectionTypeStr = SectionType.Rectangle.ToName();
+                copingInputDTO.SectionTypeStr = SectionType.SolidRectangle.ToName();
                 if (dto.Id != 0)
                 {
                     var copingOutputDto = Workspace.Instance.Shapes.OfType<CopingOutputDTO>()

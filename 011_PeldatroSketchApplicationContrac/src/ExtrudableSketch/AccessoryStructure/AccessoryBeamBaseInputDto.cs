@@ -28,7 +28,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         /// <value>
         /// The type.
         /// </value>
-        public SectionType Type { get; set; } = SectionType.Rectangle;
+        public SectionType Type { get; set; } = SectionType.SolidRectangle;
 
         /// <summary>
         /// Read-only value taken from the section outline height, rounded to a whole number; 0 when
@@ -133,7 +133,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
                 }
             }
 
-            sectionType = SectionType.Rectangle;
+            sectionType = SectionType.SolidRectangle;
             return false;
         }
 

@@ -10,7 +10,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
     [Serializable]
     public abstract class AccessoryBeamBaseOutputDTO : AccessoryStructureBaseOutputDTO
     {
-        public SectionType Type { get; set; } = SectionType.Rectangle;
+        public SectionType Type { get; set; } = SectionType.SolidRectangle;
 
         public List<Curve> DisplayBorders { get; set; } = new List<Curve>();
 

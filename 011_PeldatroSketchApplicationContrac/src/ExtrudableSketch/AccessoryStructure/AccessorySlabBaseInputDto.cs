@@ -12,7 +12,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         /// <summary>
         /// The attribute default and the initializer are both -50; keep them equal.
         /// </summary>
-        [Field(Label = "标高", AllowInput = true, DefaultValue = "-50", PropertyWindowGroup = Abstract.Enum.PropertyWindowGroup.Elevation, SortNo = 1)]
+        [Field(Label = "标高", AllowInput = true, DefaultValue = "-50", PropertyWindowGroup = Abstract.Enum.PropertyWindowGroup.Geometry, SortNo = 1)]
         public override int BottomHeight { get; set; } = -50;
     }
 }

@@ -5,8 +5,6 @@ using System.Reflection;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Infra.Core.AutoMapper;
-using Peldatro.Infra.Core.ExceptionBasic;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
@@ -101,7 +99,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
                 }
             }
 
-            sectionType = SectionType.T形;
+            sectionType = SectionType.TShape;
             return false;
         }
 
@@ -110,7 +108,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         /// </summary>
         [Field(Label = "截面类型", GroupName = "基本", GetOptionsName = "GetSectionTypes", OnChangedMethod = "OnSectionTypeChange")]
         public string SectionTypeStr { get; set; }
-        public SectionType Type { get; set; } = SectionType.T形;
+        public SectionType Type { get; set; } = SectionType.TShape;
 
         /// <summary>
         /// 选择的自定义多边形截面编号
@@ -129,7 +127,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             {
                 Type = sectionType;
 
-                if (Type == SectionType.自定义多边形)
+                if (Type == SectionType.Polygon)
                 {
                     GetPolygonSectionDTOs();
                     if (_polygonSectionDTOs.Any())
@@ -183,7 +181,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         public FieldAttribute GetSectionNameAttribute()
         {
             var f = new FieldAttribute();
-            if (Type == SectionType.自定义多边形)
+            if (Type == SectionType.Polygon)
             {
                 f.GroupName = Type.ToName() + "截面";
                 f.Show = true;
@@ -254,7 +252,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             return hAtt;
         }
 
-        [Field(Label = "", DefaultValue = "3000", SortNo = 1, PropertyWindowGroup = PropertyWindowGroup.主要, GroupSortNo = 1, DynamicAttributeMethodName = "GetHeightAttribute")]
+        [Field(Label = "", DefaultValue = "3000", SortNo = 1, PropertyWindowGroup = PropertyWindowGroup.Basic, GroupSortNo = 1, DynamicAttributeMethodName = "GetHeightAttribute")]
         public override int Height { get; set; }
 
         /// <summary>
@@ -275,7 +273,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             }
         }
 
-        [Field(Label = "离地高度", AllowInput = true, PropertyWindowGroup = PropertyWindowGroup.主要,SortNo = 9, GroupSortNo = 1)]
+        [Field(Label = "离地高度", AllowInput = true, PropertyWindowGroup = PropertyWindowGroup.Basic,SortNo = 9, GroupSortNo = 1)]
         public override int BottomHeight { get; set; } = -50;
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldatro.Common;
 using Peldatro.Abstract;
+using Peldatro.Geometry;
 using Rhino.Geometry;
 using System.Reflection;
 using Peldatro.Project.Application.Contracts.Dtos;
@@ -37,11 +38,11 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
         /// </summary>
         [FieldAttribute(Label = "纵向偏心", AllowInput = true, SortNo = 1)]
         public virtual int YDeviation { get; set; }
-        public override Discipline Discipline => Discipline.Stru;
+        public override Discipline Discipline => Discipline.Structure;
         /// <summary>
         /// The label is empty because the 高度 check field above it stands for this value.
         /// </summary>
-        [FieldAttribute(Label = "", DefaultValue = "3000", SortNo = 1, PropertyWindowGroup = PropertyWindowGroup.First, GroupSortNo = 1, DynamicAttributeMethodName = nameof(GetHeightAttribute))]
+        [FieldAttribute(Label = "", DefaultValue = "3000", SortNo = 1, PropertyWindowGroup = PropertyWindowGroup.Basic, GroupSortNo = 1, DynamicAttributeMethodName = nameof(GetHeightAttribute))]
         public override int Height
         {
             get; 
@@ -85,7 +86,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
         public override bool IsDefaultHeight {get;set; } = true;
         [FieldCheckAttribute(Label = "高度",IsMultiCheck = false,GroupName ="几何参数",SortNo =2 ,Options =new string[] { "取层高","自定"},OnChangedMethod = nameof(SetDefaultHeight), GroupSortNo =1)]
         public string HeightOption { get; set; } = "取层高";
-        [FieldAttribute(Label = "离地高度", AllowInput = true, PropertyWindowGroup = PropertyWindowGroup.First, SortNo = 9, GroupSortNo = 1)]
+        [FieldAttribute(Label = "离地高度", AllowInput = true, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 9, GroupSortNo = 1)]
         public override int BottomHeight
         {
             get;
@@ -198,16 +199,16 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
         /// </summary>
         public void SetRoundColumnAtPoint()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtPoint), this);
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtPoint), this);
         }
         public void SetRoundColumnAtGridLine()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGridLine), this);
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGridLine), this);
 
         }
         public void SetRoundColumnAtGrid()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGrid), this);
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGrid), this);
 
         }
     }

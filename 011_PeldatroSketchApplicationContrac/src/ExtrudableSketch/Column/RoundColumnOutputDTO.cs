@@ -66,17 +66,17 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
         {
             // The event name is the method name, and the handler receives this object as its only
             // argument.
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtPoint), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtPoint), new object[] { this });
         }
 
         public void SetRoundColumnAtGridLine()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGridLine), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGridLine), new object[] { this });
         }
 
         public void SetRoundColumnAtGrid()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGrid), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetRoundColumnAtGrid), new object[] { this });
         }
 
     }

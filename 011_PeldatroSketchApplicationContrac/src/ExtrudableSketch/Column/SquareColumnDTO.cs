@@ -93,17 +93,17 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
 
         public void SetSquareColumnAtPoint()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtPoint), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtPoint), new object[] { this });
         }
 
         public void SetSquareColumnAtGridLine()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtGridLine), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtGridLine), new object[] { this });
         }
 
         public void SetSquareColumnAtGrid()
         {
-            Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtGrid), new object[] { this });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent(nameof(SetSquareColumnAtGrid), new object[] { this });
         }
 
         /// <summary>

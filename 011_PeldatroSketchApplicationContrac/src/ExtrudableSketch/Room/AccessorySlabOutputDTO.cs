@@ -1,6 +1,5 @@
 using Peldatro.Abstract;
 using Peldatro.Common;
-using Peldatro.Geometry.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Rhino.Geometry;
 

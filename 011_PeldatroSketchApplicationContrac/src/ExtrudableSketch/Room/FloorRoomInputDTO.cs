@@ -6,7 +6,6 @@ using Peldatro.Shared.Application.Contracts.Dtos;
 using Rhino.Geometry;
 using Rhino.Geometry.Collections;
 using Rhino.Input.Custom;
-using Rhino.Runtime.InProcess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +20,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room
         [FieldAttribute(Label = "房间类型", AllowInput = true, GetOptionsName = nameof(GetRoomTypes), SortNo = 1, OnChangedMethod = nameof(SetRoomType))]
         public string RoomTypeName { get; set; }
         public List<Curve> Boundaries { get; set; }
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
         public Curve Boundary { get; set; }
         public override string DisplayName { get { return "外轮廓"; } }
         public long RoomTypeId { get; set; }
@@ -42,7 +41,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room
                     }
                     // The value is expected as "building type:table name", as built by
                     // GetBuildingMeasureTables; a value without a colon makes names[1] throw.
-                    string[] names = RoomMeasureTableName.Split(":");
+                    string[] names = RoomMeasureTableName.Split(':');
                     // A name with no matching table leaves the id at 0, which yields an empty room
                     // type list below.
                     RoomMeasuresTableId = BuildingMeasureTables.FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;

@@ -1,7 +1,6 @@
 using System;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Geometry.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -15,7 +14,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Stair;
 [Serializable]
 public class StructFlightInputDTO : AccessorySlabBaseInputDTO
 {
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.StructFlightInput;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.StructFlight;
     public override Discipline Discipline => Discipline.Architecture;
     public override string DisplayName => "楼梯梯段结构";
 

@@ -46,12 +46,12 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         [Field(Label = "离地高度", AllowInput = true, DefaultValue = "-50", GroupName = "几何参数", SortNo = 9)]
         public override int BottomHeight { get; set; } = -50;
         /// <inheritdoc/>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.梁;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Beam;
 
         /// <summary>
         /// The beam counts as structural work, not architectural.
         /// </summary>
-        public override Discipline Discipline => Discipline.结构;
+        public override Discipline Discipline => Discipline.Structure;
 
         public override string DisplayName => "梁";
         /// <summary>

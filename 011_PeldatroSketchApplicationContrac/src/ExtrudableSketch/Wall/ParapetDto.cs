@@ -36,7 +36,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         /// </summary>
         [Field(Label = "高度",
             DefaultValue = "600",
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Height { get; set; }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         [Field(Label = "默认层高",
             AllowInput = true,
             DefaultValue = "false",
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override bool IsDefaultHeight { get; set; }
 
         /// <summary>

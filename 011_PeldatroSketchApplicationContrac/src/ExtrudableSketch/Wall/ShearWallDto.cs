@@ -1,7 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Project.Application.Contracts.Dtos;
-using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Extrudable;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
@@ -32,7 +31,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         [Field(Label = "",
             DefaultValue = "3000",
             SortNo =1,
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             GroupSortNo = 1,
             DynamicAttributeMethodName = "GetHeightAttribute")]
         public override int Height { get; set; }
@@ -53,7 +52,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         /// 离地高度
         /// </summary>
         [Field(Label = "离地高度", AllowInput = true, DefaultValue = "-50",
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             SortNo = 9)]
         public override int BottomHeight { get; set; } = -50;
 

@@ -20,21 +20,21 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         /// 左宽
         /// </summary>
         [Field(AllowInput = true, Options = new object[] { "0", "100", "50", "200" }, Label = "左宽",
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public int LeftWidth { get; set; } = 100;
 
         /// <summary>
         /// 右宽
         /// </summary>
         [Field(AllowInput = true, Options = new object[] { "0", "100", "50", "200" }, Label = "右宽",
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public int RightWidth { get; set; } = 100;
 
         /// <summary>
         /// 离地高度
         /// </summary>
         [Field(Label = "离地高度", AllowInput = true,
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             SortNo = 9, GroupSortNo = 1)]
         public override int BottomHeight { get; set; } = -50;
 

@@ -38,7 +38,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         [Field(Label = "",
             DefaultValue = "3000",
             SortNo = 1,
-            PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             GroupSortNo = 1,
             DynamicAttributeMethodName = "GetHeightAttribute")]
         public override int Height { get; set; }

@@ -34,20 +34,20 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// Changing the option lists here only changes the suggestions, because AllowInput lets the
         /// user type any value.
         /// </summary>
-        [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] { 1200, 1500, 1800, 2100,  2400,  2700, 3000, 3300, 3600 }, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow, SortNo = 5)]
+        [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] { 1200, 1500, 1800, 2100,  2400,  2700, 3000, 3300, 3600 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 5)]
         public override int Width { get; set; }
-        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] { 1500, 1600, 1700, 1800 }, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow, SortNo = 6, OnChangedMethod = "HeightChanged")]
+        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] { 1500, 1600, 1700, 1800 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 6, OnChangedMethod = "HeightChanged")]
         public override int Height { get; set; }
         /// <summary>
         /// BottomHeightChange is named as the change handler, so a method with that name is
         /// expected to be found on this type or its bases.
         /// </summary>
-        [Field(Label = "离地高度", AllowInput = true, DefaultValue = 450, Options = new object[] { 300, 450, 500, 600 }, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow, SortNo = 9, OnChangedMethod = "BottomHeightChange")]
+        [Field(Label = "离地高度", AllowInput = true, DefaultValue = 450, Options = new object[] { 300, 450, 500, 600 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 9, OnChangedMethod = "BottomHeightChange")]
         public override int BottomHeight { get; set; }
 
-        [Field(Label = "凸窗板宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] { 500, 550, 600, 650, 700}, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow, SortNo = 20)]
+        [Field(Label = "凸窗板宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] { 500, 550, 600, 650, 700}, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 20)]
         public int SlabWidth { get; set; }
-        [Field(Label = "两端延伸", AllowInput = true, ReadOnly = false, DefaultValue = 100, Options = new object[] { 100, 120, 150 }, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow, SortNo = 21)]
+        [Field(Label = "两端延伸", AllowInput = true, ReadOnly = false, DefaultValue = 100, Options = new object[] { 100, 120, 150 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 21)]
         public int EndsExtension { get; set; }
         /// <summary>
         /// Has no Field attribute, so it never shows in the property panel, but Copy below still
@@ -64,7 +64,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// Options come from FireRatingTypeGetList at run time. Its result also fills FireRatings,
         /// which the FireRating getter depends on.
         /// </summary>
-        [Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow2, SortNo = 11)]
+        [Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 11)]
         public string FireRatingTypeName { get; set; }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// The trailing comma in the options array is allowed in C#, so the list has just two
         /// entries.
         /// </summary>
-        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制", }, PropertyWindowGroup = PropertyWindowGroup.MainPropertyWindow2, SortNo = 12)]
+        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制", }, PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 12)]
         public override string MaterialName { get; set; }
 
         /// <summary>

@@ -6,15 +6,12 @@ using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Project.Application.Contracts;
 using Peldatro.Project.Application.Contracts.Dtos;
-using Peldatro.Project.Application.Contracts.Dtos.BuildElem;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Inputs;
 using Peldatro.Sketch.Application.Contracts.Properties;
 using Peldatro.Common.Language;
 using Peldatro.Shared.Application.Contracts.UserCenter;
-using Peldatro.Shared.Const;
 using Rhino.Geometry;
 using Peldatro.Geometry;
-using Peldatro.Project.Application.Contracts.Dtos.UiObject;
 
 namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening
 {
@@ -32,7 +29,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// <summary>
         /// Derived and read-only in the panel; with the defaults 2000 + 1000 the total shows 3000.
         /// </summary>
-        [Field(Label = "宽度", AllowInput = false, PropertyWindowGroup = PropertyWindowGroup.几何参数, ReadOnly = true, SortNo = 3)]
+        [Field(Label = "宽度", AllowInput = false, PropertyWindowGroup = PropertyWindowGroup.Geometry, ReadOnly = true, SortNo = 3)]
         public override int Width => FirstWidth + SecondWidth;
         
         public Curve FirstMidCurve { get; set; }
@@ -42,7 +39,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         public List<long> BeamIds { get; set; }
         public Curve SlabContour { get; set; }
 
-        [Field(Label = "防火等级", AllowInput = true, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.技术措施, ReadOnly = false, SortNo = 11)]
+        [Field(Label = "防火等级", AllowInput = true, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.TechnicalMeasure, ReadOnly = false, SortNo = 11)]
         public string FireRatingTypeName { get; set; }
 
         /// <summary>
@@ -53,7 +50,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                var fireRating = FireRatingType.无要求;
+                var fireRating = FireRatingType.None;
                 var fireRatingItem = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRatingItem != null) fireRating = (FireRatingType)fireRatingItem.Value;
                 return fireRating;
@@ -89,7 +86,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ApplyRange = ApplyRangeDef.当前实例;
         }
 
-        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new []{ "待定" ,"钢制"}, PropertyWindowGroup = PropertyWindowGroup.技术措施, SortNo = 12)]
+        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new []{ "待定" ,"钢制"}, PropertyWindowGroup = PropertyWindowGroup.TechnicalMeasure, SortNo = 12)]
         public override string MaterialName { get; set; }
 
         /// <summary>
@@ -137,22 +134,22 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// <summary>
         /// Default 2000 lies in this list, while the second leg's list stops at 1800.
         /// </summary>
-        [Field(Label = "窗1宽度", AllowInput = true, ReadOnly = false, DefaultValue = 2000, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800,2000 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 5, OnChangedMethod = nameof(FirstWindowWidthChange))]
+        [Field(Label = "窗1宽度", AllowInput = true, ReadOnly = false, DefaultValue = 2000, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800,2000 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 5, OnChangedMethod = nameof(FirstWindowWidthChange))]
         public int FirstWidth { get; set; } = 2000;
 
-        [Field(Label = "窗2宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1000, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 6, OnChangedMethod = nameof(SecondWindowChange))]
+        [Field(Label = "窗2宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1000, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 6, OnChangedMethod = nameof(SecondWindowChange))]
         public int SecondWidth { get; set; } = 1000;
 
 
-        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] {1500, 1600, 1700, 1800 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 8)]
+        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1800, Options = new object[] {1500, 1600, 1700, 1800 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 8)]
         public override int Height { get; set; } = 1800;
-        [Field(Label = "窗台高度", AllowInput = true, ReadOnly = false, DefaultValue = 450, Options = new object[] {300, 450, 500, 600 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 9,  OnChangedMethod = nameof(BottomHeightChange))]
+        [Field(Label = "窗台高度", AllowInput = true, ReadOnly = false, DefaultValue = 450, Options = new object[] {300, 450, 500, 600 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 9,  OnChangedMethod = nameof(BottomHeightChange))]
         public override int BottomHeight { get; set; } = 450;
 
-        [Field(Label = "承板宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {500, 550, 600, 650, 700 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 11)]
+        [Field(Label = "承板宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {500, 550, 600, 650, 700 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 11)]
         public int SlabWidth { get; set; } = 600;
         
-        [Field(Label = "板端延伸", AllowInput = true, ReadOnly = false, DefaultValue = 100, Options = new object[] {100,120,150 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 12)]
+        [Field(Label = "板端延伸", AllowInput = true, ReadOnly = false, DefaultValue = 100, Options = new object[] {100,120,150 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 12)]
         public int EndsExtension { get; set; } = 100;
 
         /// <summary>
@@ -164,7 +161,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             ButtonName = "左右翻转", 
             BindMethodName = nameof(ReverseRightAndLeft),
-                PropertyWindowGroup =PropertyWindowGroup.时间轴上,
+                PropertyWindowGroup =PropertyWindowGroup.Geometry,
                 ButtonLabel = "左右翻转",
                 SortNo = 13
             };

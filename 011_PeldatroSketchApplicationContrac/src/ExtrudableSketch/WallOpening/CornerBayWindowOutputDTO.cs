@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Geometry.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Inputs;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Outputs;
 using Rhino.Geometry;

@@ -9,7 +9,6 @@ using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.In
 using Peldatro.Sketch.Application.Contracts.Properties;
 using Peldatro.Common.Language;
 using Peldatro.Shared.Application.Contracts.UserCenter;
-using Peldatro.Shared.Const;
 using Rhino.Geometry;
 using Peldatro.Geometry;
 
@@ -27,30 +26,30 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// No initializer here, so a new instance starts at 0 until the panel applies DefaultValue
         /// 600.
         /// </summary>
-        [Field(Label = "窗1宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 5, OnChangedMethod = nameof(FirstWindowWidthChanged))]
+        [Field(Label = "窗1宽度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 5, OnChangedMethod = nameof(FirstWindowWidthChanged))]
         public int FirstWidth { get; set; }
-        [Field(Label = "窗2宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 6, OnChangedMethod = nameof(SecondWindowWidthChanged))]
+        [Field(Label = "窗2宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200, Options = new object[] {600,700,800,900,1000,1100,1200,1500,1800 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 6, OnChangedMethod = nameof(SecondWindowWidthChanged))]
         public int SecondWidth { get; set; }
 
         /// <summary>
         /// Sum of both legs, e.g. 600 + 1200 = 1800 with the panel defaults.
         /// </summary>
-        [Field(Label = "宽度", AllowInput = false, PropertyWindowGroup = PropertyWindowGroup.几何参数, ReadOnly = true, SortNo = 3)]
+        [Field(Label = "宽度", AllowInput = false, PropertyWindowGroup = PropertyWindowGroup.Geometry, ReadOnly = true, SortNo = 3)]
         public override int Width => FirstWidth + SecondWidth;
 
-        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {600, 900, 1200, 1500, 1800 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 7)]
+        [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 600, Options = new object[] {600, 900, 1200, 1500, 1800 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 7)]
         public override int Height { get; set; }
 
-        [Field(Label = "离地高度", AllowInput = true, DefaultValue = 1800, Options = new object[] {900, 1200, 1500, 1800, 2100, 2400, 2700, 3000 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 9, OnChangedMethod = nameof(BottomHeightChange))]
+        [Field(Label = "离地高度", AllowInput = true, DefaultValue = 1800, Options = new object[] {900, 1200, 1500, 1800, 2100, 2400, 2700, 3000 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 9, OnChangedMethod = nameof(BottomHeightChange))]
         public override int BottomHeight { get; set; }
         
         public long FirstWallId { get; set; }
         public long SecondWallId { get; set; }
 
-        [Field(Label = "防火等级", AllowInput = true, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.技术措施, ReadOnly = false, SortNo = 11)]
+        [Field(Label = "防火等级", AllowInput = true, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.TechnicalMeasure, ReadOnly = false, SortNo = 11)]
         public string FireRatingTypeName { get; set; }
 
-        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new []{ "待定" ,"钢制"}, PropertyWindowGroup = PropertyWindowGroup.技术措施, SortNo = 12)]
+        [Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new []{ "待定" ,"钢制"}, PropertyWindowGroup = PropertyWindowGroup.TechnicalMeasure, SortNo = 12)]
         public override string MaterialName { get; set; }
 
         public string[] FireRatingTypeGetList()
@@ -66,7 +65,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                var fireRating = FireRatingType.无要求;
+                var fireRating = FireRatingType.None;
                 var fireRatingItem = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRatingItem != null) fireRating = (FireRatingType)fireRatingItem.Value;
                 return fireRating;
@@ -103,7 +102,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ApplyRange = ApplyRangeDef.当前实例;
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.角窗;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.CornerWindow;
         public override Discipline Discipline => Discipline.Structure;
         public override string DisplayName => "角窗";
         public override byte[] Icon => Resources.CornerWindow;
@@ -138,7 +137,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             ButtonName = "左右翻转", 
             BindMethodName = nameof(ReverseRightAndLeft),
-                PropertyWindowGroup =PropertyWindowGroup.几何参数,
+                PropertyWindowGroup =PropertyWindowGroup.Geometry,
                 ButtonLabel = "左右翻转",
                 SortNo = 13
             };

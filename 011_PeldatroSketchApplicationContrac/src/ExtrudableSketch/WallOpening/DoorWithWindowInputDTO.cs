@@ -9,7 +9,6 @@ using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.In
 using Peldatro.Sketch.Application.Contracts.Properties;
 using Peldatro.Common.Language;
 using Peldatro.Shared.Application.Contracts.UserCenter;
-using Peldatro.Shared.Const;
 using Rhino.Geometry;
 
 namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening
@@ -34,14 +33,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                var fireRating = FireRatingType.无要求;
+                var fireRating = FireRatingType.None;
                 var fireRatingItem = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRatingItem != null) fireRating = (FireRatingType)fireRatingItem.Value;
                 return fireRating;
             }
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.门联窗;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.DoorWithWindow;
 
         public override string DisplayName => "门联窗";
         public override byte[] Icon => base.Icon;

@@ -4,11 +4,9 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Project.Application.Contracts;
 using Peldatro.Project.Application.Contracts.Dtos;
-using Peldatro.Project.Application.Contracts.Dtos.FamilyLib;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Inputs;
 using Peldatro.Common.Language;
 using Rhino.Geometry;
-using Peldatro.Project.Application.Contracts.Dtos.Geometry;
 using Peldatro.Sketch.Application.Contracts.Properties;
 
 
@@ -17,7 +15,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
     [Serializable]
     public class DoubleDoorInputDTO : SideDoorInputDTO
     {
-        [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200, Options = new object[] {900, 1000, 1200, 1500, 1800, 2000 }, PropertyWindowGroup = PropertyWindowGroup.几何参数, SortNo = 5)]
+        [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200, Options = new object[] {900, 1000, 1200, 1500, 1800, 2000 }, PropertyWindowGroup = PropertyWindowGroup.Geometry, SortNo = 5)]
         public override int Width { get; set; }
         /// <summary>
         /// Integer division, so an odd width such as 1201 gives 600 per leaf and the leaves sum to

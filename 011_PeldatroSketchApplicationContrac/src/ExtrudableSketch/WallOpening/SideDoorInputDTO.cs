@@ -1,11 +1,7 @@
 using Peldatro.Abstract;
-using Peldatro.Abstract.Attributes;
-using Peldatro.Abstract.DataModel;
 using Peldatro.Abstract.Enum;
-using Peldatro.Abstract.Services;
 using Peldatro.Common;
 using Peldatro.Compute.SDK;
-using Peldatro.Geometry.SDK;
 using Peldatro.Shared.Application.Contracts.UserCenter;
 using Newtonsoft.Json;
 using Rhino.Geometry;
@@ -31,31 +27,31 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         private List<EnumOptionsItemDto> FireRatings;
         public int DoorThickness { get; set; } = 40;
         public override string DisplayName => "平开门";
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SideDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SideDoor;
         public virtual int LeftWidth { get; set; }
         public virtual int RightWidth { get; set; }
 
         [Abstract.Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 900,
             Options = new object[] { 900, 1000, 1200, 1500, 1800, 2000 },
-            PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 5, OnChangedMethod = nameof(WidthChange))]
+            PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 5, OnChangedMethod = nameof(WidthChange))]
         public override int Width { get; set; }
-        [Abstract.Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 2200, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 10, Options = new object[] { 1800, 2000, 2100, 2200, 2400, 2700, 3000 }, OnChangedMethod = nameof(HeightChanged))]
+        [Abstract.Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 2200, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 10, Options = new object[] { 1800, 2000, 2100, 2200, 2400, 2700, 3000 }, OnChangedMethod = nameof(HeightChanged))]
         public override int Height { get; set; }
-        [Abstract.Field(Label = "离地高度", AllowInput = true, ReadOnly = false, DefaultValue = 0, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 11, Options = new object[] { -50, 0, 50, 100, 300, 600, 900, 1500 }, OnChangedMethod = nameof(BottomHeightChange))]
+        [Abstract.Field(Label = "离地高度", AllowInput = true, ReadOnly = false, DefaultValue = 0, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 11, Options = new object[] { -50, 0, 50, 100, 300, 600, 900, 1500 }, OnChangedMethod = nameof(BottomHeightChange))]
         public override int BottomHeight { get; set; }
 
         /// <summary>
         /// Whether this field is read-only is decided per instance by GetDoorTypeReadOnlyAttribute.
         /// </summary>
-        [Abstract.Field(Label = "平开门类型", AllowInput = true, DynamicAttributeMethodName = nameof(GetDoorTypeReadOnlyAttribute), PropertyWindowGroup = PropertyWindowGroup.常规, Options = new object[] { "单开门", "双开门", "子母门" }, SortNo = 1, OnChangedMethod = nameof(DoorTypeChanged))]
+        [Abstract.Field(Label = "平开门类型", AllowInput = true, DynamicAttributeMethodName = nameof(GetDoorTypeReadOnlyAttribute), PropertyWindowGroup = PropertyWindowGroup.Basic, Options = new object[] { "单开门", "双开门", "子母门" }, SortNo = 1, OnChangedMethod = nameof(DoorTypeChanged))]
         public string DoorType { get; set; }
 
         public bool IsConversionFromDifferentDoorType { get; set; } = false;
 
-        [Abstract.Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.其他, SortNo = 11)]
+        [Abstract.Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 11)]
         public string FireRatingTypeName { get; set; }
 
-        [Abstract.Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制" }, PropertyWindowGroup = PropertyWindowGroup.其他, SortNo = 12)]
+        [Abstract.Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制" }, PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 12)]
         public override string MaterialName { get; set; }
 
         public string[] FireRatingTypeGetList()
@@ -70,7 +66,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                var type = FireRatingType.无;
+                var type = FireRatingType.None;
                 // The match is by display name. An unknown or null name falls back to 无.
                 var fireRatingType = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRatingType != null)
@@ -85,7 +81,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             ButtonName = "前后翻转",
             BindMethodName = nameof(ReverseFrontAndBack),
-            PropertyWindowGroup = PropertyWindowGroup.常规,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             ButtonLabel = "前后翻转",
             SortNo = 15
         };
@@ -102,7 +98,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ApplyRange = "当前实例";
         }
 
-        public override Discipline Discipline => Discipline.建筑;
+        public override Discipline Discipline => Discipline.Architecture;
 
         public override byte[] Icon { get => Properties.Resources.SingleDoor; }
         public override void Copy(SketchBaseInputDto sketch)

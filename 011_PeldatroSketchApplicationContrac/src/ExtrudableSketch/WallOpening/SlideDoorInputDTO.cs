@@ -1,7 +1,5 @@
 using Peldatro.Abstract;
-using Peldatro.Abstract.DataModel;
 using Peldatro.Abstract.Enum;
-using Peldatro.Abstract.Services;
 using Peldatro.Common;
 using Peldatro.Shared.Application.Contracts.UserCenter;
 using Rhino.Geometry;
@@ -22,28 +20,28 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// Filled only by FireRatingTypeGetList. Until that runs, FireRating reports 无.
         /// </summary>
         private List<EnumOptionsItemDto> FireRatings;
-        [Abstract.Field(Label = "是否墙中", AllowInput = false, ReadOnly = false, DefaultValue = "true", Options = new object[] { "true", "false" }, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 3)]
+        [Abstract.Field(Label = "是否墙中", AllowInput = false, ReadOnly = false, DefaultValue = "true", Options = new object[] { "true", "false" }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 3)]
         public bool IsInsideWall { get; set; } = true;
 
-        [Abstract.Field(Label = "门扇数量", AllowInput = true, ReadOnly = false, DefaultValue = 2, Options = new object[] { 1, 2, 3, 4 }, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 4)]
+        [Abstract.Field(Label = "门扇数量", AllowInput = true, ReadOnly = false, DefaultValue = 2, Options = new object[] { 1, 2, 3, 4 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 4)]
         public int LeavesCount { get; set; }
 
         [Abstract.Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 3600,
             Options = new object[] { 900, 1000, 1100, 1200, 1500, 1800, 2100, 2400, 2700, 3000, 3300, 3600 }
-            , PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 6, OnChangedMethod = nameof(SlideDoorWidthChange))]
+            , PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 6, OnChangedMethod = nameof(SlideDoorWidthChange))]
         public override int Width { get; set; }
         [Abstract.Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 2200,
-            Options = new object[] { 1800, 2000, 2100, 2200, 2400, 2700, 3000 }, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 7, OnChangedMethod = nameof(SlideDoorHeightChange))]
+            Options = new object[] { 1800, 2000, 2100, 2200, 2400, 2700, 3000 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 7, OnChangedMethod = nameof(SlideDoorHeightChange))]
         public override int Height { get; set; }
         [Abstract.Field(Label = "离地高度", AllowInput = true, ReadOnly = false, DefaultValue = 0, 
-            PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 8, Options = new object[] { -50, 0, 50, 100, 300, 600, 900, 1500 }, OnChangedMethod = nameof(BottomHeightChange))]
+            PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 8, Options = new object[] { -50, 0, 50, 100, 300, 600, 900, 1500 }, OnChangedMethod = nameof(BottomHeightChange))]
         public override int BottomHeight { get; set; }
 
         public Abstract.FieldButton ReverseButtonFrontAndBack { get; set; } = new Abstract.FieldButton()
         {
             ButtonName = "前后翻转",
             BindMethodName = nameof(ReverseFrontAndBack),
-            PropertyWindowGroup = PropertyWindowGroup.常规,
+            PropertyWindowGroup = PropertyWindowGroup.Basic,
             ButtonLabel = "前后翻转",
             SortNo = 15
         };
@@ -59,10 +57,10 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ApplyRange = "当前实例";
         }
 
-        [Abstract.Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.其他, SortNo = 11)]
+        [Abstract.Field(Label = "防火等级", AllowInput = true, ReadOnly = false, GetOptionsName = "FireRatingTypeGetList", PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 11)]
         public string FireRatingTypeName { get; set; }
 
-        [Abstract.Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制" }, PropertyWindowGroup = PropertyWindowGroup.其他, SortNo = 12)]
+        [Abstract.Field(Label = "材质类型", AllowInput = true, ReadOnly = false, Options = new object[] { "待定", "钢制" }, PropertyWindowGroup = PropertyWindowGroup.Other, SortNo = 12)]
         public override string MaterialName { get; set; }
 
         public string[] FireRatingTypeGetList()
@@ -77,7 +75,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                var type = FireRatingType.无;
+                var type = FireRatingType.None;
                 // Matched by name. A name that isn't in the fetched list gives 无.
                 var fireRatingType = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRatingType != null)
@@ -88,8 +86,8 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             }
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SlideDoorOpening;
-        public override Discipline Discipline => Discipline.建筑;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SlideDoor;
+        public override Discipline Discipline => Discipline.Architecture;
 
         public override string DisplayName => "推拉门";
 

@@ -9,21 +9,21 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
     [Serializable]
     public class UnequalDoubleDoorInputDTO : SideDoorInputDTO
     {
-        [Abstract.Field(Label = "左扇宽度", AllowInput = true, ReadOnly = false, DefaultValue = 900, Options = new object[] { 300, 400, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1600, 1700 }, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 6, OnChangedMethod = nameof(LeftWidthChange))]
+        [Abstract.Field(Label = "左扇宽度", AllowInput = true, ReadOnly = false, DefaultValue = 900, Options = new object[] { 300, 400, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1600, 1700 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 6, OnChangedMethod = nameof(LeftWidthChange))]
         public override int LeftWidth { get; set; }
-        [Abstract.Field(Label = "右扇宽度", AllowInput = true, ReadOnly = false, DefaultValue = 300, Options = new object[] { 300, 400, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1600, 1700 }, PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 7, OnChangedMethod = nameof(RightWidthChange))]
+        [Abstract.Field(Label = "右扇宽度", AllowInput = true, ReadOnly = false, DefaultValue = 300, Options = new object[] { 300, 400, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1600, 1700 }, PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 7, OnChangedMethod = nameof(RightWidthChange))]
         public override int RightWidth { get; set; }
 
         [Abstract.Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200,
             Options = new object[] { 900, 1000, 1200, 1500, 1800, 2000 },
-            PropertyWindowGroup = PropertyWindowGroup.常规, SortNo = 5, OnChangedMethod = nameof(WidthChange))]
+            PropertyWindowGroup = PropertyWindowGroup.Basic, SortNo = 5, OnChangedMethod = nameof(WidthChange))]
         public override int Width { get; set; }
 
         public Abstract.FieldButton ReverseButtonRightAndLeft { get; set; } = new Abstract.FieldButton()
         {
             ButtonName = "左右翻转",
             BindMethodName = nameof(ReverseRightAndLeft),
-            PropertyWindowGroup = PropertyWindowGroup.几何,
+            PropertyWindowGroup = PropertyWindowGroup.Geometry,
             ButtonLabel = "左右翻转",
             SortNo = 13
         };
@@ -37,7 +37,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             RightWidth = right;
             ApplyRange = "当前实例";
         }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.DoubleUnequalDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.UnequalDoubleDoor;
         public override string DisplayName => "子母门";
 
         public override byte[] Icon { get => Properties.Resources.UnequalDoubleDoor; }

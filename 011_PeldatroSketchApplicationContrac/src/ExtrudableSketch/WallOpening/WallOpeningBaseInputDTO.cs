@@ -1,10 +1,6 @@
 using Peldatro.Abstract;
-using Peldatro.Abstract.Attributes;
-using Peldatro.Abstract.DataModel;
 using Peldatro.Abstract.Enum;
-using Peldatro.Abstract.Services;
 using Peldatro.Common;
-using Peldatro.Geometry.SDK;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
@@ -39,7 +35,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         [Abstract.Field(Label = "编号", AllowInput = false, ReadOnly = true, SortNo = 2)]
         public virtual string SerialNumber { get; set; }
 
-        public virtual FireRatingType FireRating => FireRatingType.无;
+        public virtual FireRatingType FireRating => FireRatingType.None;
 
         public virtual string MaterialName { get; set; }
 
@@ -55,7 +51,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             itemDto.FireRatingTypeName = FireRating.ToName();
             // An unset material is sent as an empty string.
             itemDto.MaterialName = MaterialName ?? "";
-            Events.TriggerShapePropertyWindowEvent("EditSplit", new object[] { itemDto });
+            Peldatro.Abstract.Events.TriggerShapePropertyWindowEvent("EditSplit", new object[] { itemDto });
         }
 
         public Abstract.FieldButton SplitEditButton { get; set; } = new Abstract.FieldButton()
@@ -63,7 +59,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ButtonName = "查看/编辑",
             BindMethodName = nameof(EditSplit),
             IsUpdateInput = false,
-            PropertyWindowGroup = PropertyWindowGroup.几何,
+            PropertyWindowGroup = PropertyWindowGroup.Geometry,
             ButtonLabel = "查看/编辑",
             SortNo = 3
         };

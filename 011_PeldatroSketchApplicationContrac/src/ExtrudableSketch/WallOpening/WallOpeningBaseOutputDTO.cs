@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
-using Peldatro.Geometry.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Inputs;
 using Newtonsoft.Json;
 using Rhino.Geometry;

@@ -13,17 +13,17 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
     {
         [Abstract.Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 900,
             Options = new object[] { 600, 900, 1000, 1200, 1500, 1800, 2100, 2400 }
-            , PropertyWindowGroup = PropertyWindowGroup.常规)]
+            , PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Width { get; set; }
 
         [Abstract.Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 2100,
-            Options = new object[] { 600, 900, 1000, 1200, 1500, 1800, 2100, 2400 }, PropertyWindowGroup = PropertyWindowGroup.常规
+            Options = new object[] { 600, 900, 1000, 1200, 1500, 1800, 2100, 2400 }, PropertyWindowGroup = PropertyWindowGroup.Basic
         )]
         public override int Height { get; set; }
 
         public override byte[] Icon { get => Properties.Resources.WallOpening; }
         public override PeldatroObjectType ObjectType => PeldatroObjectType.WallOpening;
-        public override Discipline Discipline => Discipline.建筑;
+        public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "门洞";
     }
 }

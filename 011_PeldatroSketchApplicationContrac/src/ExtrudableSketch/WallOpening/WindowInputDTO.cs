@@ -25,7 +25,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// </summary>
         [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200,
             Options = new object[] {600, 900, 1000, 1200,1500,1800,2100, 2400 },
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Width { get; set; }
 
         /// <summary>
@@ -33,14 +33,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// </summary>
         [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1200,
             Options = new object[] { 600, 900, 1000, 1200,1500,1800,2100 ,2400},
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Height { get; set; }
         /// <summary>
         /// 窗台高度
         /// </summary>
         [Field(Label = "窗台高度", AllowInput = true, ReadOnly = false, DefaultValue = 900,
             Options = new object[] { 0, 800, 900, 1000, 1200,1500,1800 },
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup, OnChangedMethod = "BottomHeightChange")]
+            PropertyWindowGroup = PropertyWindowGroup.Basic, OnChangedMethod = "BottomHeightChange")]
         public override int BottomHeight { get; set; }
 
 
@@ -49,7 +49,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// the name in BindMethodName, so renaming the method breaks the button.
         /// </summary>
         public Peldatro.Abstract.FieldButton ReverseButtonFrontAndBack { get; set; } = new Peldatro.Abstract.FieldButton()
-        { ButtonName = "前后翻转", BindMethodName = "ReverseFrontAndBack", PropertyWindowGroup = PropertyWindowGroup.BaseGroup, ButtonLabel = "前后翻转", SortNo = 15 };
+        { ButtonName = "前后翻转", BindMethodName = "ReverseFrontAndBack", PropertyWindowGroup = PropertyWindowGroup.Basic, ButtonLabel = "前后翻转", SortNo = 15 };
 
         /// <summary>
         /// Turns the window 180 degrees about the world Z axis so its front and back faces swap,
@@ -108,7 +108,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                FireRatingType fireRatingType = FireRatingType.Undefined;
+                FireRatingType fireRatingType = FireRatingType.None;
                 var fireRating = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRating != null)
                 {
@@ -122,7 +122,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
 
         #endregion
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.WindowInputDTO;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Window;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "普通窗";
 

@@ -203,8 +203,8 @@ public class CornerWindowObject : WallOpeningBaseObject
                     TypicalFloorId = Workspace.Instance.CurrentTypicalFloor.Id,
                     TypicalFloorName = Workspace.Instance.CurrentTypicalFloor.Name,
                     BuildingId = Workspace.Instance.BuildingId,
-                    Type = Abstract.Enum.SectionType.RectSolid,
-                    SectionTypeStr = Abstract.Enum.SectionType.RectSolid.ToName()
+                    Type = Abstract.Enum.SectionType.SolidRectangle,
+                    SectionTypeStr = Abstract.Enum.SectionType.SolidRectangle.ToName()
                 };
                 // A saved window reuses its existing coping input, so the coping keeps its
                 // identity and the geometry below is applied on top of it.

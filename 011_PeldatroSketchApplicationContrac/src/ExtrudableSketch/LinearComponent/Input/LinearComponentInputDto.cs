@@ -32,7 +32,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     {
         public override PeldatroObjectType ObjectType => PeldatroObjectType.Louvers;
         public override string DisplayName { get { return "百叶"; } }
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
         /// <summary>
         /// Values are in model units, defaulting to 50 above the base and 900 tall.
         /// </summary>

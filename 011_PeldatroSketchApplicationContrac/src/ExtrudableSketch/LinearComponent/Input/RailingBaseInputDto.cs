@@ -15,7 +15,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     [Serializable]
     public abstract class RailingBaseInputDto : LinearComponentBaseInputDTO
     {
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
 
         [FieldAttribute(Label = "样式类型", AllowInput = true, ReadOnly = false, Options = new object[] { "玻璃栏杆", "格栅栏杆", "玻璃外置栏杆" }, DefaultValue = "玻璃栏杆")]
         public string? RailingPrototypeType { get; set; }

@@ -11,9 +11,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     [Serializable]
     public class RailingInputDto : RailingBaseInputDto
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.Railling;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Railing;
         public override string DisplayName { get { return "栏杆"; } }
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
     }
 
     [Serializable]
@@ -21,7 +21,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     {
         public override PeldatroObjectType ObjectType => PeldatroObjectType.StairRailing;
         public override string DisplayName { get { return "楼梯栏杆"; } }
-        public override Discipline Discipline => Discipline.Arch;
+        public override Discipline Discipline => Discipline.Architecture;
         public Curve MiddleFloorShowTopRailCurve { get; set; }
         public bool IsOnFirstFlight { get; set; }
         public bool IsOnLastFlight { get; set; }

@@ -18,7 +18,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
     [System.Serializable]
     public class LouversWindowInputDTO : WindowBaseInputDTO
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LouversWindowInputDTO;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.LouversWindow;
         public override string DisplayName => "百叶窗";
         public override Discipline Discipline => Discipline.Architecture;
 
@@ -27,7 +27,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// </summary>
         [Field(Label = "宽度", AllowInput = true, ReadOnly = false, DefaultValue = 1200,
             Options = new object[] { 600, 900, 1000, 1200, 1500, 1800, 2100, 2400 },
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Width { get; set; }
 
         /// <summary>
@@ -35,14 +35,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// </summary>
         [Field(Label = "高度", AllowInput = true, ReadOnly = false, DefaultValue = 1200,
             Options = new object[] { 600, 900, 1000, 1200, 1500, 1800, 2100, 2400 },
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup)]
+            PropertyWindowGroup = PropertyWindowGroup.Basic)]
         public override int Height { get; set; }
         /// <summary>
         /// 窗台高度
         /// </summary>
         [Field(Label = "窗台高度", AllowInput = true, ReadOnly = false, DefaultValue = 900,
             Options = new object[] { 0, 800, 900, 1000, 1200, 1500, 1800 },
-            PropertyWindowGroup = PropertyWindowGroup.BaseGroup, OnChangedMethod = "BottomHeightChange")]
+            PropertyWindowGroup = PropertyWindowGroup.Basic, OnChangedMethod = "BottomHeightChange")]
         public override int BottomHeight { get; set; }
 
 
@@ -50,7 +50,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         /// Bound by method name to ReverseFrontAndBack; keep the two names in sync.
         /// </summary>
         public Peldatro.Abstract.FieldButton ReverseButtonFrontAndBack { get; set; } = new Peldatro.Abstract.FieldButton()
-        { ButtonName = "前后翻转", BindMethodName = "ReverseFrontAndBack", PropertyWindowGroup = PropertyWindowGroup.BaseGroup, ButtonLabel = "前后翻转", SortNo = 15 };
+        { ButtonName = "前后翻转", BindMethodName = "ReverseFrontAndBack", PropertyWindowGroup = PropertyWindowGroup.Basic, ButtonLabel = "前后翻转", SortNo = 15 };
 
         /// <summary>
         /// Rotates by pi about world Z to swap front and back for this instance only.
@@ -103,7 +103,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         {
             get
             {
-                FireRatingType fireRatingType = FireRatingType.Undefined;
+                FireRatingType fireRatingType = FireRatingType.None;
                 var fireRating = FireRatings?.FirstOrDefault(m => m.Name == FireRatingTypeName);
                 if (fireRating != null)
                 {
