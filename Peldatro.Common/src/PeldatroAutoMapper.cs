@@ -1,4 +1,7 @@
+using System.Linq;
+using System.Reflection;
 using Mapster;
+using Rhino.Geometry;
 
 namespace Peldatro.Common
 {
@@ -8,6 +11,24 @@ namespace Peldatro.Common
     /// </summary>
     public static class PeldatroAutoMapper
     {
+        /// <summary>
+        /// Rhino geometry is handed through as it is, as Workspace does for Curve: Mapster would
+        /// build an empty curve of each concrete type (PolylineCurve, LineCurve...) instead.
+        /// </summary>
+        static PeldatroAutoMapper()
+        {
+            var passThrough = typeof(PeldatroAutoMapper).GetMethod(nameof(PassThrough), BindingFlags.NonPublic | BindingFlags.Static);
+            foreach (var type in typeof(GeometryBase).Assembly.GetTypes().Where(t => t.IsPublic && typeof(GeometryBase).IsAssignableFrom(t)))
+            {
+                passThrough.MakeGenericMethod(type).Invoke(null, null);
+            }
+        }
+
+        private static void PassThrough<TGeometry>() where TGeometry : GeometryBase
+        {
+            TypeAdapterConfig<TGeometry, TGeometry>.NewConfig().MapWith(geometry => geometry);
+        }
+
         public static TDestination MapTo<TDestination>(this object source)
         {
             return source.Adapt<TDestination>();

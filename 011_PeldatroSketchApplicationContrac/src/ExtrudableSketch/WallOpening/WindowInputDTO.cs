@@ -102,7 +102,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
 
         /// <summary>
         /// Resolves the chosen name against the cached server list; before the list is fetched, or
-        /// when the name has no match, this yields Undefined.
+        /// when the name has no match, this yields None.
         /// </summary>
         public override FireRatingType FireRating
         {

@@ -96,7 +96,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
 
 
         /// <summary>
-        /// Returns Undefined until the options have been fetched or when the name is not in the
+        /// Returns None until the options have been fetched or when the name is not in the
         /// list.
         /// </summary>
         public override FireRatingType FireRating

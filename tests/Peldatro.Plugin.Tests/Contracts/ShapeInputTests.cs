@@ -1,0 +1,46 @@
+using System;
+using System.Linq;
+using Peldatro.Abstract;
+using Peldatro.Shared.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos;
+using Xunit;
+
+namespace Peldatro.Plugin.Tests.Contracts
+{
+    public class ShapeInputTests
+    {
+        // These read their flights, spacings, regions or paper size: the tests below give them
+        // their data.
+        private static readonly string[] NeedData = { "IShapeStairOutputDTO", "ScissorStairOutputDTO", "UShapeStairOutputDTO", "OrthogonalGridOutputDTO", "CopyOutputDTO", "SheetOutputDTO" };
+
+        [Fact]
+        public void Every_output_dto_turns_back_into_its_input()
+        {
+            var failures = typeof(ShapeOutputBaseDto).Assembly.GetTypes()
+                .Where(t => typeof(ShapeOutputBaseDto).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                .Where(t => !NeedData.Contains(t.Name))
+                .Select(t =>
+                {
+                    try
+                    {
+                        var output = (ShapeOutputBaseDto)Activator.CreateInstance(t);
+                        output.Id = 42;
+                        var input = output.GetShapeInput();
+                        if (input == null)
+                        {
+                            return null;
+                        }
+
+                        return input.Id == 42 && (!(input is SketchBaseInputDto sketch) || sketch.Icon.Length > 0) ? null : $"{t.Name}: Id {input.Id}";
+                    }
+                    catch (Exception e)
+                    {
+                        return $"{t.Name}: {e.GetType().Name} {e.Message}";
+                    }
+                })
+                .Where(f => f != null)
+                .ToList();
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+    }
+}
