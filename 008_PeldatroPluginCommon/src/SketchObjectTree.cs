@@ -5,6 +5,7 @@ using System.Reflection;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Sketch.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 
 namespace Peldatro.Plugin.Common
 {
@@ -106,12 +107,12 @@ namespace Peldatro.Plugin.Common
 
             var menu = new MenuItem()
             {
-                TypeName = nameof(OrthogonalGridInputDto),
+                TypeName = nameof(OrthogonalGridInputDTO),
                 Name = "轴网",
-                Key = nameof(OrthogonalGridInputDto).Replace("Input", ""),
+                Key = nameof(OrthogonalGridInputDTO).Replace("Input", ""),
                 RelationalKeys = new List<string>()
                 {
-                    nameof(OrthogonalGridInputDto).Replace("Input", "")
+                    nameof(OrthogonalGridInputDTO).Replace("Input", "")
                 },
                 Children = new List<MenuItem>()
             };
