@@ -41,7 +41,6 @@ using Peldatro.StaticLibrary.Helper;
 using System.Windows;
 using System.Windows.Media;
 using Point3d = Rhino.Geometry.Point3d;
-using Rhino.UI.Gumball;
 using System.Windows.Controls;
 using Rhino.Display;
 

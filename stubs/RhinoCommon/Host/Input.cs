@@ -1,6 +1,6 @@
 // Stand-in for RhinoCommon's Rhino.Input and Rhino.Input.Custom (see README.md, "Stand-ins").
 // There is no user here: every Get hands back the next value that the caller of the stand-in put
-// in InputScript (a Point3d, a number, an ObjRef or a GetResult such as Option), or Cancel when
+// in InputScript (a Point3d, a number, an object of the document, an option's name or a GetResult), or Cancel when
 // none is left.
 using System;
 using System.Collections.Generic;
@@ -156,6 +156,10 @@ namespace Rhino.Input.Custom
                     break;
                 case ObjRef objRef:
                     _objects.Add(objRef);
+                    _result = GetResult.Object;
+                    break;
+                case RhinoObject rhinoObject:
+                    _objects.Add(new ObjRef(rhinoObject));
                     _result = GetResult.Object;
                     break;
                 case string option when _options.Contains(option):

@@ -1,19 +1,26 @@
 // Stand-in for RhinoCommon's Rhino.DocObjects.ObjRef (see README.md, "Stand-ins").
+using System;
 using Rhino.Geometry;
 
 namespace Rhino.DocObjects
 {
     public class ObjRef
     {
-        private readonly GeometryBase _geometry;
+        private readonly RhinoObject _object;
 
-        public ObjRef(GeometryBase geometry)
+        public ObjRef(RhinoObject rhinoObject)
         {
-            _geometry = geometry;
+            _object = rhinoObject;
         }
 
-        public Curve Curve() => _geometry as Curve;
+        public Guid ObjectId => _object.Id;
 
-        public GeometryBase Geometry() => _geometry;
+        public RhinoObject Object() => _object;
+
+        public GeometryBase Geometry() => _object.Geometry;
+
+        public Curve Curve() => _object.Geometry as Curve;
+
+        public Brep Brep() => _object.Geometry as Brep;
     }
 }

@@ -1,0 +1,383 @@
+// Stand-in for RhinoCommon's display side (Rhino.Display: views, viewports, the display pipeline
+// and conduits), which Rhino3dm does not hold (see README.md, "Stand-ins"). Nothing is drawn on a
+// screen: a viewport keeps its camera in Rhino3dm's ViewportInfo, the pipeline's draw calls are
+// counted, and a redraw runs the bounding box handlers and the enabled conduits as the host does.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+
+namespace Rhino.Display
+{
+    public class RhinoViewport
+    {
+        private readonly ViewportInfo _info = new ViewportInfo();
+        private ConstructionPlane _constructionPlane = new ConstructionPlane { Plane = Plane.WorldXY };
+
+        internal RhinoViewport(string name, DefinedViewportProjection projection, Rectangle bounds)
+        {
+            Name = name;
+            Bounds = bounds;
+            _info.SetScreenPort(bounds, 0, 1);
+            if (projection == DefinedViewportProjection.Perspective)
+            {
+                _info.ChangeToPerspectiveProjection(50, true, 35);
+                _info.SetCameraLocation(new Point3d(-100, -100, 100));
+                _info.SetCameraDirection(new Vector3d(1, 1, -1));
+            }
+            else
+            {
+                _info.ChangeToParallelProjection(true);
+                _info.SetCameraLocation(new Point3d(0, 0, 100));
+                _info.SetCameraDirection(-Vector3d.ZAxis);
+                _info.SetCameraUp(Vector3d.YAxis);
+            }
+
+            _info.SetFrustumNearFar(0.1, 1000);
+        }
+
+        public Guid Id { get; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public Rectangle Bounds { get; }
+
+        public Vector3d CameraDirection => _info.CameraDirection;
+
+        public Point3d CameraLocation => _info.CameraLocation;
+
+        public bool IsPerspectiveProjection => _info.IsPerspectiveProjection;
+
+        public bool IsParallelProjection => _info.IsParallelProjection;
+
+        public DisplayModeDescription DisplayMode { get; set; } = DisplayModeDescription.GetDisplayMode(DisplayModeDescription.WireframeId);
+
+        public ConstructionPlane ConstructionPlane() => _constructionPlane;
+
+        public void SetConstructionPlane(ConstructionPlane cplane) => _constructionPlane = cplane;
+
+        public void SetConstructionPlane(Plane plane) => _constructionPlane = new ConstructionPlane { Plane = plane };
+
+        public Rectangle GetScreenPort(out int portLeft, out int portRight, out int portBottom, out int portTop, out int portNear, out int portFar)
+        {
+            var port = _info.GetScreenPort(out portNear, out portFar);
+            portLeft = port.Left;
+            portRight = port.Right;
+            portTop = port.Top;
+            portBottom = port.Bottom;
+            return port;
+        }
+
+        public Transform GetTransform(CoordinateSystem sourceSystem, CoordinateSystem destinationSystem) => _info.GetXform(sourceSystem, destinationSystem);
+
+        public Point2d WorldToClient(Point3d worldPoint)
+        {
+            var screen = worldPoint;
+            screen.Transform(GetTransform(CoordinateSystem.World, CoordinateSystem.Screen));
+            return new Point2d(screen.X, screen.Y);
+        }
+
+        public Line ClientToWorld(System.Drawing.Point clientPoint) => _info.GetFrustumLine(clientPoint);
+
+        public bool SetCameraTarget(Point3d targetLocation, bool updateCameraLocation)
+        {
+            if (updateCameraLocation)
+            {
+                _info.SetCameraLocation(targetLocation - _info.CameraDirection);
+            }
+            else
+            {
+                _info.SetCameraDirection(targetLocation - _info.CameraLocation);
+            }
+
+            return true;
+        }
+
+        public bool ZoomBoundingBox(BoundingBox box) => box.IsValid && _info.Extents(_info.FrustumWidth > 0 ? Math.Atan(1) : 0.5, box);
+
+        public bool ZoomExtents()
+        {
+            var box = BoundingBox.Empty;
+            foreach (var obj in RhinoDoc.ActiveDoc.Objects)
+            {
+                box.Union(obj.Geometry.GetBoundingBox(true));
+            }
+
+            return ZoomBoundingBox(box);
+        }
+    }
+
+    public class RhinoView
+    {
+        private readonly RhinoDoc _doc;
+
+        internal RhinoView(RhinoDoc doc, string title, DefinedViewportProjection projection, Rectangle position, bool floating)
+        {
+            _doc = doc;
+            ActiveViewport = new RhinoViewport(title, projection, new Rectangle(0, 0, position.Width, position.Height));
+            ScreenRectangle = position;
+            Floating = floating;
+        }
+
+        public RhinoViewport ActiveViewport { get; }
+
+        public RhinoViewport MainViewport => ActiveViewport;
+
+        public Guid ActiveViewportID => ActiveViewport.Id;
+
+        public RhinoDoc Document => _doc;
+
+        public bool Floating { get; }
+
+        public Rectangle ScreenRectangle { get; private set; }
+
+        public Rectangle ClientRectangle => new Rectangle(0, 0, ScreenRectangle.Width, ScreenRectangle.Height);
+
+        public Size Size
+        {
+            get => ScreenRectangle.Size;
+            set => ScreenRectangle = new Rectangle(ScreenRectangle.Location, value);
+        }
+
+        public int RedrawCount { get; private set; }
+
+        /// <summary>
+        /// Runs the bounding box handlers and the enabled conduits on a pipeline of this view.
+        /// </summary>
+        public void Redraw()
+        {
+            RedrawCount++;
+            var pipeline = new DisplayPipeline(ActiveViewport);
+            DisplayPipeline.RaiseCalculateBoundingBox(pipeline);
+            DisplayConduit.DrawAll(pipeline);
+        }
+
+        public bool Close()
+        {
+            _doc.Views.Remove(this);
+            Destroy?.Invoke(null, new ViewEventArgs(this));
+            return true;
+        }
+
+        public static event EventHandler<ViewEventArgs> Destroy;
+    }
+
+    public class ViewEventArgs : EventArgs
+    {
+        internal ViewEventArgs(RhinoView view)
+        {
+            View = view;
+        }
+
+        public RhinoView View { get; }
+    }
+
+    public class DisplayModeDescription
+    {
+        private static readonly List<DisplayModeDescription> _modes = new List<DisplayModeDescription>
+        {
+            new DisplayModeDescription(new Guid("1fc9b2c4-4a0a-4d2a-8fb1-4b5b1f0b0a01"), "Wireframe"),
+            new DisplayModeDescription(new Guid("1fc9b2c4-4a0a-4d2a-8fb1-4b5b1f0b0a02"), "Shaded"),
+            new DisplayModeDescription(new Guid("1fc9b2c4-4a0a-4d2a-8fb1-4b5b1f0b0a03"), "Rendered")
+        };
+
+        private DisplayModeDescription(Guid id, string englishName)
+        {
+            Id = id;
+            EnglishName = englishName;
+        }
+
+        public Guid Id { get; }
+
+        public string EnglishName { get; }
+
+        public DisplayPipelineAttributes DisplayAttributes { get; } = new DisplayPipelineAttributes();
+
+        public static Guid WireframeId => _modes[0].Id;
+
+        public static Guid ShadedId => _modes[1].Id;
+
+        public static Guid RenderedId => _modes[2].Id;
+
+        public static DisplayModeDescription GetDisplayMode(Guid id) => _modes.FirstOrDefault(m => m.Id == id);
+
+        public static bool UpdateDisplayMode(DisplayModeDescription displayMode) => _modes.Contains(displayMode);
+    }
+
+    public class DisplayPipelineAttributes
+    {
+        public bool ShowCurves { get; set; } = true;
+
+        public bool ShowSurfaceEdges { get; set; } = true;
+
+        public bool ShowIsoCurves { get; set; } = true;
+
+        public Color ObjectColor { get; set; }
+    }
+
+    public class DisplayBitmap : IDisposable
+    {
+        private DisplayBitmap(Bitmap bitmap)
+        {
+            Bitmap = bitmap;
+        }
+
+        public Bitmap Bitmap { get; }
+
+        public Size Size => Bitmap.Size;
+
+        public static DisplayBitmap Load(string path) => new DisplayBitmap(new Bitmap(path));
+
+        public void Dispose() => Bitmap.Dispose();
+    }
+
+    public class CalculateBoundingBoxEventArgs : DrawEventArgs
+    {
+        internal CalculateBoundingBoxEventArgs(DisplayPipeline pipeline) : base(pipeline)
+        {
+        }
+
+        public BoundingBox BoundingBox { get; private set; } = BoundingBox.Empty;
+
+        public void IncludeBoundingBox(BoundingBox box) => BoundingBox = BoundingBox.Union(BoundingBox, box);
+    }
+
+    public class DrawEventArgs : EventArgs
+    {
+        internal DrawEventArgs(DisplayPipeline pipeline)
+        {
+            Display = pipeline;
+        }
+
+        public DisplayPipeline Display { get; }
+
+        public RhinoViewport Viewport => Display.Viewport;
+
+        public RhinoDoc RhinoDoc => RhinoDoc.ActiveDoc;
+    }
+
+    /// <summary>
+    /// The drawing surface of a viewport; each draw call is counted, nothing is shown.
+    /// </summary>
+    public class DisplayPipeline
+    {
+        internal DisplayPipeline(RhinoViewport viewport)
+        {
+            Viewport = viewport;
+        }
+
+        public RhinoViewport Viewport { get; }
+
+        public int DrawCount { get; private set; }
+
+        public static event EventHandler<CalculateBoundingBoxEventArgs> CalculateBoundingBox;
+
+        internal static void RaiseCalculateBoundingBox(DisplayPipeline pipeline) => CalculateBoundingBox?.Invoke(null, new CalculateBoundingBoxEventArgs(pipeline));
+
+        public void Close()
+        {
+        }
+
+        public void DrawCurve(Curve curve, Color color) => DrawCount++;
+
+        public void DrawCurve(Curve curve, Color color, int thickness) => DrawCount++;
+
+        public void DrawLine(Line line, Color color) => DrawCount++;
+
+        public void DrawLine(Line line, Color color, int thickness) => DrawCount++;
+
+        public void DrawPolyline(IEnumerable<Point3d> polyline, Color color, int thickness) => DrawCount++;
+
+        public void DrawDottedPolyline(IEnumerable<Point3d> points, Color color, bool close) => DrawCount++;
+
+        public void DrawArrow(Line line, Color color) => DrawCount++;
+
+        public void DrawArrow(Line line, Color color, double screenSize, double relativeSize) => DrawCount++;
+
+        public void DrawBrepWires(Brep brep, Color color) => DrawCount++;
+
+        public void DrawBrepWires(Brep brep, Color color, int wireDensity) => DrawCount++;
+
+        public void DrawHatch(Hatch hatch, Color hatchColor, Color boundaryColor) => DrawCount++;
+
+        public void DrawPoint(Point3d point, Color color) => DrawCount++;
+
+        public void DrawBitmap(DisplayBitmap bitmap, int left, int top) => DrawCount++;
+
+        public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface) => DrawCount++;
+
+        public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface, bool bold, bool italic) => DrawCount++;
+
+        public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface, bool bold, bool italic, TextHorizontalAlignment horizontalAlignment, TextVerticalAlignment verticalAlignment) => DrawCount++;
+
+        public void Draw3dText(Text3d text, Color color) => DrawCount++;
+
+        public void Draw2dText(string text, Color color, Point2d screenCoordinate, bool middleJustified) => DrawCount++;
+    }
+
+    public class Text3d : IDisposable
+    {
+        public Text3d(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; set; }
+
+        public Plane TextPlane { get; set; } = Plane.WorldXY;
+
+        public double Height { get; set; } = 1;
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public abstract class DisplayConduit
+    {
+        private static readonly List<DisplayConduit> _enabled = new List<DisplayConduit>();
+
+        public bool Enabled
+        {
+            get => _enabled.Contains(this);
+            set
+            {
+                _enabled.Remove(this);
+                if (value)
+                {
+                    _enabled.Add(this);
+                }
+            }
+        }
+
+        internal static void DrawAll(DisplayPipeline pipeline)
+        {
+            foreach (var conduit in _enabled.ToList())
+            {
+                var e = new DrawEventArgs(pipeline);
+                conduit.PreDrawObjects(e);
+                conduit.PostDrawObjects(e);
+                conduit.DrawForeground(e);
+                conduit.DrawOverlay(e);
+            }
+        }
+
+        protected virtual void PreDrawObjects(DrawEventArgs e)
+        {
+        }
+
+        protected virtual void PostDrawObjects(DrawEventArgs e)
+        {
+        }
+
+        protected virtual void DrawForeground(DrawEventArgs e)
+        {
+        }
+
+        protected virtual void DrawOverlay(DrawEventArgs e)
+        {
+        }
+    }
+}
