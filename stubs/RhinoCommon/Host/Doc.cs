@@ -391,6 +391,12 @@ namespace Rhino.DocObjects.Tables
             return index;
         }
 
+        internal string PathOf(Layer layer)
+        {
+            var parent = Live.FirstOrDefault(l => l.Id == layer.ParentLayerId && layer.ParentLayerId != Guid.Empty);
+            return parent == null ? layer.Name : PathOf(parent) + "::" + layer.Name;
+        }
+
         internal Layer[] Children(Layer layer)
         {
             return Live.Where(l => l.ParentLayerId == layer.Id && layer.Id != Guid.Empty).ToArray();
