@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Peldatro.Project.Application.Contracts.Dtos;
+
+namespace Peldatro.Plugin.UI.ViewModel
+{
+    /// <summary>
+    /// A typical floor of the navigation panel's floor list.
+    /// </summary>
+    public class FloorData
+    {
+        public long Id { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>
+        /// The height of its floor level.
+        /// </summary>
+        public double Elevation { get; set; }
+
+        /// <summary>
+        /// The floor-to-floor height.
+        /// </summary>
+        public int Height { get; set; }
+
+        /// <summary>
+        /// How many storeys this typical floor stands for.
+        /// </summary>
+        public int NumberOfFloor { get; set; } = 1;
+
+        /// <summary>
+        /// Whether its architecture is shown.
+        /// </summary>
+        public bool IsAcShow { get; set; }
+
+        /// <summary>
+        /// Whether its structure is shown.
+        /// </summary>
+        public bool IsStShow { get; set; }
+
+        /// <summary>
+        /// The storeys it stands for, lowest first.
+        /// </summary>
+        public List<PhysicalFloorsDto> PhysicalFloors { get; set; } = new List<PhysicalFloorsDto>();
+    }
+}
