@@ -158,7 +158,18 @@ namespace Rhino.PlugIns
         /// </summary>
         protected virtual void CreateCommands()
         {
-            foreach (var type in GetType().Assembly.GetTypes().Where(t => t.IsPublic && !t.IsAbstract && typeof(Command).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null))
+            Type[] types;
+            try
+            {
+                types = GetType().Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // Types whose base can't be loaded (WPF where there is none) are left out.
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+
+            foreach (var type in types.Where(IsCommand))
             {
                 try
                 {
@@ -168,6 +179,18 @@ namespace Rhino.PlugIns
                 {
                     RhinoApp.WriteLine($"Unable to create command {type.FullName}: {e.InnerException?.Message}");
                 }
+            }
+        }
+
+        private static bool IsCommand(Type type)
+        {
+            try
+            {
+                return type.IsPublic && !type.IsAbstract && typeof(Command).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
             }
         }
 

@@ -16,8 +16,8 @@ namespace Peldatro.Plugin.Tests.Contracts
         [Fact]
         public void Every_output_dto_turns_back_into_its_input()
         {
-            var failures = typeof(ShapeOutputBaseDto).Assembly.GetTypes()
-                .Where(t => typeof(ShapeOutputBaseDto).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+            var failures = LoadableTypes()
+                .Where(IsOutputDto)
                 .Where(t => !NeedData.Contains(t.Name))
                 .Select(t =>
                 {
@@ -41,6 +41,31 @@ namespace Peldatro.Plugin.Tests.Contracts
                 .Where(f => f != null)
                 .ToList();
             Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+
+        private static bool IsOutputDto(Type type)
+        {
+            try
+            {
+                return typeof(ShapeOutputBaseDto).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+        }
+
+        // The screens' types need WPF, which Mono lacks.
+        private static Type[] LoadableTypes()
+        {
+            try
+            {
+                return typeof(ShapeOutputBaseDto).Assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null).ToArray();
+            }
         }
     }
 }
