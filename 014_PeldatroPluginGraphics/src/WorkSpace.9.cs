@@ -1,16 +1,12 @@
 using Peldatro.Abstract;
 using Peldatro.Common;
 using Peldatro.Geometry;
-using Peldatro.Geometry.Extension;
-using Peldatro.Plugin.Abstract;
 using Peldatro.Plugin.Common;
-using Peldatro.Plugin.Graphics.Extension;
 using Peldatro.Plugin.UI;
 using Peldatro.Plugin.UI.UserControls;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
-using Peldatro.Sketch.Application.Contracts.Dtos.Railing;
 using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
 using Peldatro.Solid.Application.Contracts.Dtos.LinearComponent;
 using Newtonsoft.Json;

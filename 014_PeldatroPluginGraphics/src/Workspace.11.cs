@@ -8,9 +8,6 @@ using System.Windows.Forms;
 
 using Peldatro.Abstract;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Common.Enums;
-using Peldatro.Plugin.Graphics.Parsers;
-using Peldatro.Plugin.UI.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.UI.UserControls;
 

@@ -1,20 +1,14 @@
+using Peldatro.Documentation.Application.Contracts.DTOs;
 using Peldatro.Abstract;
-using Peldatro.Abstract.ClientServerContracts;
-using Peldatro.Abstract.ClientServerContracts.Door;
-using Peldatro.Abstract.ClientServerContracts.Solid;
 using Peldatro.Abstract.Enum;
-using Peldatro.Common.BGetAdd;
 using Peldatro.Common.Json;
-using Peldatro.Documentation.Application.Contracts.Dtos;
 using Peldatro.Infra.Core;
 using Peldatro.Plugin.Common;
-using Peldatro.Plugin.Common.TwoDGraphics;
 using Peldatro.Plugin.UI;
 using Peldatro.Plugin.UI.UserControls;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room;
-using Peldatro.Sketch.Application.Contracts.Dtos.Section.DistributedMass;
 using Peldatro.Sketch.UI.UserControls;
 using Peldatro.Sketch.UI;
 using Peldatro.Solid.Application.Contracts.Dtos;
@@ -38,11 +32,9 @@ using static Rhino.Display.DisplayPipeline;
 using static System.Math;
 using System.Runtime.InteropServices;
 using Peldatro.Common;
-using Peldatro.Plugin.Graphics.Io;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
 using Peldatro.Plugin.Graphics.Services;
 using Peldatro.Plugin.Graphics.Views;
-using Peldatro.Abstract.ClientServerContracts.Sketch;
 using Newtonsoft.Json;
 
 namespace Peldatro.Plugin.Graphics

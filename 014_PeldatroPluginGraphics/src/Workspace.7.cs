@@ -1,18 +1,9 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Plugin.Common.Constants;
-using Peldatro.Plugin.Common.Enum;
-using Peldatro.Plugin.Common.Extensions;
-using Peldatro.Plugin.Common.Toolkits;
-using Peldatro.Plugin.Graphics.Enums;
-using Peldatro.Plugin.Graphics.Samples;
 using Peldatro.Plugin.Graphics.Services;
-using Peldatro.Plugin.UI.Middleware;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos;
-using Peldatro.Sketch.Shared.Models;
 using Peldatro.Sketch.UI;
-using Peldatro.Solid.Shared.Models;
 using Mapster;
 using Microsoft.AspNetCore.SignalR.Client;
 using Rhino;
@@ -28,7 +19,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using CommandMode = Peldatro.Plugin.Common.Enum.CommandMode;
 using Point = System.Drawing.Point;
 using System.Reflection;
 using Peldatro.Common;
@@ -36,15 +26,10 @@ using Newtonsoft.Json;
 using Serilog;
 using System.Linq.Expressions;
 using System.Net.WebSockets;
-using Peldatro.Sketch.Application.Contracts.DTOs;
 using Peldatro.Shared.Events;
 using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
-using Peldatro.Common.PlanningDesigns;
-using Peldatro.Common.PlanningDesigns.SubFuncs.Sheets;
 using Peldatro.Documentation.Application.Contracts.DTOs;
-using Peldatro.Sketch.Application.Contracts.Dtos.Devices;
 
-using Zoning = Peldatro.Zoning.Application.Contracts.Dtos;
 using Sketch = Peldatro.Sketch.Application.Contracts.Dtos;
 
 namespace Peldatro.Plugin.Graphics

@@ -1,7 +1,6 @@
 using Rhino;
 using Rhino.Commands;
 using Rhino.UI;
-using Peldatro.Abstract.Interfaces;
 using Peldatro.Plugin.UI;
 
 namespace Peldatro.Plugin.Graphics.Commands;

@@ -1,8 +1,6 @@
 using Peldatro.Abstract.Enum;
 using Peldatro.Geometry;
-using Peldatro.Geometry.Converters;
 using Peldatro.Geometry.Material;
-using Peldatro.Plugin.Abstract;
 using Peldatro.Plugin.Common;
 using Peldatro.Plugin.Graphics.Properties;
 using Peldatro.Sketch.Application.Contracts.Dtos;
