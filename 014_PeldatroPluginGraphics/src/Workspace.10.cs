@@ -233,8 +233,8 @@ namespace Peldatro.Plugin.Graphics
                 defaultLayer.LinetypeIndex = segment.Linetype != null ? GetLinetypeIndex(segment.Linetype.Name, segment.Scale) :
                     RhinoDoc.Linetypes.FirstOrDefault(x => x.Name == "Continuous")?.Index ?? -1;
                 defaultLayer.PlotColor = segment.IsBackgroundColor ?
-                    ApplicationSettings.AppearanceSettings.ViewportBackgroundColor : segment.PlotColor;
-                defaultLayer.Color = segment.IsBackgroundColor ? ApplicationSettings.AppearanceSettings.ViewportBackgroundColor : segment.Color;
+                    Rhino.ApplicationSettings.AppearanceSettings.ViewportBackgroundColor : segment.PlotColor;
+                defaultLayer.Color = segment.IsBackgroundColor ? Rhino.ApplicationSettings.AppearanceSettings.ViewportBackgroundColor : segment.Color;
                 defaultLayer.PlotWeight = segment.PlotWeight;
 
                 // With viewport names given, every view not listed hides the layer, and listed

@@ -30,6 +30,7 @@ using System.Net.WebSockets;
 using System.Windows;
 using static Rhino.Display.DisplayPipeline;
 using static System.Math;
+using Log = Serilog.Log;
 using System.Runtime.InteropServices;
 using Peldatro.Common;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;

@@ -68,6 +68,8 @@ public class HorizontalCameraObject : CameraObjectBase
     /// <summary>
     ///     更新预览几何（style）
     /// </summary>
+    public override void Build(IShapeInput shapeInput) => Build(shapeInput, null, null);
+
     public void Build(IShapeInput shapeInput, string propertyName = null, object historyValue = null)
     {
         var inputDto = shapeInput as HorizontalCameraInputDTO;

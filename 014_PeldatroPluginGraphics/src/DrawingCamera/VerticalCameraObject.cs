@@ -79,6 +79,8 @@ public class VerticalCameraObject : CameraObjectBase
     /// <summary>
     ///     更新预览几何（style）
     /// </summary>
+    public override void Build(IShapeInput shapeInput) => Build(shapeInput, null, null);
+
     public void Build(IShapeInput shapeInput, string propertyName = null, object historyValue = null)
     {
         var inputDto = shapeInput as VerticalCameraInputDTO;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Peldatro.Geometry;
 using Rhino.Geometry;
 
 namespace Peldatro.Plugin.Graphics.Extensions;

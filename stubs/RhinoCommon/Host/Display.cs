@@ -208,6 +208,21 @@ namespace Rhino.Display
 
     public class DisplayPipelineAttributes
     {
+        public enum FrameBufferFillMode
+        {
+            DefaultColor = 1,
+            SolidColor = 2,
+            Gradient2Color = 3,
+            Gradient4Color = 4,
+            Bitmap = 5,
+            Renderer = 6,
+            Transparent = 7
+        }
+
+        public FrameBufferFillMode FillMode { get; set; } = FrameBufferFillMode.DefaultColor;
+
+        public bool LockedObjectsDrawBehindOthers { get; set; }
+
         public bool ShowCurves { get; set; } = true;
 
         public bool ShowSurfaceEdges { get; set; } = true;

@@ -243,7 +243,13 @@ namespace Rhino.DocObjects.Tables
             return objectIds.ToList().Count(id => Delete(id, quiet));
         }
 
+        public bool Delete(RhinoObject obj) => Delete(obj, true, false);
+
         public bool Lock(Guid objectId, bool ignoreLayerMode) => SetLock(objectId, true);
+
+        public bool Lock(RhinoObject obj, bool ignoreLayerMode) => obj != null && SetLock(obj.Id, true);
+
+        public bool Unlock(RhinoObject obj, bool ignoreLayerMode) => obj != null && SetLock(obj.Id, false);
 
         public bool Unlock(Guid objectId, bool ignoreLayerMode) => SetLock(objectId, false);
 
@@ -488,6 +494,8 @@ namespace Rhino.DocObjects.Tables
 
         public bool Delete(int groupIndex) => _members.Remove(groupIndex);
 
+        public bool Delete(Group group) => group != null && Delete(group.Index);
+
         public Group FindName(string groupName)
         {
             var group = _file.AllGroups.FindName(groupName);
@@ -548,6 +556,8 @@ namespace Rhino.DocObjects.Tables
 
         public InstanceDefinition Find(string instanceDefinitionName) => _definitions.FirstOrDefault(d => !d.IsDeleted && d.Name == instanceDefinitionName);
 
+        public bool Delete(InstanceDefinition idef) => idef != null && Delete(idef.Index, true, true);
+
         public bool Delete(int idefIndex, bool deleteReferences, bool quiet)
         {
             var definition = this[idefIndex];
@@ -561,7 +571,7 @@ namespace Rhino.DocObjects.Tables
         }
     }
 
-    public class LinetypeTable
+    public class LinetypeTable : IEnumerable<Linetype>
     {
         private readonly List<Linetype> _linetypes = new List<Linetype>();
 
@@ -578,6 +588,10 @@ namespace Rhino.DocObjects.Tables
         }
 
         public Linetype FindName(string name) => _linetypes.FirstOrDefault(l => l.Name == name);
+
+        public IEnumerator<Linetype> GetEnumerator() => _linetypes.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class MaterialTable

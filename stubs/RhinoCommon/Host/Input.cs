@@ -188,9 +188,13 @@ namespace Rhino.Input.Custom
         }
     }
 
-    public class GetPointDrawEventArgs : EventArgs
+    /// <summary>
+    /// The cursor's point while a point is being picked, with the active view's pipeline to draw
+    /// the preview on.
+    /// </summary>
+    public class GetPointDrawEventArgs : Display.DrawEventArgs
     {
-        internal GetPointDrawEventArgs(GetPoint source, Point3d currentPoint)
+        internal GetPointDrawEventArgs(GetPoint source, Point3d currentPoint) : base(new Display.DisplayPipeline(RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport))
         {
             Source = source;
             CurrentPoint = currentPoint;

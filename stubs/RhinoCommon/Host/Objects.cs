@@ -8,23 +8,6 @@ using Rhino.Geometry;
 
 namespace Rhino.DocObjects
 {
-    public enum ObjectType : uint
-    {
-        None = 0,
-        Point = 1,
-        Curve = 4,
-        Surface = 8,
-        Brep = 0x10,
-        Mesh = 0x20,
-        Annotation = 0x200,
-        InstanceReference = 0x1000,
-        TextDot = 0x2000,
-        Grip = 0x4000,
-        Hatch = 0x10000,
-        Extrusion = 0x40000000,
-        AnyObject = 0xFFFFFFFF
-    }
-
     /// <summary>
     /// An object of the document: its geometry, attributes and state.
     /// </summary>
