@@ -231,10 +231,11 @@ namespace Rhino.Geometry
                     merged[0].Flip();
                 }
 
-                brep.Faces.RemoveAt(Math.Max(faceIndex0, faceIndex1));
-                brep.Faces.RemoveAt(Math.Min(faceIndex0, faceIndex1));
-                brep.Append(merged[0]);
-                brep.Compact();
+                // The merged face takes the lower index; the faces above the higher one move down.
+                var low = Math.Min(faceIndex0, faceIndex1);
+                var high = Math.Max(faceIndex0, faceIndex1);
+                var faces = Enumerable.Range(0, brep.Faces.Count).Where(i => i != high).Select(i => i == low ? merged[0] : brep.Faces[i].DuplicateFace(false)).ToList();
+                Replace(brep, faces);
                 return true;
             }
 
@@ -272,8 +273,8 @@ namespace Rhino.Geometry
                     return null;
                 }
 
-                var pieces = Polygons.Shadow(new[] { face.DuplicateFace(false) }, plane);
-                var regions = Polygons.Regions(pieces).Select(r => new PathsD(r)).ToList();
+                var shadow = Polygons.Shadow(new[] { face.DuplicateFace(false) }, plane);
+                var regions = Polygons.Regions(shadow).Select(r => new PathsD(r)).ToList();
                 foreach (var curve in curves)
                 {
                     var points = Polygons.ToPath(curve, plane);
@@ -283,25 +284,32 @@ namespace Rhino.Geometry
                     }
                 }
 
+                // The first piece takes the face's index; the others come after the last face.
+                var pieces = regions.SelectMany(r => Polygons.ToBreps(r, plane)).ToList();
                 var result = new Brep();
                 for (var i = 0; i < face.Brep.Faces.Count; i++)
                 {
-                    if (i != face.FaceIndex)
-                    {
-                        result.Append(face.Brep.Faces[i].DuplicateFace(false));
-                    }
+                    result.Append(i == face.FaceIndex && pieces.Count > 0 ? pieces[0] : face.Brep.Faces[i].DuplicateFace(false));
                 }
 
-                foreach (var region in regions)
+                foreach (var piece in pieces.Skip(1))
                 {
-                    foreach (var piece in Polygons.ToBreps(region, plane))
-                    {
-                        result.Append(piece);
-                    }
+                    result.Append(piece);
                 }
 
                 return result;
             }
+        }
+
+        private static void Replace(Brep brep, List<Brep> faces)
+        {
+            while (brep.Faces.Count > 0)
+            {
+                brep.Faces.RemoveAt(brep.Faces.Count - 1);
+            }
+
+            brep.Compact();
+            faces.ForEach(brep.Append);
         }
 
         /// <summary>
