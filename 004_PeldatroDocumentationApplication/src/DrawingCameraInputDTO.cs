@@ -11,7 +11,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
     /// 相机基类
     /// </summary>
     [Serializable]
-    public abstract class DrawingCameraInputDTO : IInputDto, IShapeInput
+    public abstract class DrawingCameraInputDTO : IInputDto, IShapeInput, IPropertyWindow
     {
         /// <summary>
         /// Base input for cameras in the property window. Subclasses fix ObjectType, DisplayName

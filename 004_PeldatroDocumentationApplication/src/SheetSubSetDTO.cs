@@ -228,7 +228,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
     /// <summary>
     /// 图纸集详细信息
     /// </summary>
-    public class SheetSubSetInputDTO : IInputDto, IShapeInput
+    public class SheetSubSetInputDTO : IInputDto, IShapeInput, IPropertyWindow
 
     {
         /// <summary>

@@ -750,7 +750,7 @@ namespace Peldatro.Plugin.Sketch
                         }
                     });
                     break;
-                case PeldatroObjectType.Window:
+                case PeldatroObjectType.WindowInputDTO:
                     WindowInputDTO window = wallOpeningInput as WindowInputDTO;
                     try
                     {

@@ -17,7 +17,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
     /// walks all public properties.
     /// </summary>
     [Serializable]
-    public abstract class SketchBaseInputDto : IInputDto, IShapeInput
+    public abstract class SketchBaseInputDto : IInputDto, IShapeInput, IPropertyWindow
     {
         public abstract PeldatroObjectType ObjectType { get; }
         public long Id { get; set; }

@@ -14,6 +14,11 @@ namespace Peldatro.Geometry
     [Serializable]
     public class Segment
     {
+        /// <summary>
+        /// Identifies the segment across versions of its shape's output.
+        /// </summary>
+        public long Id { get; set; }
+
         public Rhino.Geometry.GeometryBase Geometry { get; set; }
         public PeldatroText PeldatroText { get; set; }
 

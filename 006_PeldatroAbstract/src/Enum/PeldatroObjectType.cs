@@ -239,6 +239,60 @@ namespace Peldatro.Abstract.Enum
 
         /*面积分区*/
         TypicalFloor = 186, //标准层
-        BUnit = 187 //楼栋单元
+        BUnit = 187, //楼栋单元
+
+        /// <summary>
+        /// The kinds the contracts and plug-in parts name that had no member here. Each is its own
+        /// member (a render object's command name is its input's kind name).
+        /// </summary>
+        PublicArea = 188,
+        梁 = 189,
+        板 = 190,
+        圆桌 = 191,
+        方桌 = 192,
+        方茶几 = 193,
+        方沙发 = 194,
+        电视柜 = 195,
+        冰箱 = 196,
+        椅子 = 197,
+        衣柜 = 198,
+        床头柜 = 199,
+        L型桌 = 200,
+        座便器 = 201,
+        蹲便器 = 202,
+        小便器 = 203,
+        洗衣机 = 204,
+        盥洗台 = 205,
+        角窗 = 206,
+        门联窗 = 207,
+        面层 = 208,
+        源本框 = 209,
+        副本框 = 210,
+        电梯层站 = 211,
+        电梯实例 = 212,
+        WindowInputDTO = 213,
+        SingleDoorOpening = 214,
+        SideDoorOpening = 215,
+        SlideDoorOpening = 216,
+        DoubleUnequalDoorOpening = 217,
+        LouversWindowInputDTO = 218,
+        Railling = 219,
+        AccessorySlabInputDTO = 220,
+        StructFlightInput = 221,
+        StairParamDTO = 222,
+        SheetVerticalSection = 223,
+        LANDSCAPINGSPRINKSHONDRAINAGE = 224,
+        LANDSCAPINGMATERIALSMANAGEMENT = 225,
+        LANDSCAPINGDRAINAGE = 226,
+        LANDSCAPINGHYDRANT = 227,
+        LANDSCAPINGSINGLEPOINTRRAINPIPE = 228,
+        LANDSCAPINGUNDERGROUNDCABLEWIREDOWELCHANNEL = 229,
+        ALIGNAREALIVINGSPACE = 230,
+        Column = 231,
+        Brep = 232,
+        Sketch = 233,
+        Solid = 234,
+        StructureCut = 235,
+        Documentation = 236
     }
 }

@@ -7,7 +7,7 @@ namespace Peldatro.Zoning.Application.Contracts.DTOs
     /// <summary>
     /// Shared base of the panel views: the code name field, the icon and fixed display flags.
     /// </summary>
-    public abstract class ZoneBaseInput : IInputDto, IShapeInput
+    public abstract class ZoneBaseInput : IInputDto, IShapeInput, IPropertyWindow
     {
         public long Id { get; set; }
 

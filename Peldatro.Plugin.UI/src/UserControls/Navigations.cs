@@ -6,6 +6,7 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Plugin.Common;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Zoning.Application.Contracts.DTOs;
@@ -49,7 +50,10 @@ namespace Peldatro.Plugin.UI.UserControls
             OnSwitchingFloor?.Invoke(floor);
         }
 
-        public List<Node> SketchNodes { get; set; } = new List<Node>();
+        /// <summary>
+        /// The sketch tab's tree of object kinds (SketchObjectTree's menu items).
+        /// </summary>
+        public List<MenuItem> SketchNodes { get; set; } = new List<MenuItem>();
 
         public List<Node> SolidTypeNodes { get; set; } = new List<Node>();
 

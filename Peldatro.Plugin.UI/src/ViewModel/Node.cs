@@ -3,13 +3,11 @@ using System.Collections.Generic;
 namespace Peldatro.Plugin.UI.ViewModel
 {
     /// <summary>
-    /// A node of the navigation panel's sketch and solid trees: a kind of object that can be shown
-    /// or hidden, with the kinds under it.
+    /// A node of the navigation panel's solid tree: a kind of object that can be shown or hidden,
+    /// simply or in detail, with the kinds under it.
     /// </summary>
     public class Node
     {
-        public string Key { get; set; }
-
         public string NodeName { get; set; }
 
         public string EnglishName { get; set; }

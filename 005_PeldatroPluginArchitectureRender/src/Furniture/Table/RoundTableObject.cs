@@ -29,7 +29,7 @@ public class RoundTableObject : FurnitureBaseObject
         new RoundTableInputDto();
 
     public override string EnglishName =>
-        Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.RoundTable);
+        Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.圆桌);
 
     #endregion
 

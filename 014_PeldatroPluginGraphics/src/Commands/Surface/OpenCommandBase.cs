@@ -88,18 +88,18 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             // If the point lies outside the diagonal wedges on both sides, it is tested against
             // the Y axis, and RIGHT is the fallback.
             if (angle > Math.PI - angleX)
-                return OpenDirection.LEFT;
+                return OpenDirection.Leftward;
             else if (angle < angleX)
-                return OpenDirection.RIGHT;
+                return OpenDirection.Rightward;
             else
             {
                 angle = Vector3d.VectorAngle(v1, cp.YAxis);//y轴的夹角
                 if (angle > Math.PI * 0.5 + angleX)
-                    return OpenDirection.UP;
+                    return OpenDirection.Upward;
                 else if (angle < Math.PI * 0.5 - angleX)
-                    return OpenDirection.DOWN;
+                    return OpenDirection.Bottomward;
                 else
-                    return OpenDirection.RIGHT;
+                    return OpenDirection.Rightward;
             }
         }
     }

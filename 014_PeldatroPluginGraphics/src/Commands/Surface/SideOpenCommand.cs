@@ -195,7 +195,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 int resultIndex = -1;
                 switch (openDir)
                 {
-                    case OpenDirection.Up:
+                    case OpenDirection.Upward:
                         resultIndex = brepEdgesIndex.FirstOrDefault(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
@@ -211,7 +211,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                             return false;
                         });
                         break;
-                    case OpenDirection.Down:
+                    case OpenDirection.Bottomward:
                         resultIndex = brepEdgesIndex.FirstOrDefault(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
@@ -224,7 +224,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                             return false;
                         });
                         break;
-                    case OpenDirection.Right:
+                    case OpenDirection.Rightward:
                         resultIndex = brepEdgesIndex.FirstOrDefault(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
@@ -237,7 +237,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                             return false;
                         });
                         break;
-                    case OpenDirection.Left:
+                    case OpenDirection.Leftward:
                         resultIndex = brepEdgesIndex.FirstOrDefault(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];

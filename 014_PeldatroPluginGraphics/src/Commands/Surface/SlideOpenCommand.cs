@@ -125,8 +125,8 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             if (IsMidFace(brepFace,out var isVertical))
             {
                 // Middle faces return combined flags: both ways along the allowed axis.
-                if (isVertical) return OpenDirection.Up | OpenDirection.Down;
-                return OpenDirection.Left | OpenDirection.Right;
+                if (isVertical) return OpenDirection.Upward | OpenDirection.Bottomward;
+                return OpenDirection.Leftward | OpenDirection.Rightward;
             }
             else
                 return base.GetOpenDirection(brepFace, point);
@@ -229,7 +229,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
 
             // Each set flag adds a line through the face and an arrowhead at one end. For Up|Down,
             // the same line is added twice, once with each arrowhead.
-            if ((((int)_direction) & ((int)OpenDirection.Up)) > 0)
+            if ((((int)_direction) & ((int)OpenDirection.Upward)) > 0)
             {
                 var markLine = new LineCurve(centetTop, centerBottom);
                 _markLine.Add(markLine);
@@ -241,7 +241,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 strokeRight.Transform(Transform.Translation(50 * plane.XAxis - 50 * plane.YAxis));
                 strokes.Add(new PolylineCurve(new Point3d[] { strokeLeft, centetTop, strokeRight }));
             }
-            if ((((int)_direction) & ((int)OpenDirection.Down)) > 0)
+            if ((((int)_direction) & ((int)OpenDirection.Bottomward)) > 0)
             {
                 var markLine = new LineCurve(centetTop, centerBottom);
                 _markLine.Add(markLine);
@@ -254,7 +254,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 strokes.Add(new PolylineCurve(new Point3d[] { strokeLeft, centerBottom, strokeRight }));
             }
 
-            if ((((int)_direction) & ((int)OpenDirection.Left)) > 0)
+            if ((((int)_direction) & ((int)OpenDirection.Leftward)) > 0)
             {
                 var markLine = new LineCurve(centerLeft, centerRight);
                 _markLine.Add(markLine);
@@ -267,7 +267,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 strokes.Add(new PolylineCurve(new Point3d[] { strokeLeft, centerLeft, strokeRight }));
             }
 
-            if ((((int)_direction) & ((int)OpenDirection.Right)) > 0)
+            if ((((int)_direction) & ((int)OpenDirection.Rightward)) > 0)
             {
                 var markLine = new LineCurve(centerLeft, centerRight);
                 _markLine.Add(markLine);

@@ -30,7 +30,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         /// The object type uses a different character for "L shape" than the label and display name
         /// do.
         /// </summary>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LShapeDesk;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.L型桌;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "L形书桌";
         public override byte[] Icon => Resources.IShapeDesk;
