@@ -266,7 +266,7 @@ public partial class Workspace
                         BrepObject brepObject = GetEditCladdingObject();
                         if (brepObject != null)
                         {
-                            SideOpenCommand drawHorizontalObject = new SideOpenCommand(isEdit: false);
+                            SideOpenCommand drawHorizontalObject = new SideOpenCommand(isListenDeleteEvent: false);
                             drawHorizontalObject.ExcuteCommand(RhinoDoc);
                         }
                     }
@@ -287,7 +287,7 @@ public partial class Workspace
                         BrepObject brepObject = GetEditCladdingObject();
                         if (brepObject != null)
                         {
-                            SlideOpenCommand drawHorizontalObject = new SlideOpenCommand(isEdit: false);
+                            SlideOpenCommand drawHorizontalObject = new SlideOpenCommand(isListenDeleteEvent: false);
                             drawHorizontalObject.ExcuteCommand(RhinoDoc);
                         }
                     }
@@ -303,7 +303,7 @@ public partial class Workspace
                         BrepObject brepObject = GetEditCladdingObject();
                         if (brepObject != null)
                         {
-                            ReverseSufaceCommand reverseObject = new ReverseSufaceCommand(isEdit: false);
+                            ReverseSufaceCommand reverseObject = new ReverseSufaceCommand(isFlip: false);
                             reverseObject.ExcuteCommand(RhinoDoc);
                         }
                     }
@@ -428,7 +428,7 @@ public partial class Workspace
     {
         // Union removes duplicates by the type's equality, so an open that appears in both lists
         // is drawn once.
-        IShapeOutput[] opens = openingFrameOutput.SlideOpens.Union(openingFrameOutput.SideOpens).ToArray();
+        IShapeOutput[] opens = openingFrameOutput.SlideOpens.Union<IShapeOutput>(openingFrameOutput.SideOpens).ToArray();
         opens.ForEach(delegate(IShapeOutput o)
         {
             o.Segments.ForEach(delegate(Segment s)
@@ -446,7 +446,7 @@ public partial class Workspace
         if (layer != null)
         {
             RhinoObject[] rhinoObjects = RhinoDoc.Objects.FindByLayer(layer);
-            RhinoDoc.Objects.Delete(rhinoObjects.Select((RhinoObject x) => ((ModelComponent)x).Id), quiet: true);
+            RhinoDoc.Objects.Delete(rhinoObjects.Select((RhinoObject x) => x.Id), quiet: true);
             RhinoDoc.Layers.Delete(layer);
             LayerMap.Remove(_editOpenLayerName);
         }

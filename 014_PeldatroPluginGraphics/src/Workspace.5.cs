@@ -180,7 +180,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "InnerCladding");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, true, displaySketch: false);
+                    SetSolidLayerVisible(layer, true, false);
                 });
             }
             else
@@ -188,7 +188,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "InnerCladding");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, false, displaySketch: false);
+                    SetSolidLayerVisible(layer, false, false);
                 });
             }
             //outer architectural cladding
@@ -197,7 +197,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "OuterCladding");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, true, displaySketch: false);
+                    SetSolidLayerVisible(layer, true, false);
                 });
             }
             else
@@ -205,7 +205,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "OuterCladding");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, false, displaySketch: false);
+                    SetSolidLayerVisible(layer, false, false);
                 });
             }
 
@@ -216,7 +216,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "Facade");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, true, displaySketch: false);
+                    SetSolidLayerVisible(layer, true, false);
                 });
             }
             else
@@ -224,7 +224,7 @@ namespace Peldatro.Plugin.Graphics
                 layers = RhinoDoc.Layers.Where(x => x.Name == "Facade");
                 layers.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, false, displaySketch: false);
+                    SetSolidLayerVisible(layer, false, false);
                 });
             }
         }
@@ -241,14 +241,14 @@ namespace Peldatro.Plugin.Graphics
             {
                 solid.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, isVisible: false, displaySketch: true);
+                    SetSolidLayerVisible(layer, false, true);
                 });
             }
             else
             {
                 solid.ForEach(layer =>
                 {
-                    SetSolidLayerVisible(layer, isVisible: true, displaySketch: true);
+                    SetSolidLayerVisible(layer, true, true);
                 });
             }
         }

@@ -332,11 +332,11 @@ namespace Peldatro.Plugin.Graphics
             NewShapesAsync(e);
         }
 
-        private async Task CommitChangesAsync(string commitType, string from, string content = "请求服务器")
+        private async Task CommitChangesAsync(string commandType, string opEnvName, string opEnvDescription = "请求服务器")
         {
             // Sends all pending changes and deletions as one commit, then clears them. Changes
             // added while the commit is awaited are cleared too, without being sent.
-            await CommitAsync(_changedShapes.ToArray(), _deletingShapes.ToArray(), content, commitType, from);
+            await CommitAsync(_changedShapes.ToArray(), _deletingShapes.ToArray(), opEnvDescription, commandType, opEnvName);
 
             _changedShapes.Clear();
             _deletingShapes.Clear();

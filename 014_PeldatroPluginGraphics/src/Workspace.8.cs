@@ -79,7 +79,7 @@ namespace Peldatro.Plugin.Graphics
             // script has finished on the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>
        {
-           RhinoApp.RunScript("Purge 位图  环境 贴图 线型 注解样式 图块定义 图层 材质 enter", echoToCommandLine: false);
+           RhinoApp.RunScript("Purge 位图  环境 贴图 线型 注解样式 图块定义 图层 材质 enter", echo: false);
        }
          ));
             ReDrawAllViews();

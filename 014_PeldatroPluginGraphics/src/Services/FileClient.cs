@@ -52,7 +52,7 @@ namespace Peldatro.Plugin.Graphics.Services
                             // Keeps only complete lines. Example: "a\nb" sends "a" and keeps "b"
                             // until its newline arrives. A message ending in a newline also sends
                             // one empty trailing item.
-                            var parts = messages.Split("\n", StringSplitOptions.None);
+                            var parts = messages.Split(new[] { "\n" }, StringSplitOptions.None);
                             if(messages.EndsWith("\n"))
                             {
                                 foreach(var item in parts)

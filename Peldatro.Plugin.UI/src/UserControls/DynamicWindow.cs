@@ -40,10 +40,10 @@ namespace Peldatro.Plugin.UI.UserControls
         }
 
         /// <summary>
-        /// Copies the selected objects to other floors.
+        /// Copies the selected object to other floors.
         /// </summary>
-        public static void CopyToFloors(IShapeInput[] selectedShapes, FloorData[] destinationFloors) => OnCopyToFloors?.Invoke(selectedShapes, destinationFloors);
+        public static void CopyToFloors(IEnumerable<FloorData> destinationFloors) => OnCopyToFloors?.Invoke(destinationFloors);
 
-        public static event Action<IShapeInput[], FloorData[]> OnCopyToFloors;
+        public static event Action<IEnumerable<FloorData>> OnCopyToFloors;
     }
 }

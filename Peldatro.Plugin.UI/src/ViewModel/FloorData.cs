@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Peldatro.Project.Application.Contracts.Dtos;
 
 namespace Peldatro.Plugin.UI.ViewModel
 {
@@ -40,6 +39,23 @@ namespace Peldatro.Plugin.UI.ViewModel
         /// <summary>
         /// The storeys it stands for, lowest first.
         /// </summary>
-        public List<PhysicalFloorsDto> PhysicalFloors { get; set; } = new List<PhysicalFloorsDto>();
+        public List<PhysicalFloor> PhysicalFloors { get; set; } = new List<PhysicalFloor>();
+    }
+
+    /// <summary>
+    /// One storey of a typical floor.
+    /// </summary>
+    public class PhysicalFloor
+    {
+        public long Id { get; set; }
+
+        public string Name { get; set; }
+
+        public int Height { get; set; }
+
+        /// <summary>
+        /// The storey's number in the building.
+        /// </summary>
+        public int Number { get; set; }
     }
 }

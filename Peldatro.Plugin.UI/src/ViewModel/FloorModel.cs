@@ -29,7 +29,7 @@ namespace Peldatro.Plugin.UI.ViewModel
                 NumberOfFloor = f.NumberOfFloor,
                 IsAcShow = true,
                 IsStShow = true,
-                PhysicalFloors = f.PhysicalFloors ?? new List<PhysicalFloorsDto>()
+                PhysicalFloors = (f.PhysicalFloors ?? new List<PhysicalFloorsDto>()).Select(p => new PhysicalFloor { Id = p.Id, Name = p.Name, Height = p.Height, Number = p.Number ?? 0 }).ToList()
             }).ToList();
             CurrentFloor = Floorlist.FirstOrDefault(f => f.Id == currentFloorId) ?? Floorlist.FirstOrDefault();
         }

@@ -64,9 +64,15 @@ namespace Peldatro.Sketch.UI.UserControls
         /// </summary>
         public static void UpdateShapes(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes) => OnUpdateShapes?.Invoke(changes);
 
-        public static void CopyToFloors(IShapeInput[] selectedShapes, FloorData[] destinationFloors) => OnCopyToFloors?.Invoke(selectedShapes, destinationFloors);
+        /// <summary>
+        /// Copies the objects shown to other floors.
+        /// </summary>
+        public static void CopyToFloors(IEnumerable<FloorData> destinationFloors) => OnCopyToFloors?.Invoke(destinationFloors);
 
-        public static void FormatBrushBegin(IShapeInput[] selectedShapes) => OnFormatBrushBegin?.Invoke(selectedShapes);
+        /// <summary>
+        /// Starts the format brush from the objects shown.
+        /// </summary>
+        public static void FormatBrushBegin() => OnFormatBrushBegin?.Invoke();
 
         public static void FilterOver(IEnumerable<PeldatroObjectType> objectTypes) => OnFilterOver?.Invoke(objectTypes);
 
@@ -77,8 +83,8 @@ namespace Peldatro.Sketch.UI.UserControls
         public static void EditPolygonSection(PolygonSectionDTO section) => OnEditPolygonSection?.Invoke(section);
 
         public static event Action<Dictionary<IPropertyWindow, (string propertyName, object oldValue)>> OnUpdateShapes;
-        public static event Action<IShapeInput[], FloorData[]> OnCopyToFloors;
-        public static event Action<IShapeInput[]> OnFormatBrushBegin;
+        public static event Action<IEnumerable<FloorData>> OnCopyToFloors;
+        public static event Action OnFormatBrushBegin;
         public static event Action<IEnumerable<PeldatroObjectType>> OnFilterOver;
         public static event Action<IEnumerable<long>> OnDetailFilterOver;
         public static event Action OnAddPolygonSection;

@@ -278,6 +278,8 @@ namespace Rhino.DocObjects.Tables
             return true;
         }
 
+        public int Select(IEnumerable<Guid> objectIds, bool select) => objectIds.ToList().Count(id => Select(id, select));
+
         public int UnselectAll()
         {
             var selected = _objects.Where(o => o.IsSelected).ToList();
@@ -541,6 +543,8 @@ namespace Rhino.DocObjects.Tables
     {
         private readonly List<InstanceDefinition> _definitions = new List<InstanceDefinition>();
 
+        public int Count => _definitions.Count;
+
         public InstanceDefinition this[int index] => index >= 0 && index < _definitions.Count && !_definitions[index].IsDeleted ? _definitions[index] : null;
 
         public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
@@ -611,7 +615,18 @@ namespace Rhino.DocObjects.Tables
 
         public int Count => _materials.Count;
 
-        public int FindIndex(int materialIndex) => materialIndex >= 0 && materialIndex < _materials.Count ? materialIndex : -1;
+        public bool DeleteAt(int materialIndex)
+        {
+            if (materialIndex < 0 || materialIndex >= _materials.Count)
+            {
+                return false;
+            }
+
+            _materials.RemoveAt(materialIndex);
+            return true;
+        }
+
+        public Material FindIndex(int materialIndex) => materialIndex >= 0 && materialIndex < _materials.Count ? _materials[materialIndex] : null;
     }
 
     public class NamedConstructionPlaneTable

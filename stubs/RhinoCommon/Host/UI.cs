@@ -242,5 +242,7 @@ namespace RhinoWindows.Controls
         }
 
         public Guid? DocumentId { get; }
+
+        public System.Windows.FrameworkElement FrameworkElement => Child as System.Windows.FrameworkElement;
     }
 }
