@@ -2,6 +2,7 @@ using MessagePack;
 using Peldatro.Abstract;
 using Peldatro.Common.MessagePacks;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Rhino.Geometry;
 using Xunit;
 
@@ -22,6 +23,11 @@ namespace Peldatro.Plugin.Tests.Contracts
             Assert.Equal(7, wall.Id);
             Assert.Equal(2800, wall.Height);
             Assert.Equal(3000, wall.BaseCurve.PointAtEnd.X, 6);
+
+            IShapeInput[] inputs = { new WallInputDto { Id = 8, LeftWidth = 120 }, new WindowInputDTO { Id = 9, Width = 1500, Plane = Plane.WorldXY } };
+            var sent = MessagePackSerializer.Deserialize<IShapeInput[]>(MessagePackSerializer.Serialize(inputs, PeldatroMessagePackOptions.SerializerOptions), PeldatroMessagePackOptions.SerializerOptions);
+            Assert.Equal(120, Assert.IsType<WallInputDto>(sent[0]).LeftWidth);
+            Assert.Equal(1500, Assert.IsType<WindowInputDTO>(sent[1]).Width);
         }
     }
 }
