@@ -1,11 +1,13 @@
 #!/usr/bin/env bash
-# Builds the plug-in, its host stand-in and the tests, runs the tests under Mono and Xvfb, and
-# ends with the line 'N passed, N failed'.
+# Builds the plug-in, its host stand-in, the sketch/solid service stand-in and the tests, runs the
+# tests under Mono and Xvfb, and ends with the line 'N passed, N failed'.
 set -o pipefail
 cd "$(dirname "$0")"
 rm -rf TestResults
-xvfb-run -a dotnet test tests/Peldatro.Plugin.Tests/Peldatro.Plugin.Tests.csproj \
-  --logger "trx;LogFileName=results.trx" --results-directory TestResults
+dotnet build tests/Peldatro.Plugin.Tests/Peldatro.Plugin.Tests.csproj &&
+  dotnet build stubs/SketchService/SketchService.csproj &&
+  xvfb-run -a dotnet test tests/Peldatro.Plugin.Tests/Peldatro.Plugin.Tests.csproj --no-build \
+    --logger "trx;LogFileName=results.trx" --results-directory TestResults
 rc=$?
 if [ ! -f TestResults/results.trx ]; then
   echo "0 passed, 1 failed"

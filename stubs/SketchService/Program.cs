@@ -1,0 +1,116 @@
+// Stand-in for the sketch and solid services (see README.md, "Stand-ins"): SignalR hubs with the
+// MessagePack protocol under the plug-in's own options, holding the shapes in memory. A committed
+// input becomes its output through the contracts' own mapping, and the result is pushed back as
+// the real services do. Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT
+using Microsoft.AspNetCore.SignalR;
+using Peldatro.Abstract;
+using Peldatro.Common;
+using Peldatro.Common.MessagePacks;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services.AddSignalR(o => o.MaximumReceiveMessageSize = null)
+    .AddMessagePackProtocol(o => o.SerializerOptions = PeldatroMessagePackOptions.SerializerOptions);
+builder.Services.AddSingleton<ShapeStore>();
+var app = builder.Build();
+app.MapHub<SketchHub>("/SketchHub");
+app.MapHub<SolidHub>("/SolidHub");
+app.Run();
+
+/// <summary>
+/// The shapes of each building, with the ids the services hand out.
+/// </summary>
+public class ShapeStore
+{
+    private long _nextId = 1000;
+
+    public Dictionary<long, Dictionary<long, IShapeOutput>> Buildings { get; } = new();
+
+    public long CurrentBuilding { get; set; }
+
+    public Dictionary<long, IShapeOutput> Shapes => Buildings.TryGetValue(CurrentBuilding, out var shapes) ? shapes : Buildings[CurrentBuilding] = new();
+
+    public long NextId() => Interlocked.Increment(ref _nextId);
+
+    /// <summary>
+    /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
+    /// mapper to the output type of the same name (XInputDto to XOutputDto).
+    /// </summary>
+    public IShapeOutput ToOutput(IShapeInput input)
+    {
+        if (input.Id == 0)
+        {
+            input.Id = NextId();
+        }
+
+        if (input is WallBaseInputDto wall)
+        {
+            return wall.GetWallBaseOutput();
+        }
+
+        var type = input.GetType();
+        var outputName = type.FullName.Replace("InputDto", "OutputDto").Replace("InputDTO", "OutputDTO").Replace("Input", "Output");
+        var outputType = type.Assembly.GetType(outputName) ?? throw new HubException($"No output type for {type.Name}");
+        return (IShapeOutput)typeof(PeldatroAutoMapper).GetMethods().First(m => m.Name == nameof(PeldatroAutoMapper.MapTo) && m.GetGenericArguments().Length == 1)
+            .MakeGenericMethod(outputType).Invoke(null, new object[] { input });
+    }
+}
+
+public class SketchHub(ShapeStore store) : Hub
+{
+    public IShapeOutput[] GetListAsync() => store.Shapes.Values.ToArray();
+
+    public async Task CommitAsync(Guid commitId, string commitType, string from, IShapeInput[] news, IShapeInput[] deletes)
+    {
+        var outputs = (news ?? []).Select(store.ToOutput).ToArray();
+        foreach (var output in outputs)
+        {
+            store.Shapes[output.Id] = output;
+        }
+
+        var deleted = (deletes ?? []).Where(d => store.Shapes.ContainsKey(d.Id)).Select(d => store.Shapes[d.Id]).ToArray();
+        foreach (var output in deleted)
+        {
+            store.Shapes.Remove(output.Id);
+        }
+
+        await Clients.All.SendAsync("ChangeShapes", commitId, commitType, from, outputs, deleted);
+    }
+
+    /// <summary>
+    /// The building's shapes take the place of the last one's.
+    /// </summary>
+    public async Task SwitchBuildingAsync(long currentBuildingId, long switchBuildingId)
+    {
+        var old = store.Shapes.Values.ToArray();
+        store.CurrentBuilding = switchBuildingId;
+        await Clients.Caller.SendAsync("DeleteShapes", old);
+        await Clients.Caller.SendAsync("NewShapes", store.Shapes.Values.ToArray());
+    }
+
+    /// <summary>
+    /// Copies the shapes of another building onto this one.
+    /// </summary>
+    public async Task ImportBuildingAsync(object import)
+    {
+        await Clients.Caller.SendAsync("NewShapes", store.Shapes.Values.ToArray());
+    }
+}
+
+public class SolidHub(ShapeStore store) : Hub
+{
+    public IShapeOutput[] GetListAsync() => store.Shapes.Values.Where(s => s is ISolid).ToArray();
+
+    public async Task CommitAsync(Guid commitId, IShapeInput input)
+    {
+        var output = store.ToOutput(input);
+        store.Shapes[output.Id] = output;
+        await Clients.All.SendAsync("OnSaveSolids", new[] { output });
+    }
+
+    public async Task SwitchBuildingAsync(long currentBuildingId, long switchBuildingId)
+    {
+        store.CurrentBuilding = switchBuildingId;
+        await Clients.Caller.SendAsync("OnSaveSolids", GetListAsync());
+    }
+}
