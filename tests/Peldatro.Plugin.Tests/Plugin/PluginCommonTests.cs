@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using Peldatro.Extension;
 using Peldatro.Plugin.Common;
+using Peldatro.Plugin.Graphics.Extensions;
+using Rhino.Geometry;
 using Peldatro.User.Application.Contracts.Dtos;
 using Rhino;
 using Serilog;
@@ -54,6 +56,14 @@ namespace Peldatro.Plugin.Tests.Plugin
             var infos = UserLogInfos.GetInfos();
             Assert.Equal("张三", infos.UserName);
             Assert.Equal(5, infos.BuildingId);
+        }
+
+        [Fact]
+        public void Picked_point_snaps_to_fifty_unit_steps_from_the_nearer_end()
+        {
+            var curve = new LineCurve(new Point3d(0, 0, 0), new Point3d(1020, 0, 0));
+            Assert.Equal(new Point3d(150, 0, 0), curve.ClosestFiftyPoint(new Point3d(163, 40, 0)));
+            Assert.Equal(new Point3d(870, 0, 0), curve.ClosestFiftyPoint(new Point3d(880, -10, 0)));
         }
 
         [Fact]
