@@ -504,7 +504,7 @@ namespace Peldatro.Plugin.Sketch
                         }
                         else
                         {
-                            _ = sketchBaseObject.Build(obj.Key as SketchBaseInputDto);
+                            sketchBaseObject.Build(obj.Key as SketchBaseInputDto);
                             shapeInputs.Add(obj.Key);
                         }
                     }
@@ -561,7 +561,7 @@ namespace Peldatro.Plugin.Sketch
                     BayWindowInputDTO bayWindow = wallOpeningInput as BayWindowInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(bayWindow);
+                        sketchBaseObject.Build(bayWindow);
                         newShapes.Add(bayWindow);
                         count++;
                     }
@@ -576,7 +576,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.Width = bayWindow.Width;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -588,7 +588,7 @@ namespace Peldatro.Plugin.Sketch
                     CornerWindowInputDTO cornerWindow = wallOpeningInput as CornerWindowInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(cornerWindow);
+                        sketchBaseObject.Build(cornerWindow);
                         newShapes.Add(cornerWindow);
                         count++;
                     }
@@ -604,7 +604,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.SecondWidth = cornerWindow.SecondWidth;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -616,7 +616,7 @@ namespace Peldatro.Plugin.Sketch
                     UnequalDoubleDoorInputDTO unequalDoubleDoor = wallOpeningInput as UnequalDoubleDoorInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(unequalDoubleDoor);
+                        sketchBaseObject.Build(unequalDoubleDoor);
                         newShapes.Add(unequalDoubleDoor);
                         count++;
                     }
@@ -632,7 +632,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.RightWidth = unequalDoubleDoor.RightWidth;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -644,7 +644,7 @@ namespace Peldatro.Plugin.Sketch
                     SingleDoorInputDTO singleDoor = wallOpeningInput as SingleDoorInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(singleDoor);
+                        sketchBaseObject.Build(singleDoor);
                         newShapes.Add(singleDoor);
                         count++;
                     }
@@ -660,7 +660,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.RightWidth = singleDoor.RightWidth;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -672,7 +672,7 @@ namespace Peldatro.Plugin.Sketch
                     DoubleDoorInputDTO doubleDoor = wallOpeningInput as DoubleDoorInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(doubleDoor);
+                        sketchBaseObject.Build(doubleDoor);
                         newShapes.Add(doubleDoor);
                         count++;
                     }
@@ -688,7 +688,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.RightWidth = doubleDoor.RightWidth;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -700,7 +700,7 @@ namespace Peldatro.Plugin.Sketch
                     SlideDoorInputDTO slideDoor = wallOpeningInput as SlideDoorInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(slideDoor);
+                        sketchBaseObject.Build(slideDoor);
                         newShapes.Add(slideDoor);
                         count++;
                     }
@@ -716,7 +716,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.IsInsideWall = slideDoor.IsInsideWall;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -728,7 +728,7 @@ namespace Peldatro.Plugin.Sketch
                     WallOpeningInputDTO wall = wallOpeningInput as WallOpeningInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(wall);
+                        sketchBaseObject.Build(wall);
                         newShapes.Add(wall);
                         count++;
                     }
@@ -742,7 +742,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.Width = wall.Width;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }
@@ -754,7 +754,7 @@ namespace Peldatro.Plugin.Sketch
                     WindowInputDTO window = wallOpeningInput as WindowInputDTO;
                     try
                     {
-                        _ = sketchBaseObject.Build(window);
+                        sketchBaseObject.Build(window);
                         newShapes.Add(window);
                         count++;
                     }
@@ -768,7 +768,7 @@ namespace Peldatro.Plugin.Sketch
                             shape.Width = window.Width;
                             try
                             {
-                                _ = sketchBaseObject.Build(shape);
+                                sketchBaseObject.Build(shape);
                                 newShapes.Add(shape);
                                 count++;
                             }

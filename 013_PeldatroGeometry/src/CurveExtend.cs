@@ -231,14 +231,14 @@ namespace Peldatro.Geometry
             return result.ToArray();
         }
 
-        public static void ClosestPoint(this Curve curve, Point3d point, out double t)
+        public static bool ClosestPoint(this Curve curve, Point3d point, out double t)
         {
             // The point is projected onto the straight chord from start to end, not onto the
             // curve. The chord parameter (0 to 1 on the chord) is then read as a normalized length
             // parameter of the curve, which is exact only for linear curves.
             var line = new Line(curve.PointAtStart, curve.PointAtEnd);
             var t2 = line.ClosestParameter(point);
-            curve.NormalizedLengthParameter(t2, out t);
+            return curve.NormalizedLengthParameter(t2, out t);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Peldatro.Geometry
         /// </summary>
         /// <param name="text"></param>
         /// <param name="pln"></param>
-        /// <param name="height"></param>
+        /// <param name="height">Text height before the dimension scale; 3.5 (the drawing standard) when left out.</param>
         /// <param name="scale">字体大小缩放比例</param>
         /// <param name="textHorizontalAlignment"></param>
         /// <param name="textJustification"></param>
@@ -22,7 +22,7 @@ namespace Peldatro.Geometry
         /// <param name="font"></param>
         /// <param name="textVerticalAlignment"></param>
         /// <returns></returns>
-        public static PeldatroText CreatePeldatroText(this string text, Plane pln, double height, double scale = 100, TextHorizontalAlignment textHorizontalAlignment = TextHorizontalAlignment.Center, TextJustification textJustification = TextJustification.Center, bool textFrame = false, string font= "微软雅黑", TextVerticalAlignment textVerticalAlignment = TextVerticalAlignment.Middle)
+        public static PeldatroText CreatePeldatroText(this string text, Plane pln, double height = 3.5, double scale = 100, TextHorizontalAlignment textHorizontalAlignment = TextHorizontalAlignment.Center, TextJustification textJustification = TextJustification.Center, bool textFrame = false, string font= "微软雅黑", TextVerticalAlignment textVerticalAlignment = TextVerticalAlignment.Middle)
         {
            return new PeldatroText() { 
                 Plane = pln,

@@ -293,6 +293,8 @@ namespace Peldatro.Abstract.Enum
         Sketch = 233,
         Solid = 234,
         StructureCut = 235,
-        Documentation = 236
+        Documentation = 236,
+        WallOpeningInputDTO = 237,
+        DeviceBondary = 238
     }
 }

@@ -39,7 +39,7 @@ public static class SketchBaseInputDTOExtensions
         {
             if (field.CanWrite)
             {
-                if (field.PropertyType.Name.Contains("List") || field.Name.Contains("IEnumerable") || field.IsArray())
+                if (field.PropertyType.Name.Contains("List") || field.Name.Contains("IEnumerable") || field.PropertyType.IsArray)
                 {
                     var argsTs = field.PropertyType.GetGenericArguments();
                     // Only single generic argument collections are handled; their element type

@@ -2,14 +2,11 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.Sketch.Registry;
 using Peldatro.Plugin.UI.UserControls;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
-using Peldatro.Sketch.Application.Contracts.RpcServices;
-using Peldatro.UI;
 using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
@@ -31,6 +28,13 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
         private static bool _init;
 
         protected override bool _needGetPoint { get => false; }
+
+        /// <summary>
+        /// No preview: the frame is drawn from its input by the workspace.
+        /// </summary>
+        public override void Build()
+        {
+        }
 
         private List<Discipline> GetDisciplines(string[] disciplineStrs)
         {

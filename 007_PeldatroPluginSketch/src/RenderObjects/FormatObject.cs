@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Peldatro.Abstract;
-using Peldatro.Abstract.Dtos;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch.Extensions;

@@ -23,6 +23,13 @@ public class SourceObject : SketchBaseObject,IGrip
     public override IShapeInput Input { get; set; } = new SourceInputDTO();
 
     protected override bool _needGetPoint => false;
+
+    /// <summary>
+    /// No preview: the frame is drawn from its input by the workspace.
+    /// </summary>
+    public override void Build()
+    {
+    }
     
     public GeometryBase GripGeometry => (Input as SourceInputDTO).Region;
     public List<GeometryBase> PreviewGeometries => _previewGeometries;

@@ -1,6 +1,5 @@
 using Peldatro.Abstract;
 using Peldatro.Geometry;
-using Peldatro.Geometry.LineExtension;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Extensions;
 using Peldatro.Plugin.Graphics.Interfaces;

@@ -17,7 +17,7 @@ namespace Peldatro.Plugin.Graphics.Services
 
         Task Disconnect();
 
-        Task<object> InvokeCoreAsync(string methodName, Type returnType, object[] args, CancellationToken cancellationToken);
+        Task<object> InvokeCoreAsync(string methodName, Type returnType, object[] args, CancellationToken cancellationToken = default);
 
         Task InvokeCoreAsync(string methodName, object[] args, CancellationToken cancellationToken = default);
 

@@ -54,7 +54,9 @@ namespace Rhino.Display
 
         public DisplayModeDescription DisplayMode { get; set; } = DisplayModeDescription.GetDisplayMode(DisplayModeDescription.WireframeId);
 
-        public ConstructionPlane ConstructionPlane() => _constructionPlane;
+        public Plane ConstructionPlane() => _constructionPlane.Plane;
+
+        public ConstructionPlane GetConstructionPlane() => _constructionPlane;
 
         public void SetConstructionPlane(ConstructionPlane cplane) => _constructionPlane = cplane;
 
