@@ -1,4 +1,3 @@
-using AutoMapper;
 using Peldatro.Abstract;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Opening;

@@ -1,10 +1,8 @@
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Interfaces;
-using Peldatro.Plugin.Graphics.RhinoSketch.Request;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture;
-using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Output.Furniture;
 using Rhino;
 using Rhino.ApplicationSettings;
 using Rhino.Commands;

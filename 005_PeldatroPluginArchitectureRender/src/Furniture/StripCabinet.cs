@@ -1,7 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Compute.SDK;
-using Peldatro.Compute.SDK.Helper;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;

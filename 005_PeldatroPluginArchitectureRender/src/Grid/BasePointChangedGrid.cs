@@ -1,4 +1,3 @@
-using Peldatro.Infra.Core.Extensions;
 using Peldatro.Plugin.Architecture;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;

@@ -4,8 +4,6 @@ using System.Linq;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Extensions;
-using Peldatro.Plugin.Graphics.ObjectModel;
-using Peldatro.Plugin.Sketch.GetParameters;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 using Rhino.Display;
 using Rhino.DocObjects;

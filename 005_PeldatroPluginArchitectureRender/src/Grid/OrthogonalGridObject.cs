@@ -1,8 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Abstract.RenderObjects;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Objects;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.UI.Properties;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;

@@ -1,8 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Objects;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.Intf;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.UI.Properties;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;

@@ -4,8 +4,6 @@ using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Interfaces;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Plugin.Sketch.RenderObjects;
-using Peldatro.Plugin.Sketch.Renders;
-using Peldatro.Plugin.Sketch.Widgets;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComponent.Input;
 using Rhino;
 using Rhino.Commands;

@@ -1,14 +1,11 @@
 using Peldatro.Abstract;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Architecture.UI.Services.External.Railing;
-using Peldatro.Plugin.Architecture.UI.Views;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
-using Peldatro.Sketch.Application.Contracts.Enums;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;

@@ -1,6 +1,5 @@
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.Graphics.Utilities;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;

@@ -3,16 +3,11 @@ using Peldatro.Abstract.Enum;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
 using Rhino.Geometry;
 using Serilog;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.Chair;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.Stool;
 using IShape = Peldatro.Abstract.IShape;
 using Peldatro.Plugin.Graphics.Interfaces;
-using Peldatro.Plugin.Graphics.Interfaces.Extensions;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture;
-using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.Chair;
 using Rhino.Geometry.Collections;
-using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.Stool;
 using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.Table;
 using Rhino.Input.Custom;
 

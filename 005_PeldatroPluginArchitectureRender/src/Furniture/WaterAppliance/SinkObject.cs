@@ -4,7 +4,6 @@ using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Output;
-using Peldatro.Utility;
 using Rhino.Collections;
 using Rhino.Geometry;
 using Serilog;

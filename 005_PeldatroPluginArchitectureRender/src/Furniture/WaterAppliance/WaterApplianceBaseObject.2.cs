@@ -1,16 +1,13 @@
 using System.Drawing;
 using Peldatro.Abstract;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.Chair;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Extensions;
 using Peldatro.Plugin.Graphics.Interfaces;
-using Peldatro.Plugin.Graphics.Interfaces.Extensions;
 using Peldatro.Plugin.Sketch.RenderObjects;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
-using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.Chair;
 using Rhino;
 using Rhino.ApplicationSettings;
 using Rhino.Commands;

@@ -1,4 +1,3 @@
-using Peldatro.Plugin.Graphics.RenderObject;
 
 namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppliance
 {

@@ -1,11 +1,7 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Geometry;
-using Peldatro.Geometry.IGA;
-using Peldatro.MathAlgorithm.ComputationalGeometry;
-using Peldatro.Plugin.Architecture.Modules.Render.Sketch;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.Graphics.Enum;
 using Peldatro.Plugin.Graphics.Extensions;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;

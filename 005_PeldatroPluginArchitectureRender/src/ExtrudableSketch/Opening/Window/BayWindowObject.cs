@@ -1,4 +1,3 @@
-using AutoMapper;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Compute.SDK;

@@ -1,7 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Geometry;
-using Peldatro.Plugin.Architecture.Utilities;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;

@@ -1,6 +1,5 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Plugin.Architecture.Internal;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.Inputs;
 using Rhino.Geometry;

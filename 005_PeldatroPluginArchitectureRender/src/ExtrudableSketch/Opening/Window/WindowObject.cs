@@ -1,21 +1,15 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
-using Peldatro.Plugin.Engines.Sketch.ViewModel;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.UI.UserControls.Navigations;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
-using Peldatro.Sketch.Application.Features.ExtrudableSketch.WallOpening.Window;
-using Peldatro.Sketch.Models.Shapes.ExtrudableSketch;
 using Newtonsoft.Json;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Wall.Residential;
-using Log = Peldatro.Infra.Utils.Log;
-using Peldatro.Zoning.Application.Contracts.Dtos.Zone;
 
 namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Opening.Window
 {

@@ -7,7 +7,6 @@ using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.Sketch.Controller;
 using Peldatro.Plugin.Sketch.Extensions;
-using Peldatro.Plugin.Sketch.Utils;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 
