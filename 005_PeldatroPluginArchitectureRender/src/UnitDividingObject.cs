@@ -41,7 +41,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch
 
         private void Instance_DeleteSubGeometries(IShapeInput arg1, IEnumerable<GeometryBase> arg2)
         {
-            if (arg1.ObjectType is PeldatroObjectType.UnitDividingLine)
+            if (arg1.ObjectType is PeldatroObjectType.UnitDividing)
             {
                 var input = arg1 as UnitDividingInputDTO;
                 // Dividing lines equal to any deleted geometry are removed, and the remaining set

@@ -35,7 +35,7 @@ namespace Peldatro.Geometry
         /// <summary>
         /// 使得lines的方向统一（统统与axis的方向相同）
         /// </summary>
-        public static void UnifyDirection(List<Line> lines, Vector3d direciton)
+        public static void UnifyDirection(this List<Line> lines, Vector3d direciton)
         {
             for (int i = 0; i < lines.Count; i++)
             {

@@ -6,6 +6,8 @@ namespace Peldatro
 {
     public static class ObjectExtension
     {
+        public static bool IsNull(this object obj) => obj is null;
+
         /// <summary>
         /// A deep copy: geometry through its own Duplicate, value types as they are, anything else
         /// (the [Serializable] DTOs and lists) through a binary round trip.

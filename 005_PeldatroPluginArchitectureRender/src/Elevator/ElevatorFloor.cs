@@ -4,7 +4,7 @@ using Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Opening
 using Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;
-using Peldatro.Plugin.UI.UserControls.Navigations;
+using static Peldatro.Plugin.UI.UserControls.Navigations;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Elevator;
@@ -57,7 +57,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Elevator
         public override string EnglishName => "ElevatorFloor";
 
         #region 框架方法及辅助
-        public override void UpdateInputs(params KeyValuePair<IShapeInput, (string category, object value)>[] shapeInputs)
+        public override void UpdateInputs(params KeyValuePair<IShapeInput, (string Type, object Message)>[] shapeInputs)
         {
             FindAllFloorElevatorRooms();
             FindAllFloorElevators();
@@ -120,7 +120,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Elevator
                 }
 
                 dto.MainBodyShapes.AddRange(GenerateCarShape(dto));
-                dto.MainBodyShapes.AddRange(GenerateCounterweights(dto));
+                dto.MainBodyShapes.Add(GenerateCounterweights(dto));
 
                 // Openings are refreshed here only for saved stops. New stops get theirs in
                 // OnGetPoint.

@@ -5,7 +5,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
     /// </summary>
     public class BedObject : FurnitureBaseObject
     {
-        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.FURNITURE_Bed);
+        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.Bed);
         public override IShapeInput Input { get; set; } = new BedInputDto();
 
         public override void Build()

@@ -7,7 +7,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
     /// </summary>
     public class BedsideTableObject : FurnitureBaseObject
     {
-        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.FURNITURE_Headboard);
+        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.BedsideTable);
         public override IShapeInput Input { get; set; } = new BedsideTableInputDto();
 
         public override void Build()

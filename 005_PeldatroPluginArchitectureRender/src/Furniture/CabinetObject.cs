@@ -1,3 +1,5 @@
+using Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input;
+
 namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
     /// </summary>
     public class CabinetObject : FurnitureBaseObject
     {
-        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.FURNITURE_Cabinet);
+        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.Cabinet);
         public override IShapeInput Input { get; set; } = new CabinetInputDto();
          
         public override void Build()

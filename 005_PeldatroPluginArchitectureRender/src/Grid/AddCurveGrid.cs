@@ -99,7 +99,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                 e.Display.DrawArrow(new Line(mPoint, curve.PointAtEnd), Color.Red, 0, 0.5);
                 // Text height follows the segment length but is capped at 300, so a 120-unit
                 // segment gets 120-high text.
-                e.Display.Draw3dText(Math.Round(curve.GetLength()).ToString(), Color.Red, new Plane(mid, Vector3d.XAxis, Vector3d.YAxis), curve.GetLength() > 300 ? 300 : curve.GetLength(), null, false, false, Rhino.DocObjects.TextHorizontalAlignment.Center, Rhino.DocObjects.TextVerticalAlignment.MiddleCenter);
+                e.Display.Draw3dText(Math.Round(curve.GetLength()).ToString(), Color.Red, new Plane(mid, Vector3d.XAxis, Vector3d.YAxis), curve.GetLength() > 300 ? 300 : curve.GetLength(), null, false, false, Rhino.DocObjects.TextHorizontalAlignment.Center, Rhino.DocObjects.TextVerticalAlignment.Middle);
             }
             refer = new Line(firstAdjacent.PointAtStart, firstAdjacent.PointAtEnd);
             //计算出鼠标点与参考线的投影距离
@@ -160,7 +160,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
                 e.Display.DrawArrow(new Line(nPoint, currecurve.PointAtStart), Color.Red, 0, 0.5);
                 e.Display.DrawArrow(new Line(mPoint, currecurve.PointAtEnd), Color.Red, 0, 0.5);
-                e.Display.Draw3dText(Math.Round(currecurve.GetLength()).ToString(), Color.Red, new Plane(mid, Vector3d.XAxis, Vector3d.YAxis), currecurve.GetLength() > 300 ? 300 : currecurve.GetLength(), null, false, false, Rhino.DocObjects.TextHorizontalAlignment.Center, Rhino.DocObjects.TextVerticalAlignment.MiddleCenter);
+                e.Display.Draw3dText(Math.Round(currecurve.GetLength()).ToString(), Color.Red, new Plane(mid, Vector3d.XAxis, Vector3d.YAxis), currecurve.GetLength() > 300 ? 300 : currecurve.GetLength(), null, false, false, Rhino.DocObjects.TextHorizontalAlignment.Center, Rhino.DocObjects.TextVerticalAlignment.Middle);
 
 
 

@@ -2,7 +2,6 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.UI.Properties;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 using System;
 using System.Collections.Generic;

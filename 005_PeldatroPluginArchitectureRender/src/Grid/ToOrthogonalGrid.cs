@@ -1,3 +1,6 @@
+using Newtonsoft.Json;
+using Peldatro.Plugin.Graphics;
+using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 using Rhino.Geometry.Intersect;
 using Serilog;
 using System.Windows;
@@ -11,6 +14,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
         protected override bool _needGetPoint => false;
 
         public override bool IsBuildInputObject => false;
+
+        public override void Build()
+        {
+        }
 
         public override IShapeInput Input { get; set; } = new OrthogonalGridInputDTO();
 
@@ -101,7 +108,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                 return;
             }
 
-            var orthogonalGrid = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.GRID_OrthogonalGrid);
+            var orthogonalGrid = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.OrthogonalGrid);
 
             var (flag,msg) = GridConverter.ConvertToOrthogonalothGrid(lineCurves, orthogonalGrid != null, out Plane basePlane,out var xAxisLines,out var yAxisLines,out var checkList);
             if (!flag)

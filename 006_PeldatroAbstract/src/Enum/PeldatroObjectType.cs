@@ -295,6 +295,27 @@ namespace Peldatro.Abstract.Enum
         StructureCut = 235,
         Documentation = 236,
         WallOpeningInputDTO = 237,
-        DeviceBondary = 238
+        DeviceBondary = 238,
+        FloorWindow = 239,
+        BalconyWindow = 240,
+        WallOpening_Door_SingleDoor = 241,
+        WallOpening_Door_DoubleDoor = 242,
+        WallOpening_Door_UnequalDoubleDoor = 243,
+        WallOpening_Door_SlideDoor = 244,
+        WallOpening_Door_DoorHole = 245,
+        WallOpening_Window_Window = 246,
+        WallOpening_Window_BayWindow = 247,
+        WallOpening_Window_CornerWindow = 248,
+        WallOpening_Window_CornerBayWidow = 249,
+        弧窗墙洞 = 250,
+        墙洞 = 251,
+        角窗墙洞 = 252,
+        不等宽子母双扇门墙洞 = 253,
+        单扇门墙洞 = 254,
+        双扇门墙洞 = 255,
+        门窗组合墙洞 = 256,
+        推拉门墙洞 = 257,
+        普通墙洞 = 258,
+        窗墙洞 = 259
     }
 }

@@ -33,9 +33,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Grid
         [Field(Label = "竖向轴网", AllowInput = true, GroupName = "轴网", SortNo = 2, GroupSortNo = 3)]
         public List<OrthogonalGridView> VerticalGridViews { get; set; }
 
-        public List<(int, int)> HorizontalSpacingGroups { get; set; }
+        public List<(int Value, int PointCount)> HorizontalSpacingGroups { get; set; }
 
-        public List<(int, int)> VerticalSpacingGroups { get; set; }
+        public List<(int Value, int PointCount)> VerticalSpacingGroups { get; set; }
 
         [Field(Label = "左延伸长度", AllowInput = true, GroupName = "几何参数", SortNo = 3, GroupSortNo = 2)]
         public int LeftExtendLength { get; set; }

@@ -39,6 +39,8 @@ namespace Rhino.DocObjects
 
         public bool IsSelected { get; internal set; }
 
+        public int Select(bool on) => Document.Objects.Select(Id, on) ? 1 : 0;
+
         public bool IsHighlighted { get; private set; }
 
         public List<ComponentIndex> HighlightedSubObjects { get; } = new List<ComponentIndex>();

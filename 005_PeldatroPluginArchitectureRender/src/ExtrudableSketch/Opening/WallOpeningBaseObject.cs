@@ -375,7 +375,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
     /// <param name="placed"></param>
     /// <param name="deleted"></param>
     /// <returns></returns>
-    public async Task PlaceTo(IShapeInput placed, IShapeInput? deleted)
+    public async Task PlaceTo(IShapeInput placed, IShapeInput? deleted = null)
     {
         ErrorMsg = null;
         GetMovedInputDone(placed);

@@ -45,6 +45,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Roo
         }
         public override IShapeInput Input { get; set; } = new RoomInputDto();
 
+        public override void Build()
+        {
+        }
+
         protected override void OnCommandRun(RhinoDoc doc, RunMode mode)
         {
             base.OnCommandRun(doc, mode);

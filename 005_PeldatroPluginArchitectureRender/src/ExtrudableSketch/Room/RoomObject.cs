@@ -24,6 +24,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Roo
 
         public override string EnglishName => "Room";
 
+        public override void Build()
+        {
+        }
+
         public RoomObject() : base()
         {
             // These subscriptions must be undone in CancelRegisterEvents, or the workspace keeps

@@ -26,6 +26,14 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
 
         public override bool IsBuildInputObject => false;
 
+        public override void Build()
+        {
+        }
+
+        protected override void AssociateEexternalRailing(StairBaseInputDTO input)
+        {
+        }
+
         //每个楼层最多只允许一个楼梯间自动创建楼梯（开放改为每个房间只允许一个楼梯）
 
         List<RoomOutputDto> AllRooms;

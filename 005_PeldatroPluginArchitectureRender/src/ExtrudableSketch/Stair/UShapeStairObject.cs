@@ -54,9 +54,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
 
                         // Flight occupies FlightWidth across and runs from -landing.Depth to
                         // -landing.Depth - flight.Length along plane Y.
-                        r = new(input.Plane, new(0, input.FlightWidth), new(-flight.Length - landing.Depth, -landing.Depth));
+                        r = new(input.Plane, new Interval(0, input.FlightWidth), new Interval(-flight.Length - landing.Depth, -landing.Depth));
                         if (!input.IsUpstairFromLeft)
-                            r = new(input.Plane, new(input.Width - input.FlightWidth, input.Width), new(-flight.Length - landing.Depth, -landing.Depth));
+                            r = new(input.Plane, new Interval(input.Width - input.FlightWidth, input.Width), new Interval(-flight.Length - landing.Depth, -landing.Depth));
 
                         _previewGeometries.Add(r.ToPolyline().ToPolylineCurve());
 
@@ -87,15 +87,15 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                         {
                             // Landing after an odd flight sits beyond the flight, at
                             // -lastLanding.Depth - flight.Length and deeper.
-                            Rectangle3d r0 = new(input.Plane, new(0, input.Width), new(-lastLanding.Depth - flight.Length - landing.Depth, -lastLanding.Depth - flight.Length));
+                            Rectangle3d r0 = new(input.Plane, new Interval(0, input.Width), new Interval(-lastLanding.Depth - flight.Length - landing.Depth, -lastLanding.Depth - flight.Length));
                             _previewGeometries.Add(r0.ToPolyline().ToPolylineCurve());
                         }
 
                         Rectangle3d r = Rectangle3d.Unset;
 
-                        r = new(input.Plane, new(input.Width - input.FlightWidth, input.Width), new(-flight.Length - lastLanding.Depth, -lastLanding.Depth));
+                        r = new(input.Plane, new Interval(input.Width - input.FlightWidth, input.Width), new Interval(-flight.Length - lastLanding.Depth, -lastLanding.Depth));
                         if (!input.IsUpstairFromLeft)
-                            r = new(input.Plane, new(0, input.FlightWidth), new(-flight.Length - lastLanding.Depth, -lastLanding.Depth));
+                            r = new(input.Plane, new Interval(0, input.FlightWidth), new Interval(-flight.Length - lastLanding.Depth, -lastLanding.Depth));
 
                         _previewGeometries.Add(r.ToPolyline().ToPolylineCurve());
 

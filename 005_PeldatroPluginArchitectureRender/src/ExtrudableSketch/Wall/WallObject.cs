@@ -133,7 +133,7 @@ public class WallObject : NonBearingWallBaseObject
         }
     }
 
-    public override void UpdateInputs(params KeyValuePair<IShapeInput, (string propertyName, object value)>[] shapeInputs)
+    public override void UpdateInputs(params KeyValuePair<IShapeInput, (string Type, object Message)>[] shapeInputs)
     {
         base.UpdateInputs(shapeInputs);
     }

@@ -30,6 +30,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Zon
             
         }
 
+        public override void Build(IShapeInput shapeInput) => Build(shapeInput as ZoneBaseInput);
+
         public virtual void Build(ZoneBaseInput input)
         {
 

@@ -11,7 +11,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
     {
         public override IShapeInput Input { get; set; } = new WashingMachineInputDto();
 
-        public override string EnglishName => PeldatroObjectType.WashMachine.ToString();
+        public override string EnglishName => PeldatroObjectType.WashingMachine.ToString();
 
         /// <summary>
         /// Draws a washing machine from Length and Width, centred on X with its back edge at Y 0.

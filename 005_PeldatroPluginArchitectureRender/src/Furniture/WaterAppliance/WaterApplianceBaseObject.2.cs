@@ -24,7 +24,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
 /// cursor, previews dimensions while placing, and supports moving by command or by one grip at the
 /// plane origin.
 /// </summary>
-public abstract class WaterApplianceBaseObject : SketchBaseObject, IGrip
+public abstract partial class WaterApplianceBaseObject : SketchBaseObject, IGrip
 {
     #region 构造相关
 

@@ -19,7 +19,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 {
     public class DoorWithWindowObject : WallOpeningBaseObject
     {
-        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.DoorWithWindowObject);
+        public override string EnglishName => Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.DoorWithWindow);
         public override IShapeInput Input { get; set; } = new DoorWithWindowInputDTO();
         private List<Point3d> _splitPoints = new List<Point3d>();
         private Plane _borderPlane;

@@ -59,7 +59,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         /// Rebuilds each edited door; if its DoorType text no longer matches its object type, a new
         /// input of the chosen type replaces it. Nothing is committed if any door fails.
         /// </summary>
-        public override void UpdateInputs(params KeyValuePair<IShapeInput, (string PropertyName, object Value)>[] shapeInputs)
+        public override void UpdateInputs(params KeyValuePair<IShapeInput, (string Type, object Message)>[] shapeInputs)
         {
             var inputs = new List<IShapeInput>();
             var preInputs = new List<IShapeInput>();

@@ -24,7 +24,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         {
             // Only the origin is taken, so the text stays flat whatever the wall direction.
             Plane plane = new Plane((Input as WallOpeningBaseInputDTO).Plane.Origin, Vector3d.XAxis, Vector3d.YAxis);
-            _getPointDrawEventArgs.Display.Draw3dText("shift左右翻转", Color.LightGray, plane, 100);
+            _getPointDrawEventArgs.Display.Draw3dText("shift左右翻转", Color.LightGray, plane, 100, "Arial");
         }
 
         public override IShapeInput Input { get; set; } = new UnequalDoubleDoorInputDTO();

@@ -30,7 +30,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
         public Curve _lintelBaseCurve;
 
-        public override string EnglishName { get => nameof(PeldatroObjectType.BAY_WINDOW); }
+        public override string EnglishName { get => nameof(PeldatroObjectType.BayWindow); }
 
         public override IShapeInput Input { get; set; } = new BayWindowInputDTO();
 

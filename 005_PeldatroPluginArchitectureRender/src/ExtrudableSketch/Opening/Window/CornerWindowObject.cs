@@ -32,7 +32,7 @@ public class CornerWindowObject : WallOpeningBaseObject
     private Point3d _pointOfWindow2;
     private WallOutputDto? _firstWall;
     private WallOutputDto? _secondWall;
-    public override string EnglishName => nameof(PeldatroObjectType.CornerWindowObject);
+    public override string EnglishName => nameof(PeldatroObjectType.CornerWindow);
     #endregion
     #region override methods
     protected override void OnCommandRun(RhinoDoc doc, RunMode mode)
@@ -56,7 +56,7 @@ public class CornerWindowObject : WallOpeningBaseObject
         _previewGeometries.AddRange(input.FrameShape);
     }
 
-    public override void UpdateInputs(params KeyValuePair<IShapeInput, (string ShortPropertyPath, object ChangedValue)>[] shapeInputs)
+    public override void UpdateInputs(params KeyValuePair<IShapeInput, (string Type, object Message)>[] shapeInputs)
     {
         // The early return only leaves the lambda. Every input is still built, and ErrorMsg ends
         // up holding the result of the last build.
@@ -92,7 +92,7 @@ public class CornerWindowObject : WallOpeningBaseObject
             var sideLength = inputDTO.FirstWidth > inputDTO.SecondWidth ? inputDTO.FirstWidth : inputDTO.SecondWidth;
             // The search around the point uses the larger of the two widths. Both walls must have
             // the same total thickness, because one Thickness is used for the whole contour.
-            if (FindTwoIntersectingWalls(_currentPoint, 500, sideLength, ref _cornerPoint, out _firstWall, out _secondWall) == false || _firstWall.LeftWidth + _firstWall.RightWidth != _secondWall.LeftWidth + _secondWall.RightWidth)
+            if (FindTwoIntersectingWalls(_currentPoint, 500, sideLength, ref _cornerPoint, ref _firstWall, ref _secondWall) == false || _firstWall.LeftWidth + _firstWall.RightWidth != _secondWall.LeftWidth + _secondWall.RightWidth)
             {
                 ErrorMsg = "请注意，需要靠近墙角放置角窗";
                 return;

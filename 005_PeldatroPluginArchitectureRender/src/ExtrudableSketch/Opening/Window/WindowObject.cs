@@ -1,7 +1,7 @@
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.UI.UserControls.Navigations;
+using static Peldatro.Plugin.UI.UserControls.Navigations;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Newtonsoft.Json;
