@@ -12,6 +12,8 @@ using Xunit;
 
 namespace Peldatro.Plugin.Tests.Plugin
 {
+    // Both classes point XDG_DATA_HOME at their own folder, so they do not run side by side.
+    [Collection("Local application data")]
     public class PluginCommonTests : IDisposable
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "peldatro-" + Guid.NewGuid().ToString("N"));

@@ -15,6 +15,7 @@ using Xunit;
 
 namespace Peldatro.Plugin.Tests.Plugin
 {
+    [Collection("Local application data")]
     public class SocketTests : IDisposable
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "peldatro-" + Guid.NewGuid().ToString("N"));
