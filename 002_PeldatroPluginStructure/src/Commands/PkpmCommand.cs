@@ -69,9 +69,9 @@ namespace Peldatro.Plugin.Structure.Commands
                 //初始化pkpm模型
                 if (
                     !IPeldatroStructureModel.InitStructureModel(typicalFloors, Workspace.Instance.Shapes.OfType<BeamOutputDto>(), Workspace.Instance.Shapes.OfType<ShearWallOuputDto>(),
-                        Workspace.Instance.Shapes.OfType<Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column.SquareColumnOutputDTO>(),
+                        Workspace.Instance.Shapes.OfType<Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column.SquareColumnOutputDTO>(),
                         Workspace.Instance.Shapes.OfType<SlabOutputDto>(),
-                        Workspace.Instance.Shapes.OfType<Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column.RoundColumnOutputDTO>(),
+                        Workspace.Instance.Shapes.OfType<Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column.RoundColumnOutputDTO>(),
                         Workspace.Instance.CurrentTypicalFloor.Id, pkpmSavePath))
 
 

@@ -1,9 +1,7 @@
 using Peldatro.Abstract.Enum;
-using Peldatro.Plugin.Sketch.Architecture.Controller;
 using Peldatro.Plugin.Sketch.Controller;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
-using Peldatro.Sketch.Application.Contracts.Dtos.Wall;
 using Rhino;
 
 namespace Peldatro.Plugin.Structure.Controller

@@ -1,16 +1,14 @@
+using static MoreLinq.Extensions.DistinctByExtension;
 using Peldatro.Geometry;
 using Peldatro.Geometry.Material;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Plugin.Graphics.Helpers;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
-using Peldatro.Sketch.Application.Contracts.Dtos.Member;
 using Peldatro.Sketch.Application.Contracts.Dtos.Room;
 using Peldatro.Solid.Application.Contracts.Dtos;
 using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
 using Peldatro.Solid.Application.Contracts.Dtos.Column;
-using Peldatro.Solid.Application.Contracts.Dtos.Member;
 using Peldatro.Solid.Application.Contracts.Dtos.Slab;
 using Peldatro.Solid.Application.Contracts.Dtos.Wall;
 using Newtonsoft.Json;

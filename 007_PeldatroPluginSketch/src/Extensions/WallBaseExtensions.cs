@@ -269,6 +269,11 @@ public static class WallBaseExtensions
     }
 
     /// <summary>
+    /// DynamicLocate with the border dimensioned on both sides of the cursor.
+    /// </summary>
+    public static Point3d DynamicLocate(this WallBaseOutputDto wall, GetPointDrawEventArgs e, MouseLocateDirectionType direction) => wall.DynamicLocate(e);
+
+    /// <summary>
     /// While a point is being picked, draws the border's length dimensions 300 units out from the
     /// wall. Returns the picked spot on that shifted border, or the origin when the wall or the
     /// split is unusable.
@@ -331,4 +336,12 @@ public static class WallBaseExtensions
 
         return pt;
     }
+}
+
+/// <summary>
+/// Which pieces of a wall's border DynamicLocate dimensions around the cursor.
+/// </summary>
+public enum MouseLocateDirectionType
+{
+    Both,
 }

@@ -4,7 +4,6 @@ using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Plugin.Sketch.RenderObjects;
-using Peldatro.Plugin.Sketch.SketchTools;
 using Peldatro.Plugin.Structure.Commands;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;

@@ -1,10 +1,10 @@
+using Peldatro.Geometry;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Plugin.Sketch.RenderObjects;
-using Peldatro.Plugin.Sketch.SketchTools;
 using Peldatro.Plugin.Structure.Commands;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;

@@ -2,7 +2,6 @@ using Peldatro.Abstract;
 using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Plugin.Sketch.RenderObjects;
-using Peldatro.Plugin.Sketch.SketchTools;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;

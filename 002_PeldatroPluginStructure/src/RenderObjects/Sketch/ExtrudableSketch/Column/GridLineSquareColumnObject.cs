@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Peldatro.Abstract;
 using Peldatro.Sketch.Application.Contracts.Dtos;
-using Peldatro.Sketch.Application.Contracts.Dtos.Column;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Geometry;
 using Rhino;

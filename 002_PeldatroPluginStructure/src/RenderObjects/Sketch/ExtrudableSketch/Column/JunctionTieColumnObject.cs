@@ -1,6 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Sketch.Application.Contracts.Dtos;
-using Peldatro.Sketch.Application.Contracts.Dtos.Column;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Geometry;
 using Rhino;

@@ -2,7 +2,7 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Structure.Commands;
 using Peldatro.Sketch.Application.Contracts.Dtos;
-using Peldatro.Sketch.Application.Contracts.Dtos.Column;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Geometry;

@@ -1,6 +1,6 @@
 using Peldatro.Abstract;
 using Peldatro.Sketch.Application.Contracts.Dtos;
-using Peldatro.Sketch.Application.Contracts.Dtos.Column;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Geometry;
 using Rhino;
@@ -8,7 +8,6 @@ using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStruc
 using Rhino.Input.Custom;
 using Peldatro.Plugin.Graphics;
 using Rhino.Geometry;
-using Peldatro.Sketch.Application.Contracts.Dtos.Rod;
 using Peldatro.Sketch.Application.Contracts.Dtos.Grid;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch;
 

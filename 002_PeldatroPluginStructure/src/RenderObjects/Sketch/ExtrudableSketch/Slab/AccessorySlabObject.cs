@@ -11,6 +11,10 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Slab
     {
         public override IShapeInput Input { get; set; } = new AccessorySlabInputDTO();
 
+        public override void Build()
+        {
+        }
+
         /// <summary>
         /// This tool does not pick points of its own.
         /// </summary>

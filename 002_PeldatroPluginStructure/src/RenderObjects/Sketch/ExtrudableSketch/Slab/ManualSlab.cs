@@ -11,6 +11,10 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Slab
     {
         public override IShapeInput Input { get; set; } = new SlabInputDto();
 
+        public override void Build()
+        {
+        }
+
         public override string EnglishName => "manualslab";
 
         public override bool IsBuildInputObject => false;

@@ -12,6 +12,10 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Slab
     public class SlabObject : RoomBaseObject
     {
         public override IShapeInput Input { get; set; } = new SlabInputDto();
+
+        public override void Build()
+        {
+        }
         public SlabObject() : base()
         {
             // The handler stays hooked for the object's lifetime. CancelRegisterEvents must be

@@ -7,12 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Rhino.Input.Custom;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
-using Peldatro.Shared.Application.Contracts.Enums;
 using Peldatro.Geometry;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Shared.Application.Contracts.Dtos.Accessory.Structure;
-using Peldatro.Sketch.Extensions;
 using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.UI.UserControls;
 
@@ -359,7 +356,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
                         _endPoint = wallOutputDto.BaseCurve.PointAt(mytest).Round(0);
                         // Length tip is shown without snapping so it does not override the point
                         // found on the wall.
-                        this.WallLengthTip(_startPoint, _endPoint, checkSnap: false);
+                        this.WallLengthTip(_startPoint, _endPoint, false);
                     }
                 }
                 else

@@ -4,11 +4,8 @@ using Peldatro.Plugin.Sketch.RenderObjects;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Rhino.Geometry;
 using Serilog;
-using Peldatro.GbmMessages.Input;
-using Peldatro.GbmMessages;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics;
-using Peldatro.Sketch.Extensions;
 using Peldatro.Plugin.UI.UserControls;
 namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
 {
