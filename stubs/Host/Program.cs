@@ -1,0 +1,61 @@
+// Example host (see README.md, "Start"): does the host's part on the host stand-in and no more. It
+// loads the plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the
+// host does and prints the commands it registered; given a command name and points, it runs that
+// command with the points scripted into GetPoint and prints the document's objects and the
+// command line.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Rhino;
+using Rhino.Geometry;
+using Rhino.Input.Custom;
+using Rhino.PlugIns;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: Host.exe <Peldatro.Plugin.dll> [<command> [x,y,z ...]]");
+                return 2;
+            }
+
+            var type = Assembly.LoadFrom(args[0]).GetType("Peldatro.Plugin.Architecture.ArchitecturePlugin", true);
+            PlugIn plugIn;
+            try
+            {
+                plugIn = PlugIn.Load(type, out var result, out var message);
+                Console.WriteLine($"Loaded {type.Name}: {result} {message}");
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine($"Loading {type.Name} failed: {e.GetBaseException().Message}");
+                return 1;
+            }
+
+            Console.WriteLine($"{plugIn.Commands.Count} commands: {string.Join(", ", plugIn.Commands.Select(c => c.EnglishName))}");
+            if (args.Length < 2)
+            {
+                return 0;
+            }
+
+            var points = args.Skip(2).Select(a => a.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .Select(v => (object)new Point3d(v[0], v[1], v.Length > 2 ? v[2] : 0)).ToArray();
+            InputScript.Enqueue(points);
+            var history = RhinoApp.CommandHistory.Count;
+            var commandResult = RhinoApp.ExecuteCommand(RhinoDoc.ActiveDoc, args[1]);
+            Console.WriteLine($"{args[1]}: {commandResult}");
+            foreach (var rhinoObject in RhinoDoc.ActiveDoc.Objects)
+            {
+                Console.WriteLine($"object {rhinoObject.Id}: {rhinoObject.Geometry?.GetType().Name} on layer {rhinoObject.Attributes.LayerIndex}");
+            }
+
+            RhinoApp.CommandHistory.Skip(history).ToList().ForEach(line => Console.WriteLine($"command line: {line}"));
+            return commandResult == Rhino.Commands.Result.Success ? 0 : 1;
+        }
+    }
+}
