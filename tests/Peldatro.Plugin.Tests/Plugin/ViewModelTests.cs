@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using Peldatro.Plugin.UI.ViewModel;
+using Peldatro.Project.Application.Contracts.Dtos;
+using Xunit;
+
+namespace Peldatro.Plugin.Tests.Plugin
+{
+    public class ViewModelTests
+    {
+        [Fact]
+        public void Floors_are_ordered_by_elevation_and_know_their_neighbours()
+        {
+            FloorModel.Load(new[]
+            {
+                new TypicalFloorsDto { Id = 3, Name = "3F", Elevation = 6000 },
+                new TypicalFloorsDto { Id = 1, Name = "1F", Elevation = 0 },
+                new TypicalFloorsDto { Id = 2, Name = "2F", Elevation = 3000 },
+            }, 2);
+
+            Assert.Equal(2, FloorModel.CurrentFloor.Id);
+            Assert.Equal(3, FloorModel.GetUpFloor(FloorModel.CurrentFloor).Id);
+            Assert.Equal(1, FloorModel.GetDownFloor(FloorModel.CurrentFloor).Id);
+            Assert.Null(FloorModel.GetDownFloor(FloorModel.Floorlist[0]));
+            Assert.Equal(new long[] { 1, 2 }, FloorModel.GetCurrentAndDownFloors().Select(f => f.Id));
+        }
+
+        [Fact]
+        public void A_menu_entry_finds_its_handler_by_value()
+        {
+            var handlers = new Dictionary<MenuView, string> { { new MenuView { DisplayName = "格式刷", EnglishName = "FormatBrush" }, "brush" } };
+
+            Assert.True(handlers.ContainsKey(new MenuView { DisplayName = "格式刷", EnglishName = "FormatBrush" }));
+            Assert.False(handlers.ContainsKey(new MenuView { DisplayName = "复制", EnglishName = "Copy" }));
+        }
+    }
+}
