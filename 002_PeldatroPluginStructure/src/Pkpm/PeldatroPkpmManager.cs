@@ -47,21 +47,24 @@ namespace Peldatro.Plugin.Structure.Pkpm
             return true;
         }
 
-        public void SyncDataToPkpm()
+        public void SyncDataToPkpm() => _typicalFloors.ForEach(x => WriteFloor(x.Id));
+
+        /// <summary>
+        /// Writes one typical floor's members and their loads to its file.
+        /// </summary>
+        private void WriteFloor(long typicalFloorId)
         {
-            foreach (var floor in _typicalFloors)
+            var floor = _typicalFloors.First(x => x.Id == typicalFloorId);
+            var members = _floors[floor.Id].Values.ToList();
+            var model = new
             {
-                var members = _floors[floor.Id].Values.ToList();
-                var model = new
-                {
-                    floor.Id,
-                    floor.Name,
-                    Members = members,
-                    BeamLoads = members.Where(x => _beamLoads.ContainsKey(x.Id)).ToDictionary(x => x.Id, x => _beamLoads[x.Id]),
-                    SlabLoads = members.Where(x => _slabLoads.ContainsKey(x.Id)).ToDictionary(x => x.Id, x => _slabLoads[x.Id]),
-                };
-                File.WriteAllText(Path.Combine(_savePath, $"{floor.Id}.json"), JsonConvert.SerializeObject(model, JsonSettings.JsonSerializerSettings));
-            }
+                floor.Id,
+                floor.Name,
+                Members = members,
+                BeamLoads = members.Where(x => _beamLoads.ContainsKey(x.Id)).ToDictionary(x => x.Id, x => _beamLoads[x.Id]),
+                SlabLoads = members.Where(x => _slabLoads.ContainsKey(x.Id)).ToDictionary(x => x.Id, x => _slabLoads[x.Id]),
+            };
+            File.WriteAllText(Path.Combine(_savePath, $"{floor.Id}.json"), JsonConvert.SerializeObject(model, JsonSettings.JsonSerializerSettings));
         }
 
         public void GetBeamLoad(BeamInputDto beamInput, ref int nLoad, List<int> loadCase, List<int> iLoad)
@@ -78,7 +81,7 @@ namespace Peldatro.Plugin.Structure.Pkpm
         public void SetBeamLoad(BeamInputDto beamInput, ref int nLoad, List<int> loadCase, List<int> iLoad)
         {
             _beamLoads[beamInput.Id] = (loadCase.Take(nLoad).ToList(), iLoad.Take(nLoad).ToList());
-            SyncDataToPkpm();
+            WriteFloorOf(beamInput);
         }
 
         public void GetSlabLoad(SlabInputDto slabInput, ref int deadFaceLoad, ref float liveFaceLoad)
@@ -92,7 +95,7 @@ namespace Peldatro.Plugin.Structure.Pkpm
         public void SetSlabLoad(SlabInputDto slabInput, int deadFaceLoad, float liveFaceLoad)
         {
             _slabLoads[slabInput.Id] = (deadFaceLoad, liveFaceLoad);
-            SyncDataToPkpm();
+            WriteFloorOf(slabInput);
         }
 
         public void AddSlab(SlabInputDto slabInput) => Change(slabInput);
@@ -128,7 +131,15 @@ namespace Peldatro.Plugin.Structure.Pkpm
         {
             if (Put(input))
             {
-                SyncDataToPkpm();
+                WriteFloor(input.TypicalFloorId);
+            }
+        }
+
+        private void WriteFloorOf(SketchBaseInputDto input)
+        {
+            if (_floors.ContainsKey(input.TypicalFloorId))
+            {
+                WriteFloor(input.TypicalFloorId);
             }
         }
 
@@ -138,7 +149,7 @@ namespace Peldatro.Plugin.Structure.Pkpm
             {
                 _beamLoads.Remove(id);
                 _slabLoads.Remove(id);
-                SyncDataToPkpm();
+                WriteFloor(typicalFloorId);
             }
         }
     }
