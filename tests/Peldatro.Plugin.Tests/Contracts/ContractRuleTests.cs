@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Peldatro.Abstract;
@@ -117,7 +116,7 @@ namespace Peldatro.Plugin.Tests.Contracts
         [Fact]
         public async Task Fire_rating_options_come_from_the_gateway()
         {
-            var port = FreePort();
+            var port = Loopback.FreePort();
             using var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
@@ -140,15 +139,6 @@ namespace Peldatro.Plugin.Tests.Contracts
             var (path, authorization) = await served;
             Assert.Equal("/api/user/common/fireratingtype/enumoptionsgetlist", path);
             Assert.Equal("Bearer t0", authorization);
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Peldatro.Plugin.Tests.Plugin
     public class SocketTests : IDisposable
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "peldatro-" + Guid.NewGuid().ToString("N"));
-        private readonly int _port = FreePort();
+        private readonly int _port = Loopback.FreePort();
         private readonly Process _service;
 
         public SocketTests()
@@ -98,15 +98,6 @@ namespace Peldatro.Plugin.Tests.Plugin
             {
                 return false;
             }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }
