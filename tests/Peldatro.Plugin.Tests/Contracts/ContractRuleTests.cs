@@ -120,9 +120,10 @@ namespace Peldatro.Plugin.Tests.Contracts
             using var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
+            var pending = listener.GetContextAsync();
             var served = Task.Run(async () =>
             {
-                var context = await listener.GetContextAsync();
+                var context = await pending;
                 var reply = Encoding.UTF8.GetBytes("[{\"Key\":\"FirstRate\",\"Value\":1,\"Name\":\"FM甲\"},{\"Key\":\"None\",\"Value\":-1,\"Name\":\"无\"}]");
                 context.Response.ContentType = "application/json";
                 context.Response.OutputStream.Write(reply, 0, reply.Length);
