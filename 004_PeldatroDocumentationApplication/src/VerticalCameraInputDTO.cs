@@ -17,7 +17,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
         /// Vertical section camera. Unlike a horizontal camera, its view is bounded by floors and
         /// by offsets below and above them.
         /// </summary>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SheetVerticalSection;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.VerticalCamera;
         public override string DisplayName => "垂直相机";
 
         public override bool IsHorizontal => false;

@@ -724,7 +724,7 @@ namespace Peldatro.Plugin.Sketch
                         }
                     });
                     break;
-                case PeldatroObjectType.WallOpeningInputDTO:
+                case PeldatroObjectType.WallOpening:
                     WallOpeningInputDTO wall = wallOpeningInput as WallOpeningInputDTO;
                     try
                     {
@@ -750,7 +750,7 @@ namespace Peldatro.Plugin.Sketch
                         }
                     });
                     break;
-                case PeldatroObjectType.WindowInputDTO:
+                case PeldatroObjectType.Window:
                     WindowInputDTO window = wallOpeningInput as WindowInputDTO;
                     try
                     {
@@ -790,8 +790,8 @@ namespace Peldatro.Plugin.Sketch
         /// <returns></returns>
         public static UnitDividingOutputDTO GetUnitDividing()
         {
-            IShapeOutput unitdividing = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.DeviceBondary);
-            // The first DeviceBondary shape is returned; if that shape is not a
+            IShapeOutput unitdividing = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.UnitDividing);
+            // The first UnitDividing shape is returned; if that shape is not a
             // UnitDividingOutputDTO the result is null.
             return unitdividing != null ? unitdividing as UnitDividingOutputDTO : null;
         }

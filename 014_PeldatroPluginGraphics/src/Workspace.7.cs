@@ -221,9 +221,9 @@ namespace Peldatro.Plugin.Graphics
         private void SketchSocket_OnChangeShapes(Guid commitId, string commitType, string from, IShapeOutput[] news, IShapeOutput[] deletes)
         {
             bool isWallBase = false;
-            // A commit that adds or deletes any wall, slab or column counts as wall-type; such a
-            // server change confirms the pending wall commit.
-            if (news.Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.Column) || deletes.Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.Column))
+            // A commit that adds or deletes any wall, slab or square column counts as wall-type;
+            // such a server change confirms the pending wall commit.
+            if (news.Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn) || deletes.Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn))
             {
                 isWallBase = true;
             }
@@ -419,7 +419,7 @@ namespace Peldatro.Plugin.Graphics
                 }
 
                 bool isWallBase = false;
-                if (news.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.Column) || deletes.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.Column))
+                if (news.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn) || deletes.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn))
                 {
                     isWallBase = true;
                 }

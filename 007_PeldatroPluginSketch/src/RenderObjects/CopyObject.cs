@@ -486,6 +486,11 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
             }
         }
 
+        /// <summary>
+        /// Not its kind's name: Copy is the host's own command.
+        /// </summary>
+        public override string EnglishName => "副本框";
+
         public override IShapeInput Input { get; set; } = new CopyInputDTO();
     }
 }

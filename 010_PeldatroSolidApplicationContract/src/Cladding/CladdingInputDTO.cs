@@ -16,7 +16,7 @@ namespace Peldatro.Solid.Application.Contracts.Dtos.Cladding
         /// <summary>
         /// 对象类型 面层
         /// </summary>
-        public PeldatroObjectType ObjectType => PeldatroObjectType.面层;
+        public PeldatroObjectType ObjectType => PeldatroObjectType.Cladding;
 
         /// <summary>
         /// Id

@@ -18,7 +18,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Copy
     [Serializable]
     public class CopyInputDTO : SketchBaseInputDto
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.副本框;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Copy;
         public override string DisplayName => "副本框";
         public override Discipline Discipline => Abstract.Enum.Discipline.None;
 

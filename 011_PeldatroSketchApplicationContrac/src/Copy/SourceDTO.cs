@@ -16,7 +16,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Copy
     [Serializable]
     public class SourceInputDTO : SketchBaseInputDto
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.源本框;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Source;
         public override string DisplayName => "源本框";
 
         public override Discipline Discipline => Abstract.Enum.Discipline.None;

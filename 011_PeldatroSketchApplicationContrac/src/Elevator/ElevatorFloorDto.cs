@@ -99,7 +99,7 @@ public class ElevatorFloorInputDTO : SketchBaseInputDto
     [Field(Label = "冲顶高度", AllowInput = false, ReadOnly = true, GroupName = "一般参数", SortNo = 9, GroupSortNo = 3)]
     public int TopStationHeight => ChoosePrototype?.TopStationHeight ?? 0;
 
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.电梯层站;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.ElevatorFloor;
 
     public override string DisplayName => "电梯层站";
 

@@ -12,7 +12,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Elevator;
 [Serializable]
 public class ElevatorInstanceInputDTO : SketchBaseInputDto
 {
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.电梯实例;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.ElevatorInstance;
 
     public override string DisplayName => "电梯实例";
 

@@ -23,7 +23,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Room
         /// may be null.
         /// </summary>
         public List<Curve> InnerContours { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.板;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Slab;
         public override Discipline Discipline => Discipline.Structure;
         /// <summary>
         /// For a slab, Height is the thickness, with a default of 120.

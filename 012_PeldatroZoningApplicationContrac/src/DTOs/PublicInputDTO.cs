@@ -21,7 +21,7 @@ namespace Peldatro.Zoning.Application.Contracts.DTOs
 
         public override bool IsDisplayCopy => false;
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.PublicArea;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Public;
 
         public override string DisplayName => Name;
     }

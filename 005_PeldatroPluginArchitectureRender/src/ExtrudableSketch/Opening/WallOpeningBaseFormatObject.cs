@@ -33,13 +33,13 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 var shapes = Workspace.Instance.Shapes.OfType<SketchBaseOutputDto>()
                     .Where(x => x.DisplayName != "外轮廓").Where(x => x.Id != Input.Id).Where(x =>
                         GetZBoundingBox(point.Z, BoundingBoxExtend.GetBoundingBox(x.Segments.Where(s => s.Geometry != null).Select(s => s.Geometry))).Contains(point)).ToList();
-                // A side door may be formatted onto a 单扇门墙洞, 双扇门墙洞 or 不等宽子母双扇门墙洞 opening. Every
-                // other input only matches its own ObjectType.
+                // A side door may be formatted onto a single, double or unequal double door
+                // opening. Every other input only matches its own ObjectType.
                 if (Input is SideDoorInputDTO)
                 {
                     return shapes.Where(x =>
                      {
-                         if (x.ObjectType == PeldatroObjectType.单扇门墙洞 || x.ObjectType == PeldatroObjectType.双扇门墙洞 || x.ObjectType == PeldatroObjectType.不等宽子母双扇门墙洞)
+                         if (x.ObjectType == PeldatroObjectType.SingleDoor || x.ObjectType == PeldatroObjectType.DoubleDoor || x.ObjectType == PeldatroObjectType.UnequalDoubleDoor)
                          {
                                  return true;
                          }
@@ -126,7 +126,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
             switch (wallOpeningInput.ObjectType)
             {
 
-                case PeldatroObjectType.弧窗墙洞:
+                case PeldatroObjectType.BayWindow:
                     var bayWindowInput = wallOpeningInput as BayWindowInputDTO;
                     try
                     {
@@ -160,18 +160,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                // This case and 门窗组合墙洞 build only the edited opening without a try. An exception
-                // here leaves the method and no commit is made, and linked openings are not
-                // updated.
-                case PeldatroObjectType.墙洞:
-                    {
-                        
-                        sketchBaseObject.Build(wallOpeningInput);
-                        newShapes.Add(wallOpeningInput);
-                        count++;
-                        break;
-                    }
-                case PeldatroObjectType.角窗墙洞:
+                case PeldatroObjectType.CornerWindow:
                     var cornerWindowInput = wallOpeningInput as CornerWindowInputDTO;
                     try
                     {
@@ -207,7 +196,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
               
                     
 
-                case PeldatroObjectType.不等宽子母双扇门墙洞:
+                case PeldatroObjectType.UnequalDoubleDoor:
                     var unequalDoubleDoorInput = wallOpeningInput as UnequalDoubleDoorInputDTO;
                     try
                     {
@@ -240,7 +229,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                case PeldatroObjectType.单扇门墙洞:
+                case PeldatroObjectType.SingleDoor:
                     var singleDoorInput = wallOpeningInput as SingleDoorInputDTO;
                     try
                     {
@@ -272,7 +261,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                case PeldatroObjectType.双扇门墙洞:
+                case PeldatroObjectType.DoubleDoor:
                     var doubleDoorInput = wallOpeningInput as DoubleDoorInputDTO;
                     try
                     {
@@ -304,7 +293,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                case PeldatroObjectType.门窗组合墙洞:
+                // This case builds only the edited opening without a try. An exception here leaves
+                // the method and no commit is made, and linked openings are not updated.
+                case PeldatroObjectType.DoorWithWindow:
                     var doorWindowCombinedInput = wallOpeningInput as DoorWithWindowInputDTO;
                     sketchBaseObject.Build(doorWindowCombinedInput);
                     // Set after Build, so the build sees the previous value of IsFromCopy and only
@@ -313,7 +304,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     count++;
                     newShapes.Add(doorWindowCombinedInput);
                     break;
-                case PeldatroObjectType.推拉门墙洞:
+                case PeldatroObjectType.SlideDoor:
                     var slidingDoorInput = wallOpeningInput as SlideDoorInputDTO;
                     try
                     {
@@ -347,7 +338,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                case PeldatroObjectType.普通墙洞:
+                case PeldatroObjectType.WallOpening:
                     var plainOpeningInput = wallOpeningInput as WallOpeningInputDTO;
                     try
                     {
@@ -377,7 +368,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         }
                     });
                     break;
-                case PeldatroObjectType.窗墙洞:
+                case PeldatroObjectType.Window:
                     var windowInput = wallOpeningInput as WindowInputDTO;
                     try
                     {

@@ -24,7 +24,7 @@ public class RoundTableObject : FurnitureBaseObject
         new RoundTableInputDto();
 
     public override string EnglishName =>
-        Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.圆桌);
+        Enum.GetName(typeof(PeldatroObjectType), PeldatroObjectType.RoundTable);
 
     #endregion
 

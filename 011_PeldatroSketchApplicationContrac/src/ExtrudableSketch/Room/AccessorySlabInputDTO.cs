@@ -14,7 +14,7 @@ public class AccessorySlabInputDTO : AccessorySlabBaseInputDTO, IAccessoryStruct
     /// <summary>
     /// Accessory slab inputs, classed under the structure discipline.
     /// </summary>
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.AccessorySlabInputDTO;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.AccessorySlab;
     public override string DisplayName => "构造板";
     public override Discipline Discipline => Discipline.Structure;
     public string Name { get; set; }

@@ -18,10 +18,7 @@ public class StairInstanceDTO : SketchBaseInputDto
 
     public string Name;
 
-    /// <summary>
-    /// Reports the StairParamDTO object type rather than one of its own.
-    /// </summary>
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.StairParamDTO;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.StairInstance;
     public override string DisplayName => "楼梯实例";
     public override Discipline Discipline => Discipline.Architecture;
 }

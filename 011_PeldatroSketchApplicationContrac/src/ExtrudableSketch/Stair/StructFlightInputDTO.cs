@@ -14,7 +14,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Stair;
 [Serializable]
 public class StructFlightInputDTO : AccessorySlabBaseInputDTO
 {
-    public override PeldatroObjectType ObjectType => PeldatroObjectType.StructFlightInput;
+    public override PeldatroObjectType ObjectType => PeldatroObjectType.StructFlight;
     public override Discipline Discipline => Discipline.Architecture;
     public override string DisplayName => "楼梯梯段结构";
 

@@ -46,7 +46,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
         [Field(Label = "离地高度", AllowInput = true, DefaultValue = "-50", GroupName = "几何参数", SortNo = 9)]
         public override int BottomHeight { get; set; } = -50;
         /// <inheritdoc/>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.梁;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Beam;
 
         /// <summary>
         /// The beam counts as structural work, not architectural.

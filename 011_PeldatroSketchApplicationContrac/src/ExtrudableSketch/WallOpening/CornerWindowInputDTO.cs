@@ -102,7 +102,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             ApplyRange = ApplyRangeDef.当前实例;
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.角窗;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.CornerWindow;
         public override Discipline Discipline => Discipline.Structure;
         public override string DisplayName => "角窗";
         public override byte[] Icon => Resources.CornerWindow;

@@ -40,7 +40,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             }
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.门联窗;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.DoorWithWindow;
 
         public override string DisplayName => "门联窗";
         public override byte[] Icon => base.Icon;

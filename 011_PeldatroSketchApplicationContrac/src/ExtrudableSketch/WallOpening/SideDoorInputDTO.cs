@@ -27,7 +27,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
         private List<EnumOptionsItemDto> FireRatings;
         public int DoorThickness { get; set; } = 40;
         public override string DisplayName => "平开门";
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SideDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SideDoor;
         public virtual int LeftWidth { get; set; }
         public virtual int RightWidth { get; set; }
 

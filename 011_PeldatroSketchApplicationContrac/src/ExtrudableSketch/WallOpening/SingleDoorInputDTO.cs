@@ -33,7 +33,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             RightWidth = right;
             ApplyRange = "当前实例";
         }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SingleDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SingleDoor;
         public override string DisplayName => "单开门";
 
         public override byte[] Icon { get => Properties.Resources.SingleDoor; }

@@ -86,7 +86,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             }
         }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.SlideDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SlideDoor;
         public override Discipline Discipline => Discipline.Architecture;
 
         public override string DisplayName => "推拉门";

@@ -37,7 +37,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
             RightWidth = right;
             ApplyRange = "当前实例";
         }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.DoubleUnequalDoorOpening;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.UnequalDoubleDoor;
         public override string DisplayName => "子母门";
 
         public override byte[] Icon { get => Properties.Resources.UnequalDoubleDoor; }

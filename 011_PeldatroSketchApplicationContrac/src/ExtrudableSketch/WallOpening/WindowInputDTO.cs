@@ -122,7 +122,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
 
         #endregion
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.WindowInputDTO;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Window;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "普通窗";
 

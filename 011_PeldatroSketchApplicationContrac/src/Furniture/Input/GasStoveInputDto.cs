@@ -37,7 +37,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input
 
         #region Abstract Members
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LANDSCAPINGUNDERGROUNDCABLEWIREDOWELCHANNEL;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.GasStove;
 
         public override string DisplayName => "燃气灶";
         public override Discipline Discipline => Discipline.Architecture;

@@ -14,7 +14,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input
         /// </summary>
         [Field(Label = "名称", AllowInput = false, ReadOnly = true, DefaultValue = "条柜")]
         public override string Name { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.ALIGNAREALIVINGSPACE;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.StripCabinet;
 
         public override string DisplayName => "条柜";
 

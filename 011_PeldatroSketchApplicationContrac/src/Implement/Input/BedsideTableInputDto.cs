@@ -17,7 +17,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input
     {
         [Field(Label = "名称", AllowInput = false, ReadOnly = true, DefaultValue = "床头柜")]
         public override string Name { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.床头柜;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.BedsideTable;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "床头柜（有灯）";
         /// <summary>

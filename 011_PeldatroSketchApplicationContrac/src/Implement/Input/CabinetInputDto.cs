@@ -21,7 +21,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input
         public int Length { get; set; }
         [Field(Label = "进深", AllowInput = true, ReadOnly = false, DefaultValue = "600")]
         public int Width { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.衣柜;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Cabinet;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "衣柜";
     }

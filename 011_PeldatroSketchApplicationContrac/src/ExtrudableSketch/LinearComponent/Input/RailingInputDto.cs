@@ -11,7 +11,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     [Serializable]
     public class RailingInputDto : RailingBaseInputDto
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.Railling;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Railing;
         public override string DisplayName { get { return "栏杆"; } }
         public override Discipline Discipline => Discipline.Architecture;
     }

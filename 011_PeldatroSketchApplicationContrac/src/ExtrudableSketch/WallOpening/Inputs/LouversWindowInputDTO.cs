@@ -18,7 +18,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpenin
     [System.Serializable]
     public class LouversWindowInputDTO : WindowBaseInputDTO
     {
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LouversWindowInputDTO;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.LouversWindow;
         public override string DisplayName => "百叶窗";
         public override Discipline Discipline => Discipline.Architecture;
 

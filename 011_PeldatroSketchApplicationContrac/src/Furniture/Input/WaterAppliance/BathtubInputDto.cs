@@ -54,7 +54,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "排水点距墙距离", AllowInput = true, ReadOnly = false, Options = new object[] { 50, 100 }
             , DefaultValue = 100)]
         public int DrainDistanceFromWall { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LANDSCAPINGSPRINKSHONDRAINAGE;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Bathtub;
         /// <summary>
         /// 专业
         /// </summary>

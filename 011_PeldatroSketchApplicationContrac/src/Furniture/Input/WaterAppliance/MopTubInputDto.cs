@@ -55,7 +55,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "排水点距墙距离", AllowInput = true, ReadOnly = false, Options = new object[] {  0, 100, 150, 200}
           , DefaultValue = 100)]
         public int DrainDistanceFromWall { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LANDSCAPINGSINGLEPOINTRRAINPIPE;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.MopTub;
 
         /// <summary>
         /// 专业

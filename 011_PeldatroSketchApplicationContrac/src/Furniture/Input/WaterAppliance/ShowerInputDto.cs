@@ -27,7 +27,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "冷热水点间距", AllowInput = true, Options = new object[] { 100, 150, 200 }
             , ReadOnly = false, DefaultValue = 150)]
         public int ColdHotWaterDistance { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.LANDSCAPINGMATERIALSMANAGEMENT;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Shower;
         /// <summary>
         /// 专业
         /// </summary>

@@ -36,7 +36,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "排水管距墙距离", AllowInput = true, ReadOnly = false, Options = new object[] { 0, 50, 100, 150, 200 }, DefaultValue = 100)]
         public int DrainDistanceFromWall { get; set; }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.洗衣机;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.WashingMachine;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "洗衣机";
         public override byte[] Icon => Resources.WashMachine;

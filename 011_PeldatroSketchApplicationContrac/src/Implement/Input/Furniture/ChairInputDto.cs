@@ -22,7 +22,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         /// </summary>
         [Field(Label = "宽度", AllowInput = true, Options = new object[] { 450, 500, 550, 600, 650 }, ReadOnly = false, DefaultValue = 550)]
         public int Width { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.椅子;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Chair;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "椅子";
         public override byte[] Icon => Resources.Chair;

@@ -26,11 +26,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         public int SidePartLength { get; set; }
         [Field(Label = "附桌宽度", AllowInput = true, ReadOnly = false, DefaultValue = "450")]
         public int SidePartWidth { get; set; }
-        /// <summary>
-        /// The object type uses a different character for "L shape" than the label and display name
-        /// do.
-        /// </summary>
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.L型桌;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.LShapeDesk;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "L形书桌";
         public override byte[] Icon => Resources.IShapeDesk;

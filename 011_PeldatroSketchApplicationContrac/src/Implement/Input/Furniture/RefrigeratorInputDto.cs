@@ -22,7 +22,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         [Field(Label = "进深", AllowInput = true, Options = new object[] { 550, 600, 650 }, ReadOnly = false, DefaultValue = 600)]
         public int Width { get; set; }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.冰箱;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Refrigerator;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "冰箱";
         public override byte[] Icon => Resources.Refrigerator;

@@ -27,7 +27,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         /// </summary>
         [Field(Label = "沙发座数量", AllowInput = true, Options = new object[] { 1, 2, 3, 4 }, ReadOnly = false, DefaultValue = 1)]
         public int SeatsCount { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.方沙发;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SquareSofa;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "方形沙发";
         public override byte[] Icon => Resources.SquareSoft;

@@ -21,7 +21,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture
         public int Length { get; set; }
         [Field(Label = "宽度", AllowInput = true, Options = new object[] { 350, 400, 450, 500, 550, 600 }, ReadOnly = false, DefaultValue = 450)]
         public int Width { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.电视柜;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.TVCabinet;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "电视柜";
         public override byte[] Icon => Resources.TVcabinet;

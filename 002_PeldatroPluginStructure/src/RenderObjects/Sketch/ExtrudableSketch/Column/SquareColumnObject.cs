@@ -53,9 +53,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
 
         private void Instance_OnDelete(IShapeOutput obj)
         {
-            // Square columns are recognised by the generic Column object type, not by a
-            // square-specific one.
-            if(obj.ObjectType == PeldatroObjectType.Column && PkpmCommand.IPeldatroStructureModel != null)
+            if(obj.ObjectType == PeldatroObjectType.SquareColumn && PkpmCommand.IPeldatroStructureModel != null)
             {
                 // The removal runs on a pool thread and may finish after this handler returns.
                 Task.Run(() =>
@@ -68,7 +66,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
 
         private void Instance_OnDraw(IShapeOutput obj)
         {
-            if (obj.ObjectType == PeldatroObjectType.Column && PkpmCommand.IPeldatroStructureModel != null)
+            if (obj.ObjectType == PeldatroObjectType.SquareColumn && PkpmCommand.IPeldatroStructureModel != null)
             {
                 Task.Run(() =>
                 {

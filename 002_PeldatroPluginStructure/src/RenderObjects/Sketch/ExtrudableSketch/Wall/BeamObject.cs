@@ -37,7 +37,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
         {
             // Only beams are synced, and only while a structural model exists. The call runs on a
             // worker task.
-            if (obj.ObjectType == Peldatro.Abstract.Enum.PeldatroObjectType.梁 && PkpmCommand.IPeldatroStructureModel != null)
+            if (obj.ObjectType == Peldatro.Abstract.Enum.PeldatroObjectType.Beam && PkpmCommand.IPeldatroStructureModel != null)
             {
                 Task.Run(() =>
                 {
@@ -49,7 +49,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
 
         private void Instance_OnDraw(IShapeOutput obj)
         {
-            if (obj.ObjectType == Peldatro.Abstract.Enum.PeldatroObjectType.梁 && PkpmCommand.IPeldatroStructureModel != null)
+            if (obj.ObjectType == Peldatro.Abstract.Enum.PeldatroObjectType.Beam && PkpmCommand.IPeldatroStructureModel != null)
             {
                 Task.Run(() =>
                 {

@@ -25,33 +25,33 @@ namespace Peldatro.Plugin.Architecture.Controller
             switch (input.ObjectType)
             {
                 //门
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Door_SingleDoor:
+                case Abstract.Enum.PeldatroObjectType.SingleDoor:
                     _wallOpeningBaseObject = new SingleDoorObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Door_DoubleDoor:
+                case Abstract.Enum.PeldatroObjectType.DoubleDoor:
                     _wallOpeningBaseObject = new DoubleDoorObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Door_UnequalDoubleDoor:
+                case Abstract.Enum.PeldatroObjectType.UnequalDoubleDoor:
                     _wallOpeningBaseObject = new UnequalDoubleDoorObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Door_SlideDoor:
+                case Abstract.Enum.PeldatroObjectType.SlideDoor:
                     _wallOpeningBaseObject = new SlideDoorObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Door_DoorHole:
+                case Abstract.Enum.PeldatroObjectType.WallOpening:
                     _wallOpeningBaseObject = new WallOpeningObject();
                     break;
 
                 //窗
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Window_Window:
+                case Abstract.Enum.PeldatroObjectType.Window:
                     _wallOpeningBaseObject = new WindowObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Window_BayWindow:
+                case Abstract.Enum.PeldatroObjectType.BayWindow:
                     _wallOpeningBaseObject = new BayWindowObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Window_CornerWindow:
+                case Abstract.Enum.PeldatroObjectType.CornerWindow:
                     _wallOpeningBaseObject = new CornerWindowObject();
                     break;
-                case Abstract.Enum.PeldatroObjectType.WallOpening_Window_CornerBayWidow:
+                case Abstract.Enum.PeldatroObjectType.CornerBayWindow:
                     _wallOpeningBaseObject = new CornerBayWindowObject();
                     break;
 
@@ -119,7 +119,7 @@ namespace Peldatro.Plugin.Architecture.Controller
                 });
 
                 // 绘制飘窗的SlabContour
-                if (opening.ObjectType == Abstract.Enum.PeldatroObjectType.WallOpening_Window_BayWindow)
+                if (opening.ObjectType == Abstract.Enum.PeldatroObjectType.BayWindow)
                 {
                     if (opening is BayWindowInputDTO bayWindowInputDto)
                     {
@@ -127,7 +127,7 @@ namespace Peldatro.Plugin.Architecture.Controller
                     }
                 }
                 
-                if (opening.ObjectType == Abstract.Enum.PeldatroObjectType.WallOpening_Window_CornerBayWidow)
+                if (opening.ObjectType == Abstract.Enum.PeldatroObjectType.CornerBayWindow)
                 {
                     if (opening is CornerBayWindowInputDTO cornerBayWindowInputDto)
                     {

@@ -33,7 +33,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "排水点距墙距离", AllowInput = true, ReadOnly = false, Options = new object[] { 320, 370, 420, 470 }, DefaultValue = 320)]
         public int DrainDistanceFromWall { get; set; }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.蹲便器;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SquatToilet;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "蹲便器";
         public override byte[] Icon => Resources.SquatToilet;

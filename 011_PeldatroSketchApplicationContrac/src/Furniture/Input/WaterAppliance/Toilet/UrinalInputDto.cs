@@ -32,7 +32,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterApplia
         [Field(Label = "排水点距墙距离", AllowInput = true, ReadOnly = false, Options = new object[] { 0, 100, 150, 200 }, DefaultValue = 100)]
         public int DrainDistanceFromWall { get; set; }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.小便器;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.Urinal;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "小便器";
         public override byte[] Icon => Resources.Urinal;

@@ -35,7 +35,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.T
         public int ChairsLength { get; set; }
         [Field(Label = "椅子进深", AllowInput = true, ReadOnly = false, DefaultValue = "500")]
         public int ChairsWidth { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.圆桌;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.RoundTable;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "圆形桌";
         public override byte[] Icon => Resources.RoundTable;

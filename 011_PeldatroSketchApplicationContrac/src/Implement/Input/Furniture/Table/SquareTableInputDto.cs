@@ -38,7 +38,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.T
         [Field(Label = "椅子面宽", AllowInput = true, Options = new object[] { 450, 500, 550, 600, 650 }, ReadOnly = false, DefaultValue = 500)]
         public int ChairWidth { get; set; }
 
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.方桌;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SquareTable;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "方形桌";
         public override byte[] Icon => Resources.SquareTable;

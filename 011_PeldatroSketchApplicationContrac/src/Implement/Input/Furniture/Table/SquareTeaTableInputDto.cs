@@ -22,7 +22,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Implement.Input.Furniture.T
         public int Length { get; set; }
         [Field(Label = "宽度", AllowInput = true, Options = new object[] { 450, 500, 550, 600, 700, 800 }, ReadOnly = false, DefaultValue = 600)]
         public int Width { get; set; }
-        public override PeldatroObjectType ObjectType => PeldatroObjectType.方茶几;
+        public override PeldatroObjectType ObjectType => PeldatroObjectType.SquareTeaTable;
         public override Discipline Discipline => Discipline.Architecture;
         public override string DisplayName => "方形茶几";
         public override byte[] Icon => Resources.SquareTeaTable;
