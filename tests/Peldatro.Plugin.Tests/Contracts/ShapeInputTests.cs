@@ -56,7 +56,7 @@ namespace Peldatro.Plugin.Tests.Contracts
         }
 
         // The screens' types need WPF, which Mono lacks.
-        private static Type[] LoadableTypes()
+        internal static Type[] LoadableTypes()
         {
             try
             {
