@@ -109,10 +109,10 @@ namespace Peldatro.Plugin.Common
             {
                 TypeName = nameof(OrthogonalGridInputDTO),
                 Name = "轴网",
-                Key = nameof(OrthogonalGridInputDTO).Replace("Input", ""),
+                Key = nameof(OrthogonalGridInputDTO).Replace("InputDTO", ""),
                 RelationalKeys = new List<string>()
                 {
-                    nameof(OrthogonalGridInputDTO).Replace("Input", "")
+                    nameof(OrthogonalGridInputDTO).Replace("InputDTO", "")
                 },
                 Children = new List<MenuItem>()
             };

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Peldatro.Plugin.UI.ViewModel;
+using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Sketch.UI.ViewModel;
 
 namespace Peldatro.Sketch.UI
@@ -51,7 +54,8 @@ namespace Peldatro.Sketch.UI
     }
 
     /// <summary>
-    /// The floors of the open building; LoadFloorOver is raised once they are loaded.
+    /// The floors of the open building, read from FloorModel, the navigation panel's floor list;
+    /// LoadFloorOver is raised once they are loaded.
     /// </summary>
     public class FloorViewer : FrameworkElement
     {
@@ -62,12 +66,11 @@ namespace Peldatro.Sketch.UI
 
         public static FloorViewer Instance { get; private set; }
 
-        public List<TypicalFloorModel> Floors { get; } = new List<TypicalFloorModel>();
+        public List<TypicalFloorModel> Floors => FloorModel.Floorlist.Select(f => new TypicalFloorModel { Id = f.Id, Name = f.Name }).ToList();
 
-        public void LoadFloors(IEnumerable<TypicalFloorModel> floors)
+        public static void LoadFloors(IEnumerable<TypicalFloorsDto> floors, long currentFloorId)
         {
-            Floors.Clear();
-            Floors.AddRange(floors);
+            FloorModel.Load(floors, currentFloorId);
             LoadFloorOver?.Invoke();
         }
 

@@ -2,14 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Documentation.Application.Contracts.DTOs;
 using Peldatro.Plugin.Common;
+using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Project.Application.Contracts.Dtos;
+using Peldatro.Sketch.UI;
+using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
 using Peldatro.Zoning.Application.Contracts.DTOs;
+using MenuItem = Peldatro.Plugin.Common.MenuItem;
 
 namespace Peldatro.Plugin.UI.UserControls
 {
@@ -18,11 +23,75 @@ namespace Peldatro.Plugin.UI.UserControls
     /// documentation) and the trees of object kinds shown in them. What the user does here is
     /// raised through the static events that the workspace handles.
     /// </summary>
-    public class Navigations : FrameworkElement
+    public class Navigations : UserControl
     {
+        private readonly ListBox _floors = new ListBox();
+        private readonly TabControl _tabs = new TabControl();
+        private readonly TreeView _sketchTree = new TreeView();
+        private readonly TreeView _solidTree = new TreeView();
+        private readonly ListBox _facades = new ListBox();
+        private readonly TreeView _zoning = new TreeView();
+        private readonly TreeView _documentation = new TreeView();
+        private Window _projects;
+        private Window _selectFloor;
+
+        /// <summary>
+        /// Fills the trees, reads the open building's floors (the building of UserLogInfos) and
+        /// raises FloorViewer.LoadFloorOver, on which the workspace connects the hubs and loads the
+        /// shapes.
+        /// </summary>
         public Navigations()
         {
             Instance = this;
+            SketchNodes = NavigationTrees.SketchNodes();
+            SolidTypeNodes = NavigationTrees.SolidTypeNodes();
+            _tabs.Items.Add(new TabItem { Header = "草图", Content = SketchTab() });
+            _tabs.Items.Add(new TabItem { Header = "实体", Content = SolidTab() });
+            _tabs.Items.Add(new TabItem { Header = "空间分区", Content = ZoningTab() });
+            _tabs.Items.Add(new TabItem { Header = "图纸", Content = DocumentationTab() });
+            _tabs.SelectedIndex = (int)DesignSpaceTabIndex.Sketch;
+            _tabs.SelectionChanged += (_, e) =>
+            {
+                // The lists inside the tabs raise the same routed event.
+                if (e.OriginalSource == _tabs)
+                {
+                    SelectTab((DesignSpaceTabIndex)_tabs.SelectedIndex);
+                }
+            };
+            _floors.SelectionChanged += (_, _) =>
+            {
+                if ((_floors.SelectedItem as ListBoxItem)?.Tag is FloorData floor && floor != CurrentFloor)
+                {
+                    SwitchFloor(floor);
+                }
+            };
+            var buildings = Command("打开楼栋", () => (_projects = Dialog("打开楼栋", new LoadProjects())).ShowDialog());
+            var refresh = Command("刷新楼层", () =>
+            {
+                RefreshFlooorData(UserLogInfos.GetInfos().BuildingId, CurrentFloor);
+                GetBuiliding?.Invoke();
+            });
+            Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh } }, _floors, _tabs } };
+            // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
+            // panel reloads the floors.
+            LoadProjects.OnLoaded += (_, building) =>
+            {
+                if (_projects?.IsVisible == true)
+                {
+                    _projects.Close();
+                }
+
+                RefreshFlooorData(building, null);
+            };
+            SelectFloor.ComputeOuterCladding += _ =>
+            {
+                if (_selectFloor?.IsVisible == true)
+                {
+                    _selectFloor.Close();
+                }
+            };
+            FloorViewer.LoadFloors(ReadFloors(UserLogInfos.GetInfos().BuildingId), 0);
+            ShowFloors();
         }
 
         public static Navigations Instance { get; private set; }
@@ -47,6 +116,7 @@ namespace Peldatro.Plugin.UI.UserControls
         public static void SwitchFloor(FloorData floor)
         {
             FloorModel.CurrentFloor = floor;
+            Instance?.SelectCurrentFloor();
             OnSwitchingFloor?.Invoke(floor);
         }
 
@@ -62,6 +132,15 @@ namespace Peldatro.Plugin.UI.UserControls
         public void SelectTab(DesignSpaceTabIndex tab)
         {
             SelectedTab = tab;
+            if (tab == DesignSpaceTabIndex.Solid)
+            {
+                _facades.ItemsSource = Shapes().OfType<FacadeOutputDTO>().Select(x => x.Version).ToList();
+            }
+            else if (tab == DesignSpaceTabIndex.SpacePartitioning)
+            {
+                ShowZoning();
+            }
+
             TabItemChanged?.Invoke((int)tab);
         }
 
@@ -71,21 +150,21 @@ namespace Peldatro.Plugin.UI.UserControls
         public bool IsCanDraw() => SelectedTab == DesignSpaceTabIndex.Sketch || SelectedTab == DesignSpaceTabIndex.Solid;
 
         /// <summary>
-        /// Whether the current floor shows the discipline's objects.
+        /// Whether the current floor shows the discipline's objects unlocked.
         /// </summary>
         public bool IsCanDraw(Discipline discipline)
         {
             var floor = CurrentFloor;
             return floor == null || discipline switch
             {
-                Discipline.Architecture => floor.IsAcShow,
-                Discipline.Structure => floor.IsStShow,
+                Discipline.Architecture => floor.IsAcShow == null,
+                Discipline.Structure => floor.IsStShow == null,
                 _ => true
             };
         }
 
         /// <summary>
-        /// Shows the discipline's objects on the current floor.
+        /// Shows the discipline's objects on the current floor, unlocked.
         /// </summary>
         public void Activate(Discipline discipline)
         {
@@ -97,14 +176,16 @@ namespace Peldatro.Plugin.UI.UserControls
 
             if (discipline == Discipline.Architecture)
             {
-                floor.IsAcShow = true;
+                floor.IsAcShow = null;
                 DisplayArchitectureFloor?.Invoke(floor);
             }
             else if (discipline == Discipline.Structure)
             {
-                floor.IsStShow = true;
+                floor.IsStShow = null;
                 DisplayStructureFloor?.Invoke(floor);
             }
+
+            ShowFloors();
         }
 
         /// <summary>
@@ -112,9 +193,318 @@ namespace Peldatro.Plugin.UI.UserControls
         /// </summary>
         public void RefreshFlooorData(long buildingId, FloorData currentFloor)
         {
+            FloorModel.Load(ReadFloors(buildingId), currentFloor?.Id ?? 0);
+            ShowFloors();
+        }
+
+        private static IEnumerable<TypicalFloorsDto> ReadFloors(long buildingId)
+        {
             var floors = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors") ?? new List<TypicalFloorsDto>();
-            FloorModel.Load(floors.Where(f => f.BuildingId == buildingId || buildingId == 0), currentFloor?.Id ?? 0);
-            Reload?.Invoke();
+            return floors.Where(f => f.BuildingId == buildingId || buildingId == 0);
+        }
+
+        private static IShapeOutput[] Shapes() => Workspace.Instance.Shapes.ToArray();
+
+        /// <summary>
+        /// A row a floor: choosing it makes it current; its architecture and structure boxes are
+        /// empty when hidden, ticked when shown locked and filled when shown unlocked.
+        /// </summary>
+        private void ShowFloors()
+        {
+            _floors.Items.Clear();
+            foreach (var floor in Floorlist)
+            {
+                var architecture = new CheckBox { Content = "建筑", IsThreeState = true, IsChecked = floor.IsAcShow };
+                architecture.Click += (_, _) =>
+                {
+                    floor.IsAcShow = architecture.IsChecked;
+                    DisplayArchitectureFloor?.Invoke(floor);
+                };
+                var structure = new CheckBox { Content = "结构", IsThreeState = true, IsChecked = floor.IsStShow };
+                structure.Click += (_, _) =>
+                {
+                    floor.IsStShow = structure.IsChecked;
+                    DisplayStructureFloor?.Invoke(floor);
+                };
+                var row = new StackPanel { Orientation = Orientation.Horizontal, Children = { new TextBlock { Text = floor.Name, Width = 120 }, architecture, structure } };
+                _floors.Items.Add(new ListBoxItem { Tag = floor, Content = row });
+            }
+
+            SelectCurrentFloor();
+        }
+
+        private void SelectCurrentFloor()
+        {
+            _floors.SelectedItem = _floors.Items.OfType<ListBoxItem>().FirstOrDefault(x => x.Tag == CurrentFloor);
+        }
+
+        /// <summary>
+        /// The object kinds with check boxes (shown kinds), the chosen kind's shapes selected, and
+        /// the filter.
+        /// </summary>
+        private UIElement SketchTab()
+        {
+            foreach (var node in SketchNodes)
+            {
+                _sketchTree.Items.Add(SketchItem(node));
+            }
+
+            _sketchTree.SelectedItemChanged += (_, _) =>
+            {
+                if ((_sketchTree.SelectedItem as TreeViewItem)?.Tag is MenuItem node)
+                {
+                    OnSketchSlected?.Invoke(node);
+                }
+            };
+            return new StackPanel { Children = { Command("筛选", () => SketchFilter?.Invoke()), _sketchTree } };
+        }
+
+        private TreeViewItem SketchItem(MenuItem node)
+        {
+            var check = new CheckBox { Content = node.Name, IsChecked = node.IsSelected };
+            var item = new TreeViewItem { Header = check, Tag = node };
+            check.Click += (_, _) =>
+            {
+                NavigationTrees.Select(new[] { node }, check.IsChecked == true);
+                ShowChecks(item);
+                OnSketchTypeChanged?.Invoke();
+            };
+            foreach (var child in node.Children)
+            {
+                item.Items.Add(SketchItem(child));
+            }
+
+            return item;
+        }
+
+        /// <summary>
+        /// Which floors show solids, the solid kinds, the rails' simple and detailed bodies, the
+        /// outer cladding and the facade versions.
+        /// </summary>
+        private UIElement SolidTab()
+        {
+            var panel = new StackPanel();
+            var floorChecks = new[] { "当前楼层", "当前及以下楼层", "整栋楼" };
+            for (var i = 0; i < floorChecks.Length; i++)
+            {
+                var index = i;
+                var radio = new RadioButton { Content = floorChecks[i], GroupName = "SolidFloor", IsChecked = i == 2 };
+                radio.Checked += (_, _) => OnSolidFloorChecked?.Invoke(index);
+                panel.Children.Add(radio);
+            }
+
+            foreach (var node in SolidTypeNodes)
+            {
+                _solidTree.Items.Add(SolidItem(node));
+            }
+
+            panel.Children.Add(_solidTree);
+            var rails = SolidTypeNodes.First(x => x.NodeName == "附属构件").Nodes.First(x => x.EnglishName == "Rails");
+            var simple = new CheckBox { Content = "栏杆简模", IsChecked = rails.IsSimpleMode };
+            simple.Click += (_, _) =>
+            {
+                rails.IsSimpleMode = simple.IsChecked == true;
+                OnRailsModeChecked?.Invoke();
+            };
+            var detailed = new CheckBox { Content = "栏杆精模", IsChecked = rails.IsDetailedMode };
+            detailed.Click += (_, _) =>
+            {
+                rails.IsDetailedMode = detailed.IsChecked == true;
+                OnRailsModeChecked?.Invoke();
+            };
+            panel.Children.Add(simple);
+            panel.Children.Add(detailed);
+            panel.Children.Add(Command("计算外围装饰", () => (_selectFloor = Dialog("计算外围装饰", new SelectFloor())).ShowDialog()));
+            panel.Children.Add(Command("合并外围装饰", () => MergeOuterCladding?.Invoke()));
+            panel.Children.Add(_facades);
+            panel.Children.Add(Command("新建外立面版本", () => NewFacadeVersion?.Invoke()));
+            panel.Children.Add(Command("删除外立面版本", () => DeleteFacadeVersion?.Invoke(_facades.SelectedItem as string)));
+            panel.Children.Add(Command("应用外立面版本", () => ApplyFacadeVersion?.Invoke(_facades.SelectedItem as string)));
+            return panel;
+        }
+
+        private TreeViewItem SolidItem(Node node)
+        {
+            var check = new CheckBox { Content = node.NodeName, IsChecked = node.IsSelected };
+            var item = new TreeViewItem { Header = check, Tag = node };
+            check.Click += (_, _) =>
+            {
+                Select(node, check.IsChecked == true);
+                ShowChecks(item);
+                OnSolidTypeChanged?.Invoke();
+            };
+            foreach (var child in node.Nodes)
+            {
+                item.Items.Add(SolidItem(child));
+            }
+
+            return item;
+        }
+
+        private static void Select(Node node, bool selected)
+        {
+            node.IsSelected = selected;
+            node.Nodes.ForEach(x => Select(x, selected));
+        }
+
+        private static void ShowChecks(ItemsControl items)
+        {
+            foreach (TreeViewItem item in items.Items)
+            {
+                ((CheckBox)item.Header).IsChecked = item.Tag is MenuItem menu ? menu.IsSelected : ((Node)item.Tag).IsSelected;
+                ShowChecks(item);
+            }
+        }
+
+        /// <summary>
+        /// The building's zones (its zone among the workspace's shapes): drawn on request, and
+        /// the chosen one selected on its floor.
+        /// </summary>
+        private UIElement ZoningTab()
+        {
+            _zoning.SelectedItemChanged += (_, _) =>
+            {
+                if ((_zoning.SelectedItem as TreeViewItem)?.Tag is ZoningMenuDTO menu)
+                {
+                    OnZoningSelected?.Invoke(menu.Id, menu.ZoneObject?.TypicalFloorId ?? 0);
+                }
+            };
+            var init = Command("初始化分区", () =>
+            {
+                var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
+                if (building != null)
+                {
+                    OnInitZoning?.Invoke(building);
+                }
+            });
+            return new StackPanel { Children = { init, _zoning } };
+        }
+
+        private void ShowZoning()
+        {
+            _zoning.Items.Clear();
+            var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
+            if (building != null)
+            {
+                var root = new ZoningMenuDTO();
+                building.AppendZoningMenuWithChildren(root);
+                _zoning.Items.Add(ZoningItem(root));
+            }
+        }
+
+        private static TreeViewItem ZoningItem(ZoningMenuDTO menu)
+        {
+            var item = new TreeViewItem { Header = menu.Name, Tag = menu };
+            (menu.Children ?? new List<ZoningMenuDTO>()).ForEach(x => item.Items.Add(ZoningItem(x)));
+            return item;
+        }
+
+        /// <summary>
+        /// The building's sheet sets, their subsets and drawings: choosing a subset shows it,
+        /// choosing a drawing selects it; the buttons act on the chosen subset or drawing.
+        /// </summary>
+        private UIElement DocumentationTab()
+        {
+            _documentation.SelectedItemChanged += (_, _) =>
+            {
+                if (Chosen() is SheetSubSetDTO subSet)
+                {
+                    ToggleSubSet?.Invoke(subSet);
+                }
+                else if (Chosen() is DrawingDTO drawing)
+                {
+                    SelectDocumentationShape?.Invoke(drawing.GetOutputDTO());
+                }
+            };
+            var layout = Command("布图", () =>
+            {
+                if (Chosen() is SheetSubSetDTO subSet && ((_documentation.SelectedItem as TreeViewItem)?.Parent as TreeViewItem)?.Tag is SheetSetDTO sheetSet)
+                {
+                    LayoutDrawingDialogEvent?.Invoke(sheetSet, sheetSet.SubSets.IndexOf(subSet));
+                }
+            });
+            var show = Command("显示", () =>
+            {
+                if (Chosen() is SheetSubSetDTO subSet)
+                {
+                    ShowSubSet?.Invoke(subSet);
+                }
+            });
+            var update = Command("更新", () =>
+            {
+                var drawings = Chosen() is SheetSubSetDTO subSet ? subSet.Drawings : Chosen() is DrawingDTO drawing ? new List<DrawingDTO> { drawing } : null;
+                if (drawings != null)
+                {
+                    UpdateDrawings?.Invoke(drawings);
+                }
+            });
+            var horizontal = Command("平面相机", () =>
+            {
+                if (Chosen() is DrawingDTO drawing)
+                {
+                    OnSetHorizontalCamera?.Invoke(drawing);
+                }
+            });
+            var vertical = Command("立面相机", () =>
+            {
+                if (Chosen() is DrawingDTO drawing)
+                {
+                    OnSetVerticalCamera?.Invoke(drawing);
+                }
+            });
+            var buttons = new WrapPanel { Children = { Command("读取图纸集", ShowDocumentation), layout, show, update, Command("删除", () => DelDocumentation?.Invoke()), horizontal, vertical } };
+            return new StackPanel { Children = { buttons, _documentation } };
+        }
+
+        private object Chosen() => (_documentation.SelectedItem as TreeViewItem)?.Tag;
+
+        /// <summary>
+        /// Reads the building's sheet set of each kind from the gateway.
+        /// </summary>
+        private void ShowDocumentation()
+        {
+            _documentation.Items.Clear();
+            var buildingId = UserLogInfos.GetInfos().BuildingId;
+            foreach (SheetSetType type in Enum.GetValues(typeof(SheetSetType)))
+            {
+                SheetSetDTO sheetSet;
+                try
+                {
+                    sheetSet = PeldatroClientCommunication.HttpGet<SheetSetDTO>($"/documentation/sheetset/get?buildingId={buildingId}&sheetSetType={(int)type}");
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex.Message);
+                    continue;
+                }
+
+                if (sheetSet == null)
+                {
+                    continue;
+                }
+
+                var setItem = new TreeViewItem { Header = sheetSet.Name ?? type.ToName(), Tag = sheetSet };
+                foreach (var subSet in sheetSet.SubSets ?? new List<SheetSubSetDTO>())
+                {
+                    var subSetItem = new TreeViewItem { Header = subSet.SheetSubSetTypeName, Tag = subSet };
+                    (subSet.Drawings ?? new List<DrawingDTO>()).ForEach(x => subSetItem.Items.Add(new TreeViewItem { Header = x.Name, Tag = x }));
+                    setItem.Items.Add(subSetItem);
+                }
+
+                _documentation.Items.Add(setItem);
+            }
+        }
+
+        private static Button Command(string text, Action click)
+        {
+            var button = new Button { Content = text };
+            button.Click += (_, _) => click();
+            return button;
+        }
+
+        private static Window Dialog(string title, UIElement content)
+        {
+            return new Window { Title = title, Content = content, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
         }
 
         public static event Action<FloorData> OnSwitchingFloor;

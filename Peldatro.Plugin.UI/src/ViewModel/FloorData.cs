@@ -27,14 +27,15 @@ namespace Peldatro.Plugin.UI.ViewModel
         public int NumberOfFloor { get; set; } = 1;
 
         /// <summary>
-        /// Whether its architecture is shown.
+        /// How its architecture is shown: null shown and unlocked, true shown and locked, false
+        /// hidden.
         /// </summary>
-        public bool IsAcShow { get; set; }
+        public bool? IsAcShow { get; set; }
 
         /// <summary>
-        /// Whether its structure is shown.
+        /// How its structure is shown, as IsAcShow.
         /// </summary>
-        public bool IsStShow { get; set; }
+        public bool? IsStShow { get; set; }
 
         /// <summary>
         /// The storeys it stands for, lowest first.

@@ -15,8 +15,8 @@ namespace Peldatro.Plugin.UI.ViewModel
         public static FloorData CurrentFloor { get; set; }
 
         /// <summary>
-        /// Fills the list from the gateway's floors; the current floor stays the one of that id,
-        /// or becomes the lowest.
+        /// Fills the list from the gateway's floors, each shown and unlocked with its storeys
+        /// lowest first; the current floor stays the one of that id, or becomes the lowest.
         /// </summary>
         public static void Load(IEnumerable<TypicalFloorsDto> floors, long currentFloorId)
         {
@@ -27,9 +27,9 @@ namespace Peldatro.Plugin.UI.ViewModel
                 Elevation = f.Elevation,
                 Height = f.Height,
                 NumberOfFloor = f.NumberOfFloor,
-                IsAcShow = true,
-                IsStShow = true,
-                PhysicalFloors = (f.PhysicalFloors ?? new List<PhysicalFloorsDto>()).Select(p => new PhysicalFloor { Id = p.Id, Name = p.Name, Height = p.Height, Number = p.Number ?? 0 }).ToList()
+                IsAcShow = null,
+                IsStShow = null,
+                PhysicalFloors = (f.PhysicalFloors ?? new List<PhysicalFloorsDto>()).OrderBy(p => p.Number).Select(p => new PhysicalFloor { Id = p.Id, Name = p.Name, Height = p.Height, Number = p.Number ?? 0 }).ToList()
             }).ToList();
             CurrentFloor = Floorlist.FirstOrDefault(f => f.Id == currentFloorId) ?? Floorlist.FirstOrDefault();
         }
