@@ -73,7 +73,7 @@ namespace Peldatro.Plugin.UI.UserControls
             });
             Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh } }, _floors, _tabs } };
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
-            // panel reloads the floors.
+            // panel loads that building's floors.
             LoadProjects.OnLoaded += (_, building) =>
             {
                 if (_projects?.IsVisible == true)
@@ -81,7 +81,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     _projects.Close();
                 }
 
-                RefreshFlooorData(building, null);
+                LoadBuilding(building);
             };
             SelectFloor.ComputeOuterCladding += _ =>
             {
@@ -90,8 +90,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     _selectFloor.Close();
                 }
             };
-            FloorViewer.LoadFloors(ReadFloors(UserLogInfos.GetInfos().BuildingId), 0);
-            ShowFloors();
+            LoadBuilding(UserLogInfos.GetInfos().BuildingId);
         }
 
         public static Navigations Instance { get; private set; }
@@ -194,6 +193,15 @@ namespace Peldatro.Plugin.UI.UserControls
         public void RefreshFlooorData(long buildingId, FloorData currentFloor)
         {
             FloorModel.Load(ReadFloors(buildingId), currentFloor?.Id ?? 0);
+            ShowFloors();
+        }
+
+        /// <summary>
+        /// Loads the building's floors, the lowest current, and raises FloorViewer.LoadFloorOver.
+        /// </summary>
+        private void LoadBuilding(long buildingId)
+        {
+            FloorViewer.LoadFloors(ReadFloors(buildingId), 0);
             ShowFloors();
         }
 
@@ -318,8 +326,20 @@ namespace Peldatro.Plugin.UI.UserControls
             panel.Children.Add(Command("合并外围装饰", () => MergeOuterCladding?.Invoke()));
             panel.Children.Add(_facades);
             panel.Children.Add(Command("新建外立面版本", () => NewFacadeVersion?.Invoke()));
-            panel.Children.Add(Command("删除外立面版本", () => DeleteFacadeVersion?.Invoke(_facades.SelectedItem as string)));
-            panel.Children.Add(Command("应用外立面版本", () => ApplyFacadeVersion?.Invoke(_facades.SelectedItem as string)));
+            panel.Children.Add(Command("删除外立面版本", () =>
+            {
+                if (_facades.SelectedItem is string version)
+                {
+                    DeleteFacadeVersion?.Invoke(version);
+                }
+            }));
+            panel.Children.Add(Command("应用外立面版本", () =>
+            {
+                if (_facades.SelectedItem is string version)
+                {
+                    ApplyFacadeVersion?.Invoke(version);
+                }
+            }));
             return panel;
         }
 
