@@ -16,7 +16,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
     /// picks.
     /// </summary>
     [Serializable]
-    public class DrawingInputDTO : IInputDto, IShapeInput
+    public class DrawingInputDTO : IInputDto, IShapeInput, IPropertyWindow
     {
         public long Id { get; set; }
         public PeldatroObjectType ObjectType => PeldatroObjectType.Drawing;

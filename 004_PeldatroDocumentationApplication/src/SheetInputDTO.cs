@@ -12,7 +12,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
     /// Property-window input for a sheet. Size, Scale and IsLandscape are derived from the names
     /// the user picks.
     /// </summary>
-    public class SheetInputDTO : IInputDto, IShapeInput
+    public class SheetInputDTO : IInputDto, IShapeInput, IPropertyWindow
     {
         /// <summary>
         /// 图纸Id
