@@ -179,7 +179,20 @@ namespace Peldatro.Plugin.Graphics
         private List<PeldatroObject> _deleteObjects = new List<PeldatroObject>();
         private List<PeldatroObject> _addObjects = new List<PeldatroObject>();
         private List<PeldatroObject> _selectRhinoObjects = new List<PeldatroObject>();
-        public bool Filtering;
+        /// <summary>
+        /// The property panel's flag, which the selection reads: set while a filter dialog is open.
+        /// </summary>
+        public bool Filtering
+        {
+            get => PropertyWindow.Instance?.Filtering == true;
+            set
+            {
+                if (PropertyWindow.Instance != null)
+                {
+                    PropertyWindow.Instance.Filtering = value;
+                }
+            }
+        }
         private bool _isSketchOBJ;
 
         private bool _isPeldatroCommand = false;

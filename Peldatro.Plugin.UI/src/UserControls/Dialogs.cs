@@ -7,6 +7,53 @@ using Peldatro.Plugin.UI.ViewModel;
 namespace Peldatro.Plugin.UI.UserControls
 {
     /// <summary>
+    /// The frame of the plain dialogs: their controls above a confirm and a cancel button.
+    /// </summary>
+    public static class Dialogs
+    {
+        /// <summary>
+        /// Confirming runs ok, then closes the owner's window; cancelling closes it.
+        /// </summary>
+        public static UIElement WithButtons(FrameworkElement owner, UIElement content, Action ok, string okText = "确定")
+        {
+            var confirm = new Button { Content = okText, IsDefault = true };
+            var cancel = new Button { Content = "取消", IsCancel = true };
+            confirm.Click += (_, _) =>
+            {
+                ok();
+                Close(owner);
+            };
+            cancel.Click += (_, _) => Close(owner);
+            return new StackPanel { Children = { content, new StackPanel { Orientation = Orientation.Horizontal, Children = { confirm, cancel } } } };
+        }
+
+        /// <summary>
+        /// Shows the controls in a modal window; true when the user confirms.
+        /// </summary>
+        public static bool Ask(string title, params UIElement[] controls)
+        {
+            var window = new Window { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+            var panel = new StackPanel();
+            foreach (var control in controls)
+            {
+                panel.Children.Add(control);
+            }
+
+            window.Content = WithButtons(window, panel, () => window.DialogResult = true);
+            return window.ShowDialog() == true;
+        }
+
+        private static void Close(FrameworkElement owner)
+        {
+            var window = Window.GetWindow(owner);
+            if (window != null && window.IsVisible)
+            {
+                window.Close();
+            }
+        }
+    }
+
+    /// <summary>
     /// Picks the floors whose outer cladding is computed.
     /// </summary>
     public class SelectFloor : UserControl

@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
+using Peldatro.Plugin.UI.UserControls;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
+using Peldatro.Sketch.UI.ViewModel;
 
 namespace Peldatro.Sketch.UI.UserControls
 {
@@ -13,7 +18,7 @@ namespace Peldatro.Sketch.UI.UserControls
     /// The property panel: the objects whose properties it shows (their Field attributes make the
     /// rows), and the edits, filters and copies the user asks for through its static events.
     /// </summary>
-    public class PropertyWindow : FrameworkElement
+    public class PropertyWindow : UserControl
     {
         public PropertyWindow()
         {
@@ -43,6 +48,7 @@ namespace Peldatro.Sketch.UI.UserControls
             if (Instance != null)
             {
                 Instance.IPropertyWindows = origins?.Where(o => o != null).ToArray();
+                Instance.Show();
             }
         }
 
@@ -51,6 +57,175 @@ namespace Peldatro.Sketch.UI.UserControls
             if (Instance != null)
             {
                 Instance.IPropertyWindows = null;
+                Instance.Show();
+            }
+        }
+
+        /// <summary>
+        /// A heading, a row for each property (PropertyRow) under its group's title, and the
+        /// buttons for the objects shown.
+        /// </summary>
+        private void Show()
+        {
+            var panel = new StackPanel();
+            var windows = IPropertyWindows ?? new IPropertyWindow[0];
+            Content = new ScrollViewer { Content = panel };
+            if (windows.Length == 0)
+            {
+                return;
+            }
+
+            var first = windows[0];
+            panel.Children.Add(new TextBlock { Text = windows.Length == 1 ? first.DisplayName + (DisplayId ? " " + first.ShortId : string.Empty) : windows.Length + " 个对象", FontWeight = FontWeights.Bold });
+            string group = null;
+            foreach (var row in PropertyRow.Of(windows))
+            {
+                if (row.Group != group)
+                {
+                    group = row.Group;
+                    panel.Children.Add(new TextBlock { Text = group, FontWeight = FontWeights.Bold });
+                }
+
+                var line = new DockPanel();
+                line.Children.Add(new TextBlock { Text = row.Label, Width = 100 });
+                line.Children.Add(Input(row));
+                panel.Children.Add(line);
+            }
+
+            var buttons = new WrapPanel();
+            if (windows.All(w => w.IsDisplayCopyToFloor))
+            {
+                buttons.Children.Add(Button("复制到楼层", PickFloors));
+            }
+
+            buttons.Children.Add(Button("格式刷", FormatBrushBegin));
+            if (windows.Length > 1)
+            {
+                buttons.Children.Add(Button("过滤", Filter));
+            }
+
+            var section = windows.SelectMany(w => w.GetType().GetProperties().Where(p => p.GetCustomAttribute<PropertyWindowAttribute>() != null).Select(p => p.GetValue(w))).OfType<PolygonSectionDTO>().FirstOrDefault();
+            if (section != null)
+            {
+                buttons.Children.Add(Button("新增截面", AddPolygonSection));
+                buttons.Children.Add(Button("编辑截面", () => EditPolygonSection(section)));
+            }
+
+            panel.Children.Add(buttons);
+        }
+
+        /// <summary>
+        /// The row's control: a button, a check box, a list (several choices for a multiple
+        /// select; typing allowed where the Field allows input) or a text box; an edit is handed to
+        /// UpdateShapes.
+        /// </summary>
+        private UIElement Input(PropertyRow row)
+        {
+            if (row.Button != null)
+            {
+                return Button(row.Button.ButtonName ?? row.Label, () => Edited(row.Click()));
+            }
+
+            var value = row.Value;
+            if (row.IsCheck)
+            {
+                var check = new CheckBox { IsChecked = value as bool?, IsEnabled = !row.ReadOnly };
+                check.Click += (_, _) => Edited(row.Set(check.IsChecked == true));
+                return check;
+            }
+
+            if (row.Options != null && row.IsMultiSelect)
+            {
+                var chosen = (value as System.Collections.IEnumerable)?.Cast<object>().Select(PropertyRow.Text).ToList() ?? new List<string>();
+                var list = new ListBox { SelectionMode = SelectionMode.Multiple, IsEnabled = !row.ReadOnly };
+                foreach (var option in row.Options)
+                {
+                    list.Items.Add(new ListBoxItem { Content = PropertyRow.Text(option), Tag = option, IsSelected = chosen.Contains(PropertyRow.Text(option)) });
+                }
+
+                list.SelectionChanged += (_, _) => Edited(row.Set(list.Items.Cast<ListBoxItem>().Where(i => i.IsSelected).Select(i => i.Tag).ToArray()));
+                return list;
+            }
+
+            if (row.Options != null)
+            {
+                var text = value == null ? null : PropertyRow.Text(value);
+                var combo = new ComboBox { IsEditable = row.Field.AllowInput, IsEnabled = !row.ReadOnly };
+                foreach (var option in row.Options)
+                {
+                    combo.Items.Add(new ComboBoxItem { Content = PropertyRow.Text(option), Tag = option, IsSelected = PropertyRow.Text(option) == text });
+                }
+
+                if (combo.IsEditable)
+                {
+                    combo.Text = text;
+                    combo.LostFocus += (_, _) => Edited(row.Set(combo.Text));
+                }
+
+                combo.SelectionChanged += (_, _) => Edited(row.Set((combo.SelectedItem as ComboBoxItem)?.Tag));
+                return combo;
+            }
+
+            var box = new TextBox { Text = value == null ? string.Empty : PropertyRow.Text(value), IsReadOnly = row.ReadOnly };
+            box.LostFocus += (_, _) => Edited(row.Set(box.Text));
+            box.KeyDown += (_, e) =>
+            {
+                if (e.Key == Key.Enter)
+                {
+                    Edited(row.Set(box.Text));
+                }
+            };
+            return box;
+        }
+
+        private void Edited(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        {
+            if (changes.Count > 0)
+            {
+                UpdateShapes(changes);
+                Dispatcher.BeginInvoke(new Action(Show));
+            }
+        }
+
+        private static Button Button(string text, Action click)
+        {
+            var button = new Button { Content = text };
+            button.Click += (_, _) => click();
+            return button;
+        }
+
+        /// <summary>
+        /// The floors other than the current one, to copy the objects shown to.
+        /// </summary>
+        private void PickFloors()
+        {
+            var checks = FloorModel.Floorlist.Where(f => f.Id != FloorModel.CurrentFloor?.Id).Select(f => new CheckBox { Content = f.Name, Tag = f }).ToList();
+            if (Dialogs.Ask("复制到楼层", checks.ToArray()))
+            {
+                CopyToFloors(checks.Where(c => c.IsChecked == true).Select(c => (FloorData)c.Tag).ToList());
+            }
+        }
+
+        /// <summary>
+        /// Narrows the objects shown in the filter dialog: to the kinds that keep an object, then
+        /// to the objects kept. The panel is not refilled by the selection while it is open.
+        /// </summary>
+        private void Filter()
+        {
+            var filter = new PropertyWindowFilter(IPropertyWindows);
+            Filtering = true;
+            try
+            {
+                if (filter.ShowDialog() == true)
+                {
+                    var kept = filter.GetFilterPropertyWindows();
+                    FilterOver(kept.Select(w => w.ObjectType).Distinct().ToList());
+                    DetailFilterOver(kept.Select(w => w.Id).ToList());
+                }
+            }
+            finally
+            {
+                Filtering = false;
             }
         }
 
@@ -105,6 +280,33 @@ namespace Peldatro.Sketch.UI.UserControls
             Title = "过滤";
             _windows = windows ?? new IPropertyWindow[0];
             _kept = new HashSet<long>(_windows.Select(w => w.Id));
+            SizeToContent = SizeToContent.WidthAndHeight;
+            var objects = _windows.Select(w => new CheckBox { Content = w.DisplayName + " " + w.ShortId, Tag = w, IsChecked = true }).ToList();
+            var kinds = _windows.GroupBy(w => w.ObjectType).Select(g => new CheckBox { Content = g.First().DisplayName + " (" + g.Count() + ")", Tag = g.Key, IsChecked = true }).ToList();
+            kinds.ForEach(kind => kind.Click += (_, _) => Check(objects.Where(o => ((IPropertyWindow)o.Tag).ObjectType == (PeldatroObjectType)kind.Tag), kind.IsChecked == true));
+            objects.ForEach(o => o.Click += (_, _) => Check(new[] { o }, o.IsChecked == true));
+            var list = new StackPanel();
+            objects.ForEach(o => list.Children.Add(o));
+            var panel = new StackPanel();
+            panel.Children.Add(new TextBlock { Text = "类型" });
+            kinds.ForEach(k => panel.Children.Add(k));
+            panel.Children.Add(new TextBlock { Text = "对象" });
+            panel.Children.Add(new ScrollViewer { Content = list, MaxHeight = 400 });
+            Content = Dialogs.WithButtons(this, panel, () => DialogResult = true);
+        }
+
+        /// <summary>
+        /// Keeps or drops the objects and selects the objects kept.
+        /// </summary>
+        private void Check(IEnumerable<CheckBox> boxes, bool keep)
+        {
+            foreach (var box in boxes)
+            {
+                box.IsChecked = keep;
+                Keep(((IPropertyWindow)box.Tag).Id, keep);
+            }
+
+            FilterObjectTypes(_kept.ToList());
         }
 
         public void Keep(long id, bool keep)

@@ -1,0 +1,281 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+
+namespace Peldatro.Sketch.UI.ViewModel
+{
+    /// <summary>
+    /// A row of the property panel: a property with a shown Field attribute that every object
+    /// shown has (by name), or a FieldButton property. The attribute is the one its
+    /// DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
+    /// then the kind of group, then its name) and then by their own sort number.
+    /// </summary>
+    public class PropertyRow
+    {
+        private PropertyRow(string name, IPropertyWindow[] owners)
+        {
+            Name = name;
+            Owners = owners;
+        }
+
+        public string Name { get; }
+
+        public IPropertyWindow[] Owners { get; }
+
+        public FieldAttribute Field { get; private set; }
+
+        /// <summary>
+        /// Set for a button row: its click runs BindMethodName on each object.
+        /// </summary>
+        public FieldButton Button { get; private set; }
+
+        public string Label => Button?.ButtonLabel ?? (string.IsNullOrEmpty(Field.Label) ? Name : Field.Label);
+
+        public string Group { get; private set; }
+
+        public int GroupSortNo { get; private set; }
+
+        public int SortNo { get; private set; }
+
+        private PropertyWindowGroup Kind { get; set; }
+
+        public Type ValueType { get; private set; }
+
+        /// <summary>
+        /// Read-only when the Field says so or the property has no public setter.
+        /// </summary>
+        public bool ReadOnly { get; private set; }
+
+        public bool IsCheck => ValueType == typeof(bool);
+
+        public bool IsMultiSelect => Field?.FieldSelectType == FieldSelectType.MultiSelect;
+
+        /// <summary>
+        /// The list's choices: the Field's Options, or what its GetOptionsName method returns (a
+        /// tree's leaves as one-leaf trees under their parent), or an enum's values; null for a
+        /// text box.
+        /// </summary>
+        public object[] Options { get; private set; }
+
+        /// <summary>
+        /// The value that all the objects share, or null where they differ.
+        /// </summary>
+        public object Value
+        {
+            get
+            {
+                var values = Owners.Select(o => Property(o).GetValue(o)).ToArray();
+                return values.All(v => Equals(v, values[0])) ? values[0] : null;
+            }
+        }
+
+        /// <summary>
+        /// The rows of the objects shown, by group and then by sort number.
+        /// </summary>
+        public static List<PropertyRow> Of(IPropertyWindow[] owners)
+        {
+            var rows = new List<PropertyRow>();
+            if (owners == null || owners.Length == 0)
+            {
+                return rows;
+            }
+
+            foreach (var property in owners[0].GetType().GetProperties())
+            {
+                var row = new PropertyRow(property.Name, owners);
+                if (owners.All(o => row.Property(o) != null) && row.Describe(property, owners[0]))
+                {
+                    rows.Add(row);
+                }
+            }
+
+            return rows.OrderBy(r => r.GroupSortNo).ThenBy(r => r.Kind).ThenBy(r => r.Group, StringComparer.Ordinal).ThenBy(r => r.SortNo).ToList();
+        }
+
+        private PropertyInfo Property(IPropertyWindow owner)
+        {
+            var property = owner.GetType().GetProperty(Name);
+            return property != null && (property.GetCustomAttribute<FieldAttribute>() != null || property.PropertyType == typeof(FieldButton)) ? property : null;
+        }
+
+        private bool Describe(PropertyInfo property, IPropertyWindow owner)
+        {
+            if (property.PropertyType == typeof(FieldButton))
+            {
+                Button = property.GetValue(owner) as FieldButton;
+                if (Button == null)
+                {
+                    return false;
+                }
+
+                Group = string.IsNullOrEmpty(Button.GroupName) ? Button.PropertyWindowGroup.ToName() : Button.GroupName;
+                GroupSortNo = Button.GroupSortNo;
+                Kind = Button.PropertyWindowGroup;
+                SortNo = Button.SortNo;
+                return true;
+            }
+
+            Field = property.GetCustomAttribute<FieldAttribute>();
+            if (!string.IsNullOrEmpty(Field.DynamicAttributeMethodName) && Invoke(owner, Field.DynamicAttributeMethodName) is FieldAttribute dynamic)
+            {
+                Field = dynamic;
+            }
+
+            if (!Field.Show)
+            {
+                return false;
+            }
+
+            Group = string.IsNullOrEmpty(Field.GroupName) ? Field.PropertyWindowGroup.ToName() : Field.GroupName;
+            GroupSortNo = Field.GroupSortNo;
+            Kind = Field.PropertyWindowGroup;
+            SortNo = Field.SortNo;
+            ValueType = property.PropertyType;
+            ReadOnly = Field.ReadOnly || property.GetSetMethod() == null;
+            if (!string.IsNullOrEmpty(Field.GetOptionsName))
+            {
+                Options = Invoke(owner, Field.GetOptionsName) is IEnumerable options ? Choices(options) : new object[0];
+            }
+            else if (Field.Options != null && Field.Options.Length > 0)
+            {
+                Options = Field.Options;
+            }
+            else if (ValueType.IsEnum)
+            {
+                Options = System.Enum.GetValues(ValueType).Cast<object>().ToArray();
+            }
+
+            return true;
+        }
+
+        private static object[] Choices(IEnumerable options)
+        {
+            return options.Cast<object>().SelectMany(o => o is TreeData tree && tree.Children != null && tree.Children.Any()
+                ? tree.Children.Select(leaf => (object)new TreeData { Id = tree.Id, Name = tree.Name, Children = new List<TreeData> { leaf } })
+                : new[] { o }).ToArray();
+        }
+
+        /// <summary>
+        /// What a list shows for a choice: a tree's parent and leaf, an enum's name.
+        /// </summary>
+        public static string Text(object choice)
+        {
+            return choice switch
+            {
+                TreeData tree when tree.Children != null && tree.Children.Count == 1 => tree.Name + "/" + tree.Children[0].Name,
+                TreeData tree => tree.Name,
+                System.Enum value when !string.IsNullOrEmpty(value.ToName()) => value.ToName(),
+                IEnumerable values and not string => string.Join(",", values.Cast<object>()),
+                _ => Convert.ToString(choice, CultureInfo.InvariantCulture)
+            };
+        }
+
+        /// <summary>
+        /// Sets the value on each object whose value it changes and runs the Field's
+        /// OnChangedMethod there; returns those objects with the property's name and old value
+        /// (empty when the value can't be read as the property's type or changes nothing).
+        /// </summary>
+        public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
+        {
+            var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
+            if (ReadOnly || Button != null || !TryConvert(value, ValueType, out var converted))
+            {
+                return changes;
+            }
+
+            foreach (var owner in Owners)
+            {
+                var property = Property(owner);
+                var oldValue = property.GetValue(owner);
+                if (Equals(oldValue, converted) || (oldValue is IEnumerable a && converted is IEnumerable b && !(oldValue is string) && a.Cast<object>().SequenceEqual(b.Cast<object>())))
+                {
+                    continue;
+                }
+
+                property.SetValue(owner, converted);
+                if (!string.IsNullOrEmpty(Field.OnChangedMethod))
+                {
+                    Invoke(owner, Field.OnChangedMethod);
+                }
+
+                changes[owner] = (Name, oldValue);
+            }
+
+            return changes;
+        }
+
+        /// <summary>
+        /// Runs the button's method on each object; returns them for an update when the button
+        /// updates the input, else an empty set.
+        /// </summary>
+        public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Click()
+        {
+            var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
+            foreach (var owner in Owners)
+            {
+                Invoke(owner, Button.BindMethodName);
+                if (Button.IsUpdateInput)
+                {
+                    changes[owner] = (Name, null);
+                }
+            }
+
+            return changes;
+        }
+
+        private static object Invoke(object owner, string methodName) => owner.GetType().GetMethod(methodName, Type.EmptyTypes)?.Invoke(owner, null);
+
+        private static bool TryConvert(object value, Type type, out object converted)
+        {
+            converted = null;
+            var target = Nullable.GetUnderlyingType(type) ?? type;
+            try
+            {
+                if (value == null || (value is string text && text.Length == 0 && target != typeof(string)))
+                {
+                    return !type.IsValueType || target != type;
+                }
+
+                if (type.IsInstanceOfType(value))
+                {
+                    converted = value;
+                }
+                else if (type.IsArray && value is IEnumerable items && !(value is string))
+                {
+                    var elements = items.Cast<object>().ToArray();
+                    var array = Array.CreateInstance(type.GetElementType(), elements.Length);
+                    for (var i = 0; i < elements.Length; i++)
+                    {
+                        if (!TryConvert(elements[i], type.GetElementType(), out var element))
+                        {
+                            return false;
+                        }
+
+                        array.SetValue(element, i);
+                    }
+
+                    converted = array;
+                }
+                else if (target.IsEnum)
+                {
+                    converted = System.Enum.GetValues(target).Cast<object>().FirstOrDefault(e => e.ToName() == value.ToString()) ?? System.Enum.Parse(target, value.ToString());
+                }
+                else
+                {
+                    converted = Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+                }
+
+                return true;
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+            {
+                return false;
+            }
+        }
+    }
+}

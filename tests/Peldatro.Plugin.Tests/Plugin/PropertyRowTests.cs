@@ -1,0 +1,54 @@
+using System.Linq;
+using Peldatro.Abstract;
+using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
+using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
+using Peldatro.Sketch.UI.ViewModel;
+using Xunit;
+
+namespace Peldatro.Plugin.Tests.Plugin
+{
+    public class PropertyRowTests
+    {
+        [Fact]
+        public void A_sheet_shows_a_row_for_each_field_by_group_with_its_choices()
+        {
+            var rows = PropertyRow.Of(new IPropertyWindow[] { new SheetInputDTO { Name = "一层平面", StringScale = "1:100" } });
+
+            Assert.Equal(new[] { "Name", "SheetSubSetName", "PaperSizeName", "StringScale", "LandscapeName" }, rows.Select(r => r.Name));
+            Assert.Equal(new[] { "基本", "基本", "其他", "其他", "其他" }, rows.Select(r => r.Group));
+            Assert.True(rows[1].ReadOnly);
+            Assert.Null(rows[0].Options);
+            Assert.Contains("A1", rows[2].Options);
+            Assert.Equal("1:100", rows[3].Value);
+        }
+
+        [Fact]
+        public void An_edit_reports_each_changed_object_with_its_old_value_and_runs_its_change_method()
+        {
+            var single = new GasStoveInputDto { Id = 1, StyleType = "单灶头", Length = 370 };
+            var doubled = new GasStoveInputDto { Id = 2, StyleType = "双灶头", Length = 730 };
+            var row = PropertyRow.Of(new IPropertyWindow[] { single, doubled }).Single(r => r.Name == "StyleType");
+
+            Assert.Null(row.Value);
+            var changes = row.Set("单灶头");
+
+            Assert.Equal(("StyleType", (object)"双灶头"), changes.Single(c => c.Key == doubled).Value);
+            Assert.DoesNotContain(single, changes.Keys);
+            Assert.Equal(370, doubled.Length);
+        }
+
+        [Fact]
+        public void Typed_text_is_read_as_the_property_type_and_read_only_rows_refuse_edits()
+        {
+            var bathtub = new BathtubInputDto { Length = 1800 };
+            var rows = PropertyRow.Of(new IPropertyWindow[] { bathtub });
+            var length = rows.Single(r => r.Name == "Length");
+
+            Assert.Empty(length.Set("长"));
+            Assert.Equal(("Length", (object)1800), length.Set("1750").Single().Value);
+            Assert.Equal(1750, bathtub.Length);
+            Assert.Empty(rows.Single(r => r.Name == "Name").Set("浴盆"));
+        }
+    }
+}
