@@ -11,7 +11,7 @@ namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
     /// A row of the property panel: a property with a shown Field attribute that every object
-    /// shown has (by name), or a FieldButton property. The attribute is the one its
+    /// shown has (by name and type), or a FieldButton property. The attribute is the one its
     /// DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
@@ -88,7 +88,7 @@ namespace Peldatro.Sketch.UI.ViewModel
             foreach (var property in owners[0].GetType().GetProperties())
             {
                 var row = new PropertyRow(property.Name, owners);
-                if (owners.All(o => row.Property(o) != null) && row.Describe(property, owners[0]))
+                if (owners.All(o => row.Property(o)?.PropertyType == property.PropertyType) && row.Describe(property, owners[0]))
                 {
                     rows.Add(row);
                 }

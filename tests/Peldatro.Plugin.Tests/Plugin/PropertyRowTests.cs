@@ -24,6 +24,15 @@ namespace Peldatro.Plugin.Tests.Plugin
         }
 
         [Fact]
+        public void Objects_of_different_kinds_share_only_the_rows_they_all_have()
+        {
+            var rows = PropertyRow.Of(new IPropertyWindow[] { new SheetInputDTO { StringScale = "1:100" }, new DrawingInputDTO { StringScale = "1:50" } });
+
+            Assert.Equal(new[] { "Name", "SheetSubSetName", "StringScale" }, rows.Select(r => r.Name));
+            Assert.Null(rows[2].Value);
+        }
+
+        [Fact]
         public void An_edit_reports_each_changed_object_with_its_old_value_and_runs_its_change_method()
         {
             var single = new GasStoveInputDto { Id = 1, StyleType = "单灶头", Length = 370 };
