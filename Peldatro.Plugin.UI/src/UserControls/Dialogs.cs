@@ -38,13 +38,7 @@ namespace Peldatro.Plugin.UI.UserControls
         public static bool Ask(string title, params UIElement[] controls)
         {
             var window = new Window { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
-            var panel = new StackPanel();
-            foreach (var control in controls)
-            {
-                panel.Children.Add(control);
-            }
-
-            window.Content = WithButtons(window, panel, () => window.DialogResult = true);
+            window.Content = WithButtons(window, Stack(controls), () => window.DialogResult = true);
             return window.ShowDialog() == true;
         }
 
