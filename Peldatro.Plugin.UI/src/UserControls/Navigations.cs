@@ -71,7 +71,10 @@ namespace Peldatro.Plugin.UI.UserControls
                 RefreshFlooorData(UserLogInfos.GetInfos().BuildingId, CurrentFloor);
                 GetBuiliding?.Invoke();
             });
-            Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh } }, _floors, _tabs } };
+            var editFloors = Command("编辑楼层", () => Dialog("编辑楼层", new EditFloor()).ShowDialog());
+            var importBuilding = Command("导入楼栋", () => Dialog("导入楼栋", new SelectProject()).ShowDialog());
+            var importCad = Command("从CAD导入", () => new ImportFromCAD().Show());
+            Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh, editFloors, importBuilding, importCad } }, _floors, _tabs } };
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
             // panel loads that building's floors.
             LoadProjects.OnLoaded += (_, building) =>
