@@ -51,8 +51,6 @@ namespace Peldatro.Plugin.Sketch
 
         #region 继承
 
-        private static bool _isCreateCommand;
-
         private DynamicWindow _dynamicWindow;
 
         private IShapeOutput _selectedShape;
@@ -217,16 +215,9 @@ namespace Peldatro.Plugin.Sketch
 
         protected override void CreateCommands()
         {
+            // The host's reflection (base.CreateCommands) already creates PeldatroStretch,
+            // SourceObject and CopyObject, which are in this assembly.
             base.CreateCommands();
-            // Static guard so the shared commands are registered only once, even though each
-            // derived plugin calls CreateCommands.
-            if (!_isCreateCommand)
-            {
-                _isCreateCommand = true;
-                _ = RegisterCommand(new PeldatroStretch());
-                _ = RegisterCommand(new SourceObject());
-                _ = RegisterCommand(new CopyObject());
-            }
         }
         #endregion
 
