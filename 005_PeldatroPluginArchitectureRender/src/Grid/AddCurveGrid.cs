@@ -220,6 +220,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                     sourceGroup.RemoveAt(index);
                     sourceGroup.InsertRange(index, newGroup);
                 }
+                // The groups are a copy of the panel's list: the changed copy is set back.
+                if (isHorizontal) input.HorizontalSpacingGroups = sourceGroup;
+                else input.VerticalSpacingGroups = sourceGroup;
             }
             return IsValid;
         }

@@ -27,15 +27,36 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Grid
 
         public bool IsVertical { get; set; }
 
+        /// <summary>
+        /// The panel's list of horizontal spacings; a new grid has one view of the default spacing.
+        /// </summary>
         [Field(Label = "横向轴网", AllowInput = true, GroupName = "轴网", SortNo = 1, GroupSortNo = 3)]
-        public List<OrthogonalGridView> HorizontalGridViews { get; set; }
+        public List<OrthogonalGridView> HorizontalGridViews { get; set; } = new List<OrthogonalGridView> { new OrthogonalGridView() };
 
         [Field(Label = "竖向轴网", AllowInput = true, GroupName = "轴网", SortNo = 2, GroupSortNo = 3)]
-        public List<OrthogonalGridView> VerticalGridViews { get; set; }
+        public List<OrthogonalGridView> VerticalGridViews { get; set; } = new List<OrthogonalGridView> { new OrthogonalGridView() };
 
-        public List<(int Value, int PointCount)> HorizontalSpacingGroups { get; set; }
+        /// <summary>
+        /// The panel's horizontal list as (spacing, count) groups: read from it, and written to it
+        /// as a new list, so a change to the returned list must be set back.
+        /// </summary>
+        public List<(int Value, int PointCount)> HorizontalSpacingGroups
+        {
+            get => ToGroups(HorizontalGridViews);
+            set => HorizontalGridViews = ToViews(value);
+        }
 
-        public List<(int Value, int PointCount)> VerticalSpacingGroups { get; set; }
+        public List<(int Value, int PointCount)> VerticalSpacingGroups
+        {
+            get => ToGroups(VerticalGridViews);
+            set => VerticalGridViews = ToViews(value);
+        }
+
+        private static List<(int Value, int PointCount)> ToGroups(List<OrthogonalGridView> views) =>
+            views?.Select(v => (v.Spacing, v.Count)).ToList();
+
+        private static List<OrthogonalGridView> ToViews(List<(int Value, int PointCount)> groups) =>
+            groups?.Select(g => new OrthogonalGridView { Spacing = g.Value, Count = g.PointCount }).ToList();
 
         [Field(Label = "左延伸长度", AllowInput = true, GroupName = "几何参数", SortNo = 3, GroupSortNo = 2)]
         public int LeftExtendLength { get; set; }

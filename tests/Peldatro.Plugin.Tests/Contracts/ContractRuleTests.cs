@@ -81,6 +81,23 @@ namespace Peldatro.Plugin.Tests.Contracts
         }
 
         [Fact]
+        public void Grid_input_groups_are_its_panel_lists_from_the_default_grid_on()
+        {
+            var input = new OrthogonalGridInputDTO();
+            Assert.Equal(new[] { (1000, 1) }, input.HorizontalSpacingGroups);
+            Assert.Equal(new[] { (1000, 1) }, input.VerticalSpacingGroups);
+
+            input.HorizontalGridViews[0].Spacing = 6000;
+            input.VerticalGridViews.Add(new OrthogonalGridView { Spacing = 3000, Count = 2 });
+            var output = input.MapTo<OrthogonalGridOutputDTO>();
+            Assert.Equal(new[] { (6000, 1) }, output.HorizontalSpacingGroups);
+            Assert.Equal(new[] { (1000, 1), (3000, 2) }, output.VerticalSpacingGroups);
+
+            input.HorizontalSpacingGroups = new List<(int, int)> { (4000, 2) };
+            Assert.Equal((4000, 2), (input.HorizontalGridViews.Single().Spacing, input.HorizontalGridViews.Single().Count));
+        }
+
+        [Fact]
         public void Copy_frame_keeps_its_region_and_offers_every_discipline_but_none()
         {
             var region = new Rectangle3d(Plane.WorldXY, 1000, 1000).ToPolyline().ToPolylineCurve();
