@@ -7,6 +7,7 @@ using Peldatro.Plugin.Sketch;
 using Peldatro.Plugin.Sketch.Controller;
 using Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Opening;
 using Peldatro.Plugin.Architecture.Controller;
+using Peldatro.Plugin.Structure.Controller;
 using Rhino;
 using Rhino.UI;
 
@@ -23,6 +24,8 @@ namespace Peldatro.Plugin.Architecture
             // Instance is set here, so it stays null until the plugin object has been constructed.
             Instance = this;
             this._annotatorManager = new AnnotatorManager(new ArchitectureAnnotatorFactory());
+            // 002's commands are hosted here too, so the structure walls' annotator starts beside it.
+            _structureAnnotatorManager = new AnnotatorManager(new StructureAnnotatorFactory());
             _wallOpeningResponseManager = new WallOpeningResponseManager();
         }
         public static ArchitecturePlugin Instance { get; private set; }
@@ -31,6 +34,8 @@ namespace Peldatro.Plugin.Architecture
         protected override string _gatewayPrefix => "/api/";
 
         AnnotatorManager _annotatorManager;
+
+        AnnotatorManager _structureAnnotatorManager;
 
         WallOpeningResponseManager _wallOpeningResponseManager;
         protected override Discipline Discipline => Discipline.Architecture;
@@ -73,6 +78,7 @@ namespace Peldatro.Plugin.Architecture
             id += "_release";
             // Annotation is stopped before the uninstall process is launched.
             this._annotatorManager.StopAnnotat();
+            _structureAnnotatorManager.StopAnnotat();
 
             var arguments = $"uninstall {id}";
 
