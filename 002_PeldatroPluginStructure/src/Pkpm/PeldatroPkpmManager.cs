@@ -12,9 +12,11 @@ namespace Peldatro.Plugin.Structure.Pkpm
     /// The structure model handed to PKPM: the beams, shear walls, columns and slabs of each
     /// typical floor, with their loads. PKPM itself is not part of this plug-in; the model is
     /// written to the chosen folder, one JSON file per typical floor, each time it changes.
+    /// Its callers reach it through Task.Run, so its public methods run one at a time.
     /// </summary>
     public class PeldatroPkpmManager : IPeldatroStructureModel
     {
+        private readonly object _lock = new object();
         private readonly Dictionary<long, Dictionary<long, SketchBaseInputDto>> _floors = new Dictionary<long, Dictionary<long, SketchBaseInputDto>>();
         private readonly Dictionary<long, (List<int> LoadCase, List<int> ILoad)> _beamLoads = new Dictionary<long, (List<int>, List<int>)>();
         private readonly Dictionary<long, (int Dead, float Live)> _slabLoads = new Dictionary<long, (int, float)>();
@@ -27,27 +29,36 @@ namespace Peldatro.Plugin.Structure.Pkpm
             IEnumerable<ShearWallOuputDto> shearWalls, IEnumerable<SquareColumnOutputDTO> squareColumns, IEnumerable<SlabOutputDto> slabs,
             IEnumerable<RoundColumnOutputDTO> roundColumns, long currentTypicalFloorId, string pkpmSavePath)
         {
-            _typicalFloors = typicalFloors?.ToList() ?? new List<TypicalFloorsDto>();
-            if (_typicalFloors.Count == 0 || string.IsNullOrWhiteSpace(pkpmSavePath))
+            lock (_lock)
             {
-                return false;
-            }
+                _typicalFloors = typicalFloors?.ToList() ?? new List<TypicalFloorsDto>();
+                if (_typicalFloors.Count == 0 || string.IsNullOrWhiteSpace(pkpmSavePath))
+                {
+                    return false;
+                }
 
-            _savePath = pkpmSavePath;
-            _floors.Clear();
-            _typicalFloors.ForEach(x => _floors[x.Id] = new Dictionary<long, SketchBaseInputDto>());
-            foreach (var shape in beams.Cast<IShapeOutput>().Concat(shearWalls).Concat(squareColumns).Concat(slabs).Concat(roundColumns))
-            {
-                Put(shape.GetShapeInput() as SketchBaseInputDto);
-            }
+                _savePath = pkpmSavePath;
+                _floors.Clear();
+                _typicalFloors.ForEach(x => _floors[x.Id] = new Dictionary<long, SketchBaseInputDto>());
+                foreach (var shape in beams.Cast<IShapeOutput>().Concat(shearWalls).Concat(squareColumns).Concat(slabs).Concat(roundColumns))
+                {
+                    Put(shape.GetShapeInput() as SketchBaseInputDto);
+                }
 
-            CurrentTypicalFloorId = currentTypicalFloorId;
-            Directory.CreateDirectory(_savePath);
-            SyncDataToPkpm();
-            return true;
+                CurrentTypicalFloorId = currentTypicalFloorId;
+                Directory.CreateDirectory(_savePath);
+                SyncDataToPkpm();
+                return true;
+            }
         }
 
-        public void SyncDataToPkpm() => _typicalFloors.ForEach(x => WriteFloor(x.Id));
+        public void SyncDataToPkpm()
+        {
+            lock (_lock)
+            {
+                _typicalFloors.ForEach(x => WriteFloor(x.Id));
+            }
+        }
 
         /// <summary>
         /// Writes one typical floor's members and their loads to its file.
@@ -69,33 +80,45 @@ namespace Peldatro.Plugin.Structure.Pkpm
 
         public void GetBeamLoad(BeamInputDto beamInput, ref int nLoad, List<int> loadCase, List<int> iLoad)
         {
-            if (_beamLoads.TryGetValue(beamInput.Id, out var load))
+            lock (_lock)
             {
-                loadCase.AddRange(load.LoadCase);
-                iLoad.AddRange(load.ILoad);
-            }
+                if (_beamLoads.TryGetValue(beamInput.Id, out var load))
+                {
+                    loadCase.AddRange(load.LoadCase);
+                    iLoad.AddRange(load.ILoad);
+                }
 
-            nLoad = loadCase.Count;
+                nLoad = loadCase.Count;
+            }
         }
 
         public void SetBeamLoad(BeamInputDto beamInput, ref int nLoad, List<int> loadCase, List<int> iLoad)
         {
-            _beamLoads[beamInput.Id] = (loadCase.Take(nLoad).ToList(), iLoad.Take(nLoad).ToList());
-            WriteFloorOf(beamInput);
+            lock (_lock)
+            {
+                _beamLoads[beamInput.Id] = (loadCase.Take(nLoad).ToList(), iLoad.Take(nLoad).ToList());
+                WriteFloorOf(beamInput);
+            }
         }
 
         public void GetSlabLoad(SlabInputDto slabInput, ref int deadFaceLoad, ref float liveFaceLoad)
         {
-            if (_slabLoads.TryGetValue(slabInput.Id, out var load))
+            lock (_lock)
             {
-                (deadFaceLoad, liveFaceLoad) = load;
+                if (_slabLoads.TryGetValue(slabInput.Id, out var load))
+                {
+                    (deadFaceLoad, liveFaceLoad) = load;
+                }
             }
         }
 
         public void SetSlabLoad(SlabInputDto slabInput, int deadFaceLoad, float liveFaceLoad)
         {
-            _slabLoads[slabInput.Id] = (deadFaceLoad, liveFaceLoad);
-            WriteFloorOf(slabInput);
+            lock (_lock)
+            {
+                _slabLoads[slabInput.Id] = (deadFaceLoad, liveFaceLoad);
+                WriteFloorOf(slabInput);
+            }
         }
 
         public void AddSlab(SlabInputDto slabInput) => Change(slabInput);
@@ -114,7 +137,13 @@ namespace Peldatro.Plugin.Structure.Pkpm
         public void ModifyRoundColumn(RoundColumnInputDTO roundColumnInput) => Change(roundColumnInput);
         public void RemoveRoundColumn(long roundColumnId, long typicalFloorId) => Remove(roundColumnId, typicalFloorId);
 
-        public void SetCurrentStandFloor(long typicalFloorId) => CurrentTypicalFloorId = typicalFloorId;
+        public void SetCurrentStandFloor(long typicalFloorId)
+        {
+            lock (_lock)
+            {
+                CurrentTypicalFloorId = typicalFloorId;
+            }
+        }
 
         private bool Put(SketchBaseInputDto input)
         {
@@ -129,9 +158,12 @@ namespace Peldatro.Plugin.Structure.Pkpm
 
         private void Change(SketchBaseInputDto input)
         {
-            if (Put(input))
+            lock (_lock)
             {
-                WriteFloor(input.TypicalFloorId);
+                if (Put(input))
+                {
+                    WriteFloor(input.TypicalFloorId);
+                }
             }
         }
 
@@ -145,11 +177,14 @@ namespace Peldatro.Plugin.Structure.Pkpm
 
         private void Remove(long id, long typicalFloorId)
         {
-            if (_floors.TryGetValue(typicalFloorId, out var members) && members.Remove(id))
+            lock (_lock)
             {
-                _beamLoads.Remove(id);
-                _slabLoads.Remove(id);
-                WriteFloor(typicalFloorId);
+                if (_floors.TryGetValue(typicalFloorId, out var members) && members.Remove(id))
+                {
+                    _beamLoads.Remove(id);
+                    _slabLoads.Remove(id);
+                    WriteFloor(typicalFloorId);
+                }
             }
         }
     }

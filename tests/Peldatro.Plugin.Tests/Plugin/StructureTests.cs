@@ -41,5 +41,20 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(2, members(2).Count());
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void Pkpm_model_keeps_every_member_added_from_concurrent_tasks()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pkpm-" + Guid.NewGuid().ToString("N"));
+            var manager = new PeldatroPkpmManager();
+            Assert.True(manager.InitStructureModel(new[] { new TypicalFloorsDto { Id = 1, Name = "1F" } }, new BeamOutputDto[0],
+                new ShearWallOuputDto[0], new SquareColumnOutputDTO[0], new SlabOutputDto[0], new RoundColumnOutputDTO[0], 1, folder));
+
+            System.Threading.Tasks.Task.WaitAll(Enumerable.Range(1, 300)
+                .Select(i => System.Threading.Tasks.Task.Run(() => manager.AddBeam(new BeamInputDto { Id = i, TypicalFloorId = 1 }))).ToArray());
+
+            Assert.Equal(300, JObject.Parse(File.ReadAllText(Path.Combine(folder, "1.json")))["Members"].Count());
+            Directory.Delete(folder, true);
+        }
     }
 }
