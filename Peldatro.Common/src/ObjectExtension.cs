@@ -1,5 +1,5 @@
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using MessagePack;
+using Peldatro.Common.MessagePacks;
 using Rhino.Geometry;
 
 namespace Peldatro
@@ -10,7 +10,8 @@ namespace Peldatro
 
         /// <summary>
         /// A deep copy: geometry through its own Duplicate, value types as they are, anything else
-        /// (the [Serializable] DTOs and lists) through a binary round trip.
+        /// (DTOs, segments, lists) through a round trip of its runtime type in the hubs' MessagePack
+        /// format, private members included.
         /// </summary>
         public static T DeepClone<T>(this T obj)
         {
@@ -24,11 +25,9 @@ namespace Peldatro
                 return (T)(object)geometry.Duplicate();
             }
 
-            using var stream = new MemoryStream();
-            var formatter = new BinaryFormatter();
-            formatter.Serialize(stream, obj);
-            stream.Position = 0;
-            return (T)formatter.Deserialize(stream);
+            var type = obj.GetType();
+            var options = PeldatroMessagePackOptions.CloneOptions;
+            return (T)MessagePackSerializer.Deserialize(type, MessagePackSerializer.Serialize(type, obj, options), options);
         }
     }
 }

@@ -25,6 +25,13 @@ namespace Peldatro.Common.MessagePacks
         public static MessagePackSerializerOptions SerializerOptions { get; } = ContractlessStandardResolver.Options
             .WithResolver(CompositeResolver.Create(GeometryResolver.Instance, TypedResolver.Instance, ContractlessStandardResolver.Instance));
 
+        /// <summary>
+        /// The same, with private members as well: DeepClone's copy keeps what an object holds for
+        /// itself (an opening's fetched fire ratings, a beam's sections).
+        /// </summary>
+        internal static MessagePackSerializerOptions CloneOptions { get; } = ContractlessStandardResolverAllowPrivate.Options
+            .WithResolver(CompositeResolver.Create(GeometryResolver.Instance, TypedResolver.Instance, ContractlessStandardResolverAllowPrivate.Instance));
+
         private class GeometryResolver : IFormatterResolver
         {
             public static readonly GeometryResolver Instance = new GeometryResolver();
