@@ -1,8 +1,9 @@
 // Example host (see README.md, "Start"): does the host's part on the host stand-in and no more. It
-// loads the plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the
-// host does and prints the commands it registered; given a command name and points, it runs that
-// command with the points scripted into GetPoint and prints the document's objects and the
-// command line.
+// saves a log-in as the sign-in program would (a token, user 1 in project 1, building 1), loads the
+// plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the host does,
+// points the gateway at --gateway (default the service stand-in on 127.0.0.1) and prints the
+// commands it registered; given a command name and points, it runs that command with the points
+// scripted into GetPoint and prints the document's objects and the command line.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -18,13 +19,18 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            const string gatewayOption = "--gateway=";
+            var gateway = args.FirstOrDefault(a => a.StartsWith(gatewayOption))?.Substring(gatewayOption.Length) ?? "http://127.0.0.1:5100";
+            args = args.Where(a => !a.StartsWith(gatewayOption)).ToArray();
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: Host.exe <Peldatro.Plugin.dll> [<command> [x,y,z ...]]");
+                Console.WriteLine("usage: Host.exe <Peldatro.Plugin.dll> [--gateway=http://127.0.0.1:5100] [<command> [x,y,z ...]]");
                 return 2;
             }
 
-            var type = Assembly.LoadFrom(args[0]).GetType("Peldatro.Plugin.Architecture.ArchitecturePlugin", true);
+            var assembly = Assembly.LoadFrom(args[0]);
+            SaveLogIn(assembly);
+            var type = assembly.GetType("Peldatro.Plugin.Architecture.ArchitecturePlugin", true);
             PlugIn plugIn;
             try
             {
@@ -36,6 +42,10 @@ namespace Host
                 Console.WriteLine($"Loading {type.Name} failed: {e.GetBaseException().Message}");
                 return 1;
             }
+
+            // OnLoad (Workspace.Init) sets the plug-in's own gateway address; it is pointed here instead.
+            assembly.GetType("Peldatro.Common.PeldatroCommunication", true).GetProperty("GatewayHost").SetValue(null, gateway);
+            Console.WriteLine($"Gateway: {gateway}");
 
             Console.WriteLine($"{plugIn.Commands.Count} commands: {string.Join(", ", plugIn.Commands.Select(c => c.EnglishName))}");
             if (args.Length < 2)
@@ -56,6 +66,23 @@ namespace Host
 
             RhinoApp.CommandHistory.Skip(history).ToList().ForEach(line => Console.WriteLine($"command line: {line}"));
             return commandResult == Rhino.Commands.Result.Success ? 0 : 1;
+        }
+
+        /// <summary>
+        /// What the sign-in program leaves for the plug-in, through the plug-in's own Cookies and
+        /// UserLogInfos: the token every render object reads, and the user, project and building
+        /// the workspace opens.
+        /// </summary>
+        private static void SaveLogIn(Assembly plugin)
+        {
+            var tokenType = plugin.GetType("Peldatro.User.Application.Contracts.Dtos.UserTokenInfoDto", true);
+            var token = Activator.CreateInstance(tokenType);
+            tokenType.GetProperty("Token").SetValue(token, "example-host");
+            plugin.GetType("Peldatro.Plugin.Common.Cookies", true).GetMethod("SetUserTokenInfo").Invoke(null, new[] { token });
+            var infosType = plugin.GetType("Peldatro.Plugin.Common.UserLogInfos", true);
+            var infos = Activator.CreateInstance(infosType, 1L, "example", 1L, "example", 1L, "example", true);
+            infosType.GetMethod("SetInfos").Invoke(null, new[] { infos });
+            Console.WriteLine("Log-in saved: user 1, project 1, building 1");
         }
     }
 }
