@@ -137,15 +137,24 @@ namespace Peldatro.Plugin.Tests.Contracts
             using var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
-            var pending = listener.GetContextAsync();
+            // The gateway setting is the process's: another test's request may come here first, so
+            // every request is answered, and the fire ratings' one is the one checked.
             var served = Task.Run(async () =>
             {
-                var context = await pending;
-                var reply = Encoding.UTF8.GetBytes("[{\"Key\":\"FirstRate\",\"Value\":1,\"Name\":\"FM甲\"},{\"Key\":\"None\",\"Value\":-1,\"Name\":\"无\"}]");
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(reply, 0, reply.Length);
-                context.Response.Close();
-                return (context.Request.Url.AbsolutePath, context.Request.Headers["Authorization"]);
+                while (true)
+                {
+                    var context = await listener.GetContextAsync();
+                    var asked = context.Request.Url.AbsolutePath.EndsWith("/fireratingtype/enumoptionsgetlist");
+                    var reply = Encoding.UTF8.GetBytes(asked ? "[{\"Key\":\"FirstRate\",\"Value\":1,\"Name\":\"FM甲\"},{\"Key\":\"None\",\"Value\":-1,\"Name\":\"无\"}]" : "");
+                    context.Response.StatusCode = asked ? 200 : 404;
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                    if (asked)
+                    {
+                        return (context.Request.Url.AbsolutePath, context.Request.Headers["Authorization"]);
+                    }
+                }
             });
 
             PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
