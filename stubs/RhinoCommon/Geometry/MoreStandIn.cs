@@ -394,7 +394,8 @@ namespace Rhino.Geometry
             }
 
             /// <summary>
-            /// The curves where the faces of two breps cut each other.
+            /// The curves where the faces of two breps cut each other, and the outlines of the
+            /// regions where planar faces of the two lie in one plane and overlap.
             /// </summary>
             public static bool BrepBrep(Brep brepA, Brep brepB, double tolerance, out Curve[] intersectionCurves, out Point3d[] intersectionPoints)
             {
@@ -412,7 +413,27 @@ namespace Rhino.Geometry
                     }
                 }
 
-                intersectionCurves = Curve.JoinCurves(segments.Select(s => new LineCurve(s)), tolerance);
+                foreach (var faceA in brepA.Faces)
+                {
+                    if (!faceA.TryGetPlane(out var plane, tolerance))
+                    {
+                        continue;
+                    }
+
+                    foreach (var faceB in brepB.Faces)
+                    {
+                        if (faceB.TryGetPlane(out var planeB, tolerance) && plane.Normal.IsParallelTo(planeB.Normal) != 0 && Math.Abs(plane.DistanceTo(planeB.Origin)) <= tolerance)
+                        {
+                            var overlap = Clipper.Intersect(Polygons.Shadow(new[] { faceA.DuplicateFace(false) }, plane), Polygons.Shadow(new[] { faceB.DuplicateFace(false) }, plane), FillRule.NonZero, Polygons.Precision);
+                            foreach (var path in overlap)
+                            {
+                                segments.AddRange(path.Select((p, i) => new Line(plane.PointAt(p.x, p.y), plane.PointAt(path[(i + 1) % path.Count].x, path[(i + 1) % path.Count].y))));
+                            }
+                        }
+                    }
+                }
+
+                intersectionCurves = Curve.JoinCurves(Merge(segments, tolerance).Select(s => new LineCurve(s)), tolerance);
                 intersectionPoints = Array.Empty<Point3d>();
                 return true;
             }
@@ -421,6 +442,52 @@ namespace Rhino.Geometry
             {
                 return BrepBrep(surfaceA.ToBrep(), surfaceB.ToBrep(), tolerance, out intersectionCurves, out intersectionPoints);
             }
+        }
+
+        /// <summary>
+        /// The segments with collinear ones that overlap or touch made one, so that a piece found
+        /// from several triangles is given once.
+        /// </summary>
+        private static List<Line> Merge(List<Line> segments, double tolerance)
+        {
+            var result = new List<Line>();
+            var left = segments.Where(s => s.Length > tolerance).ToList();
+            while (left.Count > 0)
+            {
+                var line = left[0];
+                var direction = line.Direction;
+                direction.Unitize();
+                var spans = new List<(double From, double To)>();
+                left.RemoveAll(s =>
+                {
+                    if (line.DistanceTo(s.From, false) > tolerance || line.DistanceTo(s.To, false) > tolerance)
+                    {
+                        return false;
+                    }
+
+                    var t0 = (s.From - line.From) * direction;
+                    var t1 = (s.To - line.From) * direction;
+                    spans.Add((Math.Min(t0, t1), Math.Max(t0, t1)));
+                    return true;
+                });
+
+                spans.Sort();
+                var (lo, hi) = spans[0];
+                foreach (var span in spans.Skip(1))
+                {
+                    if (span.From > hi + tolerance)
+                    {
+                        result.Add(new Line(line.From + direction * lo, line.From + direction * hi));
+                        lo = span.From;
+                    }
+
+                    hi = Math.Max(hi, span.To);
+                }
+
+                result.Add(new Line(line.From + direction * lo, line.From + direction * hi));
+            }
+
+            return result;
         }
 
         /// <summary>
@@ -446,7 +513,8 @@ namespace Rhino.Geometry
         }
 
         /// <summary>
-        /// The segment of triangle t that lies in the plane of triangle other.
+        /// The segment of triangle t that lies in the plane of triangle other; none where t lies in
+        /// that plane (BrepBrep takes coplanar faces whole).
         /// </summary>
         private static Line? Clip(Point3d[] t, Point3d[] other)
         {
@@ -457,6 +525,11 @@ namespace Rhino.Geometry
             }
 
             var d = t.Select(p => (p - other[0]) * normal).ToArray();
+            if (d.All(x => Math.Abs(x) <= 1e-9))
+            {
+                return null;
+            }
+
             var cuts = new List<Point3d>();
             for (var i = 0; i < 3; i++)
             {

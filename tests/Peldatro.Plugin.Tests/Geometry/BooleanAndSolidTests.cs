@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Peldatro.Geometry;
 using Rhino.Geometry;
+using Rhino.Geometry.Intersect;
 using Xunit;
 
 namespace Peldatro.Plugin.Tests.Geometry
@@ -78,6 +79,18 @@ namespace Peldatro.Plugin.Tests.Geometry
             var b = SolidBuilder.ExtrudeBrep(Square(50, 50, 100), new Vector3d(0, 0, 100));
             var touching = SolidBuilder.ExtrudeBrep(Square(100, 0, 100), new Vector3d(0, 0, 100));
             Assert.Equal(new[] { 0, 0 }, ClashDetection.DetectSolids(new[] { a }, new[] { b, touching }));
+        }
+
+        [Fact]
+        public void Solids_sharing_their_heights_meet_in_curves_on_both()
+        {
+            var a = SolidBuilder.ExtrudeBrep(Square(0, 0, 10), new Vector3d(0, 0, 10));
+            var b = SolidBuilder.ExtrudeBrep(Square(5, 5, 10), new Vector3d(0, 0, 10));
+            Assert.True(Intersection.BrepBrep(a, b, 0.01, out var curves, out _));
+            var points = curves.SelectMany(c => Enumerable.Range(0, 21).Select(i => c.PointAt(c.Domain.ParameterAt(i / 20.0))));
+            Assert.All(points, p => Assert.All(new[] { a, b }, s => Assert.Equal(0, s.GetBoundingBox(true).ClosestPoint(p, false).DistanceTo(p), 6)));
+            // The two vertical crossings, and the outline of the overlap at the bottom and at the top.
+            Assert.Equal(2 * 10 + 2 * 20, curves.Sum(c => c.GetLength()), 6);
         }
 
         private static double AreaMassProperties(Curve curve)
