@@ -119,9 +119,11 @@ namespace Rhino.Geometry
         extension(Curve curve)
         {
             /// <summary>
-            /// The closest point's parameter, when the point lies within maximumDistance (0: any).
+            /// The closest point's parameter, when the point lies within maximumDistance (0 or left
+            /// out, Rhino's two-argument form: any). Where 013's chord ClosestPoint is imported, a
+            /// two-argument call binds to that one, which needs no default.
             /// </summary>
-            public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance)
+            public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance = 0)
             {
                 var (points, parameters) = Polygons.Sample(curve);
                 var best = double.MaxValue;

@@ -1,5 +1,4 @@
 using Peldatro.Plugin.Graphics.Properties;
-using Peldatro.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using Peldatro.Geometry;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
