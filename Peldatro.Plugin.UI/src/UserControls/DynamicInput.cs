@@ -6,7 +6,9 @@ namespace Peldatro.Plugin.UI.UserControls
 {
     /// <summary>
     /// The small text box of a dimension beside the cursor: (CIndex, AIndex) say which dimension it
-    /// edits; selecting it raises OnSelected with them.
+    /// edits; selecting it raises OnSelected with them. A selected box that IsEditable takes the
+    /// keyboard with its text selected, so what is typed replaces the length; a deselected box is
+    /// read-only again.
     /// </summary>
     public class DynamicInput : Window
     {
@@ -40,10 +42,21 @@ namespace Peldatro.Plugin.UI.UserControls
         public void Select()
         {
             Selected = true;
+            Enable(IsEditable);
+            if (IsEditable)
+            {
+                Activate();
+                TextFocus();
+                _box.SelectAll();
+            }
             OnSelected?.Invoke(CIndex, AIndex);
         }
 
-        public void DeSelect() => Selected = false;
+        public void DeSelect()
+        {
+            Selected = false;
+            Enable(false);
+        }
 
         public event Action<int, int> OnSelected;
     }
