@@ -312,7 +312,7 @@ namespace Peldatro.Plugin.Graphics
 
         /// <summary>
         /// Editing and adding share the same preparation; only the source of the section differs,
-        /// an existing DTO versus a default fetched from the backend.
+        /// an existing DTO versus a new default one.
         /// </summary>
         private void PropertyWindow_OnEditPolygonSection(PolygonSectionDTO obj)
         {
@@ -327,8 +327,8 @@ namespace Peldatro.Plugin.Graphics
         }
 
         /// <summary>
-        /// async void: exceptions from the fetch are not observed by any caller. On a null result
-        /// the user is told and nothing is drawn.
+        /// async void: exceptions are not observed by any caller. On a null result the user is told
+        /// and nothing is drawn.
         /// </summary>
         public async void DrawPolygonSection()
         {

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
-using Peldatro.Common;
+using Peldatro.Plugin.Common;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
+using Rhino.Geometry;
 
 namespace Peldatro.Plugin.Graphics
 {
@@ -12,13 +11,19 @@ namespace Peldatro.Plugin.Graphics
     public static class PolygonGraphicsService
     {
         /// <summary>
-        /// The section of that name, or the first one for an empty name; null when the service has
-        /// none.
+        /// A new section of that name for the open building, not yet saved (Id 0, so the PUT of
+        /// "/sketch/polygonsection" adds it): its profile is a 100 by 100 square about the origin,
+        /// for the user to reshape in the edit view.
         /// </summary>
-        public static async Task<PolygonSectionDTO> GetDefault(string name)
+        public static Task<PolygonSectionDTO> GetDefault(string name)
         {
-            var sections = await PeldatroClientCommunication.HttpGetAsync<List<PolygonSectionDTO>>("/sketch/polygonsections");
-            return string.IsNullOrEmpty(name) ? sections?.FirstOrDefault() : sections?.FirstOrDefault(s => s.Name == name);
+            var square = new Polyline(new[] { new Point3d(-50, -50, 0), new Point3d(50, -50, 0), new Point3d(50, 50, 0), new Point3d(-50, 50, 0), new Point3d(-50, -50, 0) });
+            return Task.FromResult(new PolygonSectionDTO
+            {
+                Name = name,
+                BuildingId = UserLogInfos.GetInfos().BuildingId,
+                Profile = square.ToPolylineCurve()
+            });
         }
     }
 }

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Peldatro.Extension;
 using Peldatro.Plugin.Common;
+using Peldatro.Plugin.Graphics;
 using Peldatro.Plugin.Graphics.Extensions;
 using Rhino.Geometry;
 using Peldatro.User.Application.Contracts.Dtos;
@@ -58,6 +60,17 @@ namespace Peldatro.Plugin.Tests.Plugin
             var infos = UserLogInfos.GetInfos();
             Assert.Equal("张三", infos.UserName);
             Assert.Equal(5, infos.BuildingId);
+        }
+
+        [Fact]
+        public async Task A_new_polygon_section_is_a_new_one_of_the_open_building()
+        {
+            UserLogInfos.SetInfos(new UserLogInfos(3, "张三", 4, "项目", 5, "1#楼", true));
+            var section = await PolygonGraphicsService.GetDefault("");
+            // Id 0: saving it adds a section instead of overwriting an existing one.
+            Assert.Equal(0, section.Id);
+            Assert.Equal(5, section.BuildingId);
+            Assert.Equal(50, section.LeftWidth);
         }
 
         [Fact]
