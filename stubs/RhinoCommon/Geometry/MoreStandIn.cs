@@ -208,6 +208,43 @@ namespace Rhino.Geometry
             public double GetArea() => AreaMassProperties.Compute(brep).Area;
 
             /// <summary>
+            /// The point of the brep's faces nearest testPoint, found on their triangles (so inside
+            /// their trims), with its face, the face's parameters and normal there; false when it
+            /// is farther than maximumDistance (0: any).
+            /// </summary>
+            public bool ClosestPoint(Point3d testPoint, out Point3d closestPoint, out ComponentIndex ci, out double s, out double t, double maximumDistance, out Vector3d normal)
+            {
+                closestPoint = Point3d.Unset;
+                ci = ComponentIndex.Unset;
+                s = t = 0;
+                normal = Vector3d.Unset;
+                var best = double.MaxValue;
+                for (var i = 0; i < brep.Faces.Count; i++)
+                {
+                    foreach (var triangle in Polygons.Triangles(brep.Faces[i]))
+                    {
+                        var point = Polygons.ClosestPoint(triangle, testPoint);
+                        if (point.DistanceTo(testPoint) < best)
+                        {
+                            best = point.DistanceTo(testPoint);
+                            closestPoint = point;
+                            ci = new ComponentIndex(ComponentIndexType.BrepFace, i);
+                        }
+                    }
+                }
+
+                if (ci.ComponentIndexType != ComponentIndexType.BrepFace || maximumDistance > 0 && best > maximumDistance)
+                {
+                    return false;
+                }
+
+                var face = brep.Faces[ci.Index];
+                face.ClosestPoint(closestPoint, out s, out t);
+                normal = face.NormalAt(s, t);
+                return true;
+            }
+
+            /// <summary>
             /// Merges two planar faces that lie in one plane into one face; false when they do not.
             /// </summary>
             public bool MergeCoplanarFaces(int faceIndex0, int faceIndex1, double tolerance, double angleTolerance)

@@ -222,6 +222,25 @@ namespace Rhino.Geometry
         }
 
         /// <summary>
+        /// The point of the triangle nearest p: its foot on the triangle's plane when that falls
+        /// inside, else the nearest point of its sides.
+        /// </summary>
+        internal static Point3d ClosestPoint(Point3d[] t, Point3d p)
+        {
+            var normal = Vector3d.CrossProduct(t[1] - t[0], t[2] - t[0]);
+            if (normal.Unitize())
+            {
+                var foot = p - normal * ((p - t[0]) * normal);
+                if (Enumerable.Range(0, 3).All(i => Vector3d.CrossProduct(t[(i + 1) % 3] - t[i], foot - t[i]) * normal >= 0))
+                {
+                    return foot;
+                }
+            }
+
+            return Enumerable.Range(0, 3).Select(i => new Line(t[i], t[(i + 1) % 3]).ClosestPoint(p, true)).OrderBy(c => c.DistanceTo(p)).First();
+        }
+
+        /// <summary>
         /// The triangles of the brep's faces, each wound so that its normal points out of the face.
         /// Planar faces are triangulated inside their loops, other faces on a grid of their spans.
         /// </summary>

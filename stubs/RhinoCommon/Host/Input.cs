@@ -128,6 +128,8 @@ namespace Rhino.Input.Custom
 
         public Point3d Point() => _point;
 
+        internal void SetPoint(Point3d point) => _point = point;
+
         public double Number() => _number;
 
         public CommandLineOption Option() => _option;
@@ -217,6 +219,18 @@ namespace Rhino.Input.Custom
         {
         }
 
+        private Brep _onBrep;
+
+        /// <summary>
+        /// Keeps the point on the brep: with no cursor here, a scripted point stands for the spot
+        /// under it, and the pick is the brep's point nearest to it.
+        /// </summary>
+        public bool Constrain(Brep brep, int wireDensity, int meshDensity, bool allowPickingPointOffObject)
+        {
+            _onBrep = brep;
+            return brep != null;
+        }
+
         /// <summary>
         /// Takes the next scripted answer. A point is first shown to the dynamic draw, as the
         /// cursor would be on its way there.
@@ -226,6 +240,11 @@ namespace Rhino.Input.Custom
             var result = Take();
             if (result == GetResult.Point)
             {
+                if (_onBrep != null && _onBrep.ClosestPoint(Point(), out var onBrep, out _, out _, out _, 0, out _))
+                {
+                    SetPoint(onBrep);
+                }
+
                 OnDynamicDraw(new GetPointDrawEventArgs(this, Point()));
             }
 

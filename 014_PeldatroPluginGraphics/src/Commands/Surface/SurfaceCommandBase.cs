@@ -13,8 +13,9 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
 {
     /// <summary>
     /// Base of the face-editing commands on the brep being edited (the workspace's edit object):
-    /// while the cursor moves, the face under it is found (_componentIndex, _normal); each pick goes
-    /// to OnGetPoint, until the user cancels.
+    /// the pick is kept on its faces; while the cursor moves, the face under it is found
+    /// (_componentIndex, _normal); each pick goes to OnGetPoint, until the user cancels. An update
+    /// replaces the edit object in the document, so it is read afresh for every pick and move.
     /// </summary>
     public abstract class SurfaceCommandBase : Command
     {
@@ -46,7 +47,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
 
         protected override Result RunCommand(RhinoDoc doc, RunMode mode)
         {
-            _brepObject = Workspace.Instance.GetEditCladdingObject();
+            _brepObject = EditedObject();
             if (_brepObject == null)
             {
                 return Result.Nothing;
@@ -56,6 +57,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             {
                 var getPoint = new GetPoint();
                 getPoint.SetCommandPrompt(EnglishName);
+                getPoint.Constrain(_brepObject.BrepGeometry, -1, -1, false);
                 getPoint.DynamicDraw += (_, e) => OnMouseMove(e);
                 WinForms.Cursor.Current = Cursor;
                 if (getPoint.Get() != GetResult.Point)
@@ -64,40 +66,33 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 }
 
                 OnGetPoint(getPoint.Point());
+                _brepObject = EditedObject() ?? _brepObject;
             }
         }
 
         /// <summary>
-        /// Finds the face of the edited brep nearest the cursor.
+        /// The object of the brep being edited, as the document holds it now.
+        /// </summary>
+        protected virtual BrepObject EditedObject() => Workspace.Instance.GetEditCladdingObject();
+
+        /// <summary>
+        /// Finds the face of the edited brep under the cursor (inside its trims, so of two pieces
+        /// of a split face the one the cursor is on).
         /// </summary>
         protected virtual void OnMouseMove(GetPointDrawEventArgs e)
         {
+            _brepObject = EditedObject() ?? _brepObject;
             var brep = _brepObject?.BrepGeometry;
-            if (brep == null)
+            if (brep == null || !brep.ClosestPoint(e.CurrentPoint, out _, out var ci, out var u, out var v, 0, out _) || ci.ComponentIndexType != ComponentIndexType.BrepFace)
             {
                 return;
             }
 
-            var best = double.MaxValue;
-            for (var i = 0; i < brep.Faces.Count; i++)
+            _componentIndex = ci;
+            _normal = brep.Faces[ci.Index].NormalAt(u, v);
+            if (_isFlip)
             {
-                var face = brep.Faces[i];
-                if (!face.ClosestPoint(e.CurrentPoint, out var u, out var v))
-                {
-                    continue;
-                }
-
-                var distance = face.PointAt(u, v).DistanceTo(e.CurrentPoint);
-                if (distance < best)
-                {
-                    best = distance;
-                    _componentIndex = new ComponentIndex(ComponentIndexType.BrepFace, i);
-                    _normal = face.NormalAt(u, v);
-                    if (_isFlip)
-                    {
-                        _normal.Reverse();
-                    }
-                }
+                _normal.Reverse();
             }
         }
 
