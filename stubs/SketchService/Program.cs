@@ -2,10 +2,13 @@
 // MessagePack protocol under the plug-in's own options, holding the shapes in memory. A committed
 // input becomes its output through the contracts' own mapping, and the result is pushed back as
 // the real services do. Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT
+using System.Reflection;
 using Microsoft.AspNetCore.SignalR;
 using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Common.MessagePacks;
+using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -33,8 +36,51 @@ public class ShapeStore
     public long NextId() => Interlocked.Increment(ref _nextId);
 
     /// <summary>
+    /// The output type of each input type, as the outputs name it: each output type, made empty
+    /// (its lists empty), is asked for its input through its own GetShapeInput.
+    /// </summary>
+    private static readonly Lazy<Dictionary<Type, Type>> OutputTypes = new(() =>
+    {
+        var map = new Dictionary<Type, Type>();
+        Type[] types;
+        try
+        {
+            types = typeof(SketchBaseOutputDto).Assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            types = e.Types.Where(t => t != null).ToArray();
+        }
+
+        foreach (var type in types.Where(t => typeof(IShapeOutput).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+        {
+            var output = (IShapeOutput)Activator.CreateInstance(type);
+            foreach (var list in type.GetProperties().Where(p => p.CanRead && p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && p.GetValue(output) == null))
+            {
+                list.SetValue(output, Activator.CreateInstance(list.PropertyType));
+            }
+
+            try
+            {
+                if (output.GetShapeInput() is { } input)
+                {
+                    map.TryAdd(input.GetType(), type);
+                }
+            }
+            catch (Exception)
+            {
+                // An output that can't name its input when empty gives no mapping.
+            }
+        }
+
+        return map;
+    });
+
+    private static readonly MethodInfo MapTo = typeof(PeldatroAutoMapper).GetMethods().First(m => m.Name == nameof(PeldatroAutoMapper.MapTo) && m.GetGenericArguments().Length == 1);
+
+    /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
-    /// mapper to the output type of the same name (XInputDto to XOutputDto).
+    /// mapper to the output type that maps back to it.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -43,16 +89,10 @@ public class ShapeStore
             input.Id = NextId();
         }
 
-        if (input is WallBaseInputDto wall)
-        {
-            return wall.GetWallBaseOutput();
-        }
-
         var type = input.GetType();
-        var outputName = type.FullName.Replace("InputDto", "OutputDto").Replace("InputDTO", "OutputDTO").Replace("Input", "Output");
-        var outputType = type.Assembly.GetType(outputName) ?? throw new HubException($"No output type for {type.Name}");
-        return (IShapeOutput)typeof(PeldatroAutoMapper).GetMethods().First(m => m.Name == nameof(PeldatroAutoMapper.MapTo) && m.GetGenericArguments().Length == 1)
-            .MakeGenericMethod(outputType).Invoke(null, new object[] { input });
+        return input is WallBaseInputDto wall ? wall.GetWallBaseOutput()
+            : OutputTypes.Value.TryGetValue(type, out var outputType) ? (IShapeOutput)MapTo.MakeGenericMethod(outputType).Invoke(null, new object[] { input })
+            : throw new HubException($"No output type for {type.Name}");
     }
 }
 
@@ -60,9 +100,23 @@ public class SketchHub(ShapeStore store) : Hub
 {
     public IShapeOutput[] GetListAsync() => store.Shapes.Values.ToArray();
 
+    /// <summary>
+    /// A batch that can't be turned into outputs is kept out whole and told back as "Error".
+    /// </summary>
     public async Task CommitAsync(Guid commitId, string commitType, string from, IShapeInput[] news, IShapeInput[] deletes)
     {
-        var outputs = (news ?? []).Select(store.ToOutput).ToArray();
+        IShapeOutput[] outputs;
+        try
+        {
+            outputs = (news ?? []).Select(store.ToOutput).ToArray();
+        }
+        catch (Exception e)
+        {
+            var isWallBase = (news ?? []).Concat(deletes ?? []).Any(x => x.ObjectType is PeldatroObjectType.Wall or PeldatroObjectType.Slab or PeldatroObjectType.Column);
+            await Clients.Caller.SendAsync("Error", e.GetBaseException().Message, isWallBase);
+            return;
+        }
+
         foreach (var output in outputs)
         {
             store.Shapes[output.Id] = output;

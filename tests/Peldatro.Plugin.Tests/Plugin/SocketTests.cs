@@ -1,14 +1,23 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Documentation.Application.Contracts.DTOs;
 using Peldatro.Plugin.Common;
 using Peldatro.Plugin.Graphics.Services;
+using Peldatro.Sketch.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComponent.Input;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Stair;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Peldatro.User.Application.Contracts.Dtos;
 using Rhino.Geometry;
 using Xunit;
@@ -78,6 +87,44 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Empty(await Within(saved.Task));
             await sketch.Disconnect();
             await solid.Disconnect();
+        }
+
+        [Fact]
+        public async Task Every_input_kind_comes_back_as_its_output_and_a_kind_without_one_as_an_error()
+        {
+            var sketch = new SketchSocket();
+            var changed = new TaskCompletionSource<IShapeOutput[]>();
+            var error = new TaskCompletionSource<string>();
+            sketch.OnChangeShapes += (id, type, from, news, deletes) => changed.TrySetResult(news);
+            sketch.OnError += (message, isWallBase) => error.TrySetResult(message);
+            Assert.True(await sketch.Connect($"http://127.0.0.1:{_port}"));
+
+            // The input kinds that no output maps back to: a base of the three doors, a stair's
+            // instance, and what the sheet set's own routes save.
+            var noOutput = new[] { typeof(SideDoorInputDTO), typeof(StairInstanceDTO), typeof(CornerRailingInputDto), typeof(SheetInputDTO), typeof(SheetSubSetInputDTO) };
+            // Empty, these two can't be put on the wire: a copy's Transform, a camera that fetches
+            // its floors as it is read.
+            var notSent = new[] { typeof(CopyInputDTO), typeof(VerticalCameraInputDTO) };
+            Type[] types;
+            try
+            {
+                types = typeof(SketchBaseInputDto).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+
+            var inputs = types.Where(t => t.Namespace?.Contains(".Application.Contracts") == true && typeof(IShapeInput).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !noOutput.Contains(t) && !notSent.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                .Select(t => (IShapeInput)Activator.CreateInstance(t)).ToArray();
+            await sketch.InvokeCoreAsync("CommitAsync", new object[] { Guid.NewGuid(), "add", "input", inputs, new IShapeInput[0] });
+            var outputs = await Within(changed.Task);
+            Assert.Equal(inputs.Select(i => i.ObjectType), outputs.Select(o => o.ObjectType));
+            Assert.All(outputs, o => Assert.NotEqual(0, o.Id));
+
+            await sketch.InvokeCoreAsync("CommitAsync", new object[] { Guid.NewGuid(), "add", "input", new IShapeInput[] { new SheetSubSetInputDTO() }, new IShapeInput[0] });
+            Assert.Contains(nameof(SheetSubSetInputDTO), await Within(error.Task));
+            await sketch.Disconnect();
         }
 
         private static async Task<T> Within<T>(Task<T> task)
