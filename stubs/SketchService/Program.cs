@@ -8,8 +8,11 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Common.MessagePacks;
+using Peldatro.Geometry;
+using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Rhino.Geometry;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSignalR(o => o.MaximumReceiveMessageSize = null)
@@ -80,7 +83,7 @@ public class ShapeStore
 
     /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
-    /// mapper to the output type that maps back to it.
+    /// mapper to the output type that maps back to it; then its segments.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -90,9 +93,30 @@ public class ShapeStore
         }
 
         var type = input.GetType();
-        return input is WallBaseInputDto wall ? wall.GetWallBaseOutput()
+        var output = input is WallBaseInputDto wall ? wall.GetWallBaseOutput()
             : OutputTypes.Value.TryGetValue(type, out var outputType) ? (IShapeOutput)MapTo.MakeGenericMethod(outputType).Invoke(null, new object[] { input })
             : throw new HubException($"No output type for {type.Name}");
+        if (output is ShapeOutputBaseDto shape)
+        {
+            shape.Segments = SegmentsOf(output);
+        }
+
+        return output;
+    }
+
+    /// <summary>
+    /// The plainest drawing of an output: each curve, region and solid among its members, on a
+    /// layer named for its kind.
+    /// </summary>
+    public static List<Segment> SegmentsOf(IShapeOutput output)
+    {
+        var layers = new[] { output.ObjectType.ToString() };
+        return output.GetType().GetProperties()
+            .Where(p => p.CanWrite && p.GetIndexParameters().Length == 0 && (typeof(GeometryBase).IsAssignableFrom(p.PropertyType) || typeof(IEnumerable<GeometryBase>).IsAssignableFrom(p.PropertyType)))
+            .SelectMany(p => p.GetValue(output) switch { GeometryBase geometry => [geometry], IEnumerable<GeometryBase> geometries => geometries, _ => [] })
+            .Where(g => g != null && g.IsValid)
+            .Select(g => new Segment { Geometry = g.Duplicate(), Layers = layers })
+            .ToList();
     }
 }
 

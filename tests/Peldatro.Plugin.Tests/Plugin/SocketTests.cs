@@ -127,6 +127,22 @@ namespace Peldatro.Plugin.Tests.Plugin
             await sketch.Disconnect();
         }
 
+        [Fact]
+        public async Task An_output_carries_segments_of_its_own_geometry_on_its_kind_layer()
+        {
+            var sketch = new SketchSocket();
+            var changed = new TaskCompletionSource<IShapeOutput[]>();
+            sketch.OnChangeShapes += (id, type, from, news, deletes) => changed.TrySetResult(news);
+            Assert.True(await sketch.Connect($"http://127.0.0.1:{_port}"));
+
+            var wall = new WallInputDto { Height = 2800, BaseCurve = new LineCurve(new Point3d(0, 0, 0), new Point3d(3000, 0, 0)) };
+            await sketch.InvokeCoreAsync("CommitAsync", new object[] { Guid.NewGuid(), "add", "input", new IShapeInput[] { wall }, new IShapeInput[0] });
+            var segment = Assert.Single(Assert.Single(await Within(changed.Task)).Segments);
+            Assert.Equal(3000, ((Curve)segment.Geometry).PointAtEnd.X, 6);
+            Assert.Equal(new[] { PeldatroObjectType.Wall.ToString() }, segment.Layers);
+            await sketch.Disconnect();
+        }
+
         private static async Task<T> Within<T>(Task<T> task)
         {
             Assert.Same(task, await Task.WhenAny(task, Task.Delay(20000)));
