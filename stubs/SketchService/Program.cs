@@ -3,6 +3,7 @@
 // input becomes its output through the contracts' own mapping, and the result is pushed back as
 // the real services do. Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT
 using System.Reflection;
+using MessagePack;
 using Microsoft.AspNetCore.SignalR;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
@@ -167,11 +168,29 @@ public class SketchHub(ShapeStore store) : Hub
     }
 
     /// <summary>
-    /// Copies the shapes of another building onto this one.
+    /// Copies the shapes of the named building's source floors onto the destination floors of the
+    /// open one, with new ids, and pushes the copies.
     /// </summary>
-    public async Task ImportBuildingAsync(object import)
+    public async Task ImportBuildingAsync(ImportBuildingInputDTO import)
     {
-        await Clients.Caller.SendAsync("NewShapes", store.Shapes.Values.ToArray());
+        var source = store.Buildings.GetValueOrDefault(import.BuildingId)?.Values.OfType<SketchBaseOutputDto>().ToList() ?? [];
+        var copies = new List<IShapeOutput>();
+        foreach (var floor in import.CopyTypicalFloors ?? [])
+        {
+            foreach (var shape in source.Where(s => s.TypicalFloorId == floor.SrcTypicalFloorId))
+            {
+                var options = PeldatroMessagePackOptions.SerializerOptions;
+                var copy = (SketchBaseOutputDto)MessagePackSerializer.Deserialize<IShapeOutput>(MessagePackSerializer.Serialize<IShapeOutput>(shape, options), options);
+                copy.Id = store.NextId();
+                copy.BuildingId = store.CurrentBuilding;
+                copy.TypicalFloorId = floor.DestinationTypicalFloorId;
+                copy.TypicalFloorName = floor.DestinationTypicalFloorName;
+                store.Shapes[copy.Id] = copy;
+                copies.Add(copy);
+            }
+        }
+
+        await Clients.Caller.SendAsync("NewShapes", copies.ToArray());
     }
 }
 

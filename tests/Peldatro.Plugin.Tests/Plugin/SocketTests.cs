@@ -143,6 +143,41 @@ namespace Peldatro.Plugin.Tests.Plugin
             await sketch.Disconnect();
         }
 
+        [Fact]
+        public async Task An_import_copies_the_chosen_floors_of_another_building_with_new_ids()
+        {
+            var sketch = new SketchSocket();
+            var changed = new TaskCompletionSource<IShapeOutput[]>();
+            var imported = new TaskCompletionSource<IShapeOutput[]>();
+            sketch.OnChangeShapes += (id, type, from, news, deletes) => changed.TrySetResult(news);
+            sketch.OnNewShapes += (_, shapes) => imported.TrySetResult(shapes);
+            Assert.True(await sketch.Connect($"http://127.0.0.1:{_port}"));
+
+            await sketch.InvokeCoreAsync("SwitchBuildingAsync", new object[] { 0L, 7L });
+            await Within(imported.Task);
+            imported = new TaskCompletionSource<IShapeOutput[]>();
+            var walls = new IShapeInput[]
+            {
+                new WallInputDto { TypicalFloorId = 71, BaseCurve = new LineCurve(new Point3d(0, 0, 0), new Point3d(3000, 0, 0)) },
+                new WallInputDto { TypicalFloorId = 72, BaseCurve = new LineCurve(new Point3d(0, 0, 0), new Point3d(0, 3000, 0)) }
+            };
+            await sketch.InvokeCoreAsync("CommitAsync", new object[] { Guid.NewGuid(), "add", "input", walls, new IShapeInput[0] });
+            var source = (WallOutputDto)(await Within(changed.Task))[1];
+            await sketch.InvokeCoreAsync("SwitchBuildingAsync", new object[] { 7L, 8L });
+            await Within(imported.Task);
+            imported = new TaskCompletionSource<IShapeOutput[]>();
+
+            var import = new ImportBuildingInputDTO { BuildingId = 7, CopyTypicalFloors = new List<CopyTypicalFloor> { new CopyTypicalFloor { SrcTypicalFloorId = 72, DestinationTypicalFloorId = 81, DestinationTypicalFloorName = "2F" } } };
+            await sketch.InvokeCoreAsync("ImportBuildingAsync", new object[] { import });
+            var copy = Assert.IsType<WallOutputDto>(Assert.Single(await Within(imported.Task)));
+            Assert.NotEqual(source.Id, copy.Id);
+            Assert.Equal((81L, "2F", 8L), (copy.TypicalFloorId, copy.TypicalFloorName, copy.BuildingId));
+            Assert.Equal(3000, copy.BaseCurve.PointAtEnd.Y, 6);
+            var list = (IShapeOutput[])await sketch.InvokeCoreAsync("GetListAsync", typeof(IShapeOutput[]), new object[0], default);
+            Assert.Equal(copy.Id, Assert.Single(list).Id);
+            await sketch.Disconnect();
+        }
+
         private static async Task<T> Within<T>(Task<T> task)
         {
             Assert.Same(task, await Task.WhenAny(task, Task.Delay(20000)));
