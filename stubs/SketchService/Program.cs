@@ -1,7 +1,8 @@
-// Stand-in for the sketch and solid services (see README.md, "Stand-ins"): SignalR hubs with the
-// MessagePack protocol under the plug-in's own options, holding the shapes in memory. A committed
-// input becomes its output through the contracts' own mapping, and the result is pushed back as
-// the real services do. Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT
+// Stand-in for the sketch and solid services and the gateway (see README.md, "Stand-ins"): SignalR
+// hubs with the MessagePack protocol under the plug-in's own options, holding the shapes in memory,
+// and the gateway's HTTP routes (Gateway.cs). A committed input becomes its output through the
+// contracts' own mapping, and the result is pushed back as the real services do.
+// Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT [--prefix /api]
 using System.Reflection;
 using MessagePack;
 using Microsoft.AspNetCore.SignalR;
@@ -18,10 +19,13 @@ using Rhino.Geometry;
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSignalR(o => o.MaximumReceiveMessageSize = null)
     .AddMessagePackProtocol(o => o.SerializerOptions = PeldatroMessagePackOptions.SerializerOptions);
-builder.Services.AddSingleton<ShapeStore>();
+var project = ProjectData.Load(Path.Combine(AppContext.BaseDirectory, "building.json"));
+var store = new ShapeStore { CurrentBuilding = project.Buildings.First().Id };
+builder.Services.AddSingleton(store);
 var app = builder.Build();
 app.MapHub<SketchHub>("/SketchHub");
 app.MapHub<SolidHub>("/SolidHub");
+app.MapGateway(project, store);
 app.Run();
 
 /// <summary>
@@ -40,23 +44,28 @@ public class ShapeStore
     public long NextId() => Interlocked.Increment(ref _nextId);
 
     /// <summary>
+    /// The plug-in's types that load here (not those that need WPF).
+    /// </summary>
+    public static readonly Lazy<Type[]> PluginTypes = new(() =>
+    {
+        try
+        {
+            return typeof(SketchBaseOutputDto).Assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            return e.Types.Where(t => t != null).ToArray();
+        }
+    });
+
+    /// <summary>
     /// The output type of each input type, as the outputs name it: each output type, made empty
     /// (its lists empty), is asked for its input through its own GetShapeInput.
     /// </summary>
     private static readonly Lazy<Dictionary<Type, Type>> OutputTypes = new(() =>
     {
         var map = new Dictionary<Type, Type>();
-        Type[] types;
-        try
-        {
-            types = typeof(SketchBaseOutputDto).Assembly.GetTypes();
-        }
-        catch (ReflectionTypeLoadException e)
-        {
-            types = e.Types.Where(t => t != null).ToArray();
-        }
-
-        foreach (var type in types.Where(t => typeof(IShapeOutput).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+        foreach (var type in PluginTypes.Value.Where(t => typeof(IShapeOutput).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
         {
             var output = (IShapeOutput)Activator.CreateInstance(type);
             foreach (var list in type.GetProperties().Where(p => p.CanRead && p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && p.GetValue(output) == null))

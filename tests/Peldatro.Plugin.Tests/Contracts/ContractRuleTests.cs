@@ -141,5 +141,24 @@ namespace Peldatro.Plugin.Tests.Contracts
             Assert.Equal("/api/user/common/fireratingtype/enumoptionsgetlist", path);
             Assert.Equal("Bearer t0", authorization);
         }
+
+        [Fact]
+        public void A_room_reads_its_types_from_the_gateway_through_its_buildings_measure_table()
+        {
+            var service = Loopback.StartService(out var port);
+            try
+            {
+                PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
+                PeldatroCommunication.Prefix = "/api/";
+                var room = new RoomInputDto { BuildingId = 1 };
+                Assert.Equal(new[] { "住宅:住宅房间" }, room.GetBuildingMeasureTables());
+                room.RoomMeasureTableName = "住宅:住宅房间";
+                Assert.Equal(new[] { "卧室", "客厅", "卫生间" }, room.GetRoomTypes());
+            }
+            finally
+            {
+                service.Kill();
+            }
+        }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using Peldatro.Abstract;
@@ -28,25 +26,14 @@ namespace Peldatro.Plugin.Tests.Plugin
     public class SocketTests : IDisposable
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "peldatro-" + Guid.NewGuid().ToString("N"));
-        private readonly int _port = Loopback.FreePort();
+        private readonly int _port;
         private readonly Process _service;
 
         public SocketTests()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _home);
             Cookies.SetUserTokenInfo(new UserTokenInfoDto { Token = "t" });
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "build-and-test.sh")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-
-            var dll = Path.Combine(root, "stubs", "SketchService", "bin", "Debug", "net10.0", "SketchService.dll");
-            _service = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{_port}") { UseShellExecute = false, RedirectStandardOutput = true });
-            for (var i = 0; i < 100 && !Listening(); i++)
-            {
-                System.Threading.Thread.Sleep(200);
-            }
+            _service = Loopback.StartService(out _port);
         }
 
         public void Dispose()
@@ -182,20 +169,6 @@ namespace Peldatro.Plugin.Tests.Plugin
         {
             Assert.Same(task, await Task.WhenAny(task, Task.Delay(20000)));
             return await task;
-        }
-
-        private bool Listening()
-        {
-            try
-            {
-                using var client = new TcpClient();
-                client.Connect(IPAddress.Loopback, _port);
-                return true;
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
         }
     }
 }

@@ -1,0 +1,201 @@
+// Stand-in for the gateway (see README.md, "Stand-ins"): the HTTP routes the plug-in calls, under
+// the prefix given by --prefix (the plug-in's is /api/). The project, its buildings and their
+// typical floors, measure tables, room types and elevator prototypes come from building.json
+// beside it; ids come from the hubs' own counter; the rest is kept in memory as it is saved.
+using Mapster;
+using Microsoft.AspNetCore.SignalR;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using Peldatro.Abstract;
+using Peldatro.Common.Json;
+using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Project.Application.Contracts.Dtos;
+using Peldatro.Project.Application.Contracts.Dtos.Project.ElectroEquipment;
+using Peldatro.Shared.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos.Section;
+using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
+using Peldatro.User.Application.Contracts.Dtos;
+using Rhino.Geometry;
+
+/// <summary>
+/// The project of building.json.
+/// </summary>
+public class ProjectData
+{
+    public long Id { get; set; }
+
+    public List<BuildingData> Buildings { get; set; } = [];
+
+    public List<RoomTypeDto> RoomTypes { get; set; } = [];
+
+    public List<ElevatorPrototypeDto> ElevatorPrototypes { get; set; } = [];
+
+    public static ProjectData Load(string path)
+    {
+        var project = JsonConvert.DeserializeObject<ProjectData>(File.ReadAllText(path));
+        foreach (var building in project.Buildings)
+        {
+            foreach (var floor in building.TypicalFloors)
+            {
+                (floor.BuildingId, floor.BuildingName) = (building.Id, building.Name);
+                floor.PhysicalFloors?.ForEach(f => f.BuildingId = building.Id);
+            }
+
+            building.MeasuresTables.ForEach(t => t.BuildingId = building.Id);
+        }
+
+        return project;
+    }
+}
+
+public class BuildingData
+{
+    public long Id { get; set; }
+
+    public string Name { get; set; }
+
+    public List<TypicalFloorsDto> TypicalFloors { get; set; } = [];
+
+    public List<BuildingMeasuresTableDto> MeasuresTables { get; set; } = [];
+}
+
+public static class Gateway
+{
+    private static readonly Dictionary<long, PolygonSectionDTO> Sections = new();
+    private static readonly Dictionary<long, DrawingCameraInputDTO> Cameras = new();
+
+    public static void MapGateway(this WebApplication app, ProjectData project, ShapeStore store)
+    {
+        var gateway = app.MapGroup(app.Configuration["prefix"] ?? "/api");
+        var building = (long id) => project.Buildings.FirstOrDefault(b => b.Id == id);
+
+        gateway.MapGet("/proj/buildings/myfloors", () => Reply(project.Buildings.SelectMany(b => b.TypicalFloors)));
+        gateway.MapGet("/proj/buildings/{id:long}/floorsdetail", (long id) => Reply(building(id)?.TypicalFloors ?? []));
+        gateway.MapGet("/proj/buildings/buildingmeasurestablegetlist", (long id) => Reply(building(id)?.MeasuresTables ?? []));
+        gateway.MapGet("/proj/projects/roomtypegetlist", (long roomMeasuresTableId, int pageIndex, int pageSize) =>
+            Reply(Page(project.RoomTypes.Where(r => r.RoomMeasuresTableId == roomMeasuresTableId), pageIndex, pageSize)));
+        gateway.MapGet("/proj/equipments/elevatorprototypegetlist", (long buildingId, int pageIndex, int pageSize) =>
+            Reply(Page(building(buildingId) == null ? [] : project.ElevatorPrototypes, pageIndex, pageSize)));
+
+        // The options of the enum the path names, with the names of their Named attributes.
+        gateway.MapGet("/user/common/{name}/enumoptionsgetlist", (string name) =>
+            ShapeStore.PluginTypes.Value.FirstOrDefault(t => t.IsEnum && t.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) is { } type
+                ? Reply(Enum.GetValues(type).Cast<object>().Select(v => new EnumOptionsItemDto { Key = v.ToString(), Value = Convert.ToInt32(v), Name = v.ToName() }))
+                : Results.NotFound());
+        gateway.MapGet("/sketch/Ids/nextId/{count:int}", (int count) => Reply(Enumerable.Range(0, count).Select(_ => store.NextId())));
+
+        gateway.MapGet("/sketch/polygonsections", () => Reply(Sections.Values));
+        Delegate saveSection = async (HttpRequest request) =>
+        {
+            var section = await Read<PolygonSectionDTO>(request);
+            section.Id = section.Id == 0 ? store.NextId() : section.Id;
+            Sections[section.Id] = section;
+            return Reply(section);
+        };
+        gateway.MapPut("/sketch/polygonsection", saveSection);
+        gateway.MapPost("/sketch/polygonsection", saveSection);
+
+        gateway.MapGet("/sketch/openingframeget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame) : Results.NotFound());
+        gateway.MapGet("/sketch/openingframeinputget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame.GetShapeInput()) : Results.NotFound());
+
+        // A facade is numbered after the building's others; the applied one is the only one applied.
+        gateway.MapPost("/solid/facade", async (HttpRequest request) =>
+        {
+            var input = JsonConvert.DeserializeObject<FacadeInputDTO>((string)(await Read<JObject>(request))["Body"]);
+            var facade = (FacadeOutputDTO)store.ToOutput(input);
+            facade.Number = store.Shapes.Values.OfType<FacadeOutputDTO>().Count(f => f.BuildingId == facade.BuildingId) + 1;
+            store.Shapes[facade.Id] = facade;
+            return Reply(facade);
+        });
+        gateway.MapDelete("/solid/facade", (long id) => store.Shapes.GetValueOrDefault(id) is FacadeOutputDTO facade && store.Shapes.Remove(id) ? Reply(facade) : Results.NotFound());
+        gateway.MapGet("/solid/applyfacade", (long id) =>
+        {
+            var facades = store.Shapes.Values.OfType<FacadeOutputDTO>().ToList();
+            facades.ForEach(f => f.Apply = f.Id == id);
+            return Reply(facades);
+        });
+
+        gateway.MapPut("/documentation/sheetset/sheet/update", async (HttpRequest request) => Update<SheetOperationDTO, SheetOutputDTO>(store, await Read<SheetOperationDTO>(request), op => op.Id));
+        gateway.MapPut("/documentation/sheetset/drawing/update", async (HttpRequest request) => Update<DrawingOperationDTO, DrawingOutputDTO>(store, await Read<DrawingOperationDTO>(request), op => op.Id));
+        gateway.MapPut("/documentation/sheetset/movedrawings", async (HttpRequest request) =>
+        {
+            var move = await Read<MoveDrawingsReqDTO>(request);
+            foreach (var drawingMove in move.DrawingMoves)
+            {
+                if (store.Shapes.GetValueOrDefault(drawingMove.Id) is DrawingOutputDTO drawing)
+                {
+                    var plane = drawing.Plane;
+                    plane.Origin = new Point3d(drawingMove.CoordinateInSheet.X, drawingMove.CoordinateInSheet.Y, plane.Origin.Z);
+                    (drawing.SheetId, drawing.Plane) = (move.SheetId, plane);
+                }
+            }
+        });
+
+        // A camera is saved as its output among the shapes, and as its input for its floors; a new
+        // one is pushed to the sketch clients.
+        foreach (var (kind, type) in new[] { ("horizontalcamera", typeof(HorizontalCameraInputDTO)), ("verticalcamera", typeof(VerticalCameraInputDTO)) })
+        {
+            gateway.MapPost($"/documentation/sheetset/{kind}/add", async (HttpRequest request, IHubContext<SketchHub> sketch) =>
+            {
+                var camera = SaveCamera(store, (DrawingCameraInputDTO)JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings));
+                await sketch.Clients.All.SendAsync("NewShapes", new[] { camera });
+                return Reply(camera);
+            });
+            gateway.MapPut($"/documentation/sheetset/{kind}/update", async (HttpRequest request) =>
+                SaveCamera(store, (DrawingCameraInputDTO)JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings)));
+        }
+
+        gateway.MapGet("/documentation/sheetset/camerafloorinfo/get", (long id) =>
+        {
+            var floors = building(store.CurrentBuilding)?.TypicalFloors.Select(f => new DrawingCameraFloorInfoDataDto { Id = f.Id, Name = f.Name }).ToList() ?? [];
+            var chosen = (Cameras.GetValueOrDefault(id) as VerticalCameraInputDTO)?.FloorIds ?? [];
+            return Reply(new DrawingCameraFloorInfoDto { AllFloorInfoData = floors, CurrentEffectFloorInfoData = floors.Where(f => chosen.Contains(f.Id)).ToList() });
+        });
+    }
+
+    private static IShapeOutput SaveCamera(ShapeStore store, DrawingCameraInputDTO input)
+    {
+        var camera = store.ToOutput(input);
+        store.Shapes[camera.Id] = camera;
+        Cameras[camera.Id] = input;
+        return camera;
+    }
+
+    private static IResult Update<TOperation, TShape>(ShapeStore store, TOperation operation, Func<TOperation, long> id)
+    {
+        if (store.Shapes.GetValueOrDefault(id(operation)) is not TShape shape)
+        {
+            return Results.NotFound();
+        }
+
+        operation.Adapt(shape);
+        return Results.Ok();
+    }
+
+    private static PageModelDto<T> Page<T>(IEnumerable<T> items, int pageIndex, int pageSize)
+    {
+        var all = items.ToList();
+        return new PageModelDto<T>(pageIndex, pageSize, all.Skip((pageIndex - 1) * pageSize).Take(pageSize).ToList(), all.Count);
+    }
+
+    /// <summary>
+    /// The plug-in's JSON settings, with the core library named as the plug-in on .NET Framework
+    /// knows it.
+    /// </summary>
+    private static readonly JsonSerializerSettings ReplySettings = new(JsonSettings.JsonSerializerSettings) { SerializationBinder = new FrameworkBinder() };
+
+    private static IResult Reply(object value) => Results.Text(JsonConvert.SerializeObject(value, ReplySettings), "application/json");
+
+    private class FrameworkBinder : DefaultSerializationBinder
+    {
+        public override void BindToName(Type serializedType, out string assemblyName, out string typeName)
+        {
+            base.BindToName(serializedType, out assemblyName, out typeName);
+            (assemblyName, typeName) = (assemblyName?.Replace("System.Private.CoreLib", "mscorlib"), typeName?.Replace("System.Private.CoreLib", "mscorlib"));
+        }
+    }
+
+    private static async Task<T> Read<T>(HttpRequest request) => JsonConvert.DeserializeObject<T>(await new StreamReader(request.Body).ReadToEndAsync(), JsonSettings.JsonSerializerSettings);
+}
