@@ -76,8 +76,7 @@ public static class Gateway
         gateway.MapGet("/proj/buildings/buildingmeasurestablegetlist", (long id) => Reply(building(id)?.MeasuresTables ?? []));
         gateway.MapGet("/proj/projects/roomtypegetlist", (long roomMeasuresTableId, int pageIndex, int pageSize) =>
             Reply(Page(project.RoomTypes.Where(r => r.RoomMeasuresTableId == roomMeasuresTableId), pageIndex, pageSize)));
-        gateway.MapGet("/proj/equipments/elevatorprototypegetlist", (long buildingId, int pageIndex, int pageSize) =>
-            Reply(Page(building(buildingId) == null ? [] : project.ElevatorPrototypes, pageIndex, pageSize)));
+        gateway.MapGet("/proj/equipments/elevatorprototypegetlist", (int pageIndex, int pageSize) => Reply(Page(project.ElevatorPrototypes, pageIndex, pageSize)));
 
         // The options of the enum the path names, with the names of their Named attributes.
         gateway.MapGet("/user/common/{name}/enumoptionsgetlist", (string name) =>
