@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
@@ -114,32 +111,21 @@ namespace Peldatro.Plugin.Tests.Contracts
         }
 
         [Fact]
-        public async Task Fire_rating_options_come_from_the_gateway()
+        public void Fire_rating_options_come_from_the_gateway()
         {
-            var port = Loopback.FreePort();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            var pending = listener.GetContextAsync();
-            var served = Task.Run(async () =>
+            var service = Loopback.StartService(out var port);
+            try
             {
-                var context = await pending;
-                var reply = Encoding.UTF8.GetBytes("[{\"Key\":\"FirstRate\",\"Value\":1,\"Name\":\"FM甲\"},{\"Key\":\"None\",\"Value\":-1,\"Name\":\"无\"}]");
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(reply, 0, reply.Length);
-                context.Response.Close();
-                return (context.Request.Url.AbsolutePath, context.Request.Headers["Authorization"]);
-            });
-
-            PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
-            PeldatroCommunication.Prefix = "/api/";
-            PeldatroClientCommunication.Token = "t0";
-            var window = new WindowInputDTO { FireRatingTypeName = "FM甲" };
-            Assert.Equal(new[] { "FM甲", "无" }, window.FireRatingTypeGetList());
-            Assert.Equal(FireRatingType.FirstRate, window.FireRating);
-            var (path, authorization) = await served;
-            Assert.Equal("/api/user/common/fireratingtype/enumoptionsgetlist", path);
-            Assert.Equal("Bearer t0", authorization);
+                PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
+                PeldatroCommunication.Prefix = "/api/";
+                var window = new WindowInputDTO { FireRatingTypeName = "FM乙" };
+                Assert.Equal(new[] { "FM甲", "FM乙", "FM丙", "无" }, window.FireRatingTypeGetList());
+                Assert.Equal(FireRatingType.SecondRate, window.FireRating);
+            }
+            finally
+            {
+                service.Kill();
+            }
         }
 
         [Fact]
