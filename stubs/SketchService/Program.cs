@@ -1,20 +1,31 @@
-// Stand-in for the sketch and solid services (see README.md, "Stand-ins"): SignalR hubs with the
-// MessagePack protocol under the plug-in's own options, holding the shapes in memory. A committed
-// input becomes its output through the contracts' own mapping, and the result is pushed back as
-// the real services do. Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT
+// Stand-in for the sketch and solid services and the gateway (see README.md, "Stand-ins"): SignalR
+// hubs with the MessagePack protocol under the plug-in's own options, holding the shapes in memory,
+// and the gateway's HTTP routes (Gateway.cs). A committed input becomes its output through the
+// contracts' own mapping, and the result is pushed back as the real services do.
+// Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT [--prefix /api]
+using System.Reflection;
+using MessagePack;
 using Microsoft.AspNetCore.SignalR;
 using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Common.MessagePacks;
+using Peldatro.Geometry;
+using Peldatro.Shared.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Rhino.Geometry;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSignalR(o => o.MaximumReceiveMessageSize = null)
     .AddMessagePackProtocol(o => o.SerializerOptions = PeldatroMessagePackOptions.SerializerOptions);
-builder.Services.AddSingleton<ShapeStore>();
+var project = ProjectData.Load(Path.Combine(AppContext.BaseDirectory, "building.json"));
+var store = new ShapeStore { CurrentBuilding = project.Buildings.First().Id };
+builder.Services.AddSingleton(store);
 var app = builder.Build();
 app.MapHub<SketchHub>("/SketchHub");
 app.MapHub<SolidHub>("/SolidHub");
+app.MapGateway(project, store);
 app.Run();
 
 /// <summary>
@@ -33,8 +44,56 @@ public class ShapeStore
     public long NextId() => Interlocked.Increment(ref _nextId);
 
     /// <summary>
+    /// The plug-in's types that load here (not those that need WPF).
+    /// </summary>
+    public static readonly Lazy<Type[]> PluginTypes = new(() =>
+    {
+        try
+        {
+            return typeof(SketchBaseOutputDto).Assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            return e.Types.Where(t => t != null).ToArray();
+        }
+    });
+
+    /// <summary>
+    /// The output type of each input type, as the outputs name it: each output type, made empty
+    /// (its lists empty), is asked for its input through its own GetShapeInput.
+    /// </summary>
+    private static readonly Lazy<Dictionary<Type, Type>> OutputTypes = new(() =>
+    {
+        var map = new Dictionary<Type, Type>();
+        foreach (var type in PluginTypes.Value.Where(t => typeof(IShapeOutput).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+        {
+            var output = (IShapeOutput)Activator.CreateInstance(type);
+            foreach (var list in type.GetProperties().Where(p => p.CanRead && p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && p.GetValue(output) == null))
+            {
+                list.SetValue(output, Activator.CreateInstance(list.PropertyType));
+            }
+
+            try
+            {
+                if (output.GetShapeInput() is { } input)
+                {
+                    map.TryAdd(input.GetType(), type);
+                }
+            }
+            catch (Exception)
+            {
+                // An output that can't name its input when empty gives no mapping.
+            }
+        }
+
+        return map;
+    });
+
+    private static readonly MethodInfo MapTo = typeof(PeldatroAutoMapper).GetMethods().First(m => m.Name == nameof(PeldatroAutoMapper.MapTo) && m.GetGenericArguments().Length == 1);
+
+    /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
-    /// mapper to the output type of the same name (XInputDto to XOutputDto).
+    /// mapper to the output type that maps back to it; then its segments.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -43,16 +102,31 @@ public class ShapeStore
             input.Id = NextId();
         }
 
-        if (input is WallBaseInputDto wall)
+        var type = input.GetType();
+        var output = input is WallBaseInputDto wall ? wall.GetWallBaseOutput()
+            : OutputTypes.Value.TryGetValue(type, out var outputType) ? (IShapeOutput)MapTo.MakeGenericMethod(outputType).Invoke(null, new object[] { input })
+            : throw new HubException($"No output type for {type.Name}");
+        if (output is ShapeOutputBaseDto shape)
         {
-            return wall.GetWallBaseOutput();
+            shape.Segments = SegmentsOf(output);
         }
 
-        var type = input.GetType();
-        var outputName = type.FullName.Replace("InputDto", "OutputDto").Replace("InputDTO", "OutputDTO").Replace("Input", "Output");
-        var outputType = type.Assembly.GetType(outputName) ?? throw new HubException($"No output type for {type.Name}");
-        return (IShapeOutput)typeof(PeldatroAutoMapper).GetMethods().First(m => m.Name == nameof(PeldatroAutoMapper.MapTo) && m.GetGenericArguments().Length == 1)
-            .MakeGenericMethod(outputType).Invoke(null, new object[] { input });
+        return output;
+    }
+
+    /// <summary>
+    /// The plainest drawing of an output: each curve, region and solid among its members, on a
+    /// layer named for its kind.
+    /// </summary>
+    public static List<Segment> SegmentsOf(IShapeOutput output)
+    {
+        var layers = new[] { output.ObjectType.ToString() };
+        return output.GetType().GetProperties()
+            .Where(p => p.CanWrite && p.GetIndexParameters().Length == 0 && (typeof(GeometryBase).IsAssignableFrom(p.PropertyType) || typeof(IEnumerable<GeometryBase>).IsAssignableFrom(p.PropertyType)))
+            .SelectMany(p => p.GetValue(output) switch { GeometryBase geometry => [geometry], IEnumerable<GeometryBase> geometries => geometries, _ => [] })
+            .Where(g => g != null && g.IsValid)
+            .Select(g => new Segment { Geometry = g.Duplicate(), Layers = layers })
+            .ToList();
     }
 }
 
@@ -60,9 +134,23 @@ public class SketchHub(ShapeStore store) : Hub
 {
     public IShapeOutput[] GetListAsync() => store.Shapes.Values.ToArray();
 
+    /// <summary>
+    /// A batch that can't be turned into outputs is kept out whole and told back as "Error".
+    /// </summary>
     public async Task CommitAsync(Guid commitId, string commitType, string from, IShapeInput[] news, IShapeInput[] deletes)
     {
-        var outputs = (news ?? []).Select(store.ToOutput).ToArray();
+        IShapeOutput[] outputs;
+        try
+        {
+            outputs = (news ?? []).Select(store.ToOutput).ToArray();
+        }
+        catch (Exception e)
+        {
+            var isWallBase = (news ?? []).Concat(deletes ?? []).Any(x => x.ObjectType is PeldatroObjectType.Wall or PeldatroObjectType.Slab or PeldatroObjectType.Column);
+            await Clients.Caller.SendAsync("Error", e.GetBaseException().Message, isWallBase);
+            return;
+        }
+
         foreach (var output in outputs)
         {
             store.Shapes[output.Id] = output;
@@ -89,11 +177,29 @@ public class SketchHub(ShapeStore store) : Hub
     }
 
     /// <summary>
-    /// Copies the shapes of another building onto this one.
+    /// Copies the shapes of the named building's source floors onto the destination floors of the
+    /// open one, with new ids, and pushes the copies.
     /// </summary>
-    public async Task ImportBuildingAsync(object import)
+    public async Task ImportBuildingAsync(ImportBuildingInputDTO import)
     {
-        await Clients.Caller.SendAsync("NewShapes", store.Shapes.Values.ToArray());
+        var source = store.Buildings.GetValueOrDefault(import.BuildingId)?.Values.OfType<SketchBaseOutputDto>().ToList() ?? [];
+        var copies = new List<IShapeOutput>();
+        foreach (var floor in import.CopyTypicalFloors ?? [])
+        {
+            foreach (var shape in source.Where(s => s.TypicalFloorId == floor.SrcTypicalFloorId))
+            {
+                var options = PeldatroMessagePackOptions.SerializerOptions;
+                var copy = (SketchBaseOutputDto)MessagePackSerializer.Deserialize<IShapeOutput>(MessagePackSerializer.Serialize<IShapeOutput>(shape, options), options);
+                copy.Id = store.NextId();
+                copy.BuildingId = store.CurrentBuilding;
+                copy.TypicalFloorId = floor.DestinationTypicalFloorId;
+                copy.TypicalFloorName = floor.DestinationTypicalFloorName;
+                store.Shapes[copy.Id] = copy;
+                copies.Add(copy);
+            }
+        }
+
+        await Clients.Caller.SendAsync("NewShapes", copies.ToArray());
     }
 }
 
