@@ -146,7 +146,7 @@ public class SketchHub(ShapeStore store) : Hub
         }
         catch (Exception e)
         {
-            var isWallBase = (news ?? []).Concat(deletes ?? []).Any(x => x.ObjectType is PeldatroObjectType.Wall or PeldatroObjectType.Slab or PeldatroObjectType.Column);
+            var isWallBase = (news ?? []).Concat(deletes ?? []).Any(x => x.ObjectType is PeldatroObjectType.Wall or PeldatroObjectType.Slab or PeldatroObjectType.SquareColumn);
             await Clients.Caller.SendAsync("Error", e.GetBaseException().Message, isWallBase);
             return;
         }
