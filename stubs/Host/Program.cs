@@ -1,8 +1,8 @@
 // Example host (see README.md, "Start"): does the host's part on the host stand-in and no more. It
 // saves a log-in as the sign-in program would (a token, user 1 in project 1, building 1), loads the
-// plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the host does,
-// points the gateway at --gateway (default the service stand-in on 127.0.0.1) and prints the
-// commands it registered; given a command name and points, it runs that command with the points
+// plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the host does
+// (the services' addresses come from the settings in Host.exe.config) and prints the commands it
+// registered; given a command name and points, it runs that command with the points
 // scripted into GetPoint and prints the document's objects and the command line.
 using System;
 using System.Globalization;
@@ -19,12 +19,9 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            const string gatewayOption = "--gateway=";
-            var gateway = args.FirstOrDefault(a => a.StartsWith(gatewayOption))?.Substring(gatewayOption.Length) ?? "http://127.0.0.1:5100";
-            args = args.Where(a => !a.StartsWith(gatewayOption)).ToArray();
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: Host.exe <Peldatro.Plugin.dll> [--gateway=http://127.0.0.1:5100] [<command> [x,y,z ...]]");
+                Console.WriteLine("usage: Host.exe <Peldatro.Plugin.dll> [<command> [x,y,z ...]]");
                 return 2;
             }
 
@@ -43,9 +40,7 @@ namespace Host
                 return 1;
             }
 
-            // OnLoad (Workspace.Init) sets the plug-in's own gateway address; it is pointed here instead.
-            assembly.GetType("Peldatro.Common.PeldatroCommunication", true).GetProperty("GatewayHost").SetValue(null, gateway);
-            Console.WriteLine($"Gateway: {gateway}");
+            Console.WriteLine($"Gateway: {assembly.GetType("Peldatro.Common.PeldatroCommunication", true).GetProperty("GatewayHost").GetValue(null)}");
 
             Console.WriteLine($"{plugIn.Commands.Count} commands: {string.Join(", ", plugIn.Commands.Select(c => c.EnglishName))}");
             if (args.Length < 2)

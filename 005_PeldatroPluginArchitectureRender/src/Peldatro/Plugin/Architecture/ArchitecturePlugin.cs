@@ -40,6 +40,17 @@ namespace Peldatro.Plugin.Architecture
         WallOpeningResponseManager _wallOpeningResponseManager;
         protected override Discipline Discipline => Discipline.Architecture;
 
+#if DEBUG
+        // A debug build reads its services' addresses from its settings (Debug), which the host's
+        // configuration file gives.
+        protected override string _gatewayHost => Debug.Default.GatewayHost;
+
+        protected override string _sketchHost => Debug.Default.SketchHost;
+
+        protected override string _solidHost => Debug.Default.SolidHost;
+
+        protected override string _webHost => Debug.Default.WebHost;
+#else
         protected override string _gatewayHost => "https://portal.example";
 
         protected override string _sketchHost => "https://portal.example";
@@ -47,6 +58,7 @@ namespace Peldatro.Plugin.Architecture
         protected override string _solidHost => "https://portal.example";
 
         protected override string _webHost => "https://portal.example";
+#endif
 
         protected override void OpenToolBar()
         {
