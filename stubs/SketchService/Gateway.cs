@@ -1,13 +1,16 @@
 // Stand-in for the gateway (see README.md, "Stand-ins"): the HTTP routes the plug-in calls, under
 // the prefix given by --prefix (the plug-in's is /api/). The project, its buildings and their
-// typical floors, measure tables, room types and elevator prototypes come from building.json
-// beside it; ids come from the hubs' own counter; the rest is kept in memory as it is saved.
+// typical floors, measure tables, sheet sets, room types, elevator prototypes and cladding materials
+// come from building.json beside it; ids come from the hubs' own counter; the rest is kept in
+// memory as it is saved.
 using Mapster;
 using Microsoft.AspNetCore.SignalR;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using Peldatro.Abstract;
+using Peldatro.Abstract.Enum;
+using Peldatro.Common;
 using Peldatro.Common.Json;
 using Peldatro.Documentation.Application.Contracts.DTOs;
 using Peldatro.Project.Application.Contracts.Dtos;
@@ -32,6 +35,8 @@ public class ProjectData
 
     public List<ElevatorPrototypeDto> ElevatorPrototypes { get; set; } = [];
 
+    public List<CladdingMaterialDto> CladdingMaterials { get; set; } = [];
+
     public static ProjectData Load(string path)
     {
         var project = JsonConvert.DeserializeObject<ProjectData>(File.ReadAllText(path));
@@ -44,6 +49,11 @@ public class ProjectData
             }
 
             building.MeasuresTables.ForEach(t => t.BuildingId = building.Id);
+            foreach (var sheetSet in building.SheetSets.Values)
+            {
+                (sheetSet.ProjectId, sheetSet.BuildingId) = (project.Id, building.Id);
+                sheetSet.SubSets.ForEach(s => (s.SheetSetId, s.BuildingName) = (sheetSet.Id, building.Name));
+            }
         }
 
         return project;
@@ -59,6 +69,8 @@ public class BuildingData
     public List<TypicalFloorsDto> TypicalFloors { get; set; } = [];
 
     public List<BuildingMeasuresTableDto> MeasuresTables { get; set; } = [];
+
+    public Dictionary<SheetSetType, SheetSetDTO> SheetSets { get; set; } = [];
 }
 
 public static class Gateway
@@ -73,10 +85,47 @@ public static class Gateway
 
         gateway.MapGet("/proj/buildings/myfloors", () => Reply(project.Buildings.SelectMany(b => b.TypicalFloors)));
         gateway.MapGet("/proj/buildings/{id:long}/floorsdetail", (long id) => Reply(building(id)?.TypicalFloors ?? []));
+
+        // Each typical floor named takes its name, type, height and storeys; the building's
+        // storeys are then stacked again from its lowest elevation, each typical floor's height.
+        gateway.MapPut("/proj/buildings/updatetypicalfloors", async (HttpRequest request) =>
+        {
+            var update = await Read<TypicalFloorsUpdationDto>(request);
+            if (building(update.BuildingId) is not { } edited)
+            {
+                return Results.NotFound();
+            }
+
+            var storeys = edited.TypicalFloors.SelectMany(f => f.PhysicalFloors ?? []).ToList();
+            foreach (var change in update.TypicalFloors)
+            {
+                if (edited.TypicalFloors.FirstOrDefault(f => f.Id == change.Id) is { } floor)
+                {
+                    (floor.Name, floor.Type, floor.Height) = (change.Name, change.Type, change.Height);
+                    floor.PhysicalFloors = storeys.Where(p => change.PhysicalFloorIds.Contains(p.Id)).ToList();
+                    floor.NumberOfFloor = floor.PhysicalFloors.Count;
+                }
+            }
+
+            var elevation = edited.TypicalFloors.Min(f => f.Elevation);
+            foreach (var floor in edited.TypicalFloors.OrderBy(f => f.Number))
+            {
+                floor.Elevation = elevation;
+                foreach (var storey in (floor.PhysicalFloors ?? []).OrderBy(p => p.Number))
+                {
+                    (storey.Elevation, storey.Height) = (elevation, floor.Height);
+                    elevation += floor.Height;
+                }
+            }
+
+            return Results.Ok();
+        });
         gateway.MapGet("/proj/buildings/buildingmeasurestablegetlist", (long id) => Reply(building(id)?.MeasuresTables ?? []));
         gateway.MapGet("/proj/projects/roomtypegetlist", (long roomMeasuresTableId, int pageIndex, int pageSize) =>
             Reply(Page(project.RoomTypes.Where(r => r.RoomMeasuresTableId == roomMeasuresTableId), pageIndex, pageSize)));
         gateway.MapGet("/proj/equipments/elevatorprototypegetlist", (int pageIndex, int pageSize) => Reply(Page(project.ElevatorPrototypes, pageIndex, pageSize)));
+        gateway.MapGet("/proj/claddingmaterials/detaillist", (long projectId, int pageIndex, int pageSize) =>
+            Reply(Page(project.CladdingMaterials.Where(m => m.ProjectId == projectId), pageIndex, pageSize)));
 
         // The options of the enum the path names, with the names of their Named attributes.
         gateway.MapGet("/user/common/{name}/enumoptionsgetlist", (string name) =>
@@ -116,6 +165,26 @@ public static class Gateway
             return Reply(facades);
         });
 
+        // The building's sheet set of the kind, each subset with the sheets and drawings held for it
+        // (a drawing's output names no typical floors: it has none).
+        gateway.MapGet("/documentation/sheetset/get", (long buildingId, SheetSetType sheetSetType) =>
+        {
+            if (building(buildingId)?.SheetSets.GetValueOrDefault(sheetSetType) is not { } sheetSet)
+            {
+                return Results.NotFound();
+            }
+
+            var shapes = store.Buildings.GetValueOrDefault(buildingId)?.Values.ToList() ?? [];
+            foreach (var subSet in sheetSet.SubSets)
+            {
+                subSet.Sheets = shapes.OfType<SheetOutputDTO>().Where(s => s.SheetSubSetId == subSet.Id).Select(s => s.MapTo<SheetDTO>()).ToList();
+                subSet.Drawings = shapes.OfType<DrawingOutputDTO>().Where(d => d.SheetSubSetId == subSet.Id).Select(d => d.MapTo<DrawingDTO>()).ToList();
+                subSet.Drawings.ForEach(d => d.TypicalFloorIds = []);
+            }
+
+            sheetSet.SheetsCount = sheetSet.SubSets.Sum(s => s.SheetsCount);
+            return Reply(sheetSet);
+        });
         gateway.MapPut("/documentation/sheetset/sheet/update", async (HttpRequest request) => Update<SheetOperationDTO, SheetOutputDTO>(store, await Read<SheetOperationDTO>(request), op => op.Id));
         gateway.MapPut("/documentation/sheetset/drawing/update", async (HttpRequest request) => Update<DrawingOperationDTO, DrawingOutputDTO>(store, await Read<DrawingOperationDTO>(request), op => op.Id));
         gateway.MapPut("/documentation/sheetset/movedrawings", async (HttpRequest request) =>
