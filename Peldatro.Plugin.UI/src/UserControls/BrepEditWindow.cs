@@ -35,20 +35,20 @@ namespace Peldatro.Plugin.UI.UserControls
             var panel = new StackPanel { Children = { _name } };
             foreach (var (label, tool) in Tools)
             {
-                panel.Children.Add(NewButton(label, () => Events.TriggerShapePropertyWindowEvent(tool, Shape)));
+                panel.Children.Add(Dialogs.Command(label, () => Events.TriggerShapePropertyWindowEvent(tool, Shape)));
             }
 
             _materials.DropDownOpened += (_, _) => LoadMaterials();
             panel.Children.Add(_materials);
-            panel.Children.Add(NewButton("赋材质", () =>
+            panel.Children.Add(Dialogs.Command("赋材质", () =>
             {
                 if (_materials.SelectedItem is MaterialView material)
                 {
                     Events.TriggerShapePropertyWindowEvent("SetMaterial", Shape, material);
                 }
             }));
-            panel.Children.Add(NewButton("提交", () => Commit(true)));
-            panel.Children.Add(NewButton("取消", () => Commit(false)));
+            panel.Children.Add(Dialogs.Command("提交", () => Commit(true)));
+            panel.Children.Add(Dialogs.Command("取消", () => Commit(false)));
             Content = panel;
         }
 
@@ -96,12 +96,5 @@ namespace Peldatro.Plugin.UI.UserControls
         public void Commit(bool keep) => OnClickCommit?.Invoke(keep);
 
         public static event Action<bool> OnClickCommit;
-
-        private static Button NewButton(string label, Action click)
-        {
-            var button = new Button { Content = label };
-            button.Click += (_, _) => click();
-            return button;
-        }
     }
 }

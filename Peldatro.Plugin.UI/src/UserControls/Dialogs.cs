@@ -37,9 +37,27 @@ namespace Peldatro.Plugin.UI.UserControls
         /// </summary>
         public static bool Ask(string title, params UIElement[] controls)
         {
-            var window = new Window { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+            var window = InWindow(title, null);
             window.Content = WithButtons(window, Stack(controls), () => window.DialogResult = true);
             return window.ShowDialog() == true;
+        }
+
+        /// <summary>
+        /// A window sized to its content, in the middle of the screen.
+        /// </summary>
+        public static Window InWindow(string title, UIElement content)
+        {
+            return new Window { Title = title, Content = content, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+        }
+
+        /// <summary>
+        /// A button that runs click.
+        /// </summary>
+        public static Button Command(string text, Action click)
+        {
+            var button = new Button { Content = text };
+            button.Click += (_, _) => click();
+            return button;
         }
 
         /// <summary>

@@ -32,8 +32,6 @@ namespace Peldatro.Plugin.UI.UserControls
         private readonly ListBox _facades = new ListBox();
         private readonly TreeView _zoning = new TreeView();
         private readonly TreeView _documentation = new TreeView();
-        private Window _projects;
-        private Window _selectFloor;
 
         /// <summary>
         /// Fills the trees, reads the open building's floors (the building of UserLogInfos) and
@@ -65,34 +63,19 @@ namespace Peldatro.Plugin.UI.UserControls
                     SwitchFloor(floor);
                 }
             };
-            var buildings = Command("打开楼栋", () => (_projects = Dialog("打开楼栋", new LoadProjects())).ShowDialog());
-            var refresh = Command("刷新楼层", () =>
+            var buildings = Dialogs.Command("打开楼栋", () => Dialogs.InWindow("打开楼栋", new LoadProjects()).ShowDialog());
+            var refresh = Dialogs.Command("刷新楼层", () =>
             {
                 RefreshFlooorData(UserLogInfos.GetInfos().BuildingId, CurrentFloor);
                 GetBuiliding?.Invoke();
             });
-            var editFloors = Command("编辑楼层", () => Dialog("编辑楼层", new EditFloor()).ShowDialog());
-            var importBuilding = Command("导入楼栋", () => Dialog("导入楼栋", new SelectProject()).ShowDialog());
-            var importCad = Command("从CAD导入", () => new ImportFromCAD().Show());
+            var editFloors = Dialogs.Command("编辑楼层", () => Dialogs.InWindow("编辑楼层", new EditFloor()).ShowDialog());
+            var importBuilding = Dialogs.Command("导入楼栋", () => Dialogs.InWindow("导入楼栋", new SelectProject()).ShowDialog());
+            var importCad = Dialogs.Command("从CAD导入", () => new ImportFromCAD().Show());
             Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh, editFloors, importBuilding, importCad } }, _floors, _tabs } };
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
             // panel loads that building's floors.
-            LoadProjects.OnLoaded += (_, building) =>
-            {
-                if (_projects?.IsVisible == true)
-                {
-                    _projects.Close();
-                }
-
-                LoadBuilding(building);
-            };
-            SelectFloor.ComputeOuterCladding += _ =>
-            {
-                if (_selectFloor?.IsVisible == true)
-                {
-                    _selectFloor.Close();
-                }
-            };
+            LoadProjects.OnLoaded += (_, building) => LoadBuilding(building);
             LoadBuilding(UserLogInfos.GetInfos().BuildingId);
         }
 
@@ -267,7 +250,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     OnSketchSlected?.Invoke(node);
                 }
             };
-            return new StackPanel { Children = { Command("筛选", () => SketchFilter?.Invoke()), _sketchTree } };
+            return new StackPanel { Children = { Dialogs.Command("筛选", () => SketchFilter?.Invoke()), _sketchTree } };
         }
 
         private TreeViewItem SketchItem(MenuItem node)
@@ -325,18 +308,18 @@ namespace Peldatro.Plugin.UI.UserControls
             };
             panel.Children.Add(simple);
             panel.Children.Add(detailed);
-            panel.Children.Add(Command("计算外围装饰", () => (_selectFloor = Dialog("计算外围装饰", new SelectFloor())).ShowDialog()));
-            panel.Children.Add(Command("合并外围装饰", () => MergeOuterCladding?.Invoke()));
+            panel.Children.Add(Dialogs.Command("计算外围装饰", () => Dialogs.InWindow("计算外围装饰", new SelectFloor()).ShowDialog()));
+            panel.Children.Add(Dialogs.Command("合并外围装饰", () => MergeOuterCladding?.Invoke()));
             panel.Children.Add(_facades);
-            panel.Children.Add(Command("新建外立面版本", () => NewFacadeVersion?.Invoke()));
-            panel.Children.Add(Command("删除外立面版本", () =>
+            panel.Children.Add(Dialogs.Command("新建外立面版本", () => NewFacadeVersion?.Invoke()));
+            panel.Children.Add(Dialogs.Command("删除外立面版本", () =>
             {
                 if (_facades.SelectedItem is string version)
                 {
                     DeleteFacadeVersion?.Invoke(version);
                 }
             }));
-            panel.Children.Add(Command("应用外立面版本", () =>
+            panel.Children.Add(Dialogs.Command("应用外立面版本", () =>
             {
                 if (_facades.SelectedItem is string version)
                 {
@@ -352,7 +335,7 @@ namespace Peldatro.Plugin.UI.UserControls
             var item = new TreeViewItem { Header = check, Tag = node };
             check.Click += (_, _) =>
             {
-                Select(node, check.IsChecked == true);
+                NavigationTrees.Select(new[] { node }, check.IsChecked == true);
                 ShowChecks(item);
                 OnSolidTypeChanged?.Invoke();
             };
@@ -362,12 +345,6 @@ namespace Peldatro.Plugin.UI.UserControls
             }
 
             return item;
-        }
-
-        private static void Select(Node node, bool selected)
-        {
-            node.IsSelected = selected;
-            node.Nodes.ForEach(x => Select(x, selected));
         }
 
         private static void ShowChecks(ItemsControl items)
@@ -392,7 +369,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     OnZoningSelected?.Invoke(menu.Id, menu.ZoneObject?.TypicalFloorId ?? 0);
                 }
             };
-            var init = Command("初始化分区", () =>
+            var init = Dialogs.Command("初始化分区", () =>
             {
                 var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
                 if (building != null)
@@ -439,21 +416,21 @@ namespace Peldatro.Plugin.UI.UserControls
                     SelectDocumentationShape?.Invoke(drawing.GetOutputDTO());
                 }
             };
-            var layout = Command("布图", () =>
+            var layout = Dialogs.Command("布图", () =>
             {
                 if (Chosen() is SheetSubSetDTO subSet && ((_documentation.SelectedItem as TreeViewItem)?.Parent as TreeViewItem)?.Tag is SheetSetDTO sheetSet)
                 {
                     LayoutDrawingDialogEvent?.Invoke(sheetSet, sheetSet.SubSets.IndexOf(subSet));
                 }
             });
-            var show = Command("显示", () =>
+            var show = Dialogs.Command("显示", () =>
             {
                 if (Chosen() is SheetSubSetDTO subSet)
                 {
                     ShowSubSet?.Invoke(subSet);
                 }
             });
-            var update = Command("更新", () =>
+            var update = Dialogs.Command("更新", () =>
             {
                 var drawings = Chosen() is SheetSubSetDTO subSet ? subSet.Drawings : Chosen() is DrawingDTO drawing ? new List<DrawingDTO> { drawing } : null;
                 if (drawings != null)
@@ -461,21 +438,21 @@ namespace Peldatro.Plugin.UI.UserControls
                     UpdateDrawings?.Invoke(drawings);
                 }
             });
-            var horizontal = Command("平面相机", () =>
+            var horizontal = Dialogs.Command("平面相机", () =>
             {
                 if (Chosen() is DrawingDTO drawing)
                 {
                     OnSetHorizontalCamera?.Invoke(drawing);
                 }
             });
-            var vertical = Command("立面相机", () =>
+            var vertical = Dialogs.Command("立面相机", () =>
             {
                 if (Chosen() is DrawingDTO drawing)
                 {
                     OnSetVerticalCamera?.Invoke(drawing);
                 }
             });
-            var buttons = new WrapPanel { Children = { Command("读取图纸集", ShowDocumentation), layout, show, update, Command("删除", () => DelDocumentation?.Invoke()), horizontal, vertical } };
+            var buttons = new WrapPanel { Children = { Dialogs.Command("读取图纸集", ShowDocumentation), layout, show, update, Dialogs.Command("删除", () => DelDocumentation?.Invoke()), horizontal, vertical } };
             return new StackPanel { Children = { buttons, _documentation } };
         }
 
@@ -516,18 +493,6 @@ namespace Peldatro.Plugin.UI.UserControls
 
                 _documentation.Items.Add(setItem);
             }
-        }
-
-        private static Button Command(string text, Action click)
-        {
-            var button = new Button { Content = text };
-            button.Click += (_, _) => click();
-            return button;
-        }
-
-        private static Window Dialog(string title, UIElement content)
-        {
-            return new Window { Title = title, Content = content, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterScreen };
         }
 
         public static event Action<FloorData> OnSwitchingFloor;

@@ -27,6 +27,15 @@ namespace Peldatro.Plugin.UI.ViewModel
             }
         }
 
+        public static void Select(IEnumerable<Node> nodes, bool selected)
+        {
+            foreach (var node in nodes)
+            {
+                node.IsSelected = selected;
+                Select(node.Nodes, selected);
+            }
+        }
+
         /// <summary>
         /// The solid kinds: the three groups the workspace reads, the claddings and the facade under
         /// "建筑表皮", and the rails, shown simply, under "附属构件".

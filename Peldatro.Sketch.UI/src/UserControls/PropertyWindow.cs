@@ -95,20 +95,20 @@ namespace Peldatro.Sketch.UI.UserControls
             var buttons = new WrapPanel();
             if (windows.All(w => w.IsDisplayCopyToFloor))
             {
-                buttons.Children.Add(Button("复制到楼层", PickFloors));
+                buttons.Children.Add(Dialogs.Command("复制到楼层", PickFloors));
             }
 
-            buttons.Children.Add(Button("格式刷", FormatBrushBegin));
+            buttons.Children.Add(Dialogs.Command("格式刷", FormatBrushBegin));
             if (windows.Length > 1)
             {
-                buttons.Children.Add(Button("过滤", Filter));
+                buttons.Children.Add(Dialogs.Command("过滤", Filter));
             }
 
             var section = windows.SelectMany(w => w.GetType().GetProperties().Where(p => p.GetCustomAttribute<PropertyWindowAttribute>() != null).Select(p => p.GetValue(w))).OfType<PolygonSectionDTO>().FirstOrDefault();
             if (section != null)
             {
-                buttons.Children.Add(Button("新增截面", AddPolygonSection));
-                buttons.Children.Add(Button("编辑截面", () => EditPolygonSection(section)));
+                buttons.Children.Add(Dialogs.Command("新增截面", AddPolygonSection));
+                buttons.Children.Add(Dialogs.Command("编辑截面", () => EditPolygonSection(section)));
             }
 
             panel.Children.Add(buttons);
@@ -123,7 +123,7 @@ namespace Peldatro.Sketch.UI.UserControls
         {
             if (row.Button != null)
             {
-                return Button(row.Button.ButtonName ?? row.Label, () => Edited(row.Click()));
+                return Dialogs.Command(row.Button.ButtonName ?? row.Label, () => Edited(row.Click()));
             }
 
             var value = row.Value;
@@ -185,13 +185,6 @@ namespace Peldatro.Sketch.UI.UserControls
                 UpdateShapes(changes);
                 Dispatcher.BeginInvoke(new Action(Show));
             }
-        }
-
-        private static Button Button(string text, Action click)
-        {
-            var button = new Button { Content = text };
-            button.Click += (_, _) => click();
-            return button;
         }
 
         /// <summary>
@@ -285,8 +278,7 @@ namespace Peldatro.Sketch.UI.UserControls
             var kinds = _windows.GroupBy(w => w.ObjectType).Select(g => new CheckBox { Content = g.First().DisplayName + " (" + g.Count() + ")", Tag = g.Key, IsChecked = true }).ToList();
             kinds.ForEach(kind => kind.Click += (_, _) => Check(objects.Where(o => ((IPropertyWindow)o.Tag).ObjectType == (PeldatroObjectType)kind.Tag), kind.IsChecked == true));
             objects.ForEach(o => o.Click += (_, _) => Check(new[] { o }, o.IsChecked == true));
-            var list = new StackPanel();
-            objects.ForEach(o => list.Children.Add(o));
+            var list = Dialogs.Stack(objects);
             var panel = new StackPanel();
             panel.Children.Add(new TextBlock { Text = "类型" });
             kinds.ForEach(k => panel.Children.Add(k));
