@@ -207,12 +207,12 @@ public static class Gateway
         {
             gateway.MapPost($"/documentation/sheetset/{kind}/add", async (HttpRequest request, IHubContext<SketchHub> sketch) =>
             {
-                var camera = SaveCamera(store, (DrawingCameraInputDTO)JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings));
+                var camera = SaveCamera(store, (DrawingCameraInputDTO)await Read(request, type));
                 await sketch.Clients.All.SendAsync("NewShapes", new[] { camera });
                 return Reply(camera);
             });
             gateway.MapPut($"/documentation/sheetset/{kind}/update", async (HttpRequest request) =>
-                SaveCamera(store, (DrawingCameraInputDTO)JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings)));
+                SaveCamera(store, (DrawingCameraInputDTO)await Read(request, type)));
         }
 
         gateway.MapGet("/documentation/sheetset/camerafloorinfo/get", (long id) =>
@@ -265,5 +265,7 @@ public static class Gateway
         }
     }
 
-    private static async Task<T> Read<T>(HttpRequest request) => JsonConvert.DeserializeObject<T>(await new StreamReader(request.Body).ReadToEndAsync(), JsonSettings.JsonSerializerSettings);
+    private static async Task<T> Read<T>(HttpRequest request) => (T)await Read(request, typeof(T));
+
+    private static async Task<object> Read(HttpRequest request, Type type) => JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings);
 }

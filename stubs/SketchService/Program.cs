@@ -4,8 +4,8 @@
 // contracts' own mapping, and the result is pushed back as the real services do.
 // Start: dotnet SketchService.dll --urls http://127.0.0.1:PORT [--prefix /api]
 using System.Reflection;
-using MessagePack;
 using Microsoft.AspNetCore.SignalR;
+using Peldatro;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
@@ -188,8 +188,7 @@ public class SketchHub(ShapeStore store) : Hub
         {
             foreach (var shape in source.Where(s => s.TypicalFloorId == floor.SrcTypicalFloorId))
             {
-                var options = PeldatroMessagePackOptions.SerializerOptions;
-                var copy = (SketchBaseOutputDto)MessagePackSerializer.Deserialize<IShapeOutput>(MessagePackSerializer.Serialize<IShapeOutput>(shape, options), options);
+                var copy = shape.DeepClone();
                 copy.Id = store.NextId();
                 copy.BuildingId = store.CurrentBuilding;
                 copy.TypicalFloorId = floor.DestinationTypicalFloorId;

@@ -226,9 +226,10 @@ namespace Rhino.Geometry
                     foreach (var triangle in Polygons.Triangles(brep.Faces[i]))
                     {
                         var point = Polygons.ClosestPoint(triangle, testPoint);
-                        if (point.DistanceTo(testPoint) < best)
+                        var distance = point.DistanceTo(testPoint);
+                        if (distance < best)
                         {
-                            best = point.DistanceTo(testPoint);
+                            best = distance;
                             closestPoint = point;
                             ci = new ComponentIndex(ComponentIndexType.BrepFace, i);
                         }
