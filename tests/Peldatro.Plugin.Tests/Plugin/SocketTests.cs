@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
@@ -18,6 +17,7 @@ using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Peldatro.User.Application.Contracts.Dtos;
 using Rhino.Geometry;
+using Peldatro.Plugin.Tests.Contracts;
 using Xunit;
 
 namespace Peldatro.Plugin.Tests.Plugin
@@ -92,17 +92,7 @@ namespace Peldatro.Plugin.Tests.Plugin
             // Empty, these two can't be put on the wire: a copy's Transform, a camera that fetches
             // its floors as it is read.
             var notSent = new[] { typeof(CopyInputDTO), typeof(VerticalCameraInputDTO) };
-            Type[] types;
-            try
-            {
-                types = typeof(SketchBaseInputDto).Assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                types = e.Types.Where(t => t != null).ToArray();
-            }
-
-            var inputs = types.Where(t => t.Namespace?.Contains(".Application.Contracts") == true && typeof(IShapeInput).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !noOutput.Contains(t) && !notSent.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null)
+            var inputs = ShapeInputTests.LoadableTypes().Where(t => t.Namespace?.Contains(".Application.Contracts") == true && typeof(IShapeInput).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !noOutput.Contains(t) && !notSent.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null)
                 .Select(t => (IShapeInput)Activator.CreateInstance(t)).ToArray();
             await sketch.InvokeCoreAsync("CommitAsync", new object[] { Guid.NewGuid(), "add", "input", inputs, new IShapeInput[0] });
             var outputs = await Within(changed.Task);
