@@ -212,13 +212,6 @@ namespace Peldatro.Plugin.Sketch
             await Instance_TransformObjectsAsync(arg1.Select(x => x.GetShapeInput()).ToArray(), arg2, arg3, null, isMirror);
         }
 
-
-        protected override void CreateCommands()
-        {
-            // The host's reflection (base.CreateCommands) already creates PeldatroStretch,
-            // SourceObject and CopyObject, which are in this assembly.
-            base.CreateCommands();
-        }
         #endregion
 
         #region 初始化数据
