@@ -91,6 +91,14 @@ public class HorizontalCameraObject : CameraObjectBase
             plane.Origin - plane.ZAxis * inputDto.DirectionSignLength);
     }
 
+    /// <summary>
+    /// The command instance is kept between runs, so each run starts from no picks.
+    /// </summary>
+    protected override void OnCommandRun(Rhino.RhinoDoc doc, RunMode mode)
+    {
+        _startPoint = _endPoint = default;
+    }
+
     protected override void OnGetPoint(Point3d point, out bool isSuccess)
     {
         base.OnGetPoint(point, out isSuccess);

@@ -132,6 +132,15 @@ public class VerticalCameraObject : CameraObjectBase
         }
     }
 
+    /// <summary>
+    /// The command instance is kept between runs, so each run starts from no picks.
+    /// </summary>
+    protected override void OnCommandRun(Rhino.RhinoDoc doc, RunMode mode)
+    {
+        _startPoint = _endPoint = _viewPoint = default;
+        _isSetEndPoint = false;
+    }
+
     protected override void OnGetPoint(Point3d point, out bool isSuccess)
     {
         base.OnGetPoint(point, out isSuccess);

@@ -45,13 +45,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             // nearest wall each time.
             st.Plane = GetPlane();
             var plane = new Plane(st.Plane);
-            if (!st.IsUpstairFromLeft)
-            {
-                // A negative width makes every rectangle extend along -X of the plane, which puts
-                // the stair on the other side of the origin. The width is negated on each build,
-                // so repeated builds flip the sign back and forth.
-                st.Width = -st.Width;
-            }
+            // A negative width makes every rectangle extend along -X of the plane, which puts
+            // the stair on the other side of the origin. The input keeps its own width.
+            var width = st.IsUpstairFromLeft ? st.Width : -st.Width;
             // Flights and Landings are indexed by the same i, so both lists must hold at least
             // FlightsCount items. Each flight is followed by exactly one landing.
             for (int i = 0; i < st.FlightsCount; i++)
@@ -59,7 +55,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                 var flight = st.Flights[i];
                 // A flight with n risers has n - 1 treads. Example: 10 risers and a tread width of
                 // 280 give a run of 2520. With one riser the rectangle has zero depth.
-                var firstFlightRect = new Rectangle3d(plane, st.Width, ((flight.RisersCount - 1) * st.TreadWidth));
+                var firstFlightRect = new Rectangle3d(plane, width, ((flight.RisersCount - 1) * st.TreadWidth));
                 _previewGeometries.Add(firstFlightRect.ToNurbsCurve());
                 var lineSource = new Line(firstFlightRect.Corner(0), firstFlightRect.Corner(1));
                 var riserLines = new List<Line>();
@@ -83,7 +79,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                 plane.Translate(plane.YAxis * (flight.RisersCount - 1) * st.TreadWidth);
                 //绘制休息平台
                 var landing = st.Landings[i];
-                var firstLandingRect = new Rectangle3d(plane, st.Width, landing.Depth);
+                var firstLandingRect = new Rectangle3d(plane, width, landing.Depth);
                 _previewGeometries.Add(firstLandingRect.ToNurbsCurve());
                 // Moves the origin past the landing so the next flight starts at its far edge.
                 plane.Translate(plane.YAxis * landing.Depth);
