@@ -41,13 +41,20 @@ namespace Peldatro.Plugin.Tests.Plugin
         }
 
         [Fact]
-        public void The_solid_tree_holds_the_groups_and_the_rails_the_workspace_looks_up()
+        public void The_solid_tree_holds_the_groups_the_skeleton_kinds_and_the_rails_the_workspace_looks_up()
         {
             var nodes = NavigationTrees.SolidTypeNodes();
 
             Assert.Equal(new[] { "土建骨架", "建筑表皮", "附属构件" }, nodes.Select(x => x.NodeName));
             var rails = nodes.First(x => x.NodeName == "附属构件").Nodes.Find(x => x.EnglishName == "Rails");
             Assert.True(rails.IsSelected && rails.IsSimpleMode);
+
+            // The workspace's IsVisible matches a solid layer's name among the two levels under
+            // "土建骨架"; unchecking the group hides every kind there.
+            var skeleton = nodes.First(x => x.NodeName == "土建骨架");
+            NavigationTrees.Select(new[] { skeleton }, false);
+            var wall = skeleton.Nodes.SelectMany(x => x.Nodes).Single(x => x.EnglishName == "SolidWall");
+            Assert.False(wall.IsSelected);
         }
 
         [Fact]
