@@ -76,6 +76,9 @@ namespace Peldatro.Plugin.UI.UserControls
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
             // panel loads that building's floors.
             LoadProjects.OnLoaded += (_, building) => LoadBuilding(building);
+            // The facade versions are read again as the workspace draws or deletes a facade.
+            Events.OnFacadeNew += facade => ShowFacades();
+            Events.OnFacadeDelete += ShowFacades;
             LoadBuilding(UserLogInfos.GetInfos().BuildingId);
         }
 
@@ -119,7 +122,7 @@ namespace Peldatro.Plugin.UI.UserControls
             SelectedTab = tab;
             if (tab == DesignSpaceTabIndex.Solid)
             {
-                _facades.ItemsSource = Shapes().OfType<FacadeOutputDTO>().Select(x => x.Version).ToList();
+                ShowFacades();
             }
             else if (tab == DesignSpaceTabIndex.SpacePartitioning)
             {
@@ -324,9 +327,20 @@ namespace Peldatro.Plugin.UI.UserControls
                 if (_facades.SelectedItem is string version)
                 {
                     ApplyFacadeVersion?.Invoke(version);
+                    ShowFacades();
                 }
             }));
             return panel;
+        }
+
+        /// <summary>
+        /// The facade versions among the shapes, less one being deleted (the workspace tells of it
+        /// before it is gone); the workspace may tell from another thread.
+        /// </summary>
+        private void ShowFacades(IShapeOutput deleted = null)
+        {
+            var versions = Shapes().OfType<FacadeOutputDTO>().Where(x => x.Id != deleted?.Id).Select(x => x.Version).ToList();
+            Dispatcher.BeginInvoke(new Action(() => _facades.ItemsSource = versions));
         }
 
         private TreeViewItem SolidItem(Node node)
