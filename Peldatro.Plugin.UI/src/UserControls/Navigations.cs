@@ -79,6 +79,11 @@ namespace Peldatro.Plugin.UI.UserControls
             // The facade versions are read again as the workspace draws or deletes a facade.
             Events.OnFacadeNew += facade => ShowFacades();
             Events.OnFacadeDelete += ShowFacades;
+            // The sheet sets are read again once the workspace has changed a camera or a drawing;
+            // a subset's and a drawing's 编辑 buttons (property panel) act as 布图 and the cameras.
+            Events.OnDrawingChange += () => Dispatcher.BeginInvoke(new Action(ShowDocumentation));
+            Events.OnEditSheet += EditSheet;
+            Events.OnEditCamera += EditCamera;
             LoadBuilding(UserLogInfos.GetInfos().BuildingId);
         }
 
@@ -507,6 +512,45 @@ namespace Peldatro.Plugin.UI.UserControls
 
                 _documentation.Items.Add(setItem);
             }
+        }
+
+        /// <summary>
+        /// The subset's layout, as 布图 opens it.
+        /// </summary>
+        private void EditSheet(IShapeInput subSet)
+        {
+            var sheetSet = SheetSets().FirstOrDefault(x => x.SubSets.Any(s => s.Id == subSet.Id));
+            if (sheetSet != null)
+            {
+                LayoutDrawingDialogEvent?.Invoke(sheetSet, sheetSet.SubSets.FindIndex(s => s.Id == subSet.Id));
+            }
+        }
+
+        /// <summary>
+        /// The drawing's camera, as the camera buttons set it: horizontal for a plan, vertical for
+        /// the other kinds.
+        /// </summary>
+        private void EditCamera(IShapeInput input)
+        {
+            var drawing = SheetSets().SelectMany(x => x.SubSets).SelectMany(x => x.Drawings ?? new List<DrawingDTO>()).FirstOrDefault(x => x.Id == input.Id);
+            if (drawing != null)
+            {
+                var plan = drawing.Type is DrawingType.FloorPlan or DrawingType.StruFloorPlan or DrawingType.MasonryPlan or DrawingType.EnlargedPlan or DrawingType.EnlargedStairPlan;
+                (plan ? OnSetHorizontalCamera : OnSetVerticalCamera)?.Invoke(drawing);
+            }
+        }
+
+        /// <summary>
+        /// The sheet sets of the tree, read first if it is empty.
+        /// </summary>
+        private IEnumerable<SheetSetDTO> SheetSets()
+        {
+            if (_documentation.Items.Count == 0)
+            {
+                ShowDocumentation();
+            }
+
+            return _documentation.Items.OfType<TreeViewItem>().Select(x => (SheetSetDTO)x.Tag).Where(x => x.SubSets != null);
         }
 
         public static event Action<FloorData> OnSwitchingFloor;
