@@ -13,6 +13,7 @@ using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Common.Json;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Geometry;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Project.Application.Contracts.Dtos.Project.ElectroEquipment;
 using Peldatro.Shared.Application.Contracts.Dtos;
@@ -20,6 +21,7 @@ using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
 using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
 using Peldatro.User.Application.Contracts.Dtos;
+using Peldatro.Zoning.Application.Contracts.DTOs;
 using Rhino.Geometry;
 
 /// <summary>
@@ -165,6 +167,10 @@ public static class Gateway
             return Reply(facades);
         });
 
+        // IZoningService.CreateBuildingSuiteZoneAsync(buildingId).
+        gateway.MapPost("/zoning/createbuildingsuitezone", (long buildingId) =>
+            building(buildingId) is { } zoned ? Reply(BuildingZone(zoned, store)) : Results.NotFound());
+
         // The building's sheet set of the kind, each subset with the sheets and drawings held for it
         // (a drawing's output names no typical floors: it has none).
         gateway.MapGet("/documentation/sheetset/get", (long buildingId, SheetSetType sheetSetType) =>
@@ -221,6 +227,37 @@ public static class Gateway
             var chosen = (Cameras.GetValueOrDefault(id) as VerticalCameraInputDTO)?.FloorIds ?? [];
             return Reply(new DrawingCameraFloorInfoDto { AllFloorInfoData = floors, CurrentEffectFloorInfoData = floors.Where(f => chosen.Contains(f.Id)).ToList() });
         });
+    }
+
+    /// <summary>
+    /// The plainest zone tree of a building: its typical floors as floors, one unit building with a
+    /// unit floor per typical floor, and on each a suite per room among that floor's shapes, drawn
+    /// by the room's outline. Every zone has its segments, empty or not: the workspace draws no
+    /// shape without.
+    /// </summary>
+    private static BuildingZoneOutputDTO BuildingZone(BuildingData building, ShapeStore store)
+    {
+        var rooms = store.Buildings.GetValueOrDefault(building.Id)?.Values.OfType<RoomBaseOutputDto>().ToList() ?? [];
+        T Zone<T>(PeldatroObjectType type, string name, long typicalFloorId) where T : ZoneBaseOutput, new() =>
+            new() { Id = store.NextId(), ObjectType = type, Name = name, TypicalFloorId = typicalFloorId, BuildingId = building.Id, Segments = [] };
+        var unitBuilding = Zone<UnitBuildingZoneOutputDTO>(PeldatroObjectType.UnitBuildingZone, "1单元", 0);
+        unitBuilding.UnitFloors = building.TypicalFloors.Select(f =>
+        {
+            var unitFloor = Zone<UnitFloorZoneOutputDTO>(PeldatroObjectType.UnitFloorZone, f.Name, f.Id);
+            (unitFloor.BuildingName, unitFloor.TypicalFloorName, unitFloor.UnitBuildingName, unitFloor.Publics) = (building.Name, f.Name, unitBuilding.Name, []);
+            unitFloor.Suites = rooms.Where(r => r.TypicalFloorId == f.Id).Select(r =>
+            {
+                var suite = Zone<SuiteOutputDTO>(PeldatroObjectType.Suite, r.Name, f.Id);
+                suite.Segments.Add(new Segment { Geometry = r.Contour.DuplicateCurve(), Layers = new[] { nameof(PeldatroObjectType.Suite) } });
+                return suite;
+            }).ToList();
+            return unitFloor;
+        }).ToList();
+        var zone = Zone<BuildingZoneOutputDTO>(PeldatroObjectType.BuildingZone, building.Name, 0);
+        zone.UnitBuildings = [unitBuilding];
+        zone.Floors = building.TypicalFloors.Select(f => Zone<FloorZoneOutputDTO>(PeldatroObjectType.FloorZone, f.Name, f.Id)).ToList();
+        zone.SuitesCount = unitBuilding.UnitFloors.Sum(f => f.Suites.Count);
+        return zone;
     }
 
     private static IShapeOutput SaveCamera(ShapeStore store, DrawingCameraInputDTO input)

@@ -131,7 +131,7 @@ namespace Peldatro.Plugin.UI.UserControls
             }
             else if (tab == DesignSpaceTabIndex.SpacePartitioning)
             {
-                ShowZoning();
+                ShowZoning(Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault());
             }
 
             TabItemChanged?.Invoke((int)tab);
@@ -376,8 +376,9 @@ namespace Peldatro.Plugin.UI.UserControls
         }
 
         /// <summary>
-        /// The building's zones (its zone among the workspace's shapes): drawn on request, and
-        /// the chosen one selected on its floor.
+        /// The building's zones (its zone among the workspace's shapes): made by the zoning
+        /// service on request (IZoningService.CreateBuildingSuiteZoneAsync, named in the gateway's
+        /// style) and drawn, and the chosen one selected on its floor.
         /// </summary>
         private UIElement ZoningTab()
         {
@@ -388,21 +389,28 @@ namespace Peldatro.Plugin.UI.UserControls
                     OnZoningSelected?.Invoke(menu.Id, menu.ZoneObject?.TypicalFloorId ?? 0);
                 }
             };
-            var init = Dialogs.Command("初始化分区", () =>
+            var init = Dialogs.Command("初始化分区", async () =>
             {
-                var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
-                if (building != null)
+                try
                 {
-                    OnInitZoning?.Invoke(building);
+                    var building = await PeldatroClientCommunication.HttpPostQueryAsync<BuildingZoneOutputDTO>($"/zoning/createbuildingsuitezone?buildingId={UserLogInfos.GetInfos().BuildingId}");
+                    if (building != null)
+                    {
+                        OnInitZoning?.Invoke(building);
+                        ShowZoning(building);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex.Message);
                 }
             });
             return new StackPanel { Children = { init, _zoning } };
         }
 
-        private void ShowZoning()
+        private void ShowZoning(BuildingZoneOutputDTO building)
         {
             _zoning.Items.Clear();
-            var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
             if (building != null)
             {
                 var root = new ZoningMenuDTO();
