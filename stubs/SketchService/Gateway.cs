@@ -134,7 +134,7 @@ public static class Gateway
             ShapeStore.PluginTypes.Value.FirstOrDefault(t => t.IsEnum && t.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) is { } type
                 ? Reply(Enum.GetValues(type).Cast<object>().Select(v => new EnumOptionsItemDto { Key = v.ToString(), Value = Convert.ToInt32(v), Name = v.ToName() }))
                 : Results.NotFound());
-        gateway.MapGet("/sketch/Ids/nextId/{count:int}", (int count) => Reply(Enumerable.Range(0, count).Select(_ => store.NextId())));
+        gateway.MapGet("/sketch/Ids/nextId/{count:int}", (int count) => Reply(Enumerable.Range(0, count).Select(i => store.NextId())));
 
         gateway.MapGet("/sketch/polygonsections", () => Reply(Sections.Values));
         Delegate saveSection = async (HttpRequest request) =>

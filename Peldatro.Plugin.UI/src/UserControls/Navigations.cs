@@ -48,7 +48,7 @@ namespace Peldatro.Plugin.UI.UserControls
             _tabs.Items.Add(new TabItem { Header = "空间分区", Content = ZoningTab() });
             _tabs.Items.Add(new TabItem { Header = "图纸", Content = DocumentationTab() });
             _tabs.SelectedIndex = (int)DesignSpaceTabIndex.Sketch;
-            _tabs.SelectionChanged += (_, e) =>
+            _tabs.SelectionChanged += (s, e) =>
             {
                 // The lists inside the tabs raise the same routed event.
                 if (e.OriginalSource == _tabs)
@@ -56,7 +56,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     SelectTab((DesignSpaceTabIndex)_tabs.SelectedIndex);
                 }
             };
-            _floors.SelectionChanged += (_, _) =>
+            _floors.SelectionChanged += (s, e) =>
             {
                 if ((_floors.SelectedItem as ListBoxItem)?.Tag is FloorData floor && floor != CurrentFloor)
                 {
@@ -75,7 +75,7 @@ namespace Peldatro.Plugin.UI.UserControls
             Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh, editFloors, importBuilding, importCad } }, _floors, _tabs } };
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
             // panel loads that building's floors.
-            LoadProjects.OnLoaded += (_, building) => LoadBuilding(building);
+            LoadProjects.OnLoaded += (s, building) => LoadBuilding(building);
             // The facade versions are read again as the workspace draws or deletes a facade.
             Events.OnFacadeNew += facade => ShowFacades();
             Events.OnFacadeDelete += ShowFacades;
@@ -217,13 +217,13 @@ namespace Peldatro.Plugin.UI.UserControls
             foreach (var floor in Floorlist)
             {
                 var architecture = new CheckBox { Content = "建筑", IsThreeState = true, IsChecked = floor.IsAcShow };
-                architecture.Click += (_, _) =>
+                architecture.Click += (s, e) =>
                 {
                     floor.IsAcShow = architecture.IsChecked;
                     DisplayArchitectureFloor?.Invoke(floor);
                 };
                 var structure = new CheckBox { Content = "结构", IsThreeState = true, IsChecked = floor.IsStShow };
-                structure.Click += (_, _) =>
+                structure.Click += (s, e) =>
                 {
                     floor.IsStShow = structure.IsChecked;
                     DisplayStructureFloor?.Invoke(floor);
@@ -251,7 +251,7 @@ namespace Peldatro.Plugin.UI.UserControls
                 _sketchTree.Items.Add(SketchItem(node));
             }
 
-            _sketchTree.SelectedItemChanged += (_, _) =>
+            _sketchTree.SelectedItemChanged += (s, e) =>
             {
                 if ((_sketchTree.SelectedItem as TreeViewItem)?.Tag is MenuItem node)
                 {
@@ -265,7 +265,7 @@ namespace Peldatro.Plugin.UI.UserControls
         {
             var check = new CheckBox { Content = node.Name, IsChecked = node.IsSelected };
             var item = new TreeViewItem { Header = check, Tag = node };
-            check.Click += (_, _) =>
+            check.Click += (s, e) =>
             {
                 NavigationTrees.Select(new[] { node }, check.IsChecked == true);
                 ShowChecks(item);
@@ -291,7 +291,7 @@ namespace Peldatro.Plugin.UI.UserControls
             {
                 var index = i;
                 var radio = new RadioButton { Content = floorChecks[i], GroupName = "SolidFloor", IsChecked = i == 2 };
-                radio.Checked += (_, _) => OnSolidFloorChecked?.Invoke(index);
+                radio.Checked += (s, e) => OnSolidFloorChecked?.Invoke(index);
                 panel.Children.Add(radio);
             }
 
@@ -303,13 +303,13 @@ namespace Peldatro.Plugin.UI.UserControls
             panel.Children.Add(_solidTree);
             var rails = SolidTypeNodes.First(x => x.NodeName == "附属构件").Nodes.First(x => x.EnglishName == "Rails");
             var simple = new CheckBox { Content = "栏杆简模", IsChecked = rails.IsSimpleMode };
-            simple.Click += (_, _) =>
+            simple.Click += (s, e) =>
             {
                 rails.IsSimpleMode = simple.IsChecked == true;
                 OnRailsModeChecked?.Invoke();
             };
             var detailed = new CheckBox { Content = "栏杆精模", IsChecked = rails.IsDetailedMode };
-            detailed.Click += (_, _) =>
+            detailed.Click += (s, e) =>
             {
                 rails.IsDetailedMode = detailed.IsChecked == true;
                 OnRailsModeChecked?.Invoke();
@@ -352,7 +352,7 @@ namespace Peldatro.Plugin.UI.UserControls
         {
             var check = new CheckBox { Content = node.NodeName, IsChecked = node.IsSelected };
             var item = new TreeViewItem { Header = check, Tag = node };
-            check.Click += (_, _) =>
+            check.Click += (s, e) =>
             {
                 NavigationTrees.Select(new[] { node }, check.IsChecked == true);
                 ShowChecks(item);
@@ -382,7 +382,7 @@ namespace Peldatro.Plugin.UI.UserControls
         /// </summary>
         private UIElement ZoningTab()
         {
-            _zoning.SelectedItemChanged += (_, _) =>
+            _zoning.SelectedItemChanged += (s, e) =>
             {
                 if ((_zoning.SelectedItem as TreeViewItem)?.Tag is ZoningMenuDTO menu)
                 {
@@ -432,7 +432,7 @@ namespace Peldatro.Plugin.UI.UserControls
         /// </summary>
         private UIElement DocumentationTab()
         {
-            _documentation.SelectedItemChanged += (_, _) =>
+            _documentation.SelectedItemChanged += (s, e) =>
             {
                 if (Chosen() is SheetSubSetDTO subSet)
                 {
