@@ -48,7 +48,7 @@ namespace Peldatro.Plugin.UI.UserControls
             _tabs.Items.Add(new TabItem { Header = "空间分区", Content = ZoningTab() });
             _tabs.Items.Add(new TabItem { Header = "图纸", Content = DocumentationTab() });
             _tabs.SelectedIndex = (int)DesignSpaceTabIndex.Sketch;
-            _tabs.SelectionChanged += (_, e) =>
+            _tabs.SelectionChanged += (s, e) =>
             {
                 // The lists inside the tabs raise the same routed event.
                 if (e.OriginalSource == _tabs)
@@ -56,7 +56,7 @@ namespace Peldatro.Plugin.UI.UserControls
                     SelectTab((DesignSpaceTabIndex)_tabs.SelectedIndex);
                 }
             };
-            _floors.SelectionChanged += (_, _) =>
+            _floors.SelectionChanged += (s, e) =>
             {
                 if ((_floors.SelectedItem as ListBoxItem)?.Tag is FloorData floor && floor != CurrentFloor)
                 {
@@ -75,7 +75,15 @@ namespace Peldatro.Plugin.UI.UserControls
             Content = new StackPanel { Children = { new StackPanel { Orientation = Orientation.Horizontal, Children = { buildings, refresh, editFloors, importBuilding, importCad } }, _floors, _tabs } };
             // A building chosen in LoadProjects: the workspace switches the hubs and reloads, the
             // panel loads that building's floors.
-            LoadProjects.OnLoaded += (_, building) => LoadBuilding(building);
+            LoadProjects.OnLoaded += (s, building) => LoadBuilding(building);
+            // The facade versions are read again as the workspace draws or deletes a facade.
+            Events.OnFacadeNew += facade => ShowFacades();
+            Events.OnFacadeDelete += ShowFacades;
+            // The sheet sets are read again once the workspace has changed a camera or a drawing;
+            // a subset's and a drawing's 编辑 buttons (property panel) act as 布图 and the cameras.
+            Events.OnDrawingChange += () => Dispatcher.BeginInvoke(new Action(ShowDocumentation));
+            Events.OnEditSheet += EditSheet;
+            Events.OnEditCamera += EditCamera;
             LoadBuilding(UserLogInfos.GetInfos().BuildingId);
         }
 
@@ -119,11 +127,11 @@ namespace Peldatro.Plugin.UI.UserControls
             SelectedTab = tab;
             if (tab == DesignSpaceTabIndex.Solid)
             {
-                _facades.ItemsSource = Shapes().OfType<FacadeOutputDTO>().Select(x => x.Version).ToList();
+                ShowFacades();
             }
             else if (tab == DesignSpaceTabIndex.SpacePartitioning)
             {
-                ShowZoning();
+                ShowZoning(Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault());
             }
 
             TabItemChanged?.Invoke((int)tab);
@@ -209,13 +217,13 @@ namespace Peldatro.Plugin.UI.UserControls
             foreach (var floor in Floorlist)
             {
                 var architecture = new CheckBox { Content = "建筑", IsThreeState = true, IsChecked = floor.IsAcShow };
-                architecture.Click += (_, _) =>
+                architecture.Click += (s, e) =>
                 {
                     floor.IsAcShow = architecture.IsChecked;
                     DisplayArchitectureFloor?.Invoke(floor);
                 };
                 var structure = new CheckBox { Content = "结构", IsThreeState = true, IsChecked = floor.IsStShow };
-                structure.Click += (_, _) =>
+                structure.Click += (s, e) =>
                 {
                     floor.IsStShow = structure.IsChecked;
                     DisplayStructureFloor?.Invoke(floor);
@@ -243,7 +251,7 @@ namespace Peldatro.Plugin.UI.UserControls
                 _sketchTree.Items.Add(SketchItem(node));
             }
 
-            _sketchTree.SelectedItemChanged += (_, _) =>
+            _sketchTree.SelectedItemChanged += (s, e) =>
             {
                 if ((_sketchTree.SelectedItem as TreeViewItem)?.Tag is MenuItem node)
                 {
@@ -257,7 +265,7 @@ namespace Peldatro.Plugin.UI.UserControls
         {
             var check = new CheckBox { Content = node.Name, IsChecked = node.IsSelected };
             var item = new TreeViewItem { Header = check, Tag = node };
-            check.Click += (_, _) =>
+            check.Click += (s, e) =>
             {
                 NavigationTrees.Select(new[] { node }, check.IsChecked == true);
                 ShowChecks(item);
@@ -283,7 +291,7 @@ namespace Peldatro.Plugin.UI.UserControls
             {
                 var index = i;
                 var radio = new RadioButton { Content = floorChecks[i], GroupName = "SolidFloor", IsChecked = i == 2 };
-                radio.Checked += (_, _) => OnSolidFloorChecked?.Invoke(index);
+                radio.Checked += (s, e) => OnSolidFloorChecked?.Invoke(index);
                 panel.Children.Add(radio);
             }
 
@@ -295,13 +303,13 @@ namespace Peldatro.Plugin.UI.UserControls
             panel.Children.Add(_solidTree);
             var rails = SolidTypeNodes.First(x => x.NodeName == "附属构件").Nodes.First(x => x.EnglishName == "Rails");
             var simple = new CheckBox { Content = "栏杆简模", IsChecked = rails.IsSimpleMode };
-            simple.Click += (_, _) =>
+            simple.Click += (s, e) =>
             {
                 rails.IsSimpleMode = simple.IsChecked == true;
                 OnRailsModeChecked?.Invoke();
             };
             var detailed = new CheckBox { Content = "栏杆精模", IsChecked = rails.IsDetailedMode };
-            detailed.Click += (_, _) =>
+            detailed.Click += (s, e) =>
             {
                 rails.IsDetailedMode = detailed.IsChecked == true;
                 OnRailsModeChecked?.Invoke();
@@ -324,16 +332,27 @@ namespace Peldatro.Plugin.UI.UserControls
                 if (_facades.SelectedItem is string version)
                 {
                     ApplyFacadeVersion?.Invoke(version);
+                    ShowFacades();
                 }
             }));
             return panel;
+        }
+
+        /// <summary>
+        /// The facade versions among the shapes, less one being deleted (the workspace tells of it
+        /// before it is gone); the workspace may tell from another thread.
+        /// </summary>
+        private void ShowFacades(IShapeOutput deleted = null)
+        {
+            var versions = Shapes().OfType<FacadeOutputDTO>().Where(x => x.Id != deleted?.Id).Select(x => x.Version).ToList();
+            Dispatcher.BeginInvoke(new Action(() => _facades.ItemsSource = versions));
         }
 
         private TreeViewItem SolidItem(Node node)
         {
             var check = new CheckBox { Content = node.NodeName, IsChecked = node.IsSelected };
             var item = new TreeViewItem { Header = check, Tag = node };
-            check.Click += (_, _) =>
+            check.Click += (s, e) =>
             {
                 NavigationTrees.Select(new[] { node }, check.IsChecked == true);
                 ShowChecks(item);
@@ -357,33 +376,41 @@ namespace Peldatro.Plugin.UI.UserControls
         }
 
         /// <summary>
-        /// The building's zones (its zone among the workspace's shapes): drawn on request, and
-        /// the chosen one selected on its floor.
+        /// The building's zones (its zone among the workspace's shapes): made by the zoning
+        /// service on request (IZoningService.CreateBuildingSuiteZoneAsync, named in the gateway's
+        /// style) and drawn, and the chosen one selected on its floor.
         /// </summary>
         private UIElement ZoningTab()
         {
-            _zoning.SelectedItemChanged += (_, _) =>
+            _zoning.SelectedItemChanged += (s, e) =>
             {
                 if ((_zoning.SelectedItem as TreeViewItem)?.Tag is ZoningMenuDTO menu)
                 {
                     OnZoningSelected?.Invoke(menu.Id, menu.ZoneObject?.TypicalFloorId ?? 0);
                 }
             };
-            var init = Dialogs.Command("初始化分区", () =>
+            var init = Dialogs.Command("初始化分区", async () =>
             {
-                var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
-                if (building != null)
+                try
                 {
-                    OnInitZoning?.Invoke(building);
+                    var building = await PeldatroClientCommunication.HttpPostQueryAsync<BuildingZoneOutputDTO>($"/zoning/createbuildingsuitezone?buildingId={UserLogInfos.GetInfos().BuildingId}");
+                    if (building != null)
+                    {
+                        OnInitZoning?.Invoke(building);
+                        ShowZoning(building);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex.Message);
                 }
             });
             return new StackPanel { Children = { init, _zoning } };
         }
 
-        private void ShowZoning()
+        private void ShowZoning(BuildingZoneOutputDTO building)
         {
             _zoning.Items.Clear();
-            var building = Shapes().OfType<BuildingZoneOutputDTO>().FirstOrDefault();
             if (building != null)
             {
                 var root = new ZoningMenuDTO();
@@ -405,7 +432,7 @@ namespace Peldatro.Plugin.UI.UserControls
         /// </summary>
         private UIElement DocumentationTab()
         {
-            _documentation.SelectedItemChanged += (_, _) =>
+            _documentation.SelectedItemChanged += (s, e) =>
             {
                 if (Chosen() is SheetSubSetDTO subSet)
                 {
@@ -493,6 +520,45 @@ namespace Peldatro.Plugin.UI.UserControls
 
                 _documentation.Items.Add(setItem);
             }
+        }
+
+        /// <summary>
+        /// The subset's layout, as 布图 opens it.
+        /// </summary>
+        private void EditSheet(IShapeInput subSet)
+        {
+            var sheetSet = SheetSets().FirstOrDefault(x => x.SubSets.Any(s => s.Id == subSet.Id));
+            if (sheetSet != null)
+            {
+                LayoutDrawingDialogEvent?.Invoke(sheetSet, sheetSet.SubSets.FindIndex(s => s.Id == subSet.Id));
+            }
+        }
+
+        /// <summary>
+        /// The drawing's camera, as the camera buttons set it: horizontal for a plan, vertical for
+        /// the other kinds.
+        /// </summary>
+        private void EditCamera(IShapeInput input)
+        {
+            var drawing = SheetSets().SelectMany(x => x.SubSets).SelectMany(x => x.Drawings ?? new List<DrawingDTO>()).FirstOrDefault(x => x.Id == input.Id);
+            if (drawing != null)
+            {
+                var plan = drawing.Type is DrawingType.FloorPlan or DrawingType.StruFloorPlan or DrawingType.MasonryPlan or DrawingType.EnlargedPlan or DrawingType.EnlargedStairPlan;
+                (plan ? OnSetHorizontalCamera : OnSetVerticalCamera)?.Invoke(drawing);
+            }
+        }
+
+        /// <summary>
+        /// The sheet sets of the tree, read first if it is empty.
+        /// </summary>
+        private IEnumerable<SheetSetDTO> SheetSets()
+        {
+            if (_documentation.Items.Count == 0)
+            {
+                ShowDocumentation();
+            }
+
+            return _documentation.Items.OfType<TreeViewItem>().Select(x => (SheetSetDTO)x.Tag).Where(x => x.SubSets != null);
         }
 
         public static event Action<FloorData> OnSwitchingFloor;
