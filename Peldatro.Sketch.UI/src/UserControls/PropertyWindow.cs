@@ -115,7 +115,8 @@ namespace Peldatro.Sketch.UI.UserControls
         }
 
         /// <summary>
-        /// The row's control: a button, a check box, a list (several choices for a multiple
+        /// The row's control: a button, a check box, a check box for each option of a FieldCheck
+        /// (one chosen unless it is a multiple check), a list (several choices for a multiple
         /// select; typing allowed where the Field allows input) or a text box; an edit is handed to
         /// UpdateShapes.
         /// </summary>
@@ -134,9 +135,26 @@ namespace Peldatro.Sketch.UI.UserControls
                 return check;
             }
 
+            var chosen = value is System.Collections.IEnumerable values && !(value is string) ? values.Cast<object>().Select(PropertyRow.Text).ToList() : new List<string> { value == null ? null : PropertyRow.Text(value) };
+            if (row.Check != null)
+            {
+                var checks = row.Options.Select(o => new CheckBox { Content = PropertyRow.Text(o), Tag = o, IsChecked = chosen.Contains(PropertyRow.Text(o)) }).ToList();
+                checks.ForEach(check => check.Click += (s, e) =>
+                {
+                    if (!row.IsMultiSelect)
+                    {
+                        check.IsChecked = true;
+                    }
+
+                    Edited(row.Set(row.IsMultiSelect ? checks.Where(c => c.IsChecked == true).Select(c => c.Tag).ToArray() : check.Tag));
+                });
+                var panel = Dialogs.Stack(checks, Orientation.Horizontal);
+                panel.IsEnabled = !row.ReadOnly;
+                return panel;
+            }
+
             if (row.Options != null && row.IsMultiSelect)
             {
-                var chosen = (value as System.Collections.IEnumerable)?.Cast<object>().Select(PropertyRow.Text).ToList() ?? new List<string>();
                 var list = new ListBox { SelectionMode = SelectionMode.Multiple, IsEnabled = !row.ReadOnly };
                 foreach (var option in row.Options)
                 {

@@ -10,9 +10,9 @@ using Peldatro.Abstract.Enum;
 namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
-    /// A row of the property panel: a property with a shown Field attribute that every object
-    /// shown has (by name and type), or a FieldButton property. The attribute is the one its
-    /// DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
+    /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
+    /// every object shown has (by name and type), or a FieldButton property. The attribute is the
+    /// one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
     public class PropertyRow
@@ -27,14 +27,24 @@ namespace Peldatro.Sketch.UI.ViewModel
 
         public IPropertyWindow[] Owners { get; }
 
-        public FieldAttribute Field { get; private set; }
+        /// <summary>
+        /// The property's attribute: a Field or a FieldCheck.
+        /// </summary>
+        private FieldBaseAttribute Marker { get; set; }
+
+        public FieldAttribute Field => Marker as FieldAttribute;
+
+        /// <summary>
+        /// Set for a FieldCheck row: a check box for each of its Options.
+        /// </summary>
+        public FieldCheckAttribute Check => Marker as FieldCheckAttribute;
 
         /// <summary>
         /// Set for a button row: its click runs BindMethodName on each object.
         /// </summary>
         public FieldButton Button { get; private set; }
 
-        public string Label => Button?.ButtonLabel ?? (string.IsNullOrEmpty(Field.Label) ? Name : Field.Label);
+        public string Label => Button?.ButtonLabel ?? new[] { Field?.Label, Check?.Label, Name }.First(l => !string.IsNullOrEmpty(l));
 
         public string Group { get; private set; }
 
@@ -53,12 +63,12 @@ namespace Peldatro.Sketch.UI.ViewModel
 
         public bool IsCheck => ValueType == typeof(bool);
 
-        public bool IsMultiSelect => Field?.FieldSelectType == FieldSelectType.MultiSelect;
+        public bool IsMultiSelect => Field?.FieldSelectType == FieldSelectType.MultiSelect || Check?.IsMultiCheck == true;
 
         /// <summary>
-        /// The list's choices: the Field's Options, or what its GetOptionsName method returns (a
-        /// tree's leaves as one-leaf trees under their parent), or an enum's values; null for a
-        /// text box.
+        /// The list's choices: the FieldCheck's or the Field's Options, or what its GetOptionsName
+        /// method returns (a tree's leaves as one-leaf trees under their parent), or an enum's
+        /// values; null for a text box.
         /// </summary>
         public object[] Options { get; private set; }
 
@@ -100,8 +110,10 @@ namespace Peldatro.Sketch.UI.ViewModel
         private PropertyInfo Property(IPropertyWindow owner)
         {
             var property = owner.GetType().GetProperty(Name);
-            return property != null && (property.GetCustomAttribute<FieldAttribute>() != null || property.PropertyType == typeof(FieldButton)) ? property : null;
+            return property != null && (MarkerOf(property) != null || property.PropertyType == typeof(FieldButton)) ? property : null;
         }
+
+        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>();
 
         private bool Describe(PropertyInfo property, IPropertyWindow owner)
         {
@@ -120,24 +132,28 @@ namespace Peldatro.Sketch.UI.ViewModel
                 return true;
             }
 
-            Field = property.GetCustomAttribute<FieldAttribute>();
-            if (!string.IsNullOrEmpty(Field.DynamicAttributeMethodName) && Invoke(owner, Field.DynamicAttributeMethodName) is FieldAttribute dynamic)
+            Marker = MarkerOf(property);
+            if (!string.IsNullOrEmpty(Marker.DynamicAttributeMethodName) && Invoke(owner, Marker.DynamicAttributeMethodName) is FieldBaseAttribute dynamic)
             {
-                Field = dynamic;
+                Marker = dynamic;
             }
 
-            if (!Field.Show)
+            if (!Marker.Show)
             {
                 return false;
             }
 
-            Group = string.IsNullOrEmpty(Field.GroupName) ? Field.PropertyWindowGroup.ToName() : Field.GroupName;
-            GroupSortNo = Field.GroupSortNo;
-            Kind = Field.PropertyWindowGroup;
-            SortNo = Field.SortNo;
+            Kind = Field?.PropertyWindowGroup ?? Check.PropertyWindowGroup;
+            Group = string.IsNullOrEmpty(Marker.GroupName) ? Kind.ToName() : Marker.GroupName;
+            GroupSortNo = Marker.GroupSortNo;
+            SortNo = Check != null && Check.SortNumber != 0 ? Check.SortNumber : Marker.SortNo;
             ValueType = property.PropertyType;
-            ReadOnly = Field.ReadOnly || property.GetSetMethod() == null;
-            if (!string.IsNullOrEmpty(Field.GetOptionsName))
+            ReadOnly = Field?.ReadOnly == true || property.GetSetMethod() == null;
+            if (Check != null)
+            {
+                Options = Check.Options;
+            }
+            else if (!string.IsNullOrEmpty(Field.GetOptionsName))
             {
                 Options = Invoke(owner, Field.GetOptionsName) is IEnumerable options ? Choices(options) : new object[0];
             }
@@ -176,8 +192,8 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
-        /// Sets the value on each object whose value it changes and runs the Field's
-        /// OnChangedMethod there; returns those objects with the property's name and old value
+        /// Sets the value on each object whose value it changes and runs the Field's or
+        /// FieldCheck's OnChangedMethod there; returns those objects with the property's name and old value
         /// (empty when the value can't be read as the property's type or changes nothing).
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
@@ -198,9 +214,9 @@ namespace Peldatro.Sketch.UI.ViewModel
                 }
 
                 property.SetValue(owner, converted);
-                if (!string.IsNullOrEmpty(Field.OnChangedMethod))
+                if (!string.IsNullOrEmpty(Marker.OnChangedMethod))
                 {
-                    Invoke(owner, Field.OnChangedMethod);
+                    Invoke(owner, Marker.OnChangedMethod);
                 }
 
                 changes[owner] = (Name, oldValue);

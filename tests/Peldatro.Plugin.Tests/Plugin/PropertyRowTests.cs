@@ -1,6 +1,7 @@
 using System.Linq;
 using Peldatro.Abstract;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
 using Peldatro.Sketch.UI.ViewModel;
@@ -30,6 +31,20 @@ namespace Peldatro.Plugin.Tests.Plugin
 
             Assert.Equal(new[] { "Name", "SheetSubSetName", "StringScale" }, rows.Select(r => r.Name));
             Assert.Null(rows[2].Value);
+        }
+
+        [Fact]
+        public void A_wall_s_height_option_is_a_check_row_and_choosing_custom_makes_its_height_editable()
+        {
+            var wall = new WallInputDto { Height = 3000, IsDrawn = true };
+            var option = PropertyRow.Of(new IPropertyWindow[] { wall }).Single(r => r.Name == "HeightOption");
+
+            Assert.Equal(("高度", "几何参数"), (option.Label, option.Group));
+            Assert.Equal(new object[] { "取层高", "自定" }, option.Options);
+            Assert.Empty(PropertyRow.Of(new IPropertyWindow[] { wall }).Single(r => r.Name == "Height").Set("3300"));
+            Assert.Equal(("HeightOption", (object)"取层高"), option.Set("自定").Single().Value);
+            PropertyRow.Of(new IPropertyWindow[] { wall }).Single(r => r.Name == "Height").Set("3300");
+            Assert.Equal(3300, wall.Height);
         }
 
         [Fact]
