@@ -11,7 +11,7 @@ namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
     /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
-    /// every object shown has (by name and type), or a FieldButton property. The attribute is the
+    /// every object shown has (by name and type), or a FieldButton or PropertyWindowButton property. The attribute is the
     /// one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
@@ -40,7 +40,9 @@ namespace Peldatro.Sketch.UI.ViewModel
         public FieldCheckAttribute Check => Marker as FieldCheckAttribute;
 
         /// <summary>
-        /// Set for a button row: its click runs BindMethodName on each object.
+        /// Set for a button row (a PropertyWindowButton is read as a FieldButton of its Label,
+        /// group, sort numbers, MethodName and IsUpdateInput): its click runs BindMethodName on
+        /// each object.
         /// </summary>
         public FieldButton Button { get; private set; }
 
@@ -110,16 +112,19 @@ namespace Peldatro.Sketch.UI.ViewModel
         private PropertyInfo Property(IPropertyWindow owner)
         {
             var property = owner.GetType().GetProperty(Name);
-            return property != null && (MarkerOf(property) != null || property.PropertyType == typeof(FieldButton)) ? property : null;
+            return property != null && (MarkerOf(property) != null || typeof(IField).IsAssignableFrom(property.PropertyType)) ? property : null;
         }
 
         private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>();
 
         private bool Describe(PropertyInfo property, IPropertyWindow owner)
         {
-            if (property.PropertyType == typeof(FieldButton))
+            if (typeof(IField).IsAssignableFrom(property.PropertyType))
             {
-                Button = property.GetValue(owner) as FieldButton;
+                var button = property.GetValue(owner);
+                Button = button is PropertyWindowButton windowButton
+                    ? new FieldButton { ButtonLabel = windowButton.Label, BindMethodName = windowButton.MethodName, GroupName = windowButton.GroupName, GroupSortNo = windowButton.GroupSortNo, SortNo = windowButton.SortNo, IsUpdateInput = windowButton.IsUpdateInput }
+                    : button as FieldButton;
                 if (Button == null)
                 {
                     return false;

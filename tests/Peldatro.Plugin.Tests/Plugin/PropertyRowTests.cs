@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Peldatro.Abstract;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
@@ -73,6 +76,27 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(("Length", (object)1800), length.Set("1750").Single().Value);
             Assert.Equal(1750, bathtub.Length);
             Assert.Empty(rows.Single(r => r.Name == "Name").Set("浴盆"));
+        }
+
+        [Fact]
+        public void A_column_s_button_runs_its_method_which_raises_the_event_its_command_listens_to()
+        {
+            var column = new SquareColumnInputDTO { IsDrawn = true };
+            var button = PropertyRow.Of(new IPropertyWindow[] { column }).Single(r => r.Label == "单点设柱");
+            var raised = new List<(string name, object[] parameters)>();
+            Action<string, object[]> listen = (name, parameters) => raised.Add((name, parameters));
+            Events.OnShapePropertyWindowEventTrigered += listen;
+            try
+            {
+                Assert.Equal("操作", button.Group);
+                Assert.Empty(button.Click());
+            }
+            finally
+            {
+                Events.OnShapePropertyWindowEventTrigered -= listen;
+            }
+
+            Assert.Same(column, raised.Single(r => r.name == "SetSquareColumnAtPoint").parameters.Single());
         }
     }
 }
