@@ -11,24 +11,35 @@ namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
     /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
-    /// every object shown has (by name and type), or a FieldButton or PropertyWindowButton property. The attribute is the
-    /// one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
+    /// every object shown has (by name and type), or a FieldButton or PropertyWindowButton
+    /// property; a [PropertyWindow] property gives the rows of its member object instead. The
+    /// attribute is the one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
     public class PropertyRow
     {
-        private PropertyRow(string name, IPropertyWindow[] owners)
+        private PropertyRow(string name, object[] owners, PropertyRow parent)
         {
             Name = name;
             Owners = owners;
+            Parent = parent;
         }
 
         public string Name { get; }
 
-        public IPropertyWindow[] Owners { get; }
+        /// <summary>
+        /// The objects shown, or for a member object's row, each one's member.
+        /// </summary>
+        public object[] Owners { get; }
 
         /// <summary>
-        /// The property's attribute: a Field or a FieldCheck.
+        /// For a member object's row: the row of the member on the objects shown, which an edit
+        /// is handed on as.
+        /// </summary>
+        private PropertyRow Parent { get; }
+
+        /// <summary>
+        /// The property's attribute: a Field, a FieldCheck or a PropertyWindow.
         /// </summary>
         private FieldBaseAttribute Marker { get; set; }
 
@@ -89,35 +100,41 @@ namespace Peldatro.Sketch.UI.ViewModel
         /// <summary>
         /// The rows of the objects shown, by group and then by sort number.
         /// </summary>
-        public static List<PropertyRow> Of(IPropertyWindow[] owners)
+        public static List<PropertyRow> Of(IPropertyWindow[] owners) => Of(owners, null);
+
+        /// <summary>
+        /// The rows of the objects, or of the members that the parent row holds: these go under
+        /// the parent's group sort number, and its group where they name none.
+        /// </summary>
+        private static List<PropertyRow> Of(object[] owners, PropertyRow parent)
         {
             var rows = new List<PropertyRow>();
-            if (owners == null || owners.Length == 0)
+            if (owners == null || owners.Length == 0 || owners.Contains(null))
             {
                 return rows;
             }
 
             foreach (var property in owners[0].GetType().GetProperties())
             {
-                var row = new PropertyRow(property.Name, owners);
+                var row = new PropertyRow(property.Name, owners, parent);
                 if (owners.All(o => row.Property(o)?.PropertyType == property.PropertyType) && row.Describe(property, owners[0]))
                 {
-                    rows.Add(row);
+                    rows.AddRange(row.Marker is PropertyWindowAttribute ? Of(owners.Select(o => property.GetValue(o)).ToArray(), row) : new[] { row });
                 }
             }
 
             return rows.OrderBy(r => r.GroupSortNo).ThenBy(r => r.Kind).ThenBy(r => r.Group, StringComparer.Ordinal).ThenBy(r => r.SortNo).ToList();
         }
 
-        private PropertyInfo Property(IPropertyWindow owner)
+        private PropertyInfo Property(object owner)
         {
             var property = owner.GetType().GetProperty(Name);
             return property != null && (MarkerOf(property) != null || typeof(IField).IsAssignableFrom(property.PropertyType)) ? property : null;
         }
 
-        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>();
+        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>() ?? (FieldBaseAttribute)property.GetCustomAttribute<PropertyWindowAttribute>();
 
-        private bool Describe(PropertyInfo property, IPropertyWindow owner)
+        private bool Describe(PropertyInfo property, object owner)
         {
             if (typeof(IField).IsAssignableFrom(property.PropertyType))
             {
@@ -148,9 +165,9 @@ namespace Peldatro.Sketch.UI.ViewModel
                 return false;
             }
 
-            Kind = Field?.PropertyWindowGroup ?? Check.PropertyWindowGroup;
-            Group = string.IsNullOrEmpty(Marker.GroupName) ? Kind.ToName() : Marker.GroupName;
-            GroupSortNo = Marker.GroupSortNo;
+            Kind = Field?.PropertyWindowGroup ?? Check?.PropertyWindowGroup ?? PropertyWindowGroup.Basic;
+            Group = !string.IsNullOrEmpty(Marker.GroupName) ? Marker.GroupName : Parent?.Group ?? Kind.ToName();
+            GroupSortNo = Parent?.GroupSortNo ?? Marker.GroupSortNo;
             SortNo = Check != null && Check.SortNumber != 0 ? Check.SortNumber : Marker.SortNo;
             ValueType = property.PropertyType;
             ReadOnly = Field?.ReadOnly == true || property.GetSetMethod() == null;
@@ -158,11 +175,11 @@ namespace Peldatro.Sketch.UI.ViewModel
             {
                 Options = Check.Options;
             }
-            else if (!string.IsNullOrEmpty(Field.GetOptionsName))
+            else if (!string.IsNullOrEmpty(Field?.GetOptionsName))
             {
                 Options = Invoke(owner, Field.GetOptionsName) is IEnumerable options ? Choices(options) : new object[0];
             }
-            else if (Field.Options != null && Field.Options.Length > 0)
+            else if (Field?.Options?.Length > 0)
             {
                 Options = Field.Options;
             }
@@ -198,8 +215,9 @@ namespace Peldatro.Sketch.UI.ViewModel
 
         /// <summary>
         /// Sets the value on each object whose value it changes and runs the Field's or
-        /// FieldCheck's OnChangedMethod there; returns those objects with the property's name and old value
-        /// (empty when the value can't be read as the property's type or changes nothing).
+        /// FieldCheck's OnChangedMethod there; returns those objects with the property's name and
+        /// old value, a member's owner with the member's name and the member (empty when the value
+        /// can't be read as the property's type or changes nothing).
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
         {
@@ -209,25 +227,43 @@ namespace Peldatro.Sketch.UI.ViewModel
                 return changes;
             }
 
-            foreach (var owner in Owners)
+            for (var i = 0; i < Owners.Length; i++)
             {
-                var property = Property(owner);
-                var oldValue = property.GetValue(owner);
+                var property = Property(Owners[i]);
+                var oldValue = property.GetValue(Owners[i]);
                 if (Equals(oldValue, converted) || (oldValue is IEnumerable a && converted is IEnumerable b && !(oldValue is string) && a.Cast<object>().SequenceEqual(b.Cast<object>())))
                 {
                     continue;
                 }
 
-                property.SetValue(owner, converted);
-                if (!string.IsNullOrEmpty(Marker.OnChangedMethod))
-                {
-                    Invoke(owner, Marker.OnChangedMethod);
-                }
-
-                changes[owner] = (Name, oldValue);
+                var member = Parent?.Property(Parent.Owners[i]).GetValue(Parent.Owners[i]);
+                property.SetValue(Owners[i], converted);
+                Changed(i, oldValue, changes);
+                Parent?.Changed(i, member, changes);
             }
 
             return changes;
+        }
+
+        /// <summary>
+        /// Runs the change method on the i-th object and hands an object shown on.
+        /// </summary>
+        private void Changed(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        {
+            if (!string.IsNullOrEmpty(Marker.OnChangedMethod))
+            {
+                Invoke(Owners[i], Marker.OnChangedMethod);
+            }
+
+            HandOn(i, oldValue, changes);
+        }
+
+        private void HandOn(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        {
+            if (Parent == null)
+            {
+                changes[(IPropertyWindow)Owners[i]] = (Name, oldValue);
+            }
         }
 
         /// <summary>
@@ -237,12 +273,12 @@ namespace Peldatro.Sketch.UI.ViewModel
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Click()
         {
             var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
-            foreach (var owner in Owners)
+            for (var i = 0; i < Owners.Length; i++)
             {
-                Invoke(owner, Button.BindMethodName);
+                Invoke(Owners[i], Button.BindMethodName);
                 if (Button.IsUpdateInput)
                 {
-                    changes[owner] = (Name, null);
+                    HandOn(i, null, changes);
                 }
             }
 

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldatro.Abstract;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
+using Peldatro.Sketch.Application.Contracts.Dtos.Section;
 using Peldatro.Sketch.UI.ViewModel;
 using Xunit;
 
@@ -63,6 +65,17 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(("StyleType", (object)"双灶头"), changes.Single(c => c.Key == doubled).Value);
             Assert.DoesNotContain(single, changes.Keys);
             Assert.Equal(370, doubled.Length);
+        }
+
+        [Fact]
+        public void A_beam_shows_its_section_s_rows_and_an_edit_of_its_size_is_handed_on_as_the_beam_s()
+        {
+            var section = new SolidRectangleSection();
+            var beam = new TieBeamInputDTO { RodSection = section, IsDrawn = true };
+            var height = PropertyRow.Of(new IPropertyWindow[] { beam }).Single(r => r.Name == "Height" && r.Group == "实心矩形截面");
+
+            Assert.Equal(("RodSection", (object)section), height.Set("600").Single().Value);
+            Assert.Equal(("200*600", 600), (section.Name, beam.Height));
         }
 
         [Fact]
