@@ -87,7 +87,11 @@ namespace Peldatro.Sketch.UI.UserControls
                 }
 
                 var line = new DockPanel();
-                line.Children.Add(new TextBlock { Text = row.Label, Width = 100 });
+                if (row.Grid == null)
+                {
+                    line.Children.Add(new TextBlock { Text = row.Label, Width = 100 });
+                }
+
                 line.Children.Add(Input(row));
                 panel.Children.Add(line);
             }
@@ -115,7 +119,9 @@ namespace Peldatro.Sketch.UI.UserControls
         }
 
         /// <summary>
-        /// The row's control: a button, a check box, a check box for each option of a FieldCheck
+        /// The row's control: a button, a grid's table (a row for each item under its name, a
+        /// column for each of its rows, with buttons to add and remove an item where the user may
+        /// change the rows), a check box, a check box for each option of a FieldCheck
         /// (one chosen unless it is a multiple check), a list (several choices for a multiple
         /// select; typing allowed where the Field allows input) or a text box; an edit is handed to
         /// UpdateShapes.
@@ -125,6 +131,28 @@ namespace Peldatro.Sketch.UI.UserControls
             if (row.Button != null)
             {
                 return Dialogs.Command(row.Button.ButtonName ?? row.Label, () => Edited(row.Click()));
+            }
+
+            if (row.Grid != null)
+            {
+                var items = row.Items;
+                var table = new StackPanel();
+                if (items.Count > 0)
+                {
+                    table.Children.Add(Dialogs.Stack(new[] { string.Empty }.Concat(items[0].columns.Select(c => c.Label)).Select(t => new TextBlock { Text = t, Width = 80 }), Orientation.Horizontal));
+                }
+
+                foreach (var (name, columns) in items)
+                {
+                    table.Children.Add(Dialogs.Stack(new UIElement[] { new TextBlock { Text = name, Width = 80 } }.Concat(columns.Select(c => new Border { Width = 80, Child = Input(c) })), Orientation.Horizontal));
+                }
+
+                if (row.Grid.IsUserChangeRow)
+                {
+                    table.Children.Add(Dialogs.Stack(new[] { Dialogs.Command("添加", () => Edited(row.ChangeRows(true))), Dialogs.Command("删除", () => Edited(row.ChangeRows(false))) }, Orientation.Horizontal));
+                }
+
+                return table;
             }
 
             var value = row.Value;

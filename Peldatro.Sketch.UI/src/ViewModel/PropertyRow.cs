@@ -12,7 +12,8 @@ namespace Peldatro.Sketch.UI.ViewModel
     /// <summary>
     /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
     /// every object shown has (by name and type), or a FieldButton or PropertyWindowButton
-    /// property; a [PropertyWindow] property gives the rows of its member object instead. The
+    /// property, or a [PropertyWindowGrid] list, a table of its items' rows; a [PropertyWindow]
+    /// property gives the rows of its member object instead. The
     /// attribute is the one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
@@ -28,18 +29,19 @@ namespace Peldatro.Sketch.UI.ViewModel
         public string Name { get; }
 
         /// <summary>
-        /// The objects shown, or for a member object's row, each one's member.
+        /// The objects shown, or for a member object's or a grid item's row, each one's member or
+        /// item.
         /// </summary>
         public object[] Owners { get; }
 
         /// <summary>
-        /// For a member object's row: the row of the member on the objects shown, which an edit
-        /// is handed on as.
+        /// For a member object's or a grid item's row: the row of the member or the list on the
+        /// objects shown, which an edit is handed on as.
         /// </summary>
         private PropertyRow Parent { get; }
 
         /// <summary>
-        /// The property's attribute: a Field, a FieldCheck or a PropertyWindow.
+        /// The property's attribute: a Field, a FieldCheck, a PropertyWindowGrid or a PropertyWindow.
         /// </summary>
         private FieldBaseAttribute Marker { get; set; }
 
@@ -49,6 +51,11 @@ namespace Peldatro.Sketch.UI.ViewModel
         /// Set for a FieldCheck row: a check box for each of its Options.
         /// </summary>
         public FieldCheckAttribute Check => Marker as FieldCheckAttribute;
+
+        /// <summary>
+        /// Set for a grid: a table of the list's Items.
+        /// </summary>
+        public PropertyWindowGridAttribute Grid => Marker as PropertyWindowGridAttribute;
 
         /// <summary>
         /// Set for a button row (a PropertyWindowButton is read as a FieldButton of its Label,
@@ -98,6 +105,25 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
+        /// A grid's table: for each item of the lists (as many as every object's list holds), its
+        /// name, RowPrefix and its number, and its rows, the columns; an edit of one is set on the
+        /// item and handed on as an edit of the list. Empty for other rows.
+        /// </summary>
+        public List<(string name, List<PropertyRow> columns)> Items
+        {
+            get
+            {
+                if (Grid == null)
+                {
+                    return new List<(string name, List<PropertyRow> columns)>();
+                }
+
+                var lists = Owners.Select(o => ((Property(o).GetValue(o) as IEnumerable) ?? new object[0]).Cast<object>().ToList()).ToList();
+                return Enumerable.Range(0, lists.Min(l => l.Count)).Select(i => (Grid.RowPrefix + (i + 1), Of(lists.Select(l => l[i]).ToArray(), this))).ToList();
+            }
+        }
+
+        /// <summary>
         /// The rows of the objects shown, by group and then by sort number.
         /// </summary>
         public static List<PropertyRow> Of(IPropertyWindow[] owners) => Of(owners, null);
@@ -132,7 +158,7 @@ namespace Peldatro.Sketch.UI.ViewModel
             return property != null && (MarkerOf(property) != null || typeof(IField).IsAssignableFrom(property.PropertyType)) ? property : null;
         }
 
-        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>() ?? (FieldBaseAttribute)property.GetCustomAttribute<PropertyWindowAttribute>();
+        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>() ?? (FieldBaseAttribute)property.GetCustomAttribute<PropertyWindowGridAttribute>() ?? property.GetCustomAttribute<PropertyWindowAttribute>();
 
         private bool Describe(PropertyInfo property, object owner)
         {
@@ -215,9 +241,11 @@ namespace Peldatro.Sketch.UI.ViewModel
 
         /// <summary>
         /// Sets the value on each object whose value it changes and runs the Field's or
-        /// FieldCheck's OnChangedMethod there; returns those objects with the property's name and
-        /// old value, a member's owner with the member's name and the member (empty when the value
-        /// can't be read as the property's type or changes nothing).
+        /// FieldCheck's OnChangedMethod there (given the old value where IsInputHistoryValue), and
+        /// for a member's or an item's row the change method of the member or the list on its
+        /// owner; returns those objects with the property's name and old value, a member's or an
+        /// item's owner with the member's or the list's name and its value before (empty when the
+        /// value can't be read as the property's type or changes nothing).
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
         {
@@ -236,7 +264,7 @@ namespace Peldatro.Sketch.UI.ViewModel
                     continue;
                 }
 
-                var member = Parent?.Property(Parent.Owners[i]).GetValue(Parent.Owners[i]);
+                var member = Parent?.Held(i);
                 property.SetValue(Owners[i], converted);
                 Changed(i, oldValue, changes);
                 Parent?.Changed(i, member, changes);
@@ -246,21 +274,64 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
+        /// Adds a new item to each object's list, or removes its last, where the grid lets the user
+        /// change its rows; handed on as an item's edit is.
+        /// </summary>
+        public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> ChangeRows(bool add)
+        {
+            var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
+            for (var i = 0; Grid?.IsUserChangeRow == true && i < Owners.Length; i++)
+            {
+                var list = (IList)Property(Owners[i]).GetValue(Owners[i]);
+                if (!add && list.Count == 0)
+                {
+                    continue;
+                }
+
+                var oldValue = Held(i);
+                if (add)
+                {
+                    list.Add(Activator.CreateInstance(ValueType.GetGenericArguments()[0]));
+                }
+                else
+                {
+                    list.RemoveAt(list.Count - 1);
+                }
+
+                Changed(i, oldValue, changes);
+            }
+
+            return changes;
+        }
+
+        /// <summary>
+        /// The i-th object's value, a copy where its change method is given the old value.
+        /// </summary>
+        private object Held(int i)
+        {
+            var value = Property(Owners[i]).GetValue(Owners[i]);
+            return Marker.IsInputHistoryValue ? value.DeepClone() : value;
+        }
+
+        /// <summary>
         /// Runs the change method on the i-th object and hands an object shown on.
         /// </summary>
         private void Changed(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
         {
             if (!string.IsNullOrEmpty(Marker.OnChangedMethod))
             {
-                Invoke(Owners[i], Marker.OnChangedMethod);
+                Invoke(Owners[i], Marker.OnChangedMethod, Marker.IsInputHistoryValue ? new[] { oldValue } : new object[0]);
             }
 
             HandOn(i, oldValue, changes);
         }
 
+        /// <summary>
+        /// Hands an object shown on, where it is not a grid that leaves the input alone.
+        /// </summary>
         private void HandOn(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
         {
-            if (Parent == null)
+            if (Parent == null && Grid?.IsUpdateInput != false)
             {
                 changes[(IPropertyWindow)Owners[i]] = (Name, oldValue);
             }
@@ -285,7 +356,15 @@ namespace Peldatro.Sketch.UI.ViewModel
             return changes;
         }
 
-        private static object Invoke(object owner, string methodName) => owner.GetType().GetMethod(methodName, Type.EmptyTypes)?.Invoke(owner, null);
+        /// <summary>
+        /// Runs the object's method of that name that takes as many arguments, each read as its
+        /// parameter's type.
+        /// </summary>
+        private static object Invoke(object owner, string methodName, params object[] arguments)
+        {
+            var method = owner.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == arguments.Length);
+            return method?.Invoke(owner, method.GetParameters().Select((p, i) => TryConvert(arguments[i], p.ParameterType, out var argument) ? argument : null).ToArray());
+        }
 
         private static bool TryConvert(object value, Type type, out object converted)
         {
@@ -302,13 +381,14 @@ namespace Peldatro.Sketch.UI.ViewModel
                 {
                     converted = value;
                 }
-                else if (type.IsArray && value is IEnumerable items && !(value is string))
+                else if ((type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) && value is IEnumerable items && !(value is string))
                 {
+                    var elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                     var elements = items.Cast<object>().ToArray();
-                    var array = Array.CreateInstance(type.GetElementType(), elements.Length);
+                    var array = Array.CreateInstance(elementType, elements.Length);
                     for (var i = 0; i < elements.Length; i++)
                     {
-                        if (!TryConvert(elements[i], type.GetElementType(), out var element))
+                        if (!TryConvert(elements[i], elementType, out var element))
                         {
                             return false;
                         }
@@ -316,7 +396,7 @@ namespace Peldatro.Sketch.UI.ViewModel
                         array.SetValue(element, i);
                     }
 
-                    converted = array;
+                    converted = type.IsArray ? array : Activator.CreateInstance(type, array);
                 }
                 else if (target.IsEnum)
                 {

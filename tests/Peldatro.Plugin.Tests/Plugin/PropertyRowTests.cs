@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldatro.Abstract;
 using Peldatro.Documentation.Application.Contracts.DTOs;
+using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
@@ -65,6 +66,18 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(("StyleType", (object)"双灶头"), changes.Single(c => c.Key == doubled).Value);
             Assert.DoesNotContain(single, changes.Keys);
             Assert.Equal(370, doubled.Length);
+        }
+
+        [Fact]
+        public void A_U_stair_shows_its_flights_as_rows_and_a_flight_s_risers_are_taken_from_the_next()
+        {
+            var stair = new UShapeStairInputDTO { IsDrawn = true };
+            var flights = PropertyRow.Of(new IPropertyWindow[] { stair }).Single(r => r.Name == "FlightSettingsView").Items;
+
+            Assert.Equal(new[] { "梯段1", "梯段2" }, flights.Select(f => f.name));
+            Assert.Equal(new[] { "踏高数量", "前置平台长度", "后置平台长度" }, flights[0].columns.Select(c => c.Label));
+            Assert.Equal("FlightSettingsView", flights[0].columns[0].Set("12").Single().Value.propertyName);
+            Assert.Equal(new[] { 12, 8 }, stair.Flights.Select(f => f.RisersCount));
         }
 
         [Fact]
