@@ -69,6 +69,7 @@ namespace Peldatro.Plugin.Graphics
                     // keys select nothing.
                     boundaryTypes.Where(s => s.ObjectType.ToString() == curNode.Key).ForEach(x => SelectedShapes.Add(x.GetShapeInput()));
                 }
+                SelectedShapes.ForEach(x => x.IsDrawn = true);
                 // A shape input that is not an IPropertyWindow becomes null here, and
                 // windows.Select(x => x.Id) would then throw.
                 var windows = SelectedShapes.Select(x => x as IPropertyWindow).ToArray();
@@ -146,7 +147,8 @@ namespace Peldatro.Plugin.Graphics
                 {
                     // SelectedShapes is replaced here, unlike the filter path, which appends.
                     SelectedShapes = selectedDatas.Select(x => x.GetShapeInput()).ToList();
-                    PropertyWindow.SetOrigins(selectedDatas.Select(x => x.GetShapeInput() as IPropertyWindow).ToArray());
+                    SelectedShapes.ForEach(x => x.IsDrawn = true);
+                    PropertyWindow.SetOrigins(SelectedShapes.Select(x => x as IPropertyWindow).ToArray());
 
                     _isSketchOBJ = true;
                     SelectPeldatroShape(selectedDatas.Select(x => x.Id).ToArray(), true);

@@ -149,17 +149,18 @@ namespace Peldatro.Sketch.UI.UserControls
 
                 if (row.Grid.IsUserChangeRow)
                 {
-                    table.Children.Add(Dialogs.Stack(new[] { Dialogs.Command("添加", () => Edited(row.ChangeRows(true))), Dialogs.Command("删除", () => Edited(row.ChangeRows(false))) }, Orientation.Horizontal));
+                    table.Children.Add(Dialogs.Stack(new[] { Dialogs.Command("添加", () => Edited(row.ChangeRows(true), true)), Dialogs.Command("删除", () => Edited(row.ChangeRows(false), true)) }, Orientation.Horizontal));
                 }
 
                 return table;
             }
 
             var value = row.Value;
+            void Edit(object input) => Edited(row.Set(input), !Equals(row.Value, value));
             if (row.IsCheck)
             {
                 var check = new CheckBox { IsChecked = value as bool?, IsEnabled = !row.ReadOnly };
-                check.Click += (_, _) => Edited(row.Set(check.IsChecked == true));
+                check.Click += (s, e) => Edit(check.IsChecked == true);
                 return check;
             }
 
@@ -174,7 +175,7 @@ namespace Peldatro.Sketch.UI.UserControls
                         check.IsChecked = true;
                     }
 
-                    Edited(row.Set(row.IsMultiSelect ? checks.Where(c => c.IsChecked == true).Select(c => c.Tag).ToArray() : check.Tag));
+                    Edit(row.IsMultiSelect ? checks.Where(c => c.IsChecked == true).Select(c => c.Tag).ToArray() : check.Tag);
                 });
                 var panel = Dialogs.Stack(checks, Orientation.Horizontal);
                 panel.IsEnabled = !row.ReadOnly;
@@ -189,7 +190,7 @@ namespace Peldatro.Sketch.UI.UserControls
                     list.Items.Add(new ListBoxItem { Content = PropertyRow.Text(option), Tag = option, IsSelected = chosen.Contains(PropertyRow.Text(option)) });
                 }
 
-                list.SelectionChanged += (_, _) => Edited(row.Set(list.Items.Cast<ListBoxItem>().Where(i => i.IsSelected).Select(i => i.Tag).ToArray()));
+                list.SelectionChanged += (s, e) => Edit(list.Items.Cast<ListBoxItem>().Where(i => i.IsSelected).Select(i => i.Tag).ToArray());
                 return list;
             }
 
@@ -205,30 +206,38 @@ namespace Peldatro.Sketch.UI.UserControls
                 if (combo.IsEditable)
                 {
                     combo.Text = text;
-                    combo.LostFocus += (_, _) => Edited(row.Set(combo.Text));
+                    combo.LostFocus += (s, e) => Edit(combo.Text);
                 }
 
-                combo.SelectionChanged += (_, _) => Edited(row.Set((combo.SelectedItem as ComboBoxItem)?.Tag));
+                combo.SelectionChanged += (s, e) => Edit((combo.SelectedItem as ComboBoxItem)?.Tag);
                 return combo;
             }
 
             var box = new TextBox { Text = value == null ? string.Empty : PropertyRow.Text(value), IsReadOnly = row.ReadOnly };
-            box.LostFocus += (_, _) => Edited(row.Set(box.Text));
-            box.KeyDown += (_, e) =>
+            box.LostFocus += (s, e) => Edit(box.Text);
+            box.KeyDown += (s, e) =>
             {
                 if (e.Key == Key.Enter)
                 {
-                    Edited(row.Set(box.Text));
+                    Edit(box.Text);
                 }
             };
             return box;
         }
 
-        private void Edited(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        /// <summary>
+        /// Hands the edits to UpdateShapes (PropertyRow leaves out an object not yet drawn, which
+        /// changes alone) and shows the objects again where anything changed.
+        /// </summary>
+        private void Edited(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes, bool changed = false)
         {
             if (changes.Count > 0)
             {
                 UpdateShapes(changes);
+            }
+
+            if (changes.Count > 0 || changed)
+            {
                 Dispatcher.BeginInvoke(new Action(Show));
             }
         }

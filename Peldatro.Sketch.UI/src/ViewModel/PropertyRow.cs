@@ -243,9 +243,9 @@ namespace Peldatro.Sketch.UI.ViewModel
         /// Sets the value on each object whose value it changes and runs the Field's or
         /// FieldCheck's OnChangedMethod there (given the old value where IsInputHistoryValue), and
         /// for a member's or an item's row the change method of the member or the list on its
-        /// owner; returns those objects with the property's name and old value, a member's or an
-        /// item's owner with the member's or the list's name and its value before (empty when the
-        /// value can't be read as the property's type or changes nothing).
+        /// owner; returns those objects that are drawn with the property's name and old value, a
+        /// member's or an item's owner with the member's or the list's name and its value before
+        /// (empty when the value can't be read as the property's type or changes nothing).
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
         {
@@ -327,19 +327,21 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
-        /// Hands an object shown on, where it is not a grid that leaves the input alone.
+        /// Hands an object shown on, where it is drawn and it is not a grid that leaves the input
+        /// alone: an object not yet drawn (a command's input, shown before it is committed)
+        /// changes alone.
         /// </summary>
         private void HandOn(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
         {
-            if (Parent == null && Grid?.IsUpdateInput != false)
+            if (Parent == null && Grid?.IsUpdateInput != false && Owners[i] is IPropertyWindow shown && shown.IsDrawn)
             {
-                changes[(IPropertyWindow)Owners[i]] = (Name, oldValue);
+                changes[shown] = (Name, oldValue);
             }
         }
 
         /// <summary>
-        /// Runs the button's method on each object; returns them for an update when the button
-        /// updates the input, else an empty set.
+        /// Runs the button's method on each object; returns the drawn ones for an update when the
+        /// button updates the input, else an empty set.
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Click()
         {

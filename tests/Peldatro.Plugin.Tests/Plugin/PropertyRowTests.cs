@@ -54,18 +54,19 @@ namespace Peldatro.Plugin.Tests.Plugin
         }
 
         [Fact]
-        public void An_edit_reports_each_changed_object_with_its_old_value_and_runs_its_change_method()
+        public void An_edit_reports_each_changed_drawn_object_with_its_old_value_and_runs_its_change_method_and_an_undrawn_one_changes_alone()
         {
-            var single = new GasStoveInputDto { Id = 1, StyleType = "单灶头", Length = 370 };
-            var doubled = new GasStoveInputDto { Id = 2, StyleType = "双灶头", Length = 730 };
-            var row = PropertyRow.Of(new IPropertyWindow[] { single, doubled }).Single(r => r.Name == "StyleType");
+            var single = new GasStoveInputDto { Id = 1, StyleType = "单灶头", Length = 370, IsDrawn = true };
+            var doubled = new GasStoveInputDto { Id = 2, StyleType = "双灶头", Length = 730, IsDrawn = true };
+            var undrawn = new GasStoveInputDto { StyleType = "双灶头", Length = 730 };
+            var row = PropertyRow.Of(new IPropertyWindow[] { single, doubled, undrawn }).Single(r => r.Name == "StyleType");
 
             Assert.Null(row.Value);
             var changes = row.Set("单灶头");
 
-            Assert.Equal(("StyleType", (object)"双灶头"), changes.Single(c => c.Key == doubled).Value);
-            Assert.DoesNotContain(single, changes.Keys);
-            Assert.Equal(370, doubled.Length);
+            Assert.Equal(new IPropertyWindow[] { doubled }, changes.Keys);
+            Assert.Equal(("StyleType", (object)"双灶头"), changes[doubled]);
+            Assert.Equal((370, 370), (doubled.Length, undrawn.Length));
         }
 
         [Fact]
@@ -94,7 +95,7 @@ namespace Peldatro.Plugin.Tests.Plugin
         [Fact]
         public void Typed_text_is_read_as_the_property_type_and_read_only_rows_refuse_edits()
         {
-            var bathtub = new BathtubInputDto { Length = 1800 };
+            var bathtub = new BathtubInputDto { Length = 1800, IsDrawn = true };
             var rows = PropertyRow.Of(new IPropertyWindow[] { bathtub });
             var length = rows.Single(r => r.Name == "Length");
 
