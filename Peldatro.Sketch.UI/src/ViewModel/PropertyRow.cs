@@ -11,10 +11,10 @@ namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
     /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
-    /// every object shown has (by name and type), or a FieldButton or PropertyWindowButton
-    /// property, or a [PropertyWindowGrid] list, a table of its items' rows; a [PropertyWindow]
-    /// property gives the rows of its member object instead. The
-    /// attribute is the one its DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
+    /// every object shown has (by name and type), a FieldButton or PropertyWindowButton property,
+    /// or a [PropertyWindowGrid] list, a table of its items' rows; a [PropertyWindow] property
+    /// gives the rows of its member object instead. The attribute is the one its
+    /// DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
     public class PropertyRow
@@ -158,7 +158,7 @@ namespace Peldatro.Sketch.UI.ViewModel
             return property != null && (MarkerOf(property) != null || typeof(IField).IsAssignableFrom(property.PropertyType)) ? property : null;
         }
 
-        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => (FieldBaseAttribute)property.GetCustomAttribute<FieldAttribute>() ?? property.GetCustomAttribute<FieldCheckAttribute>() ?? (FieldBaseAttribute)property.GetCustomAttribute<PropertyWindowGridAttribute>() ?? property.GetCustomAttribute<PropertyWindowAttribute>();
+        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => property.GetCustomAttributes<FieldBaseAttribute>().FirstOrDefault(a => a is FieldAttribute || a is FieldCheckAttribute || a is PropertyWindowGridAttribute || a is PropertyWindowAttribute);
 
         private bool Describe(PropertyInfo property, object owner)
         {
