@@ -93,19 +93,6 @@ namespace Peldatro.Plugin.Tests.Plugin
         }
 
         [Fact]
-        public void Typed_text_is_read_as_the_property_type_and_read_only_rows_refuse_edits()
-        {
-            var bathtub = new BathtubInputDto { Length = 1800, IsDrawn = true };
-            var rows = PropertyRow.Of(new IPropertyWindow[] { bathtub });
-            var length = rows.Single(r => r.Name == "Length");
-
-            Assert.Empty(length.Set("长"));
-            Assert.Equal(("Length", (object)1800), length.Set("1750").Single().Value);
-            Assert.Equal(1750, bathtub.Length);
-            Assert.Empty(rows.Single(r => r.Name == "Name").Set("浴盆"));
-        }
-
-        [Fact]
         public void A_column_s_button_runs_its_method_which_raises_the_event_its_command_listens_to()
         {
             var column = new SquareColumnInputDTO { IsDrawn = true };
@@ -124,6 +111,19 @@ namespace Peldatro.Plugin.Tests.Plugin
             }
 
             Assert.Same(column, raised.Single(r => r.name == "SetSquareColumnAtPoint").parameters.Single());
+        }
+
+        [Fact]
+        public void Typed_text_is_read_as_the_property_type_and_read_only_rows_refuse_edits()
+        {
+            var bathtub = new BathtubInputDto { Length = 1800, IsDrawn = true };
+            var rows = PropertyRow.Of(new IPropertyWindow[] { bathtub });
+            var length = rows.Single(r => r.Name == "Length");
+
+            Assert.Empty(length.Set("长"));
+            Assert.Equal(("Length", (object)1800), length.Set("1750").Single().Value);
+            Assert.Equal(1750, bathtub.Length);
+            Assert.Empty(rows.Single(r => r.Name == "Name").Set("浴盆"));
         }
     }
 }
