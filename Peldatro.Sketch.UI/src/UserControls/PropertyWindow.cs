@@ -87,7 +87,11 @@ namespace Peldatro.Sketch.UI.UserControls
                 }
 
                 var line = new DockPanel();
-                line.Children.Add(new TextBlock { Text = row.Label, Width = 100 });
+                if (row.Grid == null)
+                {
+                    line.Children.Add(new TextBlock { Text = row.Label, Width = 100 });
+                }
+
                 line.Children.Add(Input(row));
                 panel.Children.Add(line);
             }
@@ -115,7 +119,10 @@ namespace Peldatro.Sketch.UI.UserControls
         }
 
         /// <summary>
-        /// The row's control: a button, a check box, a list (several choices for a multiple
+        /// The row's control: a button, a grid's table (a row for each item under its name, a
+        /// column for each of its rows, with buttons to add and remove an item where the user may
+        /// change the rows), a check box, a check box for each option of a FieldCheck
+        /// (one chosen unless it is a multiple check), a list (several choices for a multiple
         /// select; typing allowed where the Field allows input) or a text box; an edit is handed to
         /// UpdateShapes.
         /// </summary>
@@ -126,24 +133,64 @@ namespace Peldatro.Sketch.UI.UserControls
                 return Dialogs.Command(row.Button.ButtonName ?? row.Label, () => Edited(row.Click()));
             }
 
+            if (row.Grid != null)
+            {
+                var items = row.Items;
+                var table = new StackPanel();
+                if (items.Count > 0)
+                {
+                    table.Children.Add(Dialogs.Stack(new[] { string.Empty }.Concat(items[0].columns.Select(c => c.Label)).Select(t => new TextBlock { Text = t, Width = 80 }), Orientation.Horizontal));
+                }
+
+                foreach (var (name, columns) in items)
+                {
+                    table.Children.Add(Dialogs.Stack(new UIElement[] { new TextBlock { Text = name, Width = 80 } }.Concat(columns.Select(c => new Border { Width = 80, Child = Input(c) })), Orientation.Horizontal));
+                }
+
+                if (row.Grid.IsUserChangeRow)
+                {
+                    table.Children.Add(Dialogs.Stack(new[] { Dialogs.Command("添加", () => Edited(row.ChangeRows(true), true)), Dialogs.Command("删除", () => Edited(row.ChangeRows(false), true)) }, Orientation.Horizontal));
+                }
+
+                return table;
+            }
+
             var value = row.Value;
+            void Edit(object input) => Edited(row.Set(input), !Equals(row.Value, value));
             if (row.IsCheck)
             {
                 var check = new CheckBox { IsChecked = value as bool?, IsEnabled = !row.ReadOnly };
-                check.Click += (_, _) => Edited(row.Set(check.IsChecked == true));
+                check.Click += (s, e) => Edit(check.IsChecked == true);
                 return check;
+            }
+
+            var chosen = value is System.Collections.IEnumerable values && !(value is string) ? values.Cast<object>().Select(PropertyRow.Text).ToList() : new List<string> { value == null ? null : PropertyRow.Text(value) };
+            if (row.Check != null)
+            {
+                var checks = row.Options.Select(o => new CheckBox { Content = PropertyRow.Text(o), Tag = o, IsChecked = chosen.Contains(PropertyRow.Text(o)) }).ToList();
+                checks.ForEach(check => check.Click += (s, e) =>
+                {
+                    if (!row.IsMultiSelect)
+                    {
+                        check.IsChecked = true;
+                    }
+
+                    Edit(row.IsMultiSelect ? checks.Where(c => c.IsChecked == true).Select(c => c.Tag).ToArray() : check.Tag);
+                });
+                var panel = Dialogs.Stack(checks, Orientation.Horizontal);
+                panel.IsEnabled = !row.ReadOnly;
+                return panel;
             }
 
             if (row.Options != null && row.IsMultiSelect)
             {
-                var chosen = (value as System.Collections.IEnumerable)?.Cast<object>().Select(PropertyRow.Text).ToList() ?? new List<string>();
                 var list = new ListBox { SelectionMode = SelectionMode.Multiple, IsEnabled = !row.ReadOnly };
                 foreach (var option in row.Options)
                 {
                     list.Items.Add(new ListBoxItem { Content = PropertyRow.Text(option), Tag = option, IsSelected = chosen.Contains(PropertyRow.Text(option)) });
                 }
 
-                list.SelectionChanged += (_, _) => Edited(row.Set(list.Items.Cast<ListBoxItem>().Where(i => i.IsSelected).Select(i => i.Tag).ToArray()));
+                list.SelectionChanged += (s, e) => Edit(list.Items.Cast<ListBoxItem>().Where(i => i.IsSelected).Select(i => i.Tag).ToArray());
                 return list;
             }
 
@@ -159,30 +206,38 @@ namespace Peldatro.Sketch.UI.UserControls
                 if (combo.IsEditable)
                 {
                     combo.Text = text;
-                    combo.LostFocus += (_, _) => Edited(row.Set(combo.Text));
+                    combo.LostFocus += (s, e) => Edit(combo.Text);
                 }
 
-                combo.SelectionChanged += (_, _) => Edited(row.Set((combo.SelectedItem as ComboBoxItem)?.Tag));
+                combo.SelectionChanged += (s, e) => Edit((combo.SelectedItem as ComboBoxItem)?.Tag);
                 return combo;
             }
 
             var box = new TextBox { Text = value == null ? string.Empty : PropertyRow.Text(value), IsReadOnly = row.ReadOnly };
-            box.LostFocus += (_, _) => Edited(row.Set(box.Text));
-            box.KeyDown += (_, e) =>
+            box.LostFocus += (s, e) => Edit(box.Text);
+            box.KeyDown += (s, e) =>
             {
                 if (e.Key == Key.Enter)
                 {
-                    Edited(row.Set(box.Text));
+                    Edit(box.Text);
                 }
             };
             return box;
         }
 
-        private void Edited(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        /// <summary>
+        /// Hands the edits to UpdateShapes (PropertyRow leaves out an object not yet drawn, which
+        /// changes alone) and shows the objects again where anything changed.
+        /// </summary>
+        private void Edited(Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes, bool changed = false)
         {
             if (changes.Count > 0)
             {
                 UpdateShapes(changes);
+            }
+
+            if (changes.Count > 0 || changed)
+            {
                 Dispatcher.BeginInvoke(new Action(Show));
             }
         }

@@ -10,31 +10,61 @@ using Peldatro.Abstract.Enum;
 namespace Peldatro.Sketch.UI.ViewModel
 {
     /// <summary>
-    /// A row of the property panel: a property with a shown Field attribute that every object
-    /// shown has (by name and type), or a FieldButton property. The attribute is the one its
+    /// A row of the property panel: a property with a shown Field or FieldCheck attribute that
+    /// every object shown has (by name and type), a FieldButton or PropertyWindowButton property,
+    /// or a [PropertyWindowGrid] list, a table of its items' rows; a [PropertyWindow] property
+    /// gives the rows of its member object instead. The attribute is the one its
     /// DynamicAttributeMethodName returns, where it names one. Rows go by group (its sort number,
     /// then the kind of group, then its name) and then by their own sort number.
     /// </summary>
     public class PropertyRow
     {
-        private PropertyRow(string name, IPropertyWindow[] owners)
+        private PropertyRow(string name, object[] owners, PropertyRow parent)
         {
             Name = name;
             Owners = owners;
+            Parent = parent;
         }
 
         public string Name { get; }
 
-        public IPropertyWindow[] Owners { get; }
-
-        public FieldAttribute Field { get; private set; }
+        /// <summary>
+        /// The objects shown, or for a member object's or a grid item's row, each one's member or
+        /// item.
+        /// </summary>
+        public object[] Owners { get; }
 
         /// <summary>
-        /// Set for a button row: its click runs BindMethodName on each object.
+        /// For a member object's or a grid item's row: the row of the member or the list on the
+        /// objects shown, which an edit is handed on as.
+        /// </summary>
+        private PropertyRow Parent { get; }
+
+        /// <summary>
+        /// The property's attribute: a Field, a FieldCheck, a PropertyWindowGrid or a PropertyWindow.
+        /// </summary>
+        private FieldBaseAttribute Marker { get; set; }
+
+        public FieldAttribute Field => Marker as FieldAttribute;
+
+        /// <summary>
+        /// Set for a FieldCheck row: a check box for each of its Options.
+        /// </summary>
+        public FieldCheckAttribute Check => Marker as FieldCheckAttribute;
+
+        /// <summary>
+        /// Set for a grid: a table of the list's Items.
+        /// </summary>
+        public PropertyWindowGridAttribute Grid => Marker as PropertyWindowGridAttribute;
+
+        /// <summary>
+        /// Set for a button row (a PropertyWindowButton is read as a FieldButton of its Label,
+        /// group, sort numbers, MethodName and IsUpdateInput): its click runs BindMethodName on
+        /// each object.
         /// </summary>
         public FieldButton Button { get; private set; }
 
-        public string Label => Button?.ButtonLabel ?? (string.IsNullOrEmpty(Field.Label) ? Name : Field.Label);
+        public string Label => Button?.ButtonLabel ?? new[] { Field?.Label, Check?.Label, Name }.First(l => !string.IsNullOrEmpty(l));
 
         public string Group { get; private set; }
 
@@ -53,12 +83,12 @@ namespace Peldatro.Sketch.UI.ViewModel
 
         public bool IsCheck => ValueType == typeof(bool);
 
-        public bool IsMultiSelect => Field?.FieldSelectType == FieldSelectType.MultiSelect;
+        public bool IsMultiSelect => Field?.FieldSelectType == FieldSelectType.MultiSelect || Check?.IsMultiCheck == true;
 
         /// <summary>
-        /// The list's choices: the Field's Options, or what its GetOptionsName method returns (a
-        /// tree's leaves as one-leaf trees under their parent), or an enum's values; null for a
-        /// text box.
+        /// The list's choices: the FieldCheck's or the Field's Options, or what its GetOptionsName
+        /// method returns (a tree's leaves as one-leaf trees under their parent), or an enum's
+        /// values; null for a text box.
         /// </summary>
         public object[] Options { get; private set; }
 
@@ -75,39 +105,69 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
+        /// A grid's table: for each item of the lists (as many as every object's list holds), its
+        /// name, RowPrefix and its number, and its rows, the columns; an edit of one is set on the
+        /// item and handed on as an edit of the list. Empty for other rows.
+        /// </summary>
+        public List<(string name, List<PropertyRow> columns)> Items
+        {
+            get
+            {
+                if (Grid == null)
+                {
+                    return new List<(string name, List<PropertyRow> columns)>();
+                }
+
+                var lists = Owners.Select(o => ((Property(o).GetValue(o) as IEnumerable) ?? new object[0]).Cast<object>().ToList()).ToList();
+                return Enumerable.Range(0, lists.Min(l => l.Count)).Select(i => (Grid.RowPrefix + (i + 1), Of(lists.Select(l => l[i]).ToArray(), this))).ToList();
+            }
+        }
+
+        /// <summary>
         /// The rows of the objects shown, by group and then by sort number.
         /// </summary>
-        public static List<PropertyRow> Of(IPropertyWindow[] owners)
+        public static List<PropertyRow> Of(IPropertyWindow[] owners) => Of(owners, null);
+
+        /// <summary>
+        /// The rows of the objects, or of the members that the parent row holds: these go under
+        /// the parent's group sort number, and its group where they name none.
+        /// </summary>
+        private static List<PropertyRow> Of(object[] owners, PropertyRow parent)
         {
             var rows = new List<PropertyRow>();
-            if (owners == null || owners.Length == 0)
+            if (owners == null || owners.Length == 0 || owners.Contains(null))
             {
                 return rows;
             }
 
             foreach (var property in owners[0].GetType().GetProperties())
             {
-                var row = new PropertyRow(property.Name, owners);
+                var row = new PropertyRow(property.Name, owners, parent);
                 if (owners.All(o => row.Property(o)?.PropertyType == property.PropertyType) && row.Describe(property, owners[0]))
                 {
-                    rows.Add(row);
+                    rows.AddRange(row.Marker is PropertyWindowAttribute ? Of(owners.Select(o => property.GetValue(o)).ToArray(), row) : new[] { row });
                 }
             }
 
             return rows.OrderBy(r => r.GroupSortNo).ThenBy(r => r.Kind).ThenBy(r => r.Group, StringComparer.Ordinal).ThenBy(r => r.SortNo).ToList();
         }
 
-        private PropertyInfo Property(IPropertyWindow owner)
+        private PropertyInfo Property(object owner)
         {
             var property = owner.GetType().GetProperty(Name);
-            return property != null && (property.GetCustomAttribute<FieldAttribute>() != null || property.PropertyType == typeof(FieldButton)) ? property : null;
+            return property != null && (MarkerOf(property) != null || typeof(IField).IsAssignableFrom(property.PropertyType)) ? property : null;
         }
 
-        private bool Describe(PropertyInfo property, IPropertyWindow owner)
+        private static FieldBaseAttribute MarkerOf(PropertyInfo property) => property.GetCustomAttributes<FieldBaseAttribute>().FirstOrDefault(a => a is FieldAttribute || a is FieldCheckAttribute || a is PropertyWindowGridAttribute || a is PropertyWindowAttribute);
+
+        private bool Describe(PropertyInfo property, object owner)
         {
-            if (property.PropertyType == typeof(FieldButton))
+            if (typeof(IField).IsAssignableFrom(property.PropertyType))
             {
-                Button = property.GetValue(owner) as FieldButton;
+                var button = property.GetValue(owner);
+                Button = button is PropertyWindowButton windowButton
+                    ? new FieldButton { ButtonLabel = windowButton.Label, BindMethodName = windowButton.MethodName, GroupName = windowButton.GroupName, GroupSortNo = windowButton.GroupSortNo, SortNo = windowButton.SortNo, IsUpdateInput = windowButton.IsUpdateInput }
+                    : button as FieldButton;
                 if (Button == null)
                 {
                     return false;
@@ -120,28 +180,32 @@ namespace Peldatro.Sketch.UI.ViewModel
                 return true;
             }
 
-            Field = property.GetCustomAttribute<FieldAttribute>();
-            if (!string.IsNullOrEmpty(Field.DynamicAttributeMethodName) && Invoke(owner, Field.DynamicAttributeMethodName) is FieldAttribute dynamic)
+            Marker = MarkerOf(property);
+            if (!string.IsNullOrEmpty(Marker.DynamicAttributeMethodName) && Invoke(owner, Marker.DynamicAttributeMethodName) is FieldBaseAttribute dynamic)
             {
-                Field = dynamic;
+                Marker = dynamic;
             }
 
-            if (!Field.Show)
+            if (!Marker.Show)
             {
                 return false;
             }
 
-            Group = string.IsNullOrEmpty(Field.GroupName) ? Field.PropertyWindowGroup.ToName() : Field.GroupName;
-            GroupSortNo = Field.GroupSortNo;
-            Kind = Field.PropertyWindowGroup;
-            SortNo = Field.SortNo;
+            Kind = Field?.PropertyWindowGroup ?? Check?.PropertyWindowGroup ?? PropertyWindowGroup.Basic;
+            Group = !string.IsNullOrEmpty(Marker.GroupName) ? Marker.GroupName : Parent?.Group ?? Kind.ToName();
+            GroupSortNo = Parent?.GroupSortNo ?? Marker.GroupSortNo;
+            SortNo = Check != null && Check.SortNumber != 0 ? Check.SortNumber : Marker.SortNo;
             ValueType = property.PropertyType;
-            ReadOnly = Field.ReadOnly || property.GetSetMethod() == null;
-            if (!string.IsNullOrEmpty(Field.GetOptionsName))
+            ReadOnly = Field?.ReadOnly == true || property.GetSetMethod() == null;
+            if (Check != null)
+            {
+                Options = Check.Options;
+            }
+            else if (!string.IsNullOrEmpty(Field?.GetOptionsName))
             {
                 Options = Invoke(owner, Field.GetOptionsName) is IEnumerable options ? Choices(options) : new object[0];
             }
-            else if (Field.Options != null && Field.Options.Length > 0)
+            else if (Field?.Options?.Length > 0)
             {
                 Options = Field.Options;
             }
@@ -176,8 +240,11 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
-        /// Sets the value on each object whose value it changes and runs the Field's
-        /// OnChangedMethod there; returns those objects with the property's name and old value
+        /// Sets the value on each object whose value it changes and runs the Field's or
+        /// FieldCheck's OnChangedMethod there (given the old value where IsInputHistoryValue), and
+        /// for a member's or an item's row the change method of the member or the list on its
+        /// owner; returns those objects that are drawn with the property's name and old value, a
+        /// member's or an item's owner with the member's or the list's name and its value before
         /// (empty when the value can't be read as the property's type or changes nothing).
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Set(object value)
@@ -188,47 +255,118 @@ namespace Peldatro.Sketch.UI.ViewModel
                 return changes;
             }
 
-            foreach (var owner in Owners)
+            for (var i = 0; i < Owners.Length; i++)
             {
-                var property = Property(owner);
-                var oldValue = property.GetValue(owner);
+                var property = Property(Owners[i]);
+                var oldValue = property.GetValue(Owners[i]);
                 if (Equals(oldValue, converted) || (oldValue is IEnumerable a && converted is IEnumerable b && !(oldValue is string) && a.Cast<object>().SequenceEqual(b.Cast<object>())))
                 {
                     continue;
                 }
 
-                property.SetValue(owner, converted);
-                if (!string.IsNullOrEmpty(Field.OnChangedMethod))
-                {
-                    Invoke(owner, Field.OnChangedMethod);
-                }
-
-                changes[owner] = (Name, oldValue);
+                var member = Parent?.Held(i);
+                property.SetValue(Owners[i], converted);
+                Changed(i, oldValue, changes);
+                Parent?.Changed(i, member, changes);
             }
 
             return changes;
         }
 
         /// <summary>
-        /// Runs the button's method on each object; returns them for an update when the button
-        /// updates the input, else an empty set.
+        /// Adds a new item to each object's list, or removes its last, where the grid lets the user
+        /// change its rows; handed on as an item's edit is.
+        /// </summary>
+        public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> ChangeRows(bool add)
+        {
+            var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
+            for (var i = 0; Grid?.IsUserChangeRow == true && i < Owners.Length; i++)
+            {
+                var list = (IList)Property(Owners[i]).GetValue(Owners[i]);
+                if (!add && list.Count == 0)
+                {
+                    continue;
+                }
+
+                var oldValue = Held(i);
+                if (add)
+                {
+                    list.Add(Activator.CreateInstance(ValueType.GetGenericArguments()[0]));
+                }
+                else
+                {
+                    list.RemoveAt(list.Count - 1);
+                }
+
+                Changed(i, oldValue, changes);
+            }
+
+            return changes;
+        }
+
+        /// <summary>
+        /// The i-th object's value, a copy where its change method is given the old value.
+        /// </summary>
+        private object Held(int i)
+        {
+            var value = Property(Owners[i]).GetValue(Owners[i]);
+            return Marker.IsInputHistoryValue ? value.DeepClone() : value;
+        }
+
+        /// <summary>
+        /// Runs the change method on the i-th object and hands an object shown on.
+        /// </summary>
+        private void Changed(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        {
+            if (!string.IsNullOrEmpty(Marker.OnChangedMethod))
+            {
+                Invoke(Owners[i], Marker.OnChangedMethod, Marker.IsInputHistoryValue ? new[] { oldValue } : new object[0]);
+            }
+
+            HandOn(i, oldValue, changes);
+        }
+
+        /// <summary>
+        /// Hands an object shown on, where it is drawn and it is not a grid that leaves the input
+        /// alone: an object not yet drawn (a command's input, shown before it is committed)
+        /// changes alone.
+        /// </summary>
+        private void HandOn(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
+        {
+            if (Parent == null && Grid?.IsUpdateInput != false && Owners[i] is IPropertyWindow shown && shown.IsDrawn)
+            {
+                changes[shown] = (Name, oldValue);
+            }
+        }
+
+        /// <summary>
+        /// Runs the button's method on each object; returns the drawn ones for an update when the
+        /// button updates the input, else an empty set.
         /// </summary>
         public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> Click()
         {
             var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
-            foreach (var owner in Owners)
+            for (var i = 0; i < Owners.Length; i++)
             {
-                Invoke(owner, Button.BindMethodName);
+                Invoke(Owners[i], Button.BindMethodName);
                 if (Button.IsUpdateInput)
                 {
-                    changes[owner] = (Name, null);
+                    HandOn(i, null, changes);
                 }
             }
 
             return changes;
         }
 
-        private static object Invoke(object owner, string methodName) => owner.GetType().GetMethod(methodName, Type.EmptyTypes)?.Invoke(owner, null);
+        /// <summary>
+        /// Runs the object's method of that name that takes as many arguments, each read as its
+        /// parameter's type.
+        /// </summary>
+        private static object Invoke(object owner, string methodName, params object[] arguments)
+        {
+            var method = owner.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == arguments.Length);
+            return method?.Invoke(owner, method.GetParameters().Select((p, i) => TryConvert(arguments[i], p.ParameterType, out var argument) ? argument : null).ToArray());
+        }
 
         private static bool TryConvert(object value, Type type, out object converted)
         {
@@ -245,13 +383,14 @@ namespace Peldatro.Sketch.UI.ViewModel
                 {
                     converted = value;
                 }
-                else if (type.IsArray && value is IEnumerable items && !(value is string))
+                else if ((type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) && value is IEnumerable items && !(value is string))
                 {
+                    var elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                     var elements = items.Cast<object>().ToArray();
-                    var array = Array.CreateInstance(type.GetElementType(), elements.Length);
+                    var array = Array.CreateInstance(elementType, elements.Length);
                     for (var i = 0; i < elements.Length; i++)
                     {
-                        if (!TryConvert(elements[i], type.GetElementType(), out var element))
+                        if (!TryConvert(elements[i], elementType, out var element))
                         {
                             return false;
                         }
@@ -259,7 +398,7 @@ namespace Peldatro.Sketch.UI.ViewModel
                         array.SetValue(element, i);
                     }
 
-                    converted = array;
+                    converted = type.IsArray ? array : Activator.CreateInstance(type, array);
                 }
                 else if (target.IsEnum)
                 {
