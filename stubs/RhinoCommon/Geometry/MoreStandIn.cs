@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
+using Peldatro;
 using Rhino.Geometry.Intersect;
 
 namespace Rhino.Geometry
@@ -118,32 +119,6 @@ namespace Rhino.Geometry
 
         extension(Curve curve)
         {
-            /// <summary>
-            /// The closest point's parameter, when the point lies within maximumDistance (0 or left
-            /// out, Rhino's two-argument form: any). Where 013's chord ClosestPoint is imported, a
-            /// two-argument call binds to that one, which needs no default.
-            /// </summary>
-            public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance = 0)
-            {
-                var (points, parameters) = Polygons.Sample(curve);
-                var best = double.MaxValue;
-                t = curve.Domain.T0;
-                for (var i = 1; i < points.Count; i++)
-                {
-                    var segment = new Line(points[i - 1], points[i]);
-                    var s = segment.Length > 0 ? segment.ClosestParameter(testPoint) : 0;
-                    s = Math.Max(0, Math.Min(1, s));
-                    var distance = segment.PointAt(s).DistanceTo(testPoint);
-                    if (distance < best)
-                    {
-                        best = distance;
-                        t = parameters[i - 1] + (parameters[i] - parameters[i - 1]) * s;
-                    }
-                }
-
-                return maximumDistance <= 0 || best <= maximumDistance;
-            }
-
             public Point3d PointAtLength(double length)
             {
                 var total = Polygons.Length(curve);

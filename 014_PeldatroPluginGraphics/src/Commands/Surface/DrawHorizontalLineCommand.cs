@@ -1,4 +1,5 @@
 using Peldatro.Plugin.Graphics.Properties;
+using Peldatro.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

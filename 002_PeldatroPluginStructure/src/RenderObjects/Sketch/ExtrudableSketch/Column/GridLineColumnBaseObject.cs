@@ -1,3 +1,4 @@
+using Peldatro.Geometry;
 using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Plugin.Graphics;
