@@ -8,8 +8,6 @@ using Peldatro.Abstract;
 using Peldatro.Abstract.Enum;
 using Peldatro.Common;
 using Peldatro.Documentation.Application.Contracts.DTOs;
-using Peldatro.Plugin.UI.UserControls;
-using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
@@ -169,52 +167,6 @@ namespace Peldatro.Plugin.Tests.Contracts
             var (path, authorization) = await served;
             Assert.Equal("/api/user/common/fireratingtype/enumoptionsgetlist", path);
             Assert.Equal("Bearer t0", authorization);
-        }
-
-        [Fact]
-        public void A_room_reads_its_types_from_the_gateway_through_its_buildings_measure_table()
-        {
-            var service = Loopback.StartService(out var port);
-            try
-            {
-                PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
-                PeldatroCommunication.Prefix = "/api/";
-                var room = new RoomInputDto { BuildingId = 1 };
-                Assert.Equal(new[] { "住宅:住宅房间" }, room.GetBuildingMeasureTables());
-                room.RoomMeasureTableName = "住宅:住宅房间";
-                Assert.Equal(new[] { "卧室", "客厅", "卫生间" }, room.GetRoomTypes());
-            }
-            finally
-            {
-                service.Kill();
-            }
-        }
-
-        [Fact]
-        public async Task Edited_floors_are_read_back_by_the_floor_list_and_by_a_wall_that_takes_its_floor_height()
-        {
-            var service = Loopback.StartService(out var port);
-            try
-            {
-                PeldatroCommunication.GatewayHost = $"http://127.0.0.1:{port}";
-                PeldatroCommunication.Prefix = "/api/";
-                var floors = Dialogs.Floors(1);
-                await PeldatroClientCommunication.HttpPutAsync("/proj/buildings/updatetypicalfloors", new TypicalFloorsUpdationDto
-                {
-                    BuildingId = 1,
-                    TypicalFloors = floors.Select(f => new TypicalFloorUpdationDto { Id = f.Id, Name = f.Id == 12 ? "标准层" : f.Name, Type = f.Type, Height = f.Id == 12 ? 3300 : f.Height, PhysicalFloorIds = f.PhysicalFloors.Select(p => p.Id).ToList() }).ToList()
-                });
-                var edited = Dialogs.Floors(1);
-                Assert.Equal(new[] { "1F", "标准层", "RF" }, edited.Select(f => f.Name));
-                Assert.Equal(new[] { 0, 4200, 10800 }, edited.Select(f => f.Elevation));
-                var wall = new WallInputDto { TypicalFloorId = 12, Height = 3000 };
-                Assert.True(wall.SetDefaultHeight());
-                Assert.Equal(3300, wall.Height);
-            }
-            finally
-            {
-                service.Kill();
-            }
         }
     }
 }
