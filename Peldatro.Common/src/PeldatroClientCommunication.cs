@@ -54,14 +54,6 @@ namespace Peldatro.Common
             return Read<T>(await SendAsync(HttpMethod.Post, url, body, settings), settings);
         }
 
-        /// <summary>
-        /// A POST whose arguments are all in the URL's query.
-        /// </summary>
-        public static async Task<T> HttpPostQueryAsync<T>(string url)
-        {
-            return Read<T>(await SendAsync(HttpMethod.Post, url, null, null), null);
-        }
-
         public static Task HttpPutAsync(string url, object body)
         {
             return SendAsync(HttpMethod.Put, url, body, null);
