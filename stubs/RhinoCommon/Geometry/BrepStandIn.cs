@@ -39,11 +39,6 @@ namespace Rhino.Geometry
                 return Polygons.ToBreps(Polygons.Shadow(breps, plane), plane);
             }
 
-            public static Brep[] CreatePlanarDifference(Brep b0, Brep b1, Plane plane, double tolerance)
-            {
-                return Planar(new[] { b0 }, new[] { b1 }, plane, ClipType.Difference);
-            }
-
             public static Brep[] CreatePlanarIntersection(Brep b0, Brep b1, Plane plane, double tolerance)
             {
                 return Planar(new[] { b0 }, new[] { b1 }, plane, ClipType.Intersection);

@@ -34,10 +34,6 @@ namespace Rhino
             Console.WriteLine(message);
         }
 
-        public static void WriteLine(string format, object arg0) => WriteLine(string.Format(format, arg0));
-
-        public static void Write(string message) => WriteLine(message);
-
         /// <summary>
         /// There is one thread here: the call runs at once.
         /// </summary>
@@ -78,19 +74,6 @@ namespace Rhino
                 }
             }
         }
-
-        /// <summary>
-        /// A key pressed by the user, as the host reports it.
-        /// </summary>
-        public static void PressKey(int key)
-        {
-            if (key == 27)
-            {
-                EscapeKeyPressed?.Invoke(null, EventArgs.Empty);
-            }
-
-            KeyboardEvent?.Invoke(key);
-        }
     }
 }
 
@@ -98,19 +81,13 @@ namespace Rhino.PlugIns
 {
     public enum PlugInLoadTime
     {
-        Disabled = 0,
         AtStartup = 1,
-        WhenNeeded = 2,
-        WhenNeededIgnoreDockingBars = 6,
-        WhenNeededOrOptionsDialog = 10,
-        WhenNeededOrTabbedDockBar = 18
+        WhenNeeded = 2
     }
 
     public enum LoadReturnCode
     {
-        Success = 1,
-        ErrorShowDialog = 0,
-        ErrorNoDialog = -1
+        Success = 1
     }
 
     public abstract class PlugIn
@@ -118,12 +95,6 @@ namespace Rhino.PlugIns
         private readonly List<Command> _commands = new List<Command>();
 
         public virtual PlugInLoadTime LoadTime => PlugInLoadTime.WhenNeeded;
-
-        public Guid Id => GetType().GUID;
-
-        public string Name => GetType().Assembly.GetName().Name;
-
-        public Assembly Assembly => GetType().Assembly;
 
         public IReadOnlyList<Command> Commands => _commands;
 
@@ -143,8 +114,6 @@ namespace Rhino.PlugIns
 
             return plugIn;
         }
-
-        public static void Shutdown(PlugIn plugIn) => plugIn.OnShutdown();
 
         protected virtual LoadReturnCode OnLoad(ref string errorMessage) => LoadReturnCode.Success;
 
@@ -237,10 +206,6 @@ namespace Rhino.Commands
 
         public abstract string EnglishName { get; }
 
-        public virtual string LocalName => EnglishName;
-
-        public Guid Id => GetType().GUID;
-
         public PlugIn PlugIn { get; internal set; }
 
         public static event EventHandler<CommandEventArgs> BeginCommand;
@@ -248,8 +213,6 @@ namespace Rhino.Commands
         public static event EventHandler<CommandEventArgs> EndCommand;
 
         public static bool InCommand() => _running > 0;
-
-        public static IEnumerable<string> RegisteredNames => _registered.Keys;
 
         public static Command Find(string englishName) => _registered.TryGetValue(englishName, out var command) ? command : null;
 

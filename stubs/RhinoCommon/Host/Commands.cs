@@ -7,14 +7,11 @@ namespace Rhino.Commands
         Cancel = 1,
         Nothing = 2,
         Failure = 3,
-        UnknownCommand = 4,
-        CancelModelessDialog = 5,
-        ExitRhino = 0x0fffffff
+        UnknownCommand = 4
     }
 
     public enum RunMode
     {
-        Interactive = 0,
-        Scripted = 1
+        Interactive = 0
     }
 }

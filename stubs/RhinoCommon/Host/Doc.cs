@@ -21,8 +21,6 @@ namespace Rhino
         }
 
         public RhinoDoc Document { get; }
-
-        public uint DocumentSerialNumber => Document.RuntimeSerialNumber;
     }
 
     public class RhinoDoc
@@ -36,7 +34,7 @@ namespace Rhino
             Objects = new ObjectTable(this);
             Layers = new LayerTable();
             Views = new ViewTable(this);
-            Groups = new GroupTable(this);
+            Groups = new GroupTable();
             HatchPatterns = new HatchPatternTable();
             InstanceDefinitions = new InstanceDefinitionTable();
             Linetypes = new LinetypeTable();
@@ -86,23 +84,8 @@ namespace Rhino
 
         public bool UndoRecordingEnabled { get; set; } = true;
 
-        public double ModelAbsoluteTolerance { get; set; } = 0.001;
-
         public void ClearRedoRecords()
         {
-        }
-
-        /// <summary>
-        /// Closes the active document: the host raises CloseDocument, and a new empty one becomes
-        /// active.
-        /// </summary>
-        public static void CloseActive()
-        {
-            if (_activeDoc != null)
-            {
-                CloseDocument?.Invoke(null, new DocumentEventArgs(_activeDoc));
-                _activeDoc = null;
-            }
         }
 
         public static event EventHandler<DocumentEventArgs> ActiveDocumentChanged;
@@ -128,10 +111,6 @@ namespace Rhino
                 (selected ? SelectObjects : DeselectObjects)?.Invoke(this, new RhinoObjectSelectionEventArgs(this, selected, objects));
             }
         }
-
-        internal void RaiseDeselectAll(int count) => DeselectAllObjects?.Invoke(this, new RhinoDeselectAllObjectsEventArgs(this, count));
-
-        internal void RaiseBeforeTransform(RhinoObject[] objects, Transform xform, bool copy) => BeforeTransformObjects?.Invoke(this, new RhinoTransformObjectsEventArgs(objects, xform, copy));
     }
 }
 
@@ -146,8 +125,6 @@ namespace Rhino.DocObjects.Tables
         {
             _doc = doc;
         }
-
-        public int Count => _objects.Count;
 
         public Guid Add(GeometryBase geometry) => Add(geometry, null);
 
@@ -183,19 +160,9 @@ namespace Rhino.DocObjects.Tables
 
         public RhinoObject[] FindByLayer(Layer layer) => layer == null ? Array.Empty<RhinoObject>() : _objects.Where(o => o.Attributes.LayerIndex == layer.Index).ToArray();
 
-        public RhinoObject[] FindByLayer(string layerName)
-        {
-            return FindByLayer(_doc.Layers.FirstOrDefault(l => l.Name == layerName));
-        }
-
         public IEnumerable<RhinoObject> GetObjectList(ObjectType typeFilter)
         {
             return _objects.Where(o => (o.ObjectType & typeFilter) != 0).ToList();
-        }
-
-        public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips)
-        {
-            return _objects.Where(o => o.IsSelected).ToList();
         }
 
         public bool Replace(Guid objectId, GeometryBase geometry)
@@ -215,10 +182,6 @@ namespace Rhino.DocObjects.Tables
         }
 
         public bool Delete(Guid objectId, bool quiet) => Delete(Find(objectId), quiet, false);
-
-        public bool Delete(RhinoObject obj, bool quiet) => Delete(obj, quiet, false);
-
-        public bool Delete(ObjRef objref, bool quiet) => Delete(objref?.Object(), quiet, false);
 
         public bool Delete(ObjRef objref, bool quiet, bool ignoreModes) => Delete(objref?.Object(), quiet, ignoreModes);
 
@@ -246,8 +209,6 @@ namespace Rhino.DocObjects.Tables
         public bool Delete(RhinoObject obj) => Delete(obj, true, false);
 
         public bool Lock(Guid objectId, bool ignoreLayerMode) => SetLock(objectId, true);
-
-        public bool Lock(RhinoObject obj, bool ignoreLayerMode) => obj != null && SetLock(obj.Id, true);
 
         public bool Unlock(RhinoObject obj, bool ignoreLayerMode) => obj != null && SetLock(obj.Id, false);
 
@@ -280,31 +241,6 @@ namespace Rhino.DocObjects.Tables
 
         public int Select(IEnumerable<Guid> objectIds, bool select) => objectIds.ToList().Count(id => Select(id, select));
 
-        public int UnselectAll()
-        {
-            var selected = _objects.Where(o => o.IsSelected).ToList();
-            selected.ForEach(o => o.IsSelected = false);
-            _doc.RaiseDeselectAll(selected.Count);
-            return selected.Count;
-        }
-
-        /// <summary>
-        /// Moves the objects, as the host's Move command does: BeforeTransformObjects first.
-        /// </summary>
-        public int Transform(IEnumerable<Guid> objectIds, Transform xform)
-        {
-            var objects = objectIds.Select(Find).Where(o => o != null).ToArray();
-            _doc.RaiseBeforeTransform(objects, xform, false);
-            foreach (var obj in objects)
-            {
-                var moved = obj.Geometry.Duplicate();
-                moved.Transform(xform);
-                Replace(obj.Id, moved);
-            }
-
-            return objects.Length;
-        }
-
         public IEnumerator<RhinoObject> GetEnumerator() => _objects.ToList().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -314,8 +250,6 @@ namespace Rhino.DocObjects.Tables
     {
         private readonly List<Layer> _layers = new List<Layer>();
         private readonly HashSet<int> _deleted = new HashSet<int>();
-
-        public int Count => _layers.Count;
 
         public Layer this[int index] => index >= 0 && index < _layers.Count ? _layers[index] : null;
 
@@ -341,11 +275,6 @@ namespace Rhino.DocObjects.Tables
             return layer.Index;
         }
 
-        public int Add(string layerName, System.Drawing.Color layerColor)
-        {
-            return Add(new Layer { Name = layerName, Color = layerColor });
-        }
-
         /// <summary>
         /// Deletes the layer and the layers under it.
         /// </summary>
@@ -367,14 +296,10 @@ namespace Rhino.DocObjects.Tables
 
         public bool Delete(Layer layer) => layer != null && Delete(layer.Index, true);
 
-        public bool IsDeleted(Layer layer) => _deleted.Contains(layer.Index);
-
         public int Find(Guid parentId, string layerName, int notFoundReturnValue)
         {
             return Live.FirstOrDefault(l => l.Name == layerName && l.ParentLayerId == parentId)?.Index ?? notFoundReturnValue;
         }
-
-        public Layer FindName(string layerName) => Live.FirstOrDefault(l => l.Name == layerName);
 
         public Layer FindIndex(int index) => this[index];
 
@@ -449,8 +374,6 @@ namespace Rhino.DocObjects.Tables
             return includeStandardViews ? _views.ToArray() : Array.Empty<RhinoView>();
         }
 
-        public RhinoView Find(Guid mainViewportId) => _views.FirstOrDefault(v => v.ActiveViewportID == mainViewportId);
-
         public void Redraw()
         {
             _views.ForEach(v => v.Redraw());
@@ -463,17 +386,9 @@ namespace Rhino.DocObjects.Tables
 
     public class GroupTable
     {
-        private readonly RhinoDoc _doc;
         // Rhino3dm's groups can only be made by a 3dm file's group table.
         private readonly FileIO.File3dm _file = new FileIO.File3dm();
         private readonly Dictionary<int, List<Guid>> _members = new Dictionary<int, List<Guid>>();
-
-        internal GroupTable(RhinoDoc doc)
-        {
-            _doc = doc;
-        }
-
-        public int Count => _members.Count;
 
         public int Add(string groupName, IEnumerable<Guid> objectIds)
         {
@@ -504,21 +419,12 @@ namespace Rhino.DocObjects.Tables
             return group != null && _members.ContainsKey(group.Index) ? group : null;
         }
 
-        public RhinoObject[] GroupMembers(int groupIndex)
-        {
-            return _members.TryGetValue(groupIndex, out var members) ? members.Select(_doc.Objects.Find).Where(o => o != null).ToArray() : Array.Empty<RhinoObject>();
-        }
-
         internal int[] GroupsOf(Guid objectId) => _members.Where(m => m.Value.Contains(objectId)).Select(m => m.Key).ToArray();
     }
 
     public class HatchPatternTable : IEnumerable<HatchPattern>
     {
         private readonly List<HatchPattern> _patterns = new List<HatchPattern>();
-
-        public int Count => _patterns.Count;
-
-        public HatchPattern this[int index] => _patterns[index];
 
         public int Add(HatchPattern pattern)
         {
@@ -591,8 +497,6 @@ namespace Rhino.DocObjects.Tables
             return linetype.Index;
         }
 
-        public Linetype FindName(string name) => _linetypes.FirstOrDefault(l => l.Name == name);
-
         public IEnumerator<Linetype> GetEnumerator() => _linetypes.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -610,8 +514,6 @@ namespace Rhino.DocObjects.Tables
             _materials.Add(material);
             return material.Index;
         }
-
-        public int Find(string materialName, bool ignoreDeletedMaterials) => _materials.FindIndex(m => m.Name == materialName);
 
         public int Count => _materials.Count;
 
@@ -632,8 +534,6 @@ namespace Rhino.DocObjects.Tables
     public class NamedConstructionPlaneTable
     {
         private readonly List<ConstructionPlane> _planes = new List<ConstructionPlane>();
-
-        public int Count => _planes.Count;
 
         public ConstructionPlane this[int index] => _planes[index];
 

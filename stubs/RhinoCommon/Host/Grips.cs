@@ -1,5 +1,5 @@
 // Stand-in for RhinoCommon's custom grips (Rhino.DocObjects.Custom), which Rhino3dm does not hold
-// (see README.md, "Stand-ins"). A grip is moved by MoveGrip, as a drag in the host would.
+// (see README.md, "Stand-ins").
 using System.Collections.Generic;
 using Rhino.Display;
 using Rhino.Geometry;
@@ -43,8 +43,6 @@ namespace Rhino.DocObjects.Custom
 
         public IReadOnlyList<GripObject> Grips => _grips;
 
-        public int GripCount => _grips.Count;
-
         /// <summary>
         /// Whether a grip has moved since the last reset.
         /// </summary>
@@ -54,18 +52,6 @@ namespace Rhino.DocObjects.Custom
         {
             grip.Index = _grips.Count;
             _grips.Add(grip);
-        }
-
-        public GripObject Grip(int index) => _grips[index];
-
-        /// <summary>
-        /// Drags a grip to a new place and shows the owner's new geometry, as the host does.
-        /// </summary>
-        public GeometryBase MoveGrip(int index, Point3d location)
-        {
-            _grips[index].CurrentLocation = location;
-            NewLocation = true;
-            return NewGeometry();
         }
 
         protected virtual void OnReset()

@@ -18,9 +18,7 @@ namespace Rhino.Input
         Option,
         Number,
         Point,
-        Object,
-        String,
-        CustomMessage
+        Object
     }
 }
 
@@ -283,8 +281,6 @@ namespace Rhino.Input.Custom
 
     public class GetPolyline : GetBaseClass
     {
-        public string FirstPointPrompt { get; set; }
-
         /// <summary>
         /// Scripted points make the polyline, up to the first answer that is not a point.
         /// </summary>

@@ -1,5 +1,4 @@
 // Stand-in for RhinoCommon's Rhino.DocObjects.ObjRef (see README.md, "Stand-ins").
-using System;
 using Rhino.Geometry;
 
 namespace Rhino.DocObjects
@@ -13,14 +12,8 @@ namespace Rhino.DocObjects
             _object = rhinoObject;
         }
 
-        public Guid ObjectId => _object.Id;
-
         public RhinoObject Object() => _object;
 
-        public GeometryBase Geometry() => _object.Geometry;
-
         public Curve Curve() => _object.Geometry as Curve;
-
-        public Brep Brep() => _object.Geometry as Brep;
     }
 }

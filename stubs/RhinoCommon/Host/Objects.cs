@@ -72,8 +72,6 @@ namespace Rhino.DocObjects
 
         public bool GripsSelected => _grips != null && _grips.Grips.Any(g => g.IsSelected);
 
-        public CustomObjectGrips Grips => _grips;
-
         public void EnableCustomGrips(CustomObjectGrips customGrips)
         {
             _grips = customGrips;
@@ -131,8 +129,6 @@ namespace Rhino.DocObjects
         internal CurveObject(RhinoDoc document, GeometryBase geometry, ObjectAttributes attributes) : base(document, geometry, attributes)
         {
         }
-
-        public Curve CurveGeometry => (Curve)Geometry;
     }
 
     public class InstanceDefinition
@@ -169,8 +165,6 @@ namespace Rhino.DocObjects
         }
 
         public RhinoObject TheObject { get; }
-
-        public Guid ObjectId => TheObject.Id;
     }
 
     public class RhinoReplaceObjectEventArgs : EventArgs
@@ -184,8 +178,6 @@ namespace Rhino.DocObjects
         public RhinoObject OldRhinoObject { get; }
 
         public RhinoObject NewRhinoObject { get; }
-
-        public Guid ObjectId => NewRhinoObject.Id;
     }
 
     public class RhinoObjectSelectionEventArgs : EventArgs
@@ -206,26 +198,10 @@ namespace Rhino.DocObjects
 
     public class RhinoDeselectAllObjectsEventArgs : EventArgs
     {
-        internal RhinoDeselectAllObjectsEventArgs(RhinoDoc document, int count)
-        {
-            Document = document;
-            ObjectCount = count;
-        }
-
-        public RhinoDoc Document { get; }
-
-        public int ObjectCount { get; }
     }
 
     public class RhinoTransformObjectsEventArgs : EventArgs
     {
-        internal RhinoTransformObjectsEventArgs(RhinoObject[] objects, Transform transform, bool copy)
-        {
-            Objects = objects;
-            Transform = transform;
-            ObjectsWillBeCopied = copy;
-        }
-
         public RhinoObject[] Objects { get; }
 
         public Transform Transform { get; }

@@ -10,8 +10,6 @@ namespace Rhino.Render
 {
     public abstract class RenderContent
     {
-        public System.Guid Id { get; } = System.Guid.NewGuid();
-
         public string Name { get; set; }
 
         public string FileName { get; private set; }
@@ -33,8 +31,6 @@ namespace Rhino.Render
     public class RenderMaterialTable : IEnumerable<RenderMaterial>
     {
         private readonly List<RenderMaterial> _materials = new List<RenderMaterial>();
-
-        public int Count => _materials.Count;
 
         public bool Add(RenderMaterial material)
         {
