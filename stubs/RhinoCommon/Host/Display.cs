@@ -1,7 +1,7 @@
 // Stand-in for RhinoCommon's display side (Rhino.Display: views, viewports, the display pipeline
 // and conduits), which Rhino3dm does not hold (see README.md, "Stand-ins"). Nothing is drawn on a
 // screen: a viewport keeps its camera in Rhino3dm's ViewportInfo, the pipeline's draw calls are
-// counted, and a redraw runs the bounding box handlers and the enabled conduits as the host does.
+// counted, and a redraw runs the bounding box handlers as the host does.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -46,21 +46,13 @@ namespace Rhino.Display
 
         public Vector3d CameraDirection => _info.CameraDirection;
 
-        public Point3d CameraLocation => _info.CameraLocation;
-
         public bool IsPerspectiveProjection => _info.IsPerspectiveProjection;
-
-        public bool IsParallelProjection => _info.IsParallelProjection;
 
         public DisplayModeDescription DisplayMode { get; set; } = DisplayModeDescription.GetDisplayMode(DisplayModeDescription.WireframeId);
 
         public Plane ConstructionPlane() => _constructionPlane.Plane;
 
-        public ConstructionPlane GetConstructionPlane() => _constructionPlane;
-
         public void SetConstructionPlane(ConstructionPlane cplane) => _constructionPlane = cplane;
-
-        public void SetConstructionPlane(Plane plane) => _constructionPlane = new ConstructionPlane { Plane = plane };
 
         public Rectangle GetScreenPort(out int portLeft, out int portRight, out int portBottom, out int portTop, out int portNear, out int portFar)
         {
@@ -79,22 +71,6 @@ namespace Rhino.Display
             var screen = worldPoint;
             screen.Transform(GetTransform(CoordinateSystem.World, CoordinateSystem.Screen));
             return new Point2d(screen.X, screen.Y);
-        }
-
-        public Line ClientToWorld(System.Drawing.Point clientPoint) => _info.GetFrustumLine(clientPoint);
-
-        public bool SetCameraTarget(Point3d targetLocation, bool updateCameraLocation)
-        {
-            if (updateCameraLocation)
-            {
-                _info.SetCameraLocation(targetLocation - _info.CameraDirection);
-            }
-            else
-            {
-                _info.SetCameraDirection(targetLocation - _info.CameraLocation);
-            }
-
-            return true;
         }
 
         public bool ZoomBoundingBox(BoundingBox box) => box.IsValid && _info.Extents(_info.FrustumWidth > 0 ? Math.Atan(1) : 0.5, box);
@@ -125,11 +101,7 @@ namespace Rhino.Display
 
         public RhinoViewport ActiveViewport { get; }
 
-        public RhinoViewport MainViewport => ActiveViewport;
-
         public Guid ActiveViewportID => ActiveViewport.Id;
-
-        public RhinoDoc Document => _doc;
 
         public bool Floating { get; }
 
@@ -153,7 +125,6 @@ namespace Rhino.Display
             RedrawCount++;
             var pipeline = new DisplayPipeline(ActiveViewport);
             DisplayPipeline.RaiseCalculateBoundingBox(pipeline);
-            DisplayConduit.DrawAll(pipeline);
         }
 
         public bool Close()
@@ -212,26 +183,14 @@ namespace Rhino.Display
     {
         public enum FrameBufferFillMode
         {
-            DefaultColor = 1,
-            SolidColor = 2,
-            Gradient2Color = 3,
-            Gradient4Color = 4,
-            Bitmap = 5,
-            Renderer = 6,
-            Transparent = 7
+            DefaultColor = 1
         }
 
         public FrameBufferFillMode FillMode { get; set; } = FrameBufferFillMode.DefaultColor;
 
         public bool LockedObjectsDrawBehindOthers { get; set; }
 
-        public bool ShowCurves { get; set; } = true;
-
         public bool ShowSurfaceEdges { get; set; } = true;
-
-        public bool ShowIsoCurves { get; set; } = true;
-
-        public Color ObjectColor { get; set; }
     }
 
     public class DisplayBitmap : IDisposable
@@ -243,8 +202,6 @@ namespace Rhino.Display
 
         public Bitmap Bitmap { get; }
 
-        public Size Size => Bitmap.Size;
-
         public static DisplayBitmap Load(string path) => new DisplayBitmap(new Bitmap(path));
 
         public void Dispose() => Bitmap.Dispose();
@@ -255,10 +212,6 @@ namespace Rhino.Display
         internal CalculateBoundingBoxEventArgs(DisplayPipeline pipeline) : base(pipeline)
         {
         }
-
-        public BoundingBox BoundingBox { get; private set; } = BoundingBox.Empty;
-
-        public void IncludeBoundingBox(BoundingBox box) => BoundingBox = BoundingBox.Union(BoundingBox, box);
     }
 
     public class DrawEventArgs : EventArgs
@@ -271,8 +224,6 @@ namespace Rhino.Display
         public DisplayPipeline Display { get; }
 
         public RhinoViewport Viewport => Display.Viewport;
-
-        public RhinoDoc RhinoDoc => RhinoDoc.ActiveDoc;
     }
 
     /// <summary>
@@ -299,14 +250,6 @@ namespace Rhino.Display
 
         public void DrawCurve(Curve curve, Color color) => DrawCount++;
 
-        public void DrawCurve(Curve curve, Color color, int thickness) => DrawCount++;
-
-        public void DrawLine(Line line, Color color) => DrawCount++;
-
-        public void DrawLine(Line line, Color color, int thickness) => DrawCount++;
-
-        public void DrawPolyline(IEnumerable<Point3d> polyline, Color color, int thickness) => DrawCount++;
-
         public void DrawDottedPolyline(IEnumerable<Point3d> points, Color color, bool close) => DrawCount++;
 
         public void DrawArrow(Line line, Color color) => DrawCount++;
@@ -314,8 +257,6 @@ namespace Rhino.Display
         public void DrawArrow(Line line, Color color, double screenSize, double relativeSize) => DrawCount++;
 
         public void DrawBrepWires(Brep brep, Color color) => DrawCount++;
-
-        public void DrawBrepWires(Brep brep, Color color, int wireDensity) => DrawCount++;
 
         public void DrawHatch(Hatch hatch, Color hatchColor, Color boundaryColor) => DrawCount++;
 
@@ -325,75 +266,12 @@ namespace Rhino.Display
 
         public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface) => DrawCount++;
 
-        public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface, bool bold, bool italic) => DrawCount++;
-
         public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface, bool bold, bool italic, TextHorizontalAlignment horizontalAlignment, TextVerticalAlignment verticalAlignment) => DrawCount++;
-
-        public void Draw3dText(Text3d text, Color color) => DrawCount++;
-
-        public void Draw2dText(string text, Color color, Point2d screenCoordinate, bool middleJustified) => DrawCount++;
-    }
-
-    public class Text3d : IDisposable
-    {
-        public Text3d(string text)
-        {
-            Text = text;
-        }
-
-        public string Text { get; set; }
-
-        public Plane TextPlane { get; set; } = Plane.WorldXY;
-
-        public double Height { get; set; } = 1;
-
-        public void Dispose()
-        {
-        }
     }
 
     public abstract class DisplayConduit
     {
-        private static readonly List<DisplayConduit> _enabled = new List<DisplayConduit>();
-
-        public bool Enabled
-        {
-            get => _enabled.Contains(this);
-            set
-            {
-                _enabled.Remove(this);
-                if (value)
-                {
-                    _enabled.Add(this);
-                }
-            }
-        }
-
-        internal static void DrawAll(DisplayPipeline pipeline)
-        {
-            foreach (var conduit in _enabled.ToList())
-            {
-                var e = new DrawEventArgs(pipeline);
-                conduit.PreDrawObjects(e);
-                conduit.PostDrawObjects(e);
-                conduit.DrawForeground(e);
-                conduit.DrawOverlay(e);
-            }
-        }
-
-        protected virtual void PreDrawObjects(DrawEventArgs e)
-        {
-        }
-
-        protected virtual void PostDrawObjects(DrawEventArgs e)
-        {
-        }
-
         protected virtual void DrawForeground(DrawEventArgs e)
-        {
-        }
-
-        protected virtual void DrawOverlay(DrawEventArgs e)
         {
         }
     }

@@ -4,15 +4,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using Rhino.PlugIns;
 
 namespace Rhino.UI
 {
     public enum PanelType
     {
-        PerDoc = 0,
-        System = 1
+        PerDoc = 0
     }
 
     public static class PanelIds
@@ -30,8 +28,6 @@ namespace Rhino.UI
             _registered[panelType.GUID] = panelType;
         }
 
-        public static bool IsPanelVisible(Guid panelId) => _open.ContainsKey(panelId);
-
         /// <summary>
         /// Opens a registered panel: its host is created the first time.
         /// </summary>
@@ -46,39 +42,23 @@ namespace Rhino.UI
         public static void OpenPanel(Guid panelId, bool makeSelectedPanel) => OpenPanel(panelId);
 
         public static void ClosePanel(Guid panelId) => _open.Remove(panelId);
-
-        public static object GetPanel(Guid panelId) => _open.TryGetValue(panelId, out var panel) ? panel : null;
     }
 
     public enum MouseButton
     {
-        None = 0,
         Left = 1,
-        Right = 2,
-        Middle = 4
+        Right = 2
     }
 
     public class MouseCallbackEventArgs : EventArgs
     {
-        public MouseCallbackEventArgs(Display.RhinoView view, MouseButton button, Point viewportPoint)
-        {
-            View = view;
-            MouseButton = button;
-            ViewportPoint = viewportPoint;
-        }
-
-        public Display.RhinoView View { get; }
-
         public MouseButton MouseButton { get; }
 
         public Point ViewportPoint { get; }
-
-        public bool Cancel { get; set; }
     }
 
     /// <summary>
-    /// Mouse events of the views; the enabled callbacks get what Raise hands them, as the host's
-    /// mouse would.
+    /// Mouse events of the views; there is no mouse here, so the enabled callbacks get none.
     /// </summary>
     public abstract class MouseCallback
     {
@@ -96,14 +76,6 @@ namespace Rhino.UI
                 }
             }
         }
-
-        public static void RaiseMouseDown(MouseCallbackEventArgs e) => _enabled.ToList().ForEach(c => c.OnMouseDown(e));
-
-        public static void RaiseMouseUp(MouseCallbackEventArgs e) => _enabled.ToList().ForEach(c => c.OnMouseUp(e));
-
-        public static void RaiseMouseMove(MouseCallbackEventArgs e) => _enabled.ToList().ForEach(c => c.OnMouseMove(e));
-
-        public static void RaiseMouseDoubleClick(MouseCallbackEventArgs e) => _enabled.ToList().ForEach(c => c.OnMouseDoubleClick(e));
 
         protected virtual void OnMouseDown(MouseCallbackEventArgs e)
         {
@@ -138,13 +110,6 @@ namespace Rhino.UI
     {
         private readonly Dictionary<string, ToolbarGroup> _groups = new Dictionary<string, ToolbarGroup>();
 
-        internal ToolbarFile(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
         public ToolbarGroup GetGroup(string name)
         {
             if (!_groups.TryGetValue(name, out var group))
@@ -157,25 +122,11 @@ namespace Rhino.UI
     }
 
     /// <summary>
-    /// The toolbar files the host has open; Open adds one, as loading a .rui file does.
+    /// The toolbar files the host has open: none is loaded here, so none is found.
     /// </summary>
     public class ToolbarFileCollection
     {
-        private readonly List<ToolbarFile> _files = new List<ToolbarFile>();
-
-        public int Count => _files.Count;
-
-        public ToolbarFile Open(string name)
-        {
-            var file = new ToolbarFile(name);
-            _files.Add(file);
-            return file;
-        }
-
-        public ToolbarFile FindByName(string name, bool ignoreCase)
-        {
-            return _files.FirstOrDefault(f => string.Equals(f.Name, name, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal));
-        }
+        public ToolbarFile FindByName(string name, bool ignoreCase) => null;
     }
 }
 
@@ -184,10 +135,8 @@ namespace Rhino.ApplicationSettings
     [Flags]
     public enum OsnapModes
     {
-        None = 0,
         Near = 2,
         Focus = 8,
-        Center = 0x20,
         Vertex = 0x40,
         Knot = 0x80,
         Quadrant = 0x200,
@@ -202,8 +151,6 @@ namespace Rhino.ApplicationSettings
     public static class ModelAidSettings
     {
         public static OsnapModes OsnapModes { get; set; } = OsnapModes.End | OsnapModes.Near | OsnapModes.Point | OsnapModes.Midpoint | OsnapModes.Intersection;
-
-        public static bool Ortho { get; set; }
     }
 
     public static class AppearanceSettings
