@@ -393,7 +393,7 @@ namespace Peldatro.Plugin.UI.UserControls
             {
                 try
                 {
-                    var building = await PeldatroClientCommunication.HttpPostQueryAsync<BuildingZoneOutputDTO>($"/zoning/createbuildingsuitezone?buildingId={UserLogInfos.GetInfos().BuildingId}");
+                    var building = await PeldatroClientCommunication.HttpPostAsync<BuildingZoneOutputDTO>($"/zoning/createbuildingsuitezone?buildingId={UserLogInfos.GetInfos().BuildingId}", null);
                     if (building != null)
                     {
                         OnInitZoning?.Invoke(building);
