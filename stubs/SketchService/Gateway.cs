@@ -304,5 +304,11 @@ public static class Gateway
 
     private static async Task<T> Read<T>(HttpRequest request) => (T)await Read(request, typeof(T));
 
-    private static async Task<object> Read(HttpRequest request, Type type) => JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, JsonSettings.JsonSerializerSettings);
+    /// <summary>
+    /// A body is read into new members: no getter of the DTO runs (a vertical camera's
+    /// FloorNameStrs would ask the gateway, from inside it, for its floors).
+    /// </summary>
+    private static readonly JsonSerializerSettings ReadSettings = new(JsonSettings.JsonSerializerSettings) { ObjectCreationHandling = ObjectCreationHandling.Replace };
+
+    private static async Task<object> Read(HttpRequest request, Type type) => JsonConvert.DeserializeObject(await new StreamReader(request.Body).ReadToEndAsync(), type, ReadSettings);
 }
