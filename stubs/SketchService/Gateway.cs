@@ -137,15 +137,13 @@ public static class Gateway
         gateway.MapGet("/sketch/Ids/nextId/{count:int}", (int count) => Reply(Enumerable.Range(0, count).Select(i => store.NextId())));
 
         gateway.MapGet("/sketch/polygonsections", () => Reply(Sections.Values));
-        Delegate saveSection = async (HttpRequest request) =>
+        gateway.MapPut("/sketch/polygonsection", async (HttpRequest request) =>
         {
             var section = await Read<PolygonSectionDTO>(request);
             section.Id = section.Id == 0 ? store.NextId() : section.Id;
             Sections[section.Id] = section;
             return Reply(section);
-        };
-        gateway.MapPut("/sketch/polygonsection", saveSection);
-        gateway.MapPost("/sketch/polygonsection", saveSection);
+        });
 
         gateway.MapGet("/sketch/openingframeget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame) : Results.NotFound());
         gateway.MapGet("/sketch/openingframeinputget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame.GetShapeInput()) : Results.NotFound());
