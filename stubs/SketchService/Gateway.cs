@@ -17,6 +17,7 @@ using Peldatro.Geometry;
 using Peldatro.Project.Application.Contracts.Dtos;
 using Peldatro.Project.Application.Contracts.Dtos.Project.ElectroEquipment;
 using Peldatro.Shared.Application.Contracts.Dtos;
+using Peldatro.Shared.Events;
 using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
 using Peldatro.Solid.Application.Contracts.Dtos.Cladding;
@@ -90,7 +91,8 @@ public static class Gateway
 
         // Each typical floor named takes its name, type, height and storeys; the building's
         // storeys are then stacked again from its lowest elevation, each typical floor's height.
-        gateway.MapPut("/proj/buildings/updatetypicalfloors", async (HttpRequest request) =>
+        // The floors whose name, elevation or height changed are pushed to the sketch clients.
+        gateway.MapPut("/proj/buildings/updatetypicalfloors", async (HttpRequest request, IHubContext<SketchHub> sketch) =>
         {
             var update = await Read<TypicalFloorsUpdationDto>(request);
             if (building(update.BuildingId) is not { } edited)
@@ -98,6 +100,7 @@ public static class Gateway
                 return Results.NotFound();
             }
 
+            var origins = edited.TypicalFloors.ToDictionary(f => f.Id, f => (f.Name, f.Elevation, f.Height));
             var storeys = edited.TypicalFloors.SelectMany(f => f.PhysicalFloors ?? []).ToList();
             foreach (var change in update.TypicalFloors)
             {
@@ -120,6 +123,13 @@ public static class Gateway
                 }
             }
 
+            var changed = edited.TypicalFloors.Where(f => origins[f.Id] != (f.Name, f.Elevation, f.Height)).Select(f => new ChangedTypicalFloor
+            {
+                TypicalFloorId = f.Id, OriginTypicalFloorName = origins[f.Id].Name, OriginElevation = origins[f.Id].Elevation, OriginHeight = origins[f.Id].Height,
+                TypicalFloorName = f.Name, Elevation = f.Elevation, Height = f.Height
+            }).ToList();
+            var floors = new TypicalFloorsData { ProjectId = project.Id, BuildingId = edited.Id, FloorsNum = edited.TypicalFloors.Count, ChangedTypicalFloors = changed };
+            await sketch.Clients.All.SendAsync("TypicalFloorsChanged", floors, false);
             return Results.Ok();
         });
         gateway.MapGet("/proj/buildings/buildingmeasurestablegetlist", (long id) => Reply(building(id)?.MeasuresTables ?? []));
