@@ -55,7 +55,11 @@ public class ProjectData
             foreach (var sheetSet in building.SheetSets.Values)
             {
                 (sheetSet.ProjectId, sheetSet.BuildingId) = (project.Id, building.Id);
-                sheetSet.SubSets.ForEach(s => (s.SheetSetId, s.BuildingName) = (sheetSet.Id, building.Name));
+                foreach (var subSet in sheetSet.SubSets)
+                {
+                    (subSet.SheetSetId, subSet.BuildingName) = (sheetSet.Id, building.Name);
+                    subSet.Drawings?.ForEach(d => d.SheetSubSetId = subSet.Id);
+                }
             }
         }
 
@@ -85,6 +89,7 @@ public static class Gateway
     {
         var gateway = app.MapGroup(app.Configuration["prefix"] ?? "/api");
         var building = (long id) => project.Buildings.FirstOrDefault(b => b.Id == id);
+        var drawingOf = (long id) => project.Buildings.SelectMany(b => b.SheetSets.Values).SelectMany(s => s.SubSets).SelectMany(s => s.Drawings ?? []).FirstOrDefault(d => d.Id == id);
 
         gateway.MapGet("/proj/buildings/myfloors", () => Reply(project.Buildings.SelectMany(b => b.TypicalFloors)));
         gateway.MapGet("/proj/buildings/{id:long}/floorsdetail", (long id) => Reply(building(id)?.TypicalFloors ?? []));
@@ -179,8 +184,8 @@ public static class Gateway
         gateway.MapPost("/zoning/createbuildingsuitezone", (long buildingId) =>
             building(buildingId) is { } zoned ? Reply(BuildingZone(zoned, store)) : Results.NotFound());
 
-        // The building's sheet set of the kind, each subset with the sheets and drawings held for it
-        // (a drawing's output names no typical floors: it has none).
+        // The building's sheet set of the kind, each subset with its drawings and the sheets held
+        // for it.
         gateway.MapGet("/documentation/sheetset/get", (long buildingId, SheetSetType sheetSetType) =>
         {
             if (building(buildingId)?.SheetSets.GetValueOrDefault(sheetSetType) is not { } sheetSet)
@@ -192,21 +197,27 @@ public static class Gateway
             foreach (var subSet in sheetSet.SubSets)
             {
                 subSet.Sheets = shapes.OfType<SheetOutputDTO>().Where(s => s.SheetSubSetId == subSet.Id).Select(s => s.MapTo<SheetDTO>()).ToList();
-                subSet.Drawings = shapes.OfType<DrawingOutputDTO>().Where(d => d.SheetSubSetId == subSet.Id).Select(d => d.MapTo<DrawingDTO>()).ToList();
-                subSet.Drawings.ForEach(d => d.TypicalFloorIds = []);
             }
 
             sheetSet.SheetsCount = sheetSet.SubSets.Sum(s => s.SheetsCount);
             return Reply(sheetSet);
         });
-        gateway.MapPut("/documentation/sheetset/sheet/update", async (HttpRequest request) => Update<SheetOperationDTO, SheetOutputDTO>(store, await Read<SheetOperationDTO>(request), op => op.Id));
-        gateway.MapPut("/documentation/sheetset/drawing/update", async (HttpRequest request) => Update<DrawingOperationDTO, DrawingOutputDTO>(store, await Read<DrawingOperationDTO>(request), op => op.Id));
+        gateway.MapPut("/documentation/sheetset/sheet/update", async (HttpRequest request) =>
+        {
+            var operation = await Read<SheetOperationDTO>(request);
+            return Update(store.Shapes.GetValueOrDefault(operation.Id) as SheetOutputDTO, operation);
+        });
+        gateway.MapPut("/documentation/sheetset/drawing/update", async (HttpRequest request) =>
+        {
+            var operation = await Read<DrawingOperationDTO>(request);
+            return Update(drawingOf(operation.Id), operation);
+        });
         gateway.MapPut("/documentation/sheetset/movedrawings", async (HttpRequest request) =>
         {
             var move = await Read<MoveDrawingsReqDTO>(request);
             foreach (var drawingMove in move.DrawingMoves)
             {
-                if (store.Shapes.GetValueOrDefault(drawingMove.Id) is DrawingOutputDTO drawing)
+                if (drawingOf(drawingMove.Id) is { } drawing)
                 {
                     var plane = drawing.Plane;
                     plane.Origin = new Point3d(drawingMove.CoordinateInSheet.X, drawingMove.CoordinateInSheet.Y, plane.Origin.Z);
@@ -276,14 +287,20 @@ public static class Gateway
         return camera;
     }
 
-    private static IResult Update<TOperation, TShape>(ShapeStore store, TOperation operation, Func<TOperation, long> id)
+    /// <summary>
+    /// An operation's members, but those it leaves null (the property panel's drawing edit names no
+    /// typical floors), go onto the saved object.
+    /// </summary>
+    private static readonly TypeAdapterConfig IgnoreNulls = new TypeAdapterConfig().Default.IgnoreNullValues(true).Config;
+
+    private static IResult Update<TOperation, TSaved>(TSaved saved, TOperation operation)
     {
-        if (store.Shapes.GetValueOrDefault(id(operation)) is not TShape shape)
+        if (saved == null)
         {
             return Results.NotFound();
         }
 
-        operation.Adapt(shape);
+        operation.Adapt(saved, IgnoreNulls);
         return Results.Ok();
     }
 
