@@ -1,13 +1,17 @@
 // Example host (see README.md, "Start"): does the host's part on the host stand-in and no more. It
-// saves a log-in as the sign-in program would (a token, user 1 in project 1, building 1), loads the
-// plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and CreateCommands as the host does
-// (the services' addresses come from the settings in Host.exe.config) and prints the commands it
-// registered; given a command name and points, it runs that command with the points
-// scripted into GetPoint and prints the document's objects and the command line.
+// saves a log-in as the sign-in program would (a token and project 1 with its buildings, user 1 in
+// building 1), loads the plug-in assembly, creates ArchitecturePlugin, calls its OnLoad and
+// CreateCommands as the host does (the services' addresses come from the settings in
+// Host.exe.config) and prints the commands it registered; given a command name and points, it runs
+// that command with the points scripted into GetPoint and prints the document's objects and the
+// command line.
 using System;
+using System.Collections;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Input.Custom;
@@ -65,19 +69,24 @@ namespace Host
 
         /// <summary>
         /// What the sign-in program leaves for the plug-in, through the plug-in's own Cookies and
-        /// UserLogInfos: the token every render object reads, and the user, project and building
-        /// the workspace opens.
+        /// UserLogInfos: the token every render object reads with the project and its buildings
+        /// (those of building.json, which the services stand-in serves), and the user, project and
+        /// building the workspace opens (the first).
         /// </summary>
         private static void SaveLogIn(Assembly plugin)
         {
             var tokenType = plugin.GetType("Peldatro.User.Application.Contracts.Dtos.UserTokenInfoDto", true);
             var token = Activator.CreateInstance(tokenType);
             tokenType.GetProperty("Token").SetValue(token, "example-host");
-            plugin.GetType("Peldatro.Plugin.Common.Cookies", true).GetMethod("SetUserTokenInfo").Invoke(null, new[] { token });
+            var projectType = plugin.GetType("Peldatro.Project.Application.Contracts.Dtos.ProjectDto", true);
+            var project = JsonConvert.DeserializeObject(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "building.json")), projectType);
+            plugin.GetType("Peldatro.Plugin.Common.Cookies", true).GetMethod("SetCookies", new[] { tokenType, projectType }).Invoke(null, new[] { token, project });
+            object Read(object dto, string name) => dto.GetType().GetProperty(name).GetValue(dto);
+            var buildings = ((IEnumerable)Read(project, "Buildings")).Cast<object>().ToList();
             var infosType = plugin.GetType("Peldatro.Plugin.Common.UserLogInfos", true);
-            var infos = Activator.CreateInstance(infosType, 1L, "example", 1L, "example", 1L, "example", true);
+            var infos = Activator.CreateInstance(infosType, 1L, "example", Read(project, "Id"), Read(project, "Name"), Read(buildings[0], "Id"), Read(buildings[0], "Name"), true);
             infosType.GetMethod("SetInfos").Invoke(null, new[] { infos });
-            Console.WriteLine("Log-in saved: user 1, project 1, building 1");
+            Console.WriteLine($"Log-in saved: user 1, project {Read(project, "Id")} ({string.Join(", ", buildings.Select(b => Read(b, "Name")))}), building {Read(buildings[0], "Id")} open");
         }
     }
 }
