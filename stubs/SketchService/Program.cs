@@ -13,7 +13,9 @@ using Peldatro.Common.MessagePacks;
 using Peldatro.Geometry;
 using Peldatro.Shared.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Rhino.Geometry;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -93,7 +95,8 @@ public class ShapeStore
 
     /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
-    /// mapper to the output type that maps back to it; then its segments.
+    /// mapper to the output type that maps back to it; then what the service computes (an opening's
+    /// frame, a copy frame's region) and its segments.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -102,16 +105,48 @@ public class ShapeStore
             input.Id = NextId();
         }
 
+        if (input is WallOpeningBaseInputDTO opening && Shapes.GetValueOrDefault(opening.OpeningFrameId) is not OpeningFrameOutputDTO)
+        {
+            opening.OpeningFrameId = FrameOf(opening).Id;
+        }
+
         var type = input.GetType();
         var output = input is WallBaseInputDto wall ? wall.GetWallBaseOutput()
             : OutputTypes.Value.TryGetValue(type, out var outputType) ? (IShapeOutput)MapTo.MakeGenericMethod(outputType).Invoke(null, new object[] { input })
             : throw new HubException($"No output type for {type.Name}");
+        switch (output)
+        {
+            case CopyOutputDTO copy when Shapes.GetValueOrDefault(copy.SourceId) is SourceOutputDTO { Region: { } region }:
+                copy.Region = region.DeepClone();
+                copy.Region.Transform(copy.Xform);
+                break;
+        }
+
         if (output is ShapeOutputBaseDto shape)
         {
             shape.Segments = SegmentsOf(output);
         }
 
         return output;
+    }
+
+    /// <summary>
+    /// The frame made with an opening, held among the shapes: the opening's outline, width by
+    /// height, standing on its plane (along its X axis and upwards), as the original and the split
+    /// body.
+    /// </summary>
+    private OpeningFrameOutputDTO FrameOf(WallOpeningBaseInputDTO opening)
+    {
+        var plane = new Plane(opening.Plane.Origin, opening.Plane.XAxis, opening.Plane.ZAxis);
+        var body = Brep.CreateFromSurface(new PlaneSurface(plane, new Interval(-opening.Width / 2, opening.Width / 2), new Interval(0, opening.Height)));
+        var frame = (OpeningFrameOutputDTO)ToOutput(new OpeningFrameInputDTO
+        {
+            BuildingId = opening.BuildingId, TypicalFloorId = opening.TypicalFloorId, TypicalFloorName = opening.TypicalFloorName,
+            RefObjectId = opening.Id, RefObjectType = opening.ObjectType, SerialNumber = opening.SerialNumber, MaterialName = opening.MaterialName,
+            Height = opening.Height, Plane = opening.Plane, BaseCurve = opening.BaseCurve, OriginalBody = body, SplitBody = body, SideOpens = [], SlideOpens = []
+        });
+        Shapes[frame.Id] = frame;
+        return frame;
     }
 
     /// <summary>
