@@ -96,7 +96,7 @@ public class ShapeStore
     /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
     /// mapper to the output type that maps back to it; then what the service computes (an opening's
-    /// frame, a copy frame's region) and its segments.
+    /// frame, a wall's contour, a copy frame's region) and its segments.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -116,6 +116,10 @@ public class ShapeStore
             : throw new HubException($"No output type for {type.Name}");
         switch (output)
         {
+            // The outline of the axis by its left (positive, to the left) and right widths.
+            case WallBaseOutputDto { BaseCurve: { } axis } wallOutput when axis.TryGetPolyline(out var polyline):
+                wallOutput.Contour = new PolylineCurve(polyline).LineToContour(Plane.WorldXY, wallOutput.LeftWidth, -wallOutput.RightWidth);
+                break;
             case CopyOutputDTO copy when Shapes.GetValueOrDefault(copy.SourceId) is SourceOutputDTO { Region: { } region }:
                 copy.Region = region.DeepClone();
                 copy.Region.Transform(copy.Xform);
