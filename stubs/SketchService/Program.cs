@@ -16,13 +16,14 @@ using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.Copy;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
+using Peldatro.Solid.Application.Contracts.Dtos;
 using Rhino.Geometry;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSignalR(o => o.MaximumReceiveMessageSize = null)
     .AddMessagePackProtocol(o => o.SerializerOptions = PeldatroMessagePackOptions.SerializerOptions);
 var project = ProjectData.Load(Path.Combine(AppContext.BaseDirectory, "building.json"));
-var store = new ShapeStore { CurrentBuilding = project.Buildings.First().Id };
+var store = new ShapeStore { CurrentBuilding = project.Buildings.First().Id, Project = project };
 builder.Services.AddSingleton(store);
 var app = builder.Build();
 app.MapHub<SketchHub>("/SketchHub");
@@ -40,6 +41,11 @@ public class ShapeStore
     public Dictionary<long, Dictionary<long, IShapeOutput>> Buildings { get; } = new();
 
     public long CurrentBuilding { get; set; }
+
+    /// <summary>
+    /// The project of building.json, whose typical floors name the shapes' layers.
+    /// </summary>
+    public ProjectData Project { get; init; }
 
     public Dictionary<long, IShapeOutput> Shapes => Buildings.TryGetValue(CurrentBuilding, out var shapes) ? shapes : Buildings[CurrentBuilding] = new();
 
@@ -154,12 +160,15 @@ public class ShapeStore
     }
 
     /// <summary>
-    /// The plainest drawing of an output: each curve, region and solid among its members, on a
-    /// layer named for its kind.
+    /// The plainest drawing of an output: each curve, region and solid among its members, on the
+    /// layer path the workspace reads: its discipline, its module (Solid or Sketch), its typical
+    /// floor and its kind.
     /// </summary>
-    public static List<Segment> SegmentsOf(IShapeOutput output)
+    public List<Segment> SegmentsOf(IShapeOutput output)
     {
-        var layers = new[] { output.ObjectType.ToString() };
+        var floorId = output switch { SketchBaseOutputDto sketch => sketch.TypicalFloorId, SolidBaseOutputDto solid => solid.TypicalFloorId, _ => 0 };
+        var floor = Project.Buildings.SelectMany(b => b.TypicalFloors).FirstOrDefault(f => f.Id == floorId)?.Name;
+        var layers = new[] { output.Discipline.ToString(), output is ISolid ? "Solid" : "Sketch", floor, output.ObjectType.ToString() };
         return output.GetType().GetProperties()
             .Where(p => p.CanWrite && p.GetIndexParameters().Length == 0 && (typeof(GeometryBase).IsAssignableFrom(p.PropertyType) || typeof(IEnumerable<GeometryBase>).IsAssignableFrom(p.PropertyType)))
             .SelectMany(p => p.GetValue(output) switch { GeometryBase geometry => [geometry], IEnumerable<GeometryBase> geometries => geometries, _ => [] })
@@ -232,6 +241,7 @@ public class SketchHub(ShapeStore store) : Hub
                 copy.BuildingId = store.CurrentBuilding;
                 copy.TypicalFloorId = floor.DestinationTypicalFloorId;
                 copy.TypicalFloorName = floor.DestinationTypicalFloorName;
+                copy.Segments = store.SegmentsOf(copy);
                 store.Shapes[copy.Id] = copy;
                 copies.Add(copy);
             }
