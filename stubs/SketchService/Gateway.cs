@@ -267,7 +267,7 @@ public static class Gateway
             unitFloor.Suites = rooms.Where(r => r.TypicalFloorId == f.Id).Select(r =>
             {
                 var suite = Zone<SuiteOutputDTO>(PeldatroObjectType.Suite, r.Name, f.Id);
-                suite.Segments.Add(new Segment { Geometry = r.Contour.DuplicateCurve(), Layers = new[] { nameof(PeldatroObjectType.Suite) } });
+                suite.Segments.Add(new Segment { Geometry = r.Contour.DuplicateCurve(), Layers = new[] { nameof(Discipline.Civil), "Zone", f.Name, nameof(PeldatroObjectType.Suite) } });
                 return suite;
             }).ToList();
             return unitFloor;
