@@ -240,10 +240,11 @@ public static class Gateway
                 SaveCamera(store, (DrawingCameraInputDTO)await Read(request, type)));
         }
 
-        gateway.MapGet("/documentation/sheetset/camerafloorinfo/get", (long id) =>
+        // A camera not yet saved takes its drawing's floors.
+        gateway.MapGet("/documentation/sheetset/camerafloorinfo/get", (long id, long drawingId) =>
         {
             var floors = building(store.CurrentBuilding)?.TypicalFloors.Select(f => new DrawingCameraFloorInfoDataDto { Id = f.Id, Name = f.Name }).ToList() ?? [];
-            var chosen = (Cameras.GetValueOrDefault(id) as VerticalCameraInputDTO)?.FloorIds ?? [];
+            var chosen = (Cameras.GetValueOrDefault(id) as VerticalCameraInputDTO)?.FloorIds ?? drawingOf(drawingId)?.TypicalFloorIds ?? [];
             return Reply(new DrawingCameraFloorInfoDto { AllFloorInfoData = floors, CurrentEffectFloorInfoData = floors.Where(f => chosen.Contains(f.Id)).ToList() });
         });
     }
