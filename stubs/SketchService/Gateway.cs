@@ -163,12 +163,12 @@ public static class Gateway
         gateway.MapGet("/sketch/openingframeget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame) : Results.NotFound());
         gateway.MapGet("/sketch/openingframeinputget", (long id) => store.Shapes.GetValueOrDefault(id) is OpeningFrameOutputDTO frame ? Reply(frame.GetShapeInput()) : Results.NotFound());
 
-        // A facade is numbered after the building's others; the applied one is the only one applied.
+        // A facade is numbered after the building's highest; the applied one is the only one applied.
         gateway.MapPost("/solid/facade", async (HttpRequest request) =>
         {
             var input = JsonConvert.DeserializeObject<FacadeInputDTO>((string)(await Read<JObject>(request))["Body"]);
             var facade = (FacadeOutputDTO)store.ToOutput(input);
-            facade.Number = store.Shapes.Values.OfType<FacadeOutputDTO>().Count(f => f.BuildingId == facade.BuildingId) + 1;
+            facade.Number = store.Shapes.Values.OfType<FacadeOutputDTO>().Where(f => f.BuildingId == facade.BuildingId).Select(f => f.Number).DefaultIfEmpty().Max() + 1;
             store.Shapes[facade.Id] = facade;
             return Reply(facade);
         });
