@@ -41,7 +41,7 @@ namespace Peldatro.Sketch.UI
             {
                 var index = i;
                 var button = new Button { Content = Names[i] };
-                button.Click += (_, _) => Run(index);
+                button.Click += (s, e) => Run(index);
                 panel.Children.Add(button);
             }
 

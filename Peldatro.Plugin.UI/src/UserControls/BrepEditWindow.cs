@@ -38,7 +38,7 @@ namespace Peldatro.Plugin.UI.UserControls
                 panel.Children.Add(Dialogs.Command(label, () => Events.TriggerShapePropertyWindowEvent(tool, Shape)));
             }
 
-            _materials.DropDownOpened += (_, _) => LoadMaterials();
+            _materials.DropDownOpened += (s, e) => LoadMaterials();
             panel.Children.Add(_materials);
             panel.Children.Add(Dialogs.Command("赋材质", () =>
             {

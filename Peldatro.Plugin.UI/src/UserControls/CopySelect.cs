@@ -15,8 +15,8 @@ namespace Peldatro.Plugin.UI.UserControls
             SizeToContent = SizeToContent.WidthAndHeight;
             var copy = new Button { Content = "复制" };
             var mirror = new Button { Content = "镜像" };
-            copy.Click += (_, _) => Choose(false);
-            mirror.Click += (_, _) => Choose(true);
+            copy.Click += (s, e) => Choose(false);
+            mirror.Click += (s, e) => Choose(true);
             Content = new StackPanel { Orientation = Orientation.Horizontal, Children = { copy, mirror } };
         }
 

@@ -23,12 +23,12 @@ namespace Peldatro.Plugin.UI.UserControls
         {
             var confirm = new Button { Content = okText, IsDefault = true };
             var cancel = new Button { Content = "取消", IsCancel = true };
-            confirm.Click += (_, _) =>
+            confirm.Click += (s, e) =>
             {
                 ok();
                 Close(owner);
             };
-            cancel.Click += (_, _) => Close(owner);
+            cancel.Click += (s, e) => Close(owner);
             return new StackPanel { Children = { content, new StackPanel { Orientation = Orientation.Horizontal, Children = { confirm, cancel } } } };
         }
 
@@ -56,7 +56,7 @@ namespace Peldatro.Plugin.UI.UserControls
         public static Button Command(string text, Action click)
         {
             var button = new Button { Content = text };
-            button.Click += (_, _) => click();
+            button.Click += (s, e) => click();
             return button;
         }
 
@@ -195,7 +195,7 @@ namespace Peldatro.Plugin.UI.UserControls
             var kinds = new[] { "墙", "门窗", "房间", "剪力墙", "梁" }.Select(k => new CheckBox { Content = k, IsChecked = true }).ToArray();
             var read = new Button { Content = "读取" };
             var grid = new Button { Content = "读取轴网" };
-            read.Click += (_, _) => Import(new ImportFromCADModel
+            read.Click += (s, e) => Import(new ImportFromCADModel
             {
                 Name = name.Text,
                 WallChecked = kinds[0].IsChecked == true,
@@ -204,7 +204,7 @@ namespace Peldatro.Plugin.UI.UserControls
                 ShearWallChecked = kinds[3].IsChecked == true,
                 BeamChecked = kinds[4].IsChecked == true
             });
-            grid.Click += (_, _) => Import(new ImportFromCADModel { Name = "轴网" });
+            grid.Click += (s, e) => Import(new ImportFromCADModel { Name = "轴网" });
             Content = Dialogs.Stack(new UIElement[] { name, Dialogs.Stack(kinds, Orientation.Horizontal), Dialogs.Stack(new[] { read, grid }, Orientation.Horizontal) });
         }
 
@@ -226,7 +226,7 @@ namespace Peldatro.Plugin.UI.UserControls
             buildings.Where(b => b.Id != open.BuildingId).ToList().ForEach(b => list.Items.Add(new ComboBoxItem { Content = b.Name, Tag = b.Id }));
             var floors = new StackPanel();
             var rows = new List<(TypicalFloorsDto floor, CheckBox copy, ComboBox destination)>();
-            list.SelectionChanged += (_, _) =>
+            list.SelectionChanged += (s, e) =>
             {
                 floors.Children.Clear();
                 rows.Clear();

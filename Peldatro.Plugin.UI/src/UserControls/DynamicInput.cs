@@ -20,7 +20,7 @@ namespace Peldatro.Plugin.UI.UserControls
             SizeToContent = SizeToContent.WidthAndHeight;
             ShowInTaskbar = false;
             Content = _box;
-            _box.GotFocus += (_, _) => Select();
+            _box.GotFocus += (s, e) => Select();
         }
 
         public string Text => _box.Text;

@@ -34,7 +34,7 @@ namespace Peldatro.Plugin.UI.UserControls
             {
                 var button = new Button { Content = entry.Key.DisplayName, Tag = entry.Key.EnglishName };
                 var handler = entry.Value;
-                button.Click += (_, _) => handler?.Invoke();
+                button.Click += (s, e) => handler?.Invoke();
                 _buttons.Children.Add(button);
             }
         }

@@ -331,8 +331,8 @@ namespace Peldatro.Sketch.UI.UserControls
             SizeToContent = SizeToContent.WidthAndHeight;
             var objects = _windows.Select(w => new CheckBox { Content = w.DisplayName + " " + w.ShortId, Tag = w, IsChecked = true }).ToList();
             var kinds = _windows.GroupBy(w => w.ObjectType).Select(g => new CheckBox { Content = g.First().DisplayName + " (" + g.Count() + ")", Tag = g.Key, IsChecked = true }).ToList();
-            kinds.ForEach(kind => kind.Click += (_, _) => Check(objects.Where(o => ((IPropertyWindow)o.Tag).ObjectType == (PeldatroObjectType)kind.Tag), kind.IsChecked == true));
-            objects.ForEach(o => o.Click += (_, _) => Check(new[] { o }, o.IsChecked == true));
+            kinds.ForEach(kind => kind.Click += (s, e) => Check(objects.Where(o => ((IPropertyWindow)o.Tag).ObjectType == (PeldatroObjectType)kind.Tag), kind.IsChecked == true));
+            objects.ForEach(o => o.Click += (s, e) => Check(new[] { o }, o.IsChecked == true));
             var list = Dialogs.Stack(objects);
             var panel = new StackPanel();
             panel.Children.Add(new TextBlock { Text = "类型" });

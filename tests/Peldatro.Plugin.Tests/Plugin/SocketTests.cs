@@ -52,13 +52,13 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(output.Id, Assert.Single(list).Id);
 
             var deleted = new TaskCompletionSource<IShapeOutput[]>();
-            sketch.OnDeleteShapes += (_, shapes) => deleted.TrySetResult(shapes);
+            sketch.OnDeleteShapes += (s, shapes) => deleted.TrySetResult(shapes);
             await sketch.InvokeCoreAsync("SwitchBuildingAsync", new object[] { 0L, 2L });
             Assert.Equal(output.Id, Assert.Single(await Within(deleted.Task)).Id);
 
             var solid = new SolidSocket();
             var saved = new TaskCompletionSource<IShapeOutput[]>();
-            solid.OnSaveSolids += (_, shapes) => saved.TrySetResult(shapes);
+            solid.OnSaveSolids += (s, shapes) => saved.TrySetResult(shapes);
             Assert.True(await solid.Connect($"http://127.0.0.1:{_port}"));
             await solid.InvokeCoreAsync("SwitchBuildingAsync", new object[] { 2L, 2L });
             Assert.Empty(await Within(saved.Task));

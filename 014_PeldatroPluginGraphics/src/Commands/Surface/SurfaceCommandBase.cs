@@ -58,7 +58,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 var getPoint = new GetPoint();
                 getPoint.SetCommandPrompt(EnglishName);
                 getPoint.Constrain(_brepObject.BrepGeometry, -1, -1, false);
-                getPoint.DynamicDraw += (_, e) => OnMouseMove(e);
+                getPoint.DynamicDraw += (s, e) => OnMouseMove(e);
                 WinForms.Cursor.Current = Cursor;
                 if (getPoint.Get() != GetResult.Point)
                 {
