@@ -94,7 +94,7 @@ namespace Peldatro.Plugin.Graphics
         private PolygonSectionDTO? _editPolygonSection = null;
 
         public List<Discipline> Disciplines { get; set; } = new List<Discipline>
-            {Discipline.Solid, Discipline.Sketch, Discipline.Default};
+            {Discipline.Architecture, Discipline.Structure, Discipline.Civil, Discipline.Electromechanics, Discipline.None};
 
 
         private DynamicWindow _dynamicWindow;

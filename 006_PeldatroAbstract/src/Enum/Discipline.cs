@@ -20,12 +20,6 @@ namespace Peldatro.Abstract.Enum
         [Named("无")]
         None = 4,
         [Named("机电")]
-        Electromechanics = 5,
-        [Named("实体")]
-        Solid = 6,
-        [Named("草图")]
-        Sketch = 7,
-        [Named("默认")]
-        Default = 8
+        Electromechanics = 5
     }
 }
