@@ -73,6 +73,7 @@ namespace Peldatro.Plugin.Sketch
                 Workspace.Instance.ShapeDeSelect += Instance_ShapeDeSelect;
                 Workspace.Instance.OnDeletingShapes += Instance_OnDeletingShapes;
                 Workspace.Instance.RefreshSolidData += Instance_RefreshSolidData;
+                Workspace.Instance.UpdateInputs += Instance_UpdateInputs;
             }
         }
 
@@ -517,9 +518,12 @@ namespace Peldatro.Plugin.Sketch
         }
 
 
+        /// <summary>
+        /// Takes the edits of openings whose 作用范围 is 编号下所有实例; each render object takes the rest.
+        /// </summary>
         public void Instance_UpdateInputs(Dictionary<IShapeInput, (string, object)> objs)
         {
-            UpdateInputs(objs);
+            UpdateInputs(objs.Where(x => x.Key is WallOpeningBaseInputDTO { UpdateWhenSameSN: true }).ToDictionary(x => x.Key, x => x.Value));
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using Peldatro.Plugin.Sketch.Extensions;
 using Peldatro.Plugin.UI.UserControls;
 using Peldatro.Plugin.UI.ViewModel;
 using Peldatro.Sketch.Application.Contracts.Dtos;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Rhino;
 using Rhino.Commands;
 
@@ -96,12 +97,13 @@ public abstract class SketchBaseObject : RenderObjectBase, IMenu
     }
 
     /// <summary>
-    /// Only entries whose ObjectType matches this object's input are forwarded; an update with no
-    /// matching entries does nothing.
+    /// Only entries whose ObjectType matches this object's input are forwarded, but for openings
+    /// that SketchPlugin updates with the others of their number; an update with no matching
+    /// entries does nothing.
     /// </summary>
     private void Instance_UpdateInputs(Dictionary<IShapeInput, (string Type, object Message)> obj)
     {
-        var values = obj.Where(x => x.Key.ObjectType == Input.ObjectType).ToList();
+        var values = obj.Where(x => x.Key.ObjectType == Input.ObjectType && x.Key is not WallOpeningBaseInputDTO { UpdateWhenSameSN: true }).ToList();
         if (values.Any())
         {
             UpdateInputs(values.ToArray());

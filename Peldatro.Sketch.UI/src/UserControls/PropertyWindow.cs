@@ -120,8 +120,7 @@ namespace Peldatro.Sketch.UI.UserControls
 
         /// <summary>
         /// The row's control: a button, a grid's table (a row for each item under its name, a
-        /// column for each of its rows, with buttons to add and remove an item where the user may
-        /// change the rows), a check box, a check box for each option of a FieldCheck
+        /// column for each of its rows), a check box, a check box for each option of a FieldCheck
         /// (one chosen unless it is a multiple check), a list (several choices for a multiple
         /// select; typing allowed where the Field allows input) or a text box; an edit is handed to
         /// UpdateShapes.
@@ -145,11 +144,6 @@ namespace Peldatro.Sketch.UI.UserControls
                 foreach (var (name, columns) in items)
                 {
                     table.Children.Add(Dialogs.Stack(new UIElement[] { new TextBlock { Text = name, Width = 80 } }.Concat(columns.Select(c => new Border { Width = 80, Child = Input(c) })), Orientation.Horizontal));
-                }
-
-                if (row.Grid.IsUserChangeRow)
-                {
-                    table.Children.Add(Dialogs.Stack(new[] { Dialogs.Command("添加", () => Edited(row.ChangeRows(true), true)), Dialogs.Command("删除", () => Edited(row.ChangeRows(false), true)) }, Orientation.Horizontal));
                 }
 
                 return table;

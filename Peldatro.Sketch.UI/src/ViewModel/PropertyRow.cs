@@ -274,37 +274,6 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
-        /// Adds a new item to each object's list, or removes its last, where the grid lets the user
-        /// change its rows; handed on as an item's edit is.
-        /// </summary>
-        public Dictionary<IPropertyWindow, (string propertyName, object oldValue)> ChangeRows(bool add)
-        {
-            var changes = new Dictionary<IPropertyWindow, (string propertyName, object oldValue)>();
-            for (var i = 0; Grid?.IsUserChangeRow == true && i < Owners.Length; i++)
-            {
-                var list = (IList)Property(Owners[i]).GetValue(Owners[i]);
-                if (!add && list.Count == 0)
-                {
-                    continue;
-                }
-
-                var oldValue = Held(i);
-                if (add)
-                {
-                    list.Add(Activator.CreateInstance(ValueType.GetGenericArguments()[0]));
-                }
-                else
-                {
-                    list.RemoveAt(list.Count - 1);
-                }
-
-                Changed(i, oldValue, changes);
-            }
-
-            return changes;
-        }
-
-        /// <summary>
         /// The i-th object's value, a copy where its change method is given the old value.
         /// </summary>
         private object Held(int i)
@@ -327,13 +296,13 @@ namespace Peldatro.Sketch.UI.ViewModel
         }
 
         /// <summary>
-        /// Hands an object shown on, where it is drawn and it is not a grid that leaves the input
-        /// alone: an object not yet drawn (a command's input, shown before it is committed)
-        /// changes alone.
+        /// Hands an object shown on, where it is drawn and it is not a grid or a FieldCheck that
+        /// leaves the input alone: an object not yet drawn (a command's input, shown before it is
+        /// committed) changes alone.
         /// </summary>
         private void HandOn(int i, object oldValue, Dictionary<IPropertyWindow, (string propertyName, object oldValue)> changes)
         {
-            if (Parent == null && Grid?.IsUpdateInput != false && Owners[i] is IPropertyWindow shown && shown.IsDrawn)
+            if (Parent == null && (Grid?.IsUpdateInput ?? Check?.IsUpdateInput) != false && Owners[i] is IPropertyWindow shown && shown.IsDrawn)
             {
                 changes[shown] = (Name, oldValue);
             }

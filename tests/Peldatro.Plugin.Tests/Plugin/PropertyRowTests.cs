@@ -7,6 +7,7 @@ using Peldatro.Sketch.Application.Contracts.Dtos;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryStructure;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column;
 using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall;
+using Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input;
 using Peldatro.Sketch.Application.Contracts.Dtos.Furniture.Input.WaterAppliance;
 using Peldatro.Sketch.Application.Contracts.Dtos.Section;
@@ -51,6 +52,17 @@ namespace Peldatro.Plugin.Tests.Plugin
             Assert.Equal(("HeightOption", (object)"取层高"), option.Set("自定").Single().Value);
             PropertyRow.Of(new IPropertyWindow[] { wall }).Single(r => r.Name == "Height").Set("3300");
             Assert.Equal(3300, wall.Height);
+        }
+
+        [Fact]
+        public void Choosing_an_opening_s_range_commits_nothing_and_its_next_edit_goes_to_every_instance_of_its_number()
+        {
+            var opening = new WallOpeningInputDTO { Width = 900, IsDrawn = true };
+            var rows = PropertyRow.Of(new IPropertyWindow[] { opening });
+
+            Assert.Empty(rows.Single(r => r.Name == "ApplyRange").Set("编号下所有实例"));
+            Assert.True(opening.UpdateWhenSameSN);
+            Assert.Equal(("Width", (object)900), rows.Single(r => r.Name == "Width").Set("1200").Single().Value);
         }
 
         [Fact]
