@@ -257,7 +257,7 @@ public static class Gateway
     /// </summary>
     private static BuildingZoneOutputDTO BuildingZone(BuildingData building, ShapeStore store)
     {
-        var rooms = store.Buildings.GetValueOrDefault(building.Id)?.Values.OfType<RoomBaseOutputDto>().ToList() ?? [];
+        var rooms = store.Buildings.GetValueOrDefault(building.Id)?.Values.OfType<RoomBaseOutputDto>().Where(r => r is not SlabOutputDto).ToList() ?? [];
         T Zone<T>(PeldatroObjectType type, string name, long typicalFloorId) where T : ZoneBaseOutput, new() =>
             new() { Id = store.NextId(), ObjectType = type, Name = name, TypicalFloorId = typicalFloorId, BuildingId = building.Id, Segments = [] };
         var unitBuilding = Zone<UnitBuildingZoneOutputDTO>(PeldatroObjectType.UnitBuildingZone, "1单元", 0);

@@ -102,7 +102,7 @@ public class ShapeStore
     /// <summary>
     /// The output of an input: a wall through its own GetWallBaseOutput, another input through the
     /// mapper to the output type that maps back to it; then what the service computes (an opening's
-    /// frame, a wall's contour, a copy frame's region) and its segments.
+    /// frame, a wall's contour, a room's or slab's area, a copy frame's region) and its segments.
     /// </summary>
     public IShapeOutput ToOutput(IShapeInput input)
     {
@@ -125,6 +125,11 @@ public class ShapeStore
             // The outline of the axis by its left (positive, to the left) and right widths.
             case WallBaseOutputDto { BaseCurve: { } axis } wallOutput when axis.TryGetPolyline(out var polyline):
                 wallOutput.Contour = new PolylineCurve(polyline).LineToContour(Plane.WorldXY, wallOutput.LeftWidth, -wallOutput.RightWidth);
+                break;
+            // A room's or slab's area: its outline's, less its inner contours'.
+            case RoomBaseOutputDto { Contour: { } contour } room:
+                var inner = room switch { RoomOutputDto r => r.InnerContours, SlabOutputDto slab => slab.InnerContours, _ => null } ?? [];
+                room.Area = (AreaMassProperties.Compute(contour)?.Area ?? 0) - inner.Sum(c => AreaMassProperties.Compute(c)?.Area ?? 0);
                 break;
             case CopyOutputDTO copy when Shapes.GetValueOrDefault(copy.SourceId) is SourceOutputDTO { Region: { } region }:
                 copy.Region = region.DeepClone();
