@@ -12,18 +12,26 @@ namespace Peldatro
 {
     public static class CurveClosestPoint
     {
+        /// <summary>
+        /// The document's absolute tolerance, Rhino's default in the model's units.
+        /// </summary>
+        private const double Tolerance = 0.001;
+
         extension(Curve curve)
         {
             public bool ClosestPoint(Point3d testPoint, out double t) => curve.ClosestPoint(testPoint, out t, 0);
 
             /// <summary>
             /// The closest point's parameter, when the point lies within maximumDistance (0 or less:
-            /// any).
+            /// any): the nearest point of the curve's polyline form, exact on lines and polylines,
+            /// refined on the curve itself over the samples either side of it until the point is
+            /// fixed within the document's tolerance.
             /// </summary>
             public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance)
             {
                 var (points, parameters) = Polygons.Sample(curve);
                 var best = double.MaxValue;
+                var nearest = 1;
                 t = curve.Domain.T0;
                 for (var i = 1; i < points.Count; i++)
                 {
@@ -34,8 +42,32 @@ namespace Peldatro
                     if (distance < best)
                     {
                         best = distance;
+                        nearest = i;
                         t = parameters[i - 1] + (parameters[i] - parameters[i - 1]) * s;
                     }
+                }
+
+                double DistanceAt(double parameter) => curve.PointAt(parameter).DistanceTo(testPoint);
+                var a = parameters[Math.Max(0, nearest - 2)];
+                var b = parameters[Math.Min(points.Count - 1, nearest + 1)];
+                while (curve.PointAt(a).DistanceTo(curve.PointAt(b)) > Tolerance)
+                {
+                    var third = (b - a) / 3;
+                    if (DistanceAt(a + third) < DistanceAt(b - third))
+                    {
+                        b -= third;
+                    }
+                    else
+                    {
+                        a += third;
+                    }
+                }
+
+                best = DistanceAt(t);
+                if (DistanceAt((a + b) / 2) < best)
+                {
+                    t = (a + b) / 2;
+                    best = DistanceAt(t);
                 }
 
                 return maximumDistance <= 0 || best <= maximumDistance;
