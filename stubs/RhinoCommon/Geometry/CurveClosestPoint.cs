@@ -24,8 +24,8 @@ namespace Peldatro
             /// <summary>
             /// The closest point's parameter, when the point lies within maximumDistance (0 or less:
             /// any): the nearest point of the curve's polyline form, exact on lines and polylines,
-            /// refined on the curve itself over the samples either side of it until the point is
-            /// fixed within the document's tolerance.
+            /// refined on a curve of a higher degree over the samples either side of it until the
+            /// point is fixed within the document's tolerance.
             /// </summary>
             public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance)
             {
@@ -47,27 +47,27 @@ namespace Peldatro
                     }
                 }
 
-                double DistanceAt(double parameter) => curve.PointAt(parameter).DistanceTo(testPoint);
-                var a = parameters[Math.Max(0, nearest - 2)];
-                var b = parameters[Math.Min(points.Count - 1, nearest + 1)];
-                while (curve.PointAt(a).DistanceTo(curve.PointAt(b)) > Tolerance)
+                // A curve of degree 1 is its polyline form, whose nearest point is exact.
+                if (curve.Degree > 1)
                 {
-                    var third = (b - a) / 3;
-                    if (DistanceAt(a + third) < DistanceAt(b - third))
+                    double DistanceAt(double parameter) => curve.PointAt(parameter).DistanceTo(testPoint);
+                    var a = parameters[Math.Max(0, nearest - 2)];
+                    var b = parameters[Math.Min(points.Count - 1, nearest + 1)];
+                    while (curve.PointAt(a).DistanceTo(curve.PointAt(b)) > Tolerance)
                     {
-                        b -= third;
+                        var third = (b - a) / 3;
+                        if (DistanceAt(a + third) < DistanceAt(b - third))
+                        {
+                            b -= third;
+                        }
+                        else
+                        {
+                            a += third;
+                        }
                     }
-                    else
-                    {
-                        a += third;
-                    }
-                }
 
-                best = DistanceAt(t);
-                if (DistanceAt((a + b) / 2) < best)
-                {
-                    t = (a + b) / 2;
-                    best = DistanceAt(t);
+                    var (onChord, refined) = (DistanceAt(t), DistanceAt((a + b) / 2));
+                    (t, best) = refined < onChord ? ((a + b) / 2, refined) : (t, onChord);
                 }
 
                 return maximumDistance <= 0 || best <= maximumDistance;
