@@ -95,6 +95,7 @@ namespace Peldatro.Plugin.Structure.Commands
             catch (System.Exception e)
             {
                 Log.Error(e.ToString());
+                IPeldatroStructureModel = null;
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     progressWindow.Close();
