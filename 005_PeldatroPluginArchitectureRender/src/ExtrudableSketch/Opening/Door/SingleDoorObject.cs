@@ -36,6 +36,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 var typicalFloorName = split[1];
                 var cadData = split[2];
                 var typicalFloor = UI.UserControls.Navigations.Floorlist.FirstOrDefault(x => x.Name == typicalFloorName);
+                if (typicalFloor == null) return;
                 var cads = JsonConvert.DeserializeObject<CADWallOpeningInputDTO[]>(cadData);
                 var inputs = new List<IShapeInput>();
                 var models = Workspace.Instance.Shapes.OfType<SingleDoorOutputDTO>().Where(x => x.TypicalFloorId == typicalFloor.Id);

@@ -35,8 +35,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 var wallOpenings = insertDatas[2] ?? "";
 
 
-                // If no floor has this name, typicalFloor is null and the Id lookups below throw.
                 var typicalFloor = Floorlist.FirstOrDefault(x => x.Name == typicalFloorName);
+                if (typicalFloor == null) return;
                 // 反序列化JSON字符串为 CADWallOpeningInputDTO 数组
                 CADWallOpeningInputDTO[] deserializedArray = JsonConvert.DeserializeObject<CADWallOpeningInputDTO[]>(wallOpenings);
 

@@ -77,6 +77,11 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
                 var typicalFloorName = list[1];
                 var json = list[2];
                 var typicalFloor = UI.UserControls.Navigations.Floorlist.FirstOrDefault(x => x.Name == typicalFloorName);
+                if (typicalFloor == null)
+                {
+                    Log.Warning("Beam import skipped: floor {FloorName} not found", typicalFloorName);
+                    return;
+                }
                 var curves = JsonConvert.DeserializeObject<Line[]>(json);
                 List<BeamInputDto> beamInputs = new List<BeamInputDto>();
                 // Waits in 1 ms steps until the CAD grid origin is known. IsBreakRead abandons the
