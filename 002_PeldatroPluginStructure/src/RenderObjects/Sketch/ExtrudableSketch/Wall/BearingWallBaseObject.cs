@@ -38,12 +38,15 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
         int pointFindTolerance = 10;
 
         /// <summary>
-        /// Grouping key: sine of the angle to X rounded to two places, so a line and its reverse
-        /// share a key (sin 30° = sin 150° = 0.5), and so do lines mirrored about the Y axis.
+        /// Grouping key: direction angle to X folded into [0, π) and rounded to two places, so a
+        /// line and its reverse share a key while lines mirrored about the Y axis do not.
         /// </summary>
         double AngleVsXAxis(Vector3d v)
         {
-            return Math.Round(Math.Sin(Vector3d.VectorAngle(v, Vector3d.XAxis)), 2);
+            var angle = Math.Atan2(v.Y, v.X);
+            if (angle < 0) angle += Math.PI;
+            var key = Math.Round(angle, 2);
+            return key >= Math.Round(Math.PI, 2) ? 0 : key;
         }
 
         /// <summary>
