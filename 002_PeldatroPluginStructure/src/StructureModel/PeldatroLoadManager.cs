@@ -50,8 +50,8 @@ namespace Peldatro.Plugin.Structure.StructureModel
             {
                 foreach (var face in bodyShape.Faces)
                 {
-                    // Any surface-surface contact within tolerance 1 counts, so faces that only
-                    // touch at an edge still add load.
+                    // Any surface-surface contact within tolerance 1 is checked, but only closed
+                    // overlap regions add area, so faces that only touch at an edge add nothing.
                     if (Intersection.SurfaceSurface(brepFace.DuplicateSurface(), face.DuplicateSurface(),
                         1, out var curves, out var points))
                     {
@@ -61,11 +61,12 @@ namespace Peldatro.Plugin.Structure.StructureModel
                         if (!facelayerString.IsNullOrEmpty())
                         {
                             var layer = JsonConvert.DeserializeObject<CladdingMaterial>(facelayerString);
-                            var area = brepFace.ToBrep().GetArea();
-                            // The area comes from the face of the loaded body, not from the
-                            // cladding face. So each cladding face that meets it adds the full
-                            // body-face area again at that layer's thickness and unit load,
-                            // divided by 1000³ for mm to m.
+                            var area = Curve.JoinCurves(curves, 1)
+                                .Where(c => c.IsClosed && c.IsPlanar())
+                                .Sum(c => AreaMassProperties.Compute(c, 1)?.Area ?? 0);
+                            // The area is the region where the body face and the cladding face
+                            // overlap. Each cladding face adds that area at its layer's thickness
+                            // and unit load, divided by 1000³ for mm to m.
                             load += area * layer.Thickness * layer.UnitLoad / Math.Pow(1000, 3);
                         }
                     }
