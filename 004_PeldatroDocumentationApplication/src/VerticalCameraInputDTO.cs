@@ -39,8 +39,8 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
         public int UpwardHeight { get; set; }
 
         /// <summary>
-        /// Backing field for FloorNameStrs. The getter may overwrite it from the server, discarding
-        /// a value set earlier.
+        /// Backing field for FloorNameStrs. The getter fills it from the server only when no value
+        /// has been set earlier.
         /// </summary>
         private string[] floorNameStr;
         /// <summary>
@@ -103,12 +103,19 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
                     // Uses the current Id and DrawingId, so they must be set before the first
                     // read; a later change does not refetch once floors are loaded.
                     var floorDto = PeldatroClientCommunication.HttpGet<DrawingCameraFloorInfoDto>($"/documentation/sheetset/camerafloorinfo/get?id={Id}&drawingId={DrawingId}");
-                    // The selected names and FloorIds both come from CurrentEffectFloorInfoData in
-                    // the same order, so the two stay aligned after a load.
-                    floorNameStr = floorDto.CurrentEffectFloorInfoData.Select(x => x.Name).ToArray();
-
+                    // Without an earlier selection, the selected names and FloorIds both come from
+                    // CurrentEffectFloorInfoData in the same order, so the two stay aligned after a load.
+                    // An earlier selection is kept and FloorIds are rebuilt from it.
                     AllFloorInfo = floorDto.AllFloorInfoData;
-                    FloorIds = floorDto.CurrentEffectFloorInfoData.Select(x => x.Id).ToList();
+                    if (floorNameStr == null)
+                    {
+                        floorNameStr = floorDto.CurrentEffectFloorInfoData.Select(x => x.Name).ToArray();
+                        FloorIds = floorDto.CurrentEffectFloorInfoData.Select(x => x.Id).ToList();
+                    }
+                    else
+                    {
+                        FloorIds = AllFloorInfo.Where(f => floorNameStr.Contains(f.Name)).Select(f => f.Id).ToList();
+                    }
 
                 }
             }
