@@ -471,8 +471,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
         }
 
         /// <summary>
-        /// Each base-curve vertex becomes one grip; two vertices at the same point would throw on
-        /// the duplicate key.
+        /// Each base-curve vertex becomes one grip; two vertices at the same point share one grip.
         /// </summary>
         public override Dictionary<Point3d, Action<Point3d, Point3d>> GetGripHandlerMap()
         {
@@ -481,7 +480,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
             {
                 for (int i = 0; i < polyline.Count(); i++)
                 {
-                    res.Add(polyline[i], GripHandler);
+                    res[polyline[i]] = GripHandler;
                 }
                 return res;
             }

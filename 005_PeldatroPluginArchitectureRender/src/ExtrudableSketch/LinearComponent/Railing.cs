@@ -89,16 +89,22 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
             // is moved.
             railingInputDto.DisplayHeight = railingInputDto.BottomHeight;
 
-            // Starts at MaxValue so the first vertex always replaces it; if the curve is not a
-            // polyline this loop never runs.
+            // Starts at MaxValue so the first vertex always replaces it; a curve that is not a
+            // polyline takes the lowest Z of its bounding box instead.
             Double CurveMinZ = Double.MaxValue;
-            railingInputDto.BaseCurve.TryGetPolyline(out var polyline);
-            for (int i = 0; i < polyline.Count; i++)
+            if (railingInputDto.BaseCurve.TryGetPolyline(out var polyline))
             {
-                if (CurveMinZ > polyline[i].Z)
+                for (int i = 0; i < polyline.Count; i++)
                 {
-                    CurveMinZ = polyline[i].Z;
+                    if (CurveMinZ > polyline[i].Z)
+                    {
+                        CurveMinZ = polyline[i].Z;
+                    }
                 }
+            }
+            else
+            {
+                CurveMinZ = railingInputDto.BaseCurve.GetBoundingBox(true).Min.Z;
             }
 
             // Lift the curve so its lowest vertex sits at floor elevation plus bottom height, e.g.
@@ -200,8 +206,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
                 for (int i = 0; i < polyline.Count; i++)
                 {
                     // Each vertex is a dictionary key, so a path that returns to an earlier vertex
-                    // throws on the duplicate key.
-                    result.Add(polyline[i], GripHandler);
+                    // shares one grip with it.
+                    result[polyline[i]] = GripHandler;
                 }
                 return result;
             }
