@@ -81,6 +81,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                 var wall = FindWall(_currentPoint);
                 _wallOutput = wall;
+                _wallBase = wall;
                 // Frame shapes are rebuilt on every pass, so the old ones must be removed first or
                 // they would pile up.
                 doorInput.FrameShape.Clear();
@@ -94,7 +95,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     GenerateBaseCurve(doorInput);
                     GenerateContour(doorInput);
                     GenerateFrameShapes(doorInput);
-                    ClearSillLines(doorInput);
+                    GenerateSillLines(doorInput);
                     IsPlacementValid();
                 }
                 else
