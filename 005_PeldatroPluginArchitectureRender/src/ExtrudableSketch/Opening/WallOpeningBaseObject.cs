@@ -379,7 +379,12 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
     {
         ErrorMsg = null;
         GetMovedInputDone(placed);
+        string moveErrorMsg = ErrorMsg;
         Build(placed);
+        if (!string.IsNullOrWhiteSpace(moveErrorMsg))
+        {
+            ErrorMsg = moveErrorMsg;
+        }
         if (string.IsNullOrWhiteSpace(ErrorMsg))
         {
             await Workspace.Instance.CommitAsync(placed, deleted);
