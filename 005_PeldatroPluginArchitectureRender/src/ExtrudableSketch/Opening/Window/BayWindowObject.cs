@@ -42,8 +42,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         private void Instance_OnReceivedFromCAD(string obj)
         {
             // Message layout is "BAY_WIN;floor name;JSON array"; a message with fewer than three
-            // fields, or a floor name not in the list, would fail at the indexing or at
-            // typicalFloor.Id.
+            // fields would fail at the indexing, and a floor name not in the list is ignored.
             if (obj.StartsWith("BAY_WIN"))
             {
                 var buffer = obj.Split(';');
@@ -53,6 +52,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 var netInputJSON = buffer[2];
 
                 var typicalFloor = Navigations.Floorlist.FirstOrDefault(x => x.Name == typicalFloorName);
+
+                if (typicalFloor == null)
+                {
+                    return;
+                }
 
                 var netInputs = JsonConvert.DeserializeObject<CADBayWindowInputDTO[]>(netInputJSON);
 
@@ -165,12 +169,16 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         }
 
         /// <summary>
-        /// Builds every input in turn, but ErrorMsg is reset by each Build, so only the last
-        /// input's error decides whether the whole set is logged or committed.
+        /// Builds every input in turn; the first input's error, if any, decides that the whole
+        /// set is logged instead of committed.
         /// </summary>
         public override void UpdateInputs(params KeyValuePair<IShapeInput, (string, object)>[] shapeInputs)
         {
-            shapeInputs.ForEach(s => Build(s.Key));
+            string firstError = null;
+
+            shapeInputs.ForEach(s => { Build(s.Key); firstError = firstError ?? ErrorMsg; });
+
+            ErrorMsg = firstError;
 
             if (ErrorMsg != null)
             {

@@ -70,15 +70,17 @@ public class CornerBayWindowObject : WallOpeningBaseObject
 
     public override void UpdateInputs(params KeyValuePair<IShapeInput, (string, object)>[] shapeInputs)
     {
+        string? firstError = null;
         shapeInputs.ForEach(s =>
         {
             // 先重新计算输入信息里的构件
             base.Build(s.Key);
+            firstError ??= ErrorMsg;
         });
         // An error from any rebuilt input stops the whole batch from being committed.
-        if (ErrorMsg is not null)
+        if (firstError is not null)
         {
-            Log.Error(ErrorMsg);
+            Log.Error(firstError);
             return;
         }
 
