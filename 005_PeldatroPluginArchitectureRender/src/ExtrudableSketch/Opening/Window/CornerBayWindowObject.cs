@@ -243,6 +243,8 @@ public class CornerBayWindowObject : WallOpeningBaseObject
             WallOutputDto? wall040Dto = null;
             WallOutputDto? wall060Dto = null;
             var point = Point3d.Unset;
+            _leftWall = null;
+            _rightWall = null;
 
             // The far end of each wall is searched for a third wall with a fixed 50 corner
             // tolerance; whichever wall found there is not the current wall becomes the side wall.
