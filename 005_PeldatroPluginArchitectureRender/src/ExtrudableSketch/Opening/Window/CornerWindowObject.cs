@@ -58,16 +58,17 @@ public class CornerWindowObject : WallOpeningBaseObject
 
     public override void UpdateInputs(params KeyValuePair<IShapeInput, (string Type, object Message)>[] shapeInputs)
     {
-        // The early return only leaves the lambda. Every input is still built, and ErrorMsg ends
-        // up holding the result of the last build.
+        // Every input is built; the first error found stops the whole batch from being committed.
+        string? firstError = null;
         shapeInputs.ForEach(s =>
         {
             Build(s.Key);
+            firstError ??= ErrorMsg;
             return;
         });
-        if (ErrorMsg is not null)
+        if (firstError is not null)
         {
-            Log.Error(ErrorMsg);
+            Log.Error(firstError);
             return;
         }
         Workspace.Instance.CommitInputAsync([.. shapeInputs.Select(x => x.Key)]);
