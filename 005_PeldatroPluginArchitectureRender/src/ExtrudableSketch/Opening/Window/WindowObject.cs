@@ -32,6 +32,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 var floorName = split[1];
                 var json = split[2];
                 var fl = FloorModel.Floorlist.FirstOrDefault(x => x.Name == floorName);
+                if (fl == null) return;
                 var cadWallOpenings = JsonConvert.DeserializeObject<CADWallOpeningInputDTO[]>(json);
                 var inputs = new List<IShapeInput>();
                 var existed = Workspace.Instance.Shapes.OfType<WindowOutputDTO>().Where(x => x.TypicalFloorId == fl.Id);
