@@ -74,6 +74,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Roo
                 string table = arrayString[2];
 
                 var floorData = Navigations.Floorlist.FirstOrDefault(x => x.Name == typicalFloorName);
+                if (floorData == null)
+                {
+                    return;
+                }
                 var rooms = JsonConvert.DeserializeObject<CADRoomInputDTO[]>(table);
                 var inputs = new List<IShapeInput>();
                 List<BuildingMeasuresTableDto> buildingMeasureTables = null;
