@@ -225,8 +225,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             // Only the id is used. When a stair already stands in a room containing the new
             // origin, the new stair takes that stair's InstanceId; otherwise it takes 0.
             IsNewStairInstance(pl.Origin, out long stairInstanceId);
-            long upTypicalFloorId = Workspace.Instance.UpTypicalFloor.Id;
-            string upTypicalFloorName = Workspace.Instance.UpTypicalFloor.Name;
+            long upTypicalFloorId = Workspace.Instance.UpTypicalFloor?.Id ?? 0;
+            string upTypicalFloorName = Workspace.Instance.UpTypicalFloor?.Name;
 
             var typicalFloor = Workspace.Instance.CurrentTypicalFloor;//获取当标准层的Elevation和NumberOfFloor
             int upTypicalFloorElevation = -1;
@@ -356,8 +356,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             landings.Add(new RectangleLandingDTO { Depth = endLandingDepth });
 
             IsNewStairInstance(pl.Origin, out long stairInstanceId);
-            long upTypicalFloorId = Workspace.Instance.UpTypicalFloor.Id;
-            string upTypicalFloorName = Workspace.Instance.UpTypicalFloor.Name;
+            long upTypicalFloorId = Workspace.Instance.UpTypicalFloor?.Id ?? 0;
+            string upTypicalFloorName = Workspace.Instance.UpTypicalFloor?.Name;
 
             var typicalFloor = Workspace.Instance.CurrentTypicalFloor;//获取当标准层的Elevation和NumberOfFloor
             int upTypicalFloorElevation = -1;

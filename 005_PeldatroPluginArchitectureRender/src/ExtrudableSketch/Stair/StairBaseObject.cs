@@ -251,16 +251,18 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             // Assumes input is a StairBaseInputDTO; any other type gives null here.
             StairBaseInputDTO stairInput = input as StairBaseInputDTO;
 
-            var floorId = Workspace.Instance.UpTypicalFloor.Id;
-            var floorName = Workspace.Instance.UpTypicalFloor.Name;
+            var upTypicalFloor = Workspace.Instance.UpTypicalFloor;
             var currentTypicalFloor = Workspace.Instance.CurrentTypicalFloor;
 
             if (currentTypicalFloor.NumberOfFloor > 1)
                 stairInput.UpTypicalFloorElevation = (int)Math.Round(currentTypicalFloor.Elevation + currentTypicalFloor.NumberOfFloor * currentTypicalFloor.Height);
             else
                 stairInput.UpTypicalFloorElevation = -1;
-            stairInput.UpTypicalFloorId = floorId;
-            stairInput.UpTypicalFloorName = floorName;
+            if (upTypicalFloor != null)
+            {
+                stairInput.UpTypicalFloorId = upTypicalFloor.Id;
+                stairInput.UpTypicalFloorName = upTypicalFloor.Name;
+            }
         }
 
         protected virtual void GenerateGoUpGuideCurve() { }
