@@ -162,6 +162,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             Point3d c0 = new Point3d(input.Plane.Origin);
 
             // Needs at least one flight and one landing, and a Plane already set.
+            if (input.Flights == null || input.Flights.Count == 0)
+            {
+                _goUpGuideCurves.Clear();
+                return;
+            }
             var flight = input.Flights[0];
             var landing = input.Landings[0];
             if (input.IsUpstairFromLeft)
