@@ -44,6 +44,7 @@ public class WallObject : NonBearingWallBaseObject
             var json = commend[2];
             var typicalFloor = UI.UserControls.Navigations.Floorlist
                 .FirstOrDefault(x => x.Name == typicalFloorName);
+            if (typicalFloor is null) return;
             var wallInputs = JsonConvert.DeserializeObject<WallInputDto[]>(json);
 
             // Walls cannot be shifted until the grid origin is known, so this polls every
