@@ -265,7 +265,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
                 }
                 else
                 {
-                    Points.Add(ResetPoint(Points.Last(),point));
+                    var resetPoint = ResetPoint(Points.Last(),point);
+                    if (resetPoint.EpsilonEquals(Points.Last(), 1e-6))
+                    {
+                        return;
+                    }
+                    Points.Add(resetPoint);
                 }
                 
                 if(Points.Count > 1)
@@ -367,9 +372,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
                     if (test != Rhino.Geometry.PointContainment.Outside)
                     {
                         var curve = room.Boundary.DeepClone();
-                        // Boundaries are forced clockwise so the left-hand normal in
+                        // Boundaries are forced counterclockwise so the left-hand normal in
                         // GetDirectionPoint points into the room.
-                        if (curve.ClosedCurveOrientation() == Rhino.Geometry.CurveOrientation.CounterClockwise)
+                        if (curve.ClosedCurveOrientation() == Rhino.Geometry.CurveOrientation.Clockwise)
                             curve.Reverse();
 
                         if (curve.TryGetPolyline(out Polyline polyline))
@@ -387,7 +392,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
 
         /// <summary>
         /// Finds the room edge that both ends of the segment lie on (within 1 unit), then tests a
-        /// point 300 units to the left of that edge, inside the clockwise room, to learn which side
+        /// point 300 units to the left of that edge, inside the counterclockwise room, to learn which side
         /// of the segment faces into the room.
         /// </summary>
         private bool GetDirectionPoint(Polyline edges, Point3d start, Point3d end, out int direction)
