@@ -37,8 +37,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
             var rightStep = new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(-length / 2 + step, width - step, 0), new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, width - step, 0));
             var leftVerticalLine = new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(-length / 2 + step, width - step, 0), new Rhino.Geometry.Point3d(-length / 2 + step, step, 0));
             // The arc passes through three points: the ends of both straight edges, and the inset
-            // right side at y = (Width - 120) / 2. For Width 700 that is y = 290.
-            var arc = new Rhino.Geometry.Arc(new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, step, 0), new Rhino.Geometry.Point3d(length / 2 - step, (width - 2 * step) / 2, 0), new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, width - step, 0));
+            // right side at y = (Width - 120) / 2 + 60. For Width 700 that is y = 350.
+            var arc = new Rhino.Geometry.Arc(new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, step, 0), new Rhino.Geometry.Point3d(length / 2 - step, (width - 2 * step) / 2 + step, 0), new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, width - step, 0));
 
             var innerCircle = new Rhino.Geometry.Circle(innerCircleRadius);
             var outerCircle = new Rhino.Geometry.Circle(outerCircleRadius);
