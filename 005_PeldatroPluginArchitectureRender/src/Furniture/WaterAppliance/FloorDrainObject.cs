@@ -27,7 +27,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
                 new Rhino.Geometry.Interval(0, width));
             // The Circle(double) constructor takes a radius and centres the circle on the WorldXY
             // origin.
-            var circle = new Rhino.Geometry.Circle(diameter);
+            var circle = new Rhino.Geometry.Circle(diameter / 2.0);
             // Centres the circle in the rectangle, at (0, Width / 2).
             var translate = new Rhino.Geometry.Vector3d(0, width / 2, 0);
             circle.Translate(translate);
