@@ -44,12 +44,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
                 new Interval(0, shapeWidth));
             var pl1 = new Point3d(-(basinLength / 2 - radius), basinWidth, 0);
             var pl2 = new Point3d(-(basinLength / 2 - radius), 0, 0);
-            // The end arcs pass through half the countertop width, not half the basin width. A
-            // depth different from the basin width skews the arcs.
-            var pl3 = new Point3d(-basinLength / 2, shapeWidth / 2, 0);
+            // The end arcs pass through half the basin width, so the countertop depth does not
+            // affect their shape.
+            var pl3 = new Point3d(-basinLength / 2, basinWidth / 2, 0);
             var pl4 = new Point3d((basinLength / 2 - radius), basinWidth, 0);
             var pl5 = new Point3d((basinLength / 2 - radius), 0, 0);
-            var pl6 = new Point3d((basinLength / 2), shapeWidth / 2, 0);
+            var pl6 = new Point3d((basinLength / 2), basinWidth / 2, 0);
             var line1 = new LineCurve(pl1, pl4);
             var line2 = new LineCurve(pl2, pl5);
             var arc1 = new Arc(pl2, pl3, pl1);
