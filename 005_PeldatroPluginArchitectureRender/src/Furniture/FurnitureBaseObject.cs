@@ -94,6 +94,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
             base.OnGetPoint(point, out isSuccess);
             if (!isSuccess)
             {
+                ModelAidSettings.OsnapModes = _oldModes;
                 return;
             }
 

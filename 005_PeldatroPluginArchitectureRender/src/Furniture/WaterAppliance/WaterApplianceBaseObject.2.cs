@@ -510,6 +510,7 @@ public abstract partial class WaterApplianceBaseObject : SketchBaseObject, IGrip
 
         if (!isSuccess)
         {
+            ModelAidSettings.OsnapModes = _oldModes;
             return;
         }
 
@@ -532,6 +533,12 @@ public abstract partial class WaterApplianceBaseObject : SketchBaseObject, IGrip
         {
             Workspace.Instance.CommitAsync(Input, BeforeDto);
         }
+    }
+
+    protected override void OnGetPointCancel()
+    {
+        base.OnGetPointCancel();
+        ModelAidSettings.OsnapModes = _oldModes;
     }
 
     protected void AddGripHelperLine()
