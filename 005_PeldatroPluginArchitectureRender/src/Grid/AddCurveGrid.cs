@@ -34,9 +34,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             var mousePoint = new Point3d(e.CurrentPoint);
             mousePoint.Z = 0;
             // Points outside the allowed quadrant of the base point get no preview, and the
-            // previous _isValid value is kept.
+            // preview is marked invalid.
             if (!CheckLegalOperationWithAddCurve(mousePoint))
+            {
+                _isValid = false;
                 return;
+            }
             base.OnMouseMove(e);
 
             var (firstAdjacent, secondAdjacent) = FindAdjacentAxes(mousePoint);
@@ -87,6 +90,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             rc.ClosestPoint(jd, out double t);
 
             var curves = rc.Split(t);
+            if (curves == null)
+            {
+                return false;
+            }
 
             for (int i = 0; i < curves.Count(); i++)
             {
@@ -151,7 +158,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             var curves = rc.Split(t);
             // t below 1 means the snap point lies inside the ray; otherwise the preview is marked
             // invalid.
-            if (t < 1)
+            if (curves != null && t < 1)
             {
                 var currecurve = curves[0];
                 var mid = currecurve.MidPoint();
