@@ -66,11 +66,12 @@ internal class GridConverter
         return (temp1, temp2);
     }
 
-    public static Point3d GetGridOrigin(List<Line> inputLines)
+    public static Point3d? GetGridOrigin(List<Line> inputLines)
     {
         var result = GetUnifyLines(inputLines);
-        // Assumes a usable result; GetUnifyLines returns nulls when fewer than two lines exist per
-        // direction, and the null-forgiving operator does not guard that.
+        // GetUnifyLines returns nulls when fewer than two lines exist per direction; there is no
+        // origin then.
+        if (result.Item1 == null || result.Item2 == null) return null;
         Intersection.LineLine(result.Item1![0], result.Item2![0], out double t1, out double t2);
         var point = result.Item1[0].PointAt(t1);
         return point;
