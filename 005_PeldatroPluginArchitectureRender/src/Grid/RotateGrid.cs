@@ -107,6 +107,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                     {
                         point = getPoint.Point();
                     }
+                    else
+                    {
+                        continue;
+                    }
                     Log.Information(point.ToString());
 
                     // Picked points are lifted to the floor elevation, but OnGetPoint flattens
