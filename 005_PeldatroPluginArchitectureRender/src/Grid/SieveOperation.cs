@@ -34,9 +34,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             return result;
         }
         /// <summary>
-        /// Returns the curves that touch srcCurve, then recurses from the first of them over the
-        /// rest, so the result follows a chain. Curves touching only later members of the chain are
-        /// not tested against those members.
+        /// Returns the curves that touch srcCurve, then recurses from each of them over the
+        /// rest, so the result holds every curve reached through a chain.
         /// </summary>
         static async Task<List<Curve>> GetRelatedAsync(Curve srcCurve,List<Curve> curves)
         {
@@ -53,8 +52,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                 // Each recursion removes at least one curve, so the depth is bounded by the curve
                 // count.
                 var next = curves.Except(result).ToList();
-                var next_src = result.First();
-                result.AddRange(await GetRelatedAsync(next_src, next));
+                foreach (var next_src in result.ToList())
+                {
+                    var found = await GetRelatedAsync(next_src, next);
+                    result.AddRange(found);
+                    next = next.Except(found).ToList();
+                }
             }
             return result;
         }
