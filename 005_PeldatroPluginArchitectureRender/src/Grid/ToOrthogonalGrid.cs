@@ -177,9 +177,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
             (Input as OrthogonalGridInputDTO).BasePoint = basePlane.Origin;
             // The dot product of the unit X axis with the plane's X axis is the cosine. Acos only
-            // gives 0 to 180 degrees, so the sign of the rotation is lost.
+            // gives 0 to 180 degrees, so the sign is taken from the Y component of the plane's X axis.
             var cos = Vector3d.Multiply(Vector3d.XAxis, basePlane.XAxis);
-            (Input as OrthogonalGridInputDTO).RotationAngle = Math.Acos(cos) * 180 / Math.PI;
+            (Input as OrthogonalGridInputDTO).RotationAngle = Math.Acos(cos) * 180 / Math.PI * (basePlane.XAxis.Y < 0 ? -1 : 1);
 
             // checkList holds indices into the selection; those source objects are deleted once
             // the grid has been derived.
