@@ -82,7 +82,7 @@ namespace Peldatro.Plugin.Architecture
             WinKit.TryGetRhinoPath("7.0", out string f);
 
             var folder = Path.GetDirectoryName(f);
-            var yakPath = Path.Combine(folder, "Yak.exe");
+            var yakPath = folder == null ? null : Path.Combine(folder, "Yak.exe");
 
             var id = "peldatro_architecture";
             // The package id gets a fixed "_release" suffix before it is passed to the uninstall
@@ -91,6 +91,8 @@ namespace Peldatro.Plugin.Architecture
             // Annotation is stopped before the uninstall process is launched.
             this._annotatorManager.StopAnnotat();
             _structureAnnotatorManager.StopAnnotat();
+            if (yakPath == null)
+                return;
 
             var arguments = $"uninstall {id}";
 
