@@ -92,7 +92,8 @@ namespace Peldatro.Plugin.Architecture.Controller
                                     var seg = new Line(boundaryPoly[i], boundaryPoly[i + 1]);
                                 
                                     // 做交线判断
-                                    if (Intersection.LineLine(offSetLine, seg, out var p1, out var p2))
+                                    if (Intersection.LineLine(offSetLine, seg, out var p1, out var p2)
+                                        && p1 >= 0 && p1 <= 1 && p2 >= 0 && p2 <= 1)
                                     {
                                         var pt = offSetLine.PointAt(p1);
                                         double curDis = originPoint.DistanceTo(pt);
