@@ -123,6 +123,7 @@ namespace Peldatro.Plugin.Architecture.Controller
                 {
                     if (opening is BayWindowInputDTO bayWindowInputDto)
                     {
+                        bayWindowInputDto.SlabContour?.Translate(vector);
                         PreviewGeometries.Add(bayWindowInputDto.SlabContour);
                     }
                 }
@@ -131,6 +132,7 @@ namespace Peldatro.Plugin.Architecture.Controller
                 {
                     if (opening is CornerBayWindowInputDTO cornerBayWindowInputDto)
                     {
+                        cornerBayWindowInputDto.SlabContour?.Translate(vector);
                         PreviewGeometries.Add(cornerBayWindowInputDto.SlabContour);
                     }
                 }
