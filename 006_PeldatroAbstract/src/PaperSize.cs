@@ -40,12 +40,12 @@ namespace Peldatro.Abstract
 
         public static PaperSize A2 = new PaperSize { Name = "A2", Width = 594, Height = 420 };
         public static PaperSize A2A = new PaperSize { Name = "A2+1/4", Width = 743, Height = 420 };
-        public static PaperSize A2B = new PaperSize { Name = "A2+1/2", Width = 841, Height = 420 };
+        public static PaperSize A2B = new PaperSize { Name = "A2+1/2", Width = 891, Height = 420 };
         /// <summary>
-        /// This entry is not 594 × 1.75 ≈ 1040 as the quarter-step pattern of the other sizes would
+        /// This entry is 594 × 1.75 ≈ 1040 as the quarter-step pattern of the other sizes would
         /// give.
         /// </summary>
-        public static PaperSize A2C = new PaperSize { Name = "A2+3/4", Width = 891, Height = 420 };
+        public static PaperSize A2C = new PaperSize { Name = "A2+3/4", Width = 1040, Height = 420 };
         /// <summary>
         /// The doubled width is 1188, not 594 × 2 = 1188 plus any rounding, so it matches that rule
         /// exactly.
