@@ -449,9 +449,9 @@ namespace Peldatro.Plugin.Sketch.Controller {
 			// Key codes are Windows virtual keys: 13 Enter, 77 M, 68 D, 8 Backspace, 17 Ctrl, 9
 			// Tab, 46 Delete, 27 Escape.
 			if (key == 13) {
-				var controller = Controllers.FirstOrDefault(c => c.IsEditing);
-				if (controller != null &&
-					GetCurrentIndex(out var dynamicInput, out var aIndex)) {
+				var hasIndex = GetCurrentIndex(out var dynamicInput, out var aIndex);
+				var controller = hasIndex ? Controllers[dynamicInput.CIndex] : null;
+				if (controller != null && controller.IsEditing) {
 
 					// The length is applied only when the text parses as a whole number; otherwise
 					// the boxes stay open and the text is logged.
@@ -559,7 +559,7 @@ namespace Peldatro.Plugin.Sketch.Controller {
 			if (Controllers.Count < annId / 1000) {
 				return;
 			}
-			if (_currentControllerIndex > 0 && _currentControllerIndex < Controllers.Count) {
+			if (_currentControllerIndex >= 0 && _currentControllerIndex < Controllers.Count) {
 				Controllers[_currentControllerIndex].IsEditing = false;
 			}
 			// The controller index is annId / 1000 - 1, e.g. 2003 gives Controllers[1]; the Count
