@@ -642,18 +642,19 @@ public class WallBaseController : ControllerBase
                         // 该墙要进行左右变化
                         // A端 向左为右 向右为左
                         // B端 向左为左 向右为右
+                        var extendVal = val;
                         if (isLeft)
                         {
                             // The extension reaches the moved wall's centre line, so this side's
                             // width is added to the border distance.
-                            val += _output.LeftWidth;
+                            extendVal += _output.LeftWidth;
                         }
                         else
                         {
-                            val += _output.RightWidth;
+                            extendVal += _output.RightWidth;
                         }
 
-                        var (addWalls, deleteWalls) = GenerateExtendWalls(adjacentVector, val, adjacentWall, adjacentFarPoint);
+                        var (addWalls, deleteWalls) = GenerateExtendWalls(adjacentVector, extendVal, adjacentWall, adjacentFarPoint);
                         _adds.AddRange(addWalls);
                         _deletes.AddRange(deleteWalls);
                     }
