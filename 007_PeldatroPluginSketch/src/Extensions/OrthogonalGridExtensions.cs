@@ -77,7 +77,7 @@ public static class OrthogonalGridExtensions
             tan.Unitize();
             var tan2 = new Vector3d(tan);
             tan.Rotate(-Math.PI / 2, Vector3d.ZAxis);
-            plane = new Plane(point, tan2, tan);
+            plane = new Plane(point, tan, tan2);
         }
         return true;
     }
