@@ -50,10 +50,20 @@ public static class SketchBaseInputDTOExtensions
 
                         if (field.GetValue(sketchBaseInput) is IEnumerable value)
                         {
-                            foreach (var a in value)
+                            if (arg.IsValueType && value is IList list && !list.IsReadOnly)
                             {
-                                var newTranformValue = GetTransformValue(arg, a, transform);
-                                SetObject(a, newTranformValue);
+                                for (int i = 0; i < list.Count; i++)
+                                {
+                                    list[i] = GetTransformValue(arg, list[i], transform);
+                                }
+                            }
+                            else
+                            {
+                                foreach (var a in value)
+                                {
+                                    var newTranformValue = GetTransformValue(arg, a, transform);
+                                    SetObject(a, newTranformValue);
+                                }
                             }
                             field.SetValue(sketchBaseInput, value);
 
