@@ -156,9 +156,9 @@ namespace Peldatro.Plugin.Sketch
                 var optionCurrentValue = _optionToggle.CurrentValue;
                 _getPoint.SetCommandPrompt("请选择对象，结束选择按空格键");
                 _getPoint.AddOptionToggle(new LocalizeStringPair("sr", "选择与取消选择(Shift切换)"), ref _optionToggle);
-                _getPoint.Get();
+                var getResult = _getPoint.Get();
 
-                if (_getPoint.CommandResult() == Result.Cancel)
+                if (_getPoint.CommandResult() == Result.Cancel || getResult == GetResult.Nothing)
                 {
                     point = new Point3d();
                     return false;
@@ -187,8 +187,8 @@ namespace Peldatro.Plugin.Sketch
                 _getPoint.AddOptionToggle(new LocalizeStringPair("sr", "选择与取消选择(Shift切换)"), ref _optionToggle);
                 _getPoint.OnGetPointDynamicDraw += SelectDynamicDraw;
                 var optionCurrentValue = _optionToggle.CurrentValue;
-                _getPoint.Get();
-                if (_getPoint.CommandResult() == Result.Cancel)
+                var getResult = _getPoint.Get();
+                if (_getPoint.CommandResult() == Result.Cancel || getResult == GetResult.Nothing)
                 {
                     point = new Point3d();
                     return false;
@@ -404,8 +404,8 @@ namespace Peldatro.Plugin.Sketch
             Dictionary<long, long> idMap = [];
             foreach (var item in newInputs)
             {
-                // Only WallInputDto is re-numbered here; idMap lookups below throw if an opening
-                // refers to a wall that was not re-numbered.
+                // Only WallInputDto is re-numbered here; an opening that refers to a wall that was
+                // not re-numbered keeps its wall id.
                 if (item is WallInputDto wallInput)
                 {
                     var id = ids[index];
@@ -420,8 +420,8 @@ namespace Peldatro.Plugin.Sketch
                 {
                     if (wallOpeningInput is CornerWindowInputDTO conerWindowInput)
                     {
-                        conerWindowInput.FirstWallId = idMap[conerWindowInput.FirstWallId];
-                        conerWindowInput.SecondWallId = idMap[conerWindowInput.SecondWallId];
+                        if (idMap.TryGetValue(conerWindowInput.FirstWallId, out var firstWallId)) conerWindowInput.FirstWallId = firstWallId;
+                        if (idMap.TryGetValue(conerWindowInput.SecondWallId, out var secondWallId)) conerWindowInput.SecondWallId = secondWallId;
                         // An opening follows its wall into the linked commit when any of its walls
                         // is in the linked group.
                         if (linkToOtherShapes.Any(x => x.Id == conerWindowInput.FirstWallId) || linkToOtherShapes.Any(x => x.Id == conerWindowInput.SecondWallId))
@@ -432,7 +432,7 @@ namespace Peldatro.Plugin.Sketch
                     }
                     else
                     {
-                        wallOpeningInput.WallId = idMap[wallOpeningInput.WallId];
+                        if (idMap.TryGetValue(wallOpeningInput.WallId, out var newWallId)) wallOpeningInput.WallId = newWallId;
                         if (linkToOtherShapes.Any(x => x.Id == wallOpeningInput.WallId))
                         {
                             linkToOtherShapes.Add(wallOpeningInput);
@@ -441,8 +441,8 @@ namespace Peldatro.Plugin.Sketch
                     }
                 }
             }
-            //创建图形不能有id
-            newInputs.Where(x => x.ObjectType != default).ForEach(x => x.Id = 0);
+            // New shapes carry no id, except walls, which keep the fresh ids fetched above for their openings.
+            newInputs.Where(x => x.ObjectType != default && x is not WallInputDto).ForEach(x => x.Id = 0);
             // Shapes that are not linked are saved in the first commit; linked ones and their
             // deletes go in the second.
             var upDateShapes = newInputs.Except(linkToOtherShapes).ToArray();
@@ -563,12 +563,12 @@ namespace Peldatro.Plugin.Sketch
                 var needRemoveShapes = _currSelectedShapes;
                 foreach (var sh in needRemoveShapes)
                 {
-                    // Only the first grip entry for a shape is removed; a shape picked by several
-                    // rectangles has several entries.
+                    // Every grip entry for a shape is removed; a shape picked by several
+                    // rectangles may have several entries.
                     var needRemoves = _GripMap.Where(x => x.Key.Input.Id == sh.Id).ToList();
                     if (needRemoves.Any())
                     {
-                        _GripMap.Remove(needRemoves.First().Key);
+                        needRemoves.ForEach(x => _GripMap.Remove(x.Key));
                     }
                 }
             }
@@ -593,6 +593,10 @@ namespace Peldatro.Plugin.Sketch
                             {
                                 var peldatroGrip = new PeldatroGrip(action.Key);
                                 peldatroGrips.Add(peldatroGrip);
+                            }
+                            foreach (var existing in _GripMap.Keys.Where(x => x.Input.Id == shape.Id).ToList())
+                            {
+                                _GripMap.Remove(existing);
                             }
                             _GripMap.Add(newGrip, peldatroGrips);
                         }
