@@ -153,6 +153,7 @@ public abstract class RoomBaseObject : SketchBaseObject
 
             if (gp.Get() == GetResult.Cancel)
             {
+                Workspace.Instance.KeyEvent -= Instance_KeyEvent;
                 return;
             }
 
