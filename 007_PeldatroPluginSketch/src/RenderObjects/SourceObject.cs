@@ -37,20 +37,17 @@ public class SourceObject : SketchBaseObject,IGrip
     {
         get
         {
-            // The grip map is built once from the region at first access and is not rebuilt when
-            // the region changes later.
+            // The grip map is built from the region at first access and is rebuilt after GripOver
+            // changes the region.
             if (_gripHandlerMap == null)
             {
                 _gripHandlerMap = new Dictionary<Point3d, Action<Point3d, Point3d>>();
                 var polyline = (Input as SourceInputDTO).Region.ToPolyline();
-                foreach (var point in polyline)
+                for (var i = 0; i < polyline.Count - 1; i++)
                 {
                     // A closed polyline repeats its first point as its last, so the last point is
                     // skipped to avoid a duplicate key for the same vertex.
-                    if (point != polyline.Last)
-                    {
-                        _gripHandlerMap.Add(point,OnGripMove);
-                    }
+                    _gripHandlerMap.Add(polyline[i],OnGripMove);
                 }
             }
 
@@ -321,5 +318,6 @@ public class SourceObject : SketchBaseObject,IGrip
         }
 
         sourceInput.Region = new PolylineCurve(p3ds);
+        _gripHandlerMap = null;
     }
 }
