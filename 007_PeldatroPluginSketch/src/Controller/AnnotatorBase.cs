@@ -76,7 +76,7 @@ namespace Peldatro.Plugin.Sketch.Controller {
 						layer.SetPerViewportVisible(v.ActiveViewportID, false);
 					}
 				});
-				Workspace.Instance.RhinoDoc.Layers.Add(layer);
+				layer = Workspace.Instance.RhinoDoc.Layers[Workspace.Instance.RhinoDoc.Layers.Add(layer)];
 			}
 			return layer;
 		}

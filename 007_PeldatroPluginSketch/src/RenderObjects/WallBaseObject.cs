@@ -100,7 +100,8 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
                             Color = Color.Black,
                             PlotColor = Color.Black
                         };
-                        Workspace.Instance.RhinoDoc.Layers.Add(layer);
+                        int layerIndex = Workspace.Instance.RhinoDoc.Layers.Add(layer);
+                        layer = Workspace.Instance.RhinoDoc.Layers[layerIndex];
                         // The label layer is visible only in the sketch view and is hidden in
                         // every other view.
                         Workspace.Instance.RhinoDoc.Views.ForEach(x =>
