@@ -424,6 +424,10 @@ namespace Peldatro.Plugin.Sketch
                 // CopyId.
                 ids = await PeldatroClientCommunication.HttpGetAsync<List<long>>($"/sketch/Ids/nextId/{transformInputs.Count() + 1}");
             }
+            else
+            {
+                return;
+            }
             var copyId = ids.Last();
             foreach (IShapeInput transformInput in transformInputs)
             {
@@ -1083,15 +1087,15 @@ namespace Peldatro.Plugin.Sketch
                             nearestDis = dis;
                             wall = w;
                         }
-                        else if (dis < secondNearestDis)
+                        else if (dis < secondNearestDis && w != wall)
                         {
                             secondNearestDis = dis;
                             secondWall = w;
                         }
-                        if (wall != null && secondWall != null)
+                        if (wall != null && secondWall != null && pair.Value.Contains(wall) && pair.Value.Contains(secondWall))
                         {
-                            // cornerPoint is the node being scanned at the moment both slots are
-                            // filled, so it is updated on every later step while a pair exists.
+                            // cornerPoint is the scanned node at which both walls of the current
+                            // pair end.
                             cornerPoint = pair.Key;
                         }
                     }

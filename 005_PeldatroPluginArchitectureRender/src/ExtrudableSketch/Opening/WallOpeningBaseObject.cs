@@ -1147,16 +1147,15 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                         num2 = num4;
                         wall = item2;
                     }
-                    else if (num4 < num3)
+                    else if (num4 < num3 && item2 != wall)
                     {
                         num3 = num4;
                         secondWall = item2;
                     }
 
-                    if (wall != null && secondWall != null)
+                    if (wall != null && secondWall != null && item.Value.Contains(wall) && item.Value.Contains(secondWall))
                     {
-                        // The corner is the last junction visited where both walls were set at
-                        // that moment, not necessarily the junction of the final pair.
+                        // The corner is the junction at which both walls of the current pair end.
                         cornerPoint = item.Key;
                     }
                 }
