@@ -220,7 +220,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         }
 
         /// <summary>
-        /// async void: exceptions from the PUT cannot be awaited by the caller.
+        /// async void: the caller cannot await it, so a failed PUT is caught here.
         /// </summary>
         public async void OnSectionNameChanged()
         {
@@ -236,7 +236,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             {
                 // Throws if RodSection is still null.
                 RodSection.Name = PolygonSectionName;
-                await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", RodSection);
+                try
+                {
+                    await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", RodSection);
+                }
+                catch (Exception)
+                {
+                    // The section keeps its new name locally when the server call does not succeed.
+                }
             }
         }
     }

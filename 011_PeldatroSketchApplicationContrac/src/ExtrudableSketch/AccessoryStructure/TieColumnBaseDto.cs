@@ -205,8 +205,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
 
         /// <summary>
         /// A name found in the cached list selects that stored section. An unknown name renames the
-        /// current RodSection and sends it to the server. async void means a failed put is not
-        /// reported to the caller.
+        /// current RodSection and sends it to the server. async void: a failed put is caught here.
         /// </summary>
         public async void OnSectionNameChanged()
         {
@@ -218,8 +217,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             else
             {
                 RodSection.Name = PolygonSectionName;
-                await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", RodSection);
-
+                try
+                {
+                    await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", RodSection);
+                }
+                catch (Exception)
+                {
+                    // The section keeps its new name locally when the server call does not succeed.
+                }
             }
         }
 
