@@ -134,9 +134,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
             {
                 IsDefaultHeight = true;
                 // This fetches the floors from the server on every switch to floor height. If no
-                // floor has TypicalFloorId, FirstOrDefault returns null and reading Height throws.
+                // floor has TypicalFloorId, the current height is kept.
                 var response = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors");
-                Height = response.FirstOrDefault(x => x.Id == this.TypicalFloorId).Height;
+                Height = response.FirstOrDefault(x => x.Id == this.TypicalFloorId)?.Height ?? Height;
             }
             else
             {

@@ -261,8 +261,8 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
         public override int Height { get; set; }
 
         /// <summary>
-        /// Fetches the floors on every switch to "取层高"; this throws if no floor matches
-        /// TypicalFloorId, because FirstOrDefault then yields null.
+        /// Fetches the floors on every switch to "取层高"; if no floor matches TypicalFloorId, the
+        /// current height is kept.
         /// </summary>
         public void SetDefaultHeight()
         {
@@ -270,7 +270,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.AccessoryS
             {
                 IsDefaultHeight = true;
                 var datas = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors");
-                Height = datas.FirstOrDefault(x => x.Id == TypicalFloorId).Height;
+                Height = datas.FirstOrDefault(x => x.Id == TypicalFloorId)?.Height ?? Height;
             }
             else
             {

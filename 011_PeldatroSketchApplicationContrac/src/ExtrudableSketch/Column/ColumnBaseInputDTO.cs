@@ -71,9 +71,13 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
             {
                 IsDefaultHeight = true;
                 // All floors are fetched on each switch, and the one matching TypicalFloorId gives
-                // the height; with no match, reading Height throws.
+                // the height; with no match, the current height is kept.
                 var floors = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors");      
-                Height = floors.FirstOrDefault(x => x.Id == TypicalFloorId).Height;
+                var floor = floors.FirstOrDefault(x => x.Id == TypicalFloorId);
+                if (floor != null)
+                {
+                    Height = floor.Height;
+                }
             }
             else
             {

@@ -72,9 +72,8 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Wall
                 IsDefaultHeight = true;
                 List<TypicalFloorsDto> typicalFloorsDtos = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors");
                 // Uses the height of the wall's own floor, unlike the shear wall, which uses the
-                // previous floor. If no floor matches TypicalFloorId, FirstOrDefault returns null
-                // and .Height throws.
-                var height = typicalFloorsDtos.FirstOrDefault(x => x.Id == TypicalFloorId).Height;
+                // previous floor. If no floor matches TypicalFloorId, Height is kept.
+                var height = typicalFloorsDtos.FirstOrDefault(x => x.Id == TypicalFloorId)?.Height ?? Height;
                 if (Height != height)
                 {
                     Height = height;
