@@ -25,14 +25,17 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room
         public override string DisplayName { get { return "外轮廓"; } }
         public long RoomTypeId { get; set; }
         public List<RoomTypeDto> RoomTypes { get; set; }
+        [NonSerialized]
+        private string _roomTypesTableName;
         /// <summary>
         /// Returns the room type names for the picker, loading them on first use and caching them
-        /// in RoomTypes until the list is empty again.
+        /// in RoomTypes until the list is empty again or the room measure table changes.
         /// </summary>
         public String[] GetRoomTypes()
         {
-            if (RoomTypes is null || RoomTypes.Count == 0)
+            if (RoomTypes is null || RoomTypes.Count == 0 || _roomTypesTableName != RoomMeasureTableName)
             {
+                _roomTypesTableName = RoomMeasureTableName;
                 if (RoomMeasureTableName.IsNotNullOrEmpty())
                 {
                     if (BuildingMeasureTables is null)
@@ -44,7 +47,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Room
                     string[] names = RoomMeasureTableName.Split(':');
                     // A name with no matching table leaves the id at 0, which yields an empty room
                     // type list below.
-                    RoomMeasuresTableId = BuildingMeasureTables.FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;
+                    RoomMeasuresTableId = BuildingMeasureTables?.FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;
                 }
                 if (RoomMeasuresTableId == 0)
                 {
