@@ -111,7 +111,7 @@ public class RoomInputDto: RoomBaseInputDto
                 // GetBuildingMeasureTables. Without a colon, names[1] is out of range.
                 var names = RoomMeasureTableName.Split(':');
                 RoomMeasuresTableId = BuildingMeasureTables
-                    .FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;
+                    ?.FirstOrDefault(x => x.RoomMeasuresTableName == names[1] && x.BuildingTypeName == names[0])?.RoomMeasuresTableId ?? 0;
             }
 
             // An id of 0 means no matching table, so the list is set empty and no request is sent.
@@ -182,7 +182,7 @@ public class RoomInputDto: RoomBaseInputDto
         List<Peldatro.Abstract.TreeData> result = new List<TreeData>();
         BuildingMeasureTables = PeldatroClientCommunication.HttpGet<List<BuildingMeasuresTableDto>>($"/proj/buildings/buildingmeasurestablegetlist?id={BuildingId}");
         RoomTypes = new List<RoomTypeDto>();
-        foreach (var buildingMeasuresTableDto in BuildingMeasureTables)
+        foreach (var buildingMeasuresTableDto in BuildingMeasureTables ?? new List<BuildingMeasuresTableDto>())
         {
            if(buildingMeasuresTableDto.RoomMeasuresTableName.IsNullOrEmpty())continue;
            // The parent node carries the table id and the same "type:table" name that GetRoomTypes
