@@ -261,6 +261,10 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
                     {
                         HalfFlights.Add(new StraightFlightDTO() { RisersCount = addRemains, PreFlatLength = 0, PostFlatLength = 0, Length = (addRemains - 1) * TreadWidth });
                     }
+                    else
+                    {
+                        HalfLandings.RemoveAt(HalfLandings.Count - 1);
+                    }
                 }
             }
             else
