@@ -32,9 +32,9 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.Section
         public SolidCircleSection()
         {
             
-            // The constructor's circle is centred on the origin, while OnRadiusChanged centres it
+            // The constructor's circle, like OnRadiusChanged, is centred
             // one radius below the origin.
-            Profile = new Circle(Radius).ToNurbsCurve();
+            Profile = new Circle(Point3d.Origin - Vector3d.YAxis * Radius, Radius).ToNurbsCurve();
         }
 
 
