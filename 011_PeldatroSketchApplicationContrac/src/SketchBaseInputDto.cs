@@ -159,20 +159,25 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
                 if (name.Contains("List") || propertyInfo.Name.Contains("IEnumerable") ||
                     propertyInfo.PropertyType.IsArray)
                 {
-                    var types = propertyInfo.PropertyType.GetGenericArguments();
-                    // Only collections with a single generic argument are transformed; arrays have
-                    // none and are skipped.
+                    var types = propertyInfo.PropertyType.IsArray
+                        ? new[] { propertyInfo.PropertyType.GetElementType() }
+                        : propertyInfo.PropertyType.GetGenericArguments();
+                    // Only collections with a single generic argument are transformed; arrays use
+                    // their element type.
                     if (types.Count() == 1)
                     {
                         var listType = types[0];
                         var list = propertyInfo.GetValue(this) as IEnumerable;
                         if (list == null) continue;
-                        foreach (var item in list)
+                        var index = 0;
+                        foreach (var item in list.Cast<object>().ToList())
                         {
                             // Each item is transformed as a whole by its element type, then
-                            // written back into the same item object.
+                            // written back into the same item object, or into its slot for value types.
                             var transformValue = GetTransformValue(listType, item, transform, out var tempOverlap);
-                            SetObject(item, transformValue);
+                            if (listType.IsValueType && list is IList indexedList) indexedList[index] = transformValue;
+                            else SetObject(item, transformValue);
+                            index++;
                             if (tempOverlap) isExistOverlap = true;
                         }
 
@@ -230,7 +235,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
             {
                 var originTransform = (Transform)value;
                 // Adds the new transform to the stored one so repeated moves build up.
-                return Transform.Multiply(originTransform, transform);
+                return Transform.Multiply(transform, originTransform);
             }
 
             if (type == typeof(Plane))
