@@ -21,6 +21,7 @@ namespace Peldatro.Geometry.Annotation.Arrow
         public override void Build()
         {
            
+            base.Build();
             var w = 1.6 * Scale;
             var length = 0.4 * Scale;
             var tickPlane = new Plane(Plane);
