@@ -15,6 +15,7 @@ namespace Peldatro.Geometry.Annotation.Arrow
         public override void Build()
         {
            
+            base.Build();
             // Dot radius is 0.4 per scale, e.g. 40 at scale 100.
             var r = 0.4 * Scale;
             var circle = new Circle(Plane, BasePoint, r );
