@@ -14,6 +14,7 @@ namespace Peldatro.Geometry.Annotation.Arrow
 
         public override void Build()
         {
+            base.Build();
             // Two 3-per-scale arms spread 45 degrees each side of -Y, giving a right angle at the
             // tip.
             var h = 3 * Scale;
