@@ -15,7 +15,7 @@ public class GridBubbleManager
     /// <summary>
     /// This is the bubble diameter at Scale 100, equal to 2 × 4 × Scale / 100 × 100.
     /// </summary>
-    private const double Radius = 400d;
+    private const double Radius = 800d;
 
     /// <summary>
     /// gridNumber must hold at least as many items as gridCurves, matched by index.
