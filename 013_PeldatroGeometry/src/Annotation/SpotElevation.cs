@@ -139,7 +139,7 @@ namespace Peldatro.Geometry.Annotation
             // 基础参数
             var w = 3 * Scale;
             var tailLineLength = 9 * Scale;
-            var textHeight = 3 * Scale;
+            var textHeight = TextHeight > 0 ? TextHeight : 3 * Scale;
 
             // text名称
             var text = String.Join("\r\n", Elevations);
@@ -213,13 +213,17 @@ namespace Peldatro.Geometry.Annotation
 
             }
 
-            // The tail and leader lines are added for every type, including master plan where no
-            // tail line is set.
-            var elevationLine = new LineCurve(_tailLine);
-            var leadLine = new LineCurve(_leaderLine); 
-
-            Body.Add(elevationLine);
-            Body.Add(leadLine);
+            // The tail and leader lines are added only when they have been set.
+            if (_tailLine.IsValid)
+            {
+                var elevationLine = new LineCurve(_tailLine);
+                Body.Add(elevationLine);
+            }
+            if (_leaderLine.IsValid)
+            {
+                var leadLine = new LineCurve(_leaderLine);
+                Body.Add(leadLine);
+            }
 
             Texts.Add(_text);
             #endregion
