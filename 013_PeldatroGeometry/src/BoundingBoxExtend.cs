@@ -14,8 +14,9 @@ namespace Peldatro.Geometry
 
         public static bool IsContains(this BoundingBox boundingBox, BoundingBox another)
         {
-            // Compares the corner points with the Point3d operators and uses no tolerance.
-            return boundingBox.Min <= another.Min && boundingBox.Max >= another.Max;
+            // Compares the corner points coordinate by coordinate and uses no tolerance.
+            return boundingBox.Min.X <= another.Min.X && boundingBox.Min.Y <= another.Min.Y && boundingBox.Min.Z <= another.Min.Z
+                && boundingBox.Max.X >= another.Max.X && boundingBox.Max.Y >= another.Max.Y && boundingBox.Max.Z >= another.Max.Z;
         }
         public static bool IsEqual(this BoundingBox boundingBox, BoundingBox another)
         {
