@@ -39,7 +39,7 @@ namespace Peldatro.Geometry
             Point3d point;
             // Linear curves are compared by start, end and mid points with a fixed tolerance of 1.
             // A non-linear polyline falls through to the polyline checks, and any other curve type
-            // returns true.
+            // is compared by its end points and length midpoint.
             if (curve.IsLinear())
             {
                 if (distinctDirection)
@@ -77,7 +77,11 @@ namespace Peldatro.Geometry
             if (curve.IsPolyline())
             {
                 curve.TryGetPolyline(out var polyline1);
-                other.TryGetPolyline(out var polyline2);
+                if (!other.TryGetPolyline(out var polyline2))
+                {
+                    return false;
+                }
+
                 point = polyline1.CenterPoint();
                 if (!point.EpsilonEquals(polyline2.CenterPoint(), 1))
                 {
@@ -93,6 +97,25 @@ namespace Peldatro.Geometry
                 // opposite directions compare equal.
                 if (polyline1.GetSegments().Any(line =>
                         !polyline2.GetSegments().Any(line2 => GetMidPoint(line2).EpsilonEquals(GetMidPoint(line), 1))))
+                {
+                    return false;
+                }
+            }
+            else if (!curve.IsLinear())
+            {
+                curve.NormalizedLengthParameter(0.5, out var t);
+                other.NormalizedLengthParameter(0.5, out var otherT);
+                point = curve.PointAt(t);
+                if (!point.EpsilonEquals(other.PointAt(otherT), 1))
+                {
+                    return false;
+                }
+
+                var ends = new List<Point3d> { curve.PointAtStart, curve.PointAtEnd };
+                var otherEnds = new List<Point3d> { other.PointAtStart, other.PointAtEnd };
+                if (distinctDirection
+                        ? !(ends[0].EpsilonEquals(otherEnds[0], 1) && ends[1].EpsilonEquals(otherEnds[1], 1))
+                        : !ends.All(x => otherEnds.Any(o => o.EpsilonEquals(x, 1))))
                 {
                     return false;
                 }
@@ -175,14 +198,22 @@ namespace Peldatro.Geometry
             if (events.Any())
             {
                 var parameters = new List<double>();
-                // When any event is an overlap, only the first event's overlap span is used as
-                // split parameters. Other crossings are ignored in that case, and events[0] need
-                // not be the overlap event itself.
+                // When any event is an overlap, each overlap event adds both ends of its span and
+                // each plain crossing adds its own parameter.
                 if (events.Any(i => i.IsOverlap))
                 {
-                    var @event = events[0];
-                    parameters.Add(@event.OverlapA.T0);
-                    parameters.Add(@event.OverlapA.T1);
+                    foreach (var @event in events)
+                    {
+                        if (@event.IsOverlap)
+                        {
+                            parameters.Add(@event.OverlapA.T0);
+                            parameters.Add(@event.OverlapA.T1);
+                        }
+                        else
+                        {
+                            parameters.Add(@event.ParameterA);
+                        }
+                    }
                 }
                 else
                 {
@@ -302,11 +333,11 @@ namespace Peldatro.Geometry
         {
             var aRank = curveA.TangentAtStart;
             // The sign of the Z component of the cross product between A's start tangent and the
-            // vector to B's end gives the side; a negative Z means clockwise from the tangent when
-            // seen from +Z.
+            // vector to B's end gives the side; a positive Z means counter-clockwise from the
+            // tangent, i.e. to its left, when seen from +Z.
             var bRank = curveB.PointAtEnd - curveA.PointAtStart;
             var cross = Vector3d.CrossProduct(aRank, bRank);
-            if (cross.Z < 0)
+            if (cross.Z > 0)
             {
                 return true;
             }
@@ -1119,6 +1150,13 @@ namespace Peldatro.Geometry
             var b2 = lineB.To - lineA.To;
             var crossProdt1 = Vector3d.CrossProduct(b1, lineA.UnitTangent);
             var crossProdt2 = Vector3d.CrossProduct(b2, lineA.UnitTangent);
+            if (crossProdt1.Z.Dcmp() == 0 && crossProdt2.Z.Dcmp() == 0)
+            {
+                var t1 = lineA.ClosestParameter(lineB.From);
+                var t2 = lineA.ClosestParameter(lineB.To);
+                return Math.Max(t1, t2) >= 0 && Math.Min(t1, t2) <= 1;
+            }
+
             // A collinear endpoint, where the cross product Z is 0, counts as straddling, so
             // touching segments are reported as intersecting.
             if (crossProdt1.Z > 0 && crossProdt2.Z < 0
