@@ -61,7 +61,7 @@ namespace Peldatro.Geometry
             foreach (var item in fillet)
             {
                 item.TryGetPolyline(out var polyline);
-                var area = polyline.ComputePolylineArea();
+                var area = polyline != null ? polyline.ComputePolylineArea() : AreaMassProperties.Compute(item)?.Area ?? 0.0;
                 if (area > 0)
                 {
                     return true;
@@ -71,7 +71,7 @@ namespace Peldatro.Geometry
         }
 
         /// <summary>
-        /// The ratio is the first positive overlap area divided by curveA's own polyline area. For
+        /// The ratio is the first positive overlap area divided by curveA's own area. For
         /// example, an overlap of 25 on an A of area 100 gives 0.25.
         /// </summary>
         public static async Task<(bool HasA, double Ratio)> IntersectedWithAreaRatioAsync(this Curve curveA, Curve curveB)
@@ -84,11 +84,11 @@ namespace Peldatro.Geometry
             foreach (var item in fillet)
             {
                 item.TryGetPolyline(out var polyline);
-                var area = polyline.ComputePolylineArea();
+                var area = polyline != null ? polyline.ComputePolylineArea() : AreaMassProperties.Compute(item)?.Area ?? 0.0;
                 if (area > 0)
                 {
                     curveA.TryGetPolyline(out var plineA);
-                    return (true, area / plineA.ComputePolylineArea());
+                    return (true, area / (plineA != null ? plineA.ComputePolylineArea() : AreaMassProperties.Compute(curveA)?.Area ?? 0.0));
                 }
             }
             return (false, 0.0);
