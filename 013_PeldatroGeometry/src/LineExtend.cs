@@ -32,8 +32,9 @@ namespace Peldatro.Geometry {
                     trimResult.AddRange(containsOverLaps);
                 }
             }
-            // An empty result means the line does not run along any edge, so it is cut whole.
-            if (overLaps.Count == 0) {
+            // An empty result with no part on an edge means the line does not run along any edge,
+            // so it is cut whole.
+            if (overLaps.Count == 0 && line.OverLapByContour(polyline, true).Count == 0) {
                 ignoreLines.Add(line);
             } else {
                 ignoreLines.AddRange(overLaps);
@@ -52,7 +53,11 @@ namespace Peldatro.Geometry {
                         // used below to order the cut points along it.
                         if (Intersection.LineLine(curLine, checkLine, out var step1, out var step2, 1, true))
                         {
-                            crossParams.Add(step1);
+                            var crossPt = curLine.PointAt(step1);
+                            if (crossPt.DistanceTo(curLine.From) > 0.01 && crossPt.DistanceTo(curLine.To) > 0.01 &&
+                                !crossParams.Any(c => curLine.PointAt(c).DistanceTo(crossPt) <= 0.01)) {
+                                crossParams.Add(step1);
+                            }
                         }
                     }
                     // With no crossing the whole line lies on one side, so one midpoint test
@@ -259,8 +264,8 @@ namespace Peldatro.Geometry {
                             v.Unitize();
                             vectors.Add(v);
                         }
-                        if (vectors[0].EpsilonEquals(vectors[2],1) || Vector3d.Negate(vectors[0]).EpsilonEquals(vectors[2], 1)) {
-                            if (vectors[1].EpsilonEquals(vectors[3],1) || Vector3d.Negate(vectors[1]).EpsilonEquals(vectors[3], 1)) {
+                        if (vectors[0].EpsilonEquals(vectors[2],0.01) || Vector3d.Negate(vectors[0]).EpsilonEquals(vectors[2], 0.01)) {
+                            if (vectors[1].EpsilonEquals(vectors[3],0.01) || Vector3d.Negate(vectors[1]).EpsilonEquals(vectors[3], 0.01)) {
                                 // A dot product under 0.01 means the first two unit sides are
                                 // perpendicular within about 0.6 degrees.
                                 if (Math.Abs(Vector3d.Multiply(vectors[0],vectors[1]) - 0) < 0.01){
@@ -293,9 +298,9 @@ namespace Peldatro.Geometry {
             v1.Unitize();
             v2.Unitize();
             if (strict) {
-                return v1.EpsilonEquals(v2, 1);
+                return v1.EpsilonEquals(v2, 0.01);
             } else {
-                return v1.EpsilonEquals(v2,1) || Vector3d.Negate(v1).EpsilonEquals(v2,1);
+                return v1.EpsilonEquals(v2,0.01) || Vector3d.Negate(v1).EpsilonEquals(v2,0.01);
             }
         }
         /// <summary>
