@@ -1,3 +1,4 @@
+using Rhino;
 using Rhino.Geometry;
 using System;
 
@@ -59,9 +60,9 @@ namespace Peldatro.Geometry
             var vec = pt - curve.PointAtStart;
             var cross = Vector3d.CrossProduct(curve.TangentAtStart, vec);
 
-            // Exact comparison with zero; rounding error usually makes this false for points that
-            // do lie on the line.
-            return cross.Z == 0;
+            // Comparison with zero within a tolerance scaled by the offset length, so rounding
+            // error does not reject points that lie on the line.
+            return Math.Abs(cross.Z) <= RhinoMath.SqrtEpsilon * vec.Length;
         }
     }
 }
