@@ -88,7 +88,12 @@ namespace Peldatro.Geometry
             }
 
             //比较pl投影后的Z值，判断B是否挡住了A
-            a.Faces[0].TryGetPlane(out var apl, 1);
+            if (!a.Faces[0].TryGetPlane(out var apl, 1))
+            {
+                var u = a.Faces[0].Domain(0).Mid;
+                var v = a.Faces[0].Domain(1).Mid;
+                apl = new Plane(a.Faces[0].PointAt(u, v), a.Faces[0].NormalAt(u, v));
+            }
             var p1 = trimmedB[0].Vertices[0].Location;
             apl.RemapToPlaneSpace(p1, out var pTrans);
             // One vertex decides the result. A point behind a's face plane means no obstruction.
@@ -164,7 +169,7 @@ namespace Peldatro.Geometry
 
             var unionOs = (await oProjections.CreatePlanarUnionAsync(pl, 1))?.ToList();
             // If the union fails, the projections are subtracted one by one.
-            var aDifference = (await new List<Brep> { a }.CreatePlanarDifferenceAsync(unionOs == null ? oProjections : unionOs, pl, 1)).ToList();
+            var aDifference = (await new List<Brep> { aProjection }.CreatePlanarDifferenceAsync(unionOs == null ? oProjections : unionOs, pl, 1)).ToList();
             return aDifference;
         }
         #endregion Visibility Analysis
