@@ -371,6 +371,7 @@ namespace Peldatro.Geometry
         {
             if (segments != null)
             {
+                segments = segments.ToList();
                 foreach (var segment in segments)
                 {
                     segment.Layers = BuildLayers(layer, parentLayers);
