@@ -38,8 +38,8 @@ namespace Peldatro.Geometry
         }
 
         /// <summary>
-        /// Collects curves meeting srcCurve, then recurses from only the first hit, so curves that
-        /// meet only a later hit are not found through it.
+        /// Collects curves meeting srcCurve, then recurses from every hit, so curves that meet any
+        /// hit are found through it.
         /// </summary>
         private static async Task<List<Curve>> GetRelatedAsync(Curve srcCurve, List<Curve> curves)
         {
@@ -54,7 +54,12 @@ namespace Peldatro.Geometry
             if (result.Any())
             {
                 var remainCurves = curves.Except(result).ToList();
-                result.AddRange(await GetRelatedAsync(result.First(), remainCurves));
+                foreach (var hit in result.ToList())
+                {
+                    var more = await GetRelatedAsync(hit, remainCurves);
+                    result.AddRange(more);
+                    remainCurves = remainCurves.Except(more).ToList();
+                }
             }
 
             return result;
@@ -101,8 +106,8 @@ namespace Peldatro.Geometry
                 set1.Add(i);
                 for (int j = (i + 1); j < lineVectors.Count; j++)
                 {
-                    // Parallel test is exact vector equality after unitising, with no tolerance.
-                    if (lineVectors[j].CompareTo(lineVectors[i])==0||(lineVectors[j]+lineVectors[i]).IsZero)
+                    // Parallel test uses the default angle tolerance of the vector parallel check.
+                    if (lineVectors[j].IsParallelTo(lineVectors[i])!=0)
                     {
                         set1.Add(j);
                         indexsMark.Add(j);
