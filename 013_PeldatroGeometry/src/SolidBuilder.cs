@@ -82,11 +82,14 @@ namespace Peldatro.Geometry
                 var joinBreps = await JoinBrepsAsync(new List<Brep>(){bottom,top,body});
                 var joinBrep = joinBreps[0];
                 // On failed join, extrudes the bottom face along a line from the outline's
-                // polyline centre, which needs the outer loop to be a polyline.
+                // polyline centre, or from its start when the outer loop is not a polyline.
                 if (!joinBrep.IsValid)
                 {
-                    bottom.Faces[0].OuterLoop.To3dCurve().TryGetPolyline(out var collineation1);
-                    var collineation2 = new Line(collineation1.CenterPoint(), vector);
+                    var loopCurve = bottom.Faces[0].OuterLoop.To3dCurve();
+                    var origin = loopCurve.TryGetPolyline(out var collineation1)
+                        ? collineation1.CenterPoint()
+                        : loopCurve.PointAtStart;
+                    var collineation2 = new Line(origin, vector);
                     joinBrep = bottom.Faces[0].CreateExtrusion(new LineCurve(collineation2), true);
                 }
 
