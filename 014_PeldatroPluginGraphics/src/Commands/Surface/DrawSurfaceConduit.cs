@@ -39,7 +39,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 return false;
             }
             //对比现有轮廓点集，如果当前线范围内有其他点，则无效
-            else if (polylines.Any(x => x.Any(p => !polyline.Contains(p))))
+            else if (polylines.Any(x => x.All(p => polyline.Contains(p))))
             {
                 return false;
             }
@@ -49,15 +49,20 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
 
         public void AddFace(BrepFace face)
         {
-            // Only outlines that convert to a polyline draw correctly; a failed TryGetPolyline
-            // leaves the out value unusable.
-            face.OuterLoop.To3dCurve().TryGetPolyline(out Polyline polyline);
+            // Outlines and inner loops that do not convert to a polyline are skipped.
+            if (!face.OuterLoop.To3dCurve().TryGetPolyline(out Polyline polyline))
+            {
+                return;
+            }
             _ = AddPolyline(polyline);
             foreach (BrepLoop loop in face.Loops)
             {
                 if (loop.LoopType == BrepLoopType.Inner)
                 {
-                    loop.To3dCurve().TryGetPolyline(out Polyline loopPolyline);
+                    if (!loop.To3dCurve().TryGetPolyline(out Polyline loopPolyline))
+                    {
+                        continue;
+                    }
                     // An inner loop that matches an outline already held is skipped, so it is
                     // drawn as filled rather than as a hole.
                     if (polylines.Any(x => x.SequenceEqual(loopPolyline)))

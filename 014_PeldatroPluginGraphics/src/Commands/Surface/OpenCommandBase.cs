@@ -54,7 +54,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
         /// </summary>
         protected virtual OpenDirection GetOpenDirection(BrepFace brepFace, Point3d point)
         {
-            brepFace.OuterLoop.To3dCurve().TryGetPolyline(out Polyline loopPolyline);
+            if (!brepFace.OuterLoop.To3dCurve().TryGetPolyline(out Polyline loopPolyline))
+            {
+                return OpenDirection.Rightward;
+            }
             Point3d center = loopPolyline.CenterPoint();
             brepFace.ClosestPoint(center, out double u, out double v);
             Vector3d normal = brepFace.NormalAt(u, v);

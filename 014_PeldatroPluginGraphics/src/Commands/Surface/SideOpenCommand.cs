@@ -175,7 +175,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 int[] brepEdgesIndex = brepFace.AdjacentEdges();
 
                 OpenDirection openDir = GetOpenDirection(brepFace, point);
-                brepFace.OuterLoop.To3dCurve().TryGetPolyline(out Polyline polyline);
+                if (!brepFace.OuterLoop.To3dCurve().TryGetPolyline(out Polyline polyline))
+                {
+                    return;
+                }
 
                 // The center is taken from the outer loop as a polyline, so the face boundary is
                 // assumed to be made of straight segments.
