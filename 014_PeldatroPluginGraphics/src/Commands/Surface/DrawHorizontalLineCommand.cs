@@ -66,9 +66,9 @@ public class DrawHorizontalLineCommand : SurfaceCommandBase
 
             // Consecutive intersection points become segments; with only one point there is
             // nothing to draw.
+            _curves.Clear();
             if (iPoints.Length > 1)
             {
-                _curves.Clear();
                 for (int i =0;i < iPoints.Length-1;i++)
                 {
                     var c = new LineCurve(iPoints[i],iPoints[i+1]);
@@ -94,6 +94,10 @@ public class DrawHorizontalLineCommand : SurfaceCommandBase
         {
             BrepFace face = _brepObject.BrepGeometry.Faces[_componentIndex.Index];
             Brep newSubBrep = face.Split(_curves, 1);
+            if (newSubBrep == null)
+            {
+                return;
+            }
             UpdateSplitMaterialInfo(_componentIndex.Index, newSubBrep);
             await Workspace.Instance.UpdateEditCladdingShapeAsync(newSubBrep);
         }

@@ -103,6 +103,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 Polyline polyline = new Polyline(_points);
                 BrepFace face = _brepObject.BrepGeometry.Faces[_componentIndex.Index];
                 Brep result = face.Split(new List<Curve> { polyline.ToPolylineCurve() }, 1);
+                if (result == null)
+                {
+                    return;
+                }
                 // Material info is carried over to the split pieces before the workspace shape is
                 // replaced.
                 UpdateSplitMaterialInfo(_componentIndex.Index, result);

@@ -60,9 +60,9 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 Rhino.Geometry.Intersect.Intersection.CurveBrepFace(l1, curF, 1, out Curve[] overlapCurves, out Point3d[] c2);
                 // Point hits are joined in sequence into segments, which assumes c2 comes back
                 // ordered along the line.
+                _curves.Clear();
                 if (c2.Length > 1)
                 {
-                    _curves.Clear();
                     for (int i = 0; i < c2.Length - 1; i++)
                     {
                         LineCurve line = new LineCurve(c2[i], c2[i + 1]);
@@ -88,6 +88,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             {
                 BrepFace curF = _brepObject.BrepGeometry.Faces[_componentIndex.Index];
                 Brep result = curF.Split(_curves, 1);
+                if (result == null)
+                {
+                    return;
+                }
                 UpdateSplitMaterialInfo(_componentIndex.Index, result);
                 await Workspace.Instance.UpdateEditCladdingShapeAsync(result);
             }
