@@ -25,6 +25,14 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
         protected override void OnMouseMove(GetPointDrawEventArgs e)
         {
             base.OnMouseMove(e);
+            // Off the faces the base keeps the edge found before; its faces stay armed only while
+            // the cursor is within 100 units of it.
+            var edges = _brepObject.BrepGeometry.Edges;
+            if (_componentIndex.ComponentIndexType != ComponentIndexType.BrepEdge || _componentIndex.Index >= edges.Count
+                || !edges[_componentIndex.Index].ClosestPoint(e.CurrentPoint, out _, 100))
+            {
+                _adjacentFaceIndexes = null;
+            }
             if (_componentIndex.ComponentIndexType == ComponentIndexType.BrepFace)
             {
                 Point3d point = e.CurrentPoint;
