@@ -153,8 +153,8 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
         }
 
         /// <summary>
-        /// Assumes the face has exactly two vertical and two non-vertical edges. With fewer, the
-        /// indexing below throws.
+        /// Assumes the face has exactly two vertical and two non-vertical edges. With fewer, no
+        /// mark line is generated.
         /// </summary>
         public void GenerateMarkLine()
         {
@@ -196,6 +196,12 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             // the plane's X axis. The plane's Y axis stays world Z.
             zAxis.Rotate(-System.Math.PI / 2, normal);
             Plane plane = new(center, zAxis, yAxis);
+
+            if (horizontal.Count < 2 || vertical.Count < 2)
+            {
+                _markLine = new List<Curve>();
+                return;
+            }
 
             var edgeTop = horizontal[0];
             var edgeBottom = horizontal[1];
