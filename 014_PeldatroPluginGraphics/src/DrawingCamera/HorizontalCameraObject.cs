@@ -115,18 +115,29 @@ public class HorizontalCameraObject : CameraObjectBase
             _stopGetPoint = true;
             try
             {
-                // The post is not awaited, so the catch only sees exceptions thrown before the
-                // first await.
-                PeldatroClientCommunication
-                    .HttpPostAsync("/documentation/sheetset/horizontalcamera/add",
-                        Input,
-                        null);
-                Events.DrawingChange();
+                // The post runs in the helper, which raises the change event once it has finished.
+                PostCameraAsync();
             }
             catch (Exception e)
             {
                 Log.Information(e.ToString());
             }
+        }
+    }
+
+    private async void PostCameraAsync()
+    {
+        try
+        {
+            await PeldatroClientCommunication
+                .HttpPostAsync("/documentation/sheetset/horizontalcamera/add",
+                    Input,
+                    null);
+            Events.DrawingChange();
+        }
+        catch (Exception e)
+        {
+            Log.Information(e.ToString());
         }
     }
 
