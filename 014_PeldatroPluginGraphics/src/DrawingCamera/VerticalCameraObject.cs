@@ -162,12 +162,18 @@ public class VerticalCameraObject : CameraObjectBase
             _stopGetPoint = true;
             try
             {
-                // Not awaited, so failures after the first await don't reach this catch.
+                // The drawing change is raised on the UI thread once the post completes; failures are logged.
                 PeldatroClientCommunication
                     .HttpPostAsync("/documentation/sheetset/verticalcamera/add",
                         Input,
-                        null);
-                Events.DrawingChange();
+                        null)
+                    .ContinueWith(t =>
+                    {
+                        if (t.IsFaulted)
+                            Log.Information(t.Exception.ToString());
+                        else if (!t.IsCanceled)
+                            Rhino.RhinoApp.InvokeOnUiThread(new Action(() => Events.DrawingChange()));
+                    });
             }
             catch (Exception e)
             {
