@@ -113,12 +113,12 @@ public abstract class GraphicsPlugin : PlugIn, IPeldatroPlugin
         }
     }
     /// <summary>
-    /// Grips are removed only when exactly one object holds them.
+    /// Grips are removed whenever any object holds them.
     /// </summary>
     private void Instance_ShapeDeSelect(IShapeOutput[] arg1, bool arg2)
     {
-        //只有选中一个才显示GRIP
-        if (_gripObjects.Count == 1)
+        //存在GRIP时才移除
+        if (_gripObjects.Count > 0)
         {
             RemoveGrips();
         }
