@@ -33,20 +33,21 @@ namespace Peldatro.Plugin.Graphics.Services
                 {
                     throw new IOException();
                 }
-                _readStream = File.OpenRead(_readFile);
-                _writeStream = File.OpenWrite(writeFile);
+                _readStream = new FileStream(_readFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                _writeStream = new FileStream(writeFile, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
                 Task.Run(async () =>
                 {
                     var messages = "";
+                    // This buffer is allocated once and reused on every pass of the loop.
+                    var content = new byte[4096];
+                    var decoder = Encoding.UTF8.GetDecoder();
+                    var chars = new char[Encoding.UTF8.GetMaxCharCount(content.Length)];
                     while (true)
                     {
-                        // This buffer takes one GiB and is allocated again on every pass of the
-                        // loop.
-                        var content = new byte[1024 * 1024 * 1024];
                         // The loop never ends; once the end of the file is reached, Read returns 0
                         // and the loop keeps polling without waiting.
                         var ccount = _readStream.Read(content, 0, content.Length);
-                        messages += Encoding.UTF8.GetString(content, 0, ccount);
+                        messages += new string(chars, 0, decoder.GetChars(content, 0, ccount, chars, 0));
                         if(messages.Contains("\n"))
                         {
                             // Keeps only complete lines. Example: "a\nb" sends "a" and keeps "b"
@@ -101,6 +102,7 @@ namespace Peldatro.Plugin.Graphics.Services
             var bs = Encoding.UTF8.GetBytes(cc);
             // Throws if Start failed, because the stream is then null.
             _writeStream.Write(bs, 0, bs.Length);
+            _writeStream.Flush();
         }
 
         public bool IsStart()
