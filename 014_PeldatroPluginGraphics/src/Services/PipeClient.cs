@@ -14,6 +14,7 @@ namespace Peldatro.Plugin.Graphics.Services
         private StreamWriter _sw;
         private StreamReader _sr;
         private NamedPipeClientStream _pipeClient;
+        private readonly object _readLock = new object();
 
         public void Start()
         {
@@ -54,6 +55,7 @@ namespace Peldatro.Plugin.Graphics.Services
         {
             Task.Run(() =>
             {
+                lock (_readLock)
                 try
                 {
                     var command = _sr.ReadLine();
