@@ -131,7 +131,7 @@ namespace Peldatro.Plugin.Graphics.Services
                 // MessageBox.Show blocks until the user dismisses it, so Disconnect runs only
                 // afterwards.
                 MessageBox.Show("此账号已在其他地方登录，请重新");
-                await this.Disconnect();
+                _ = Task.Run(() => this.Disconnect());
             });
             // The type arguments must match the order and types the server sends.
             Connection.On<Guid, string, string, IShapeOutput[], IShapeOutput[]>("ChangeShapes", (commitId, commitType, from, news, deletes) =>

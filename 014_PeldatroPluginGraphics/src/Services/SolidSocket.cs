@@ -108,7 +108,7 @@ namespace Peldatro.Plugin.Graphics.Services
             // Disconnects without any message to the user.
             Connection.On("LoginOut", async () =>
             {
-                await this.Disconnect();
+                _ = Task.Run(() => this.Disconnect());
             });
 
             // The hub method names must match the server exactly, including the "On" prefix.
