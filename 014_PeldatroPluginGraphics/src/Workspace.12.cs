@@ -330,19 +330,25 @@ namespace Peldatro.Plugin.Graphics
         private void LoadHatchPatterns()
         {
             var data = Peldatro.Plugin.Graphics.Properties.Resources.peldatro;
-            // The embedded pattern data is written to a temporary file in the current working
+            // The embedded pattern data is written to a temporary file in the user's temp
             // directory, because ReadFromFile reads from a path. The file is deleted after
-            // reading. If reading throws, the file is left behind.
-            File.WriteAllBytes("peldatro.pat", data);
-            var hatchPatterns = RhinoDoc.HatchPatterns;
+            // reading, even if reading throws.
+            var patPath = Path.Combine(Path.GetTempPath(), "peldatro.pat");
+            File.WriteAllBytes(patPath, data);
+            try
+            {
+                var hatchPatterns = RhinoDoc.HatchPatterns;
 
-            HatchPattern[] patterns = Rhino.DocObjects.HatchPattern.ReadFromFile("peldatro.pat", true);
+                HatchPattern[] patterns = Rhino.DocObjects.HatchPattern.ReadFromFile(patPath, true);
 
-            // Patterns whose name already exists in the document are skipped, so calling this
-            // again adds no duplicates.
-            hatchPatterns.AddRange(patterns.Where(x => !hatchPatterns.Any(h => h.Name == x.Name)).ToArray());
-
-            File.Delete("peldatro.pat");
+                // Patterns whose name already exists in the document are skipped, so calling this
+                // again adds no duplicates.
+                hatchPatterns.AddRange(patterns.Where(x => !hatchPatterns.Any(h => h.Name == x.Name)).ToArray());
+            }
+            finally
+            {
+                File.Delete(patPath);
+            }
         }
 
         private void LoadMaterials()
