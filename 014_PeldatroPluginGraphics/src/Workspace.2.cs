@@ -584,7 +584,15 @@ namespace Peldatro.Plugin.Graphics
                 _editPolygonSection.Profile = polyline.ToPolylineCurve();
                 // The view and the dynamic window close only after the PUT returns, so a failed
                 // request leaves both open.
-                await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", _editPolygonSection);
+                try
+                {
+                    await PeldatroClientCommunication.HttpPutAsync("/sketch/polygonsection", _editPolygonSection);
+                }
+                catch (System.Exception ex)
+                {
+                    Log.Error(ex.ToString());
+                    return;
+                }
                 Peldatro.Sketch.UI.UserControls.PropertyWindow.RefreshData();
                 _dynamicWindow.Close();
                 PolygonSectionEditView.Close();
