@@ -113,7 +113,7 @@ namespace Peldatro.Plugin.Graphics
 
                 if (solidIndex != -1)
                 {
-                    var childs = RhinoDoc.Layers.FindIndex(solidIndex).GetChildren().ToList();
+                    var childs = RhinoDoc.Layers.FindIndex(solidIndex).GetChildren()?.ToList() ?? new List<Layer>();
                     childs.ForEach(layer =>
                     {
                         var sublayers = layer.GetChildren()?.ToList();
@@ -393,10 +393,11 @@ namespace Peldatro.Plugin.Graphics
             {
                 var docLayer = RhinoDoc.Layers[docLayerIndex];
                 var children = docLayer.GetChildren();
-                // Without child layers there is nothing to toggle. In this case the subset is not
-                // drawn either.
-                if (!children.Any())
+                // Without child layers there is nothing to toggle. In this case the subset is
+                // drawn anew.
+                if (children == null || !children.Any())
                 {
+                    Navigations_ShowSubSet(obj);
                     return;
                 }
                 var names = children.Select(x => x.Name).ToList();
@@ -440,7 +441,7 @@ namespace Peldatro.Plugin.Graphics
         private void SetDrawingCamera(Layer child, bool isVisible)
         {
             var layers = child.GetChildren();
-            if (!layers.Any())
+            if (layers == null || !layers.Any())
             {
                 return;
             }
