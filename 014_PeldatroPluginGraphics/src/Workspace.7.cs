@@ -403,6 +403,7 @@ namespace Peldatro.Plugin.Graphics
         public async Task CommitAsync(IShapeInput[] news, IShapeInput[] deletes, string message = "正在保存", string commitType = "add", string from = "input")
         {
             var uiForm = new ProgressWindow();
+            bool isWallBase = false;
             try
             {
                 // Null arrays become empty and null entries are dropped, so the checks below need
@@ -418,7 +419,7 @@ namespace Peldatro.Plugin.Graphics
                     await InitClientSocketAsync();
                 }
 
-                bool isWallBase = false;
+                isWallBase = false;
                 if (news.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn) || deletes.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn))
                 {
                     isWallBase = true;
@@ -467,6 +468,10 @@ namespace Peldatro.Plugin.Graphics
             }
             catch(TimeoutException)
             {
+                if (isWallBase)
+                {
+                    LastWallCommitResult = true;
+                }
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     uiForm.Close();
@@ -475,6 +480,10 @@ namespace Peldatro.Plugin.Graphics
             }
             catch(WebSocketException) 
             {
+                if (isWallBase)
+                {
+                    LastWallCommitResult = true;
+                }
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     uiForm.Close();
@@ -483,6 +492,10 @@ namespace Peldatro.Plugin.Graphics
             }
             catch (InvalidOperationException ex)
             {
+                if (isWallBase)
+                {
+                    LastWallCommitResult = true;
+                }
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     uiForm.Close();
