@@ -182,12 +182,17 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         public override IShapeInput Input { get; set; } = new SlideDoorInputDTO();
 
         /// <summary>
-        /// Each instance subscribes to CAD messages and never unsubscribes, so every live instance
-        /// handles each message.
+        /// Each instance subscribes to CAD messages; CancelRegisterEvents removes the handler.
         /// </summary>
         public  SlideDoorObject()
         {
             Workspace.Instance.OnReceivedFromCAD += Instance_OnReceivedFromCAD;
+        }
+
+        public override void CancelRegisterEvents()
+        {
+            base.CancelRegisterEvents();
+            Workspace.Instance.OnReceivedFromCAD -= Instance_OnReceivedFromCAD;
         }
     }
 }

@@ -39,6 +39,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
             Peldatro.Plugin.Graphics.Workspace.Instance.OnReceivedFromCAD += Instance_OnReceivedFromCAD;
         }
 
+        public override void CancelRegisterEvents()
+        {
+            base.CancelRegisterEvents();
+            Peldatro.Plugin.Graphics.Workspace.Instance.OnReceivedFromCAD -= Instance_OnReceivedFromCAD;
+        }
+
         private void Instance_OnReceivedFromCAD(string obj)
         {
             // Message layout is "BAY_WIN;floor name;JSON array"; a message with fewer than three

@@ -22,6 +22,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
             Workspace.Instance.OnReceivedFromCAD +=Instance_OnReceivedFromCAD;
         }
 
+        public override void CancelRegisterEvents()
+        {
+            base.CancelRegisterEvents();
+            Workspace.Instance.OnReceivedFromCAD -= Instance_OnReceivedFromCAD;
+        }
+
         private void Instance_OnReceivedFromCAD(string obj)
         {
             // Messages are "WINDOW;<floor name>;<JSON array>". Other messages are ignored, and a
