@@ -109,6 +109,13 @@ namespace Peldatro.Plugin.Tests.Contracts
             var options = input.GetDisciplines();
             Assert.Contains("建筑", options);
             Assert.DoesNotContain("无", options);
+
+            // A mirrored copy's frame moved along keeps mirroring first, then moves.
+            input.Xform = Transform.Mirror(Point3d.Origin, Vector3d.XAxis);
+            var moved = (CopyInputDTO)input.Copy(Transform.Translation(1000, 0, 0), false);
+            var point = new Point3d(100, 0, 0);
+            point.Transform(moved.Xform);
+            Assert.Equal(new Point3d(900, 0, 0), point);
         }
 
         [Fact]
@@ -129,6 +136,7 @@ namespace Peldatro.Plugin.Tests.Contracts
             Assert.Equal("1:100", input.StringScale);
             Assert.Equal("横向", input.LandscapeName);
             Assert.Equal("A1", input.PaperSizeName);
+            Assert.Equal(new[] { 743, 891, 1040 }, new[] { "A2+1/4", "A2+1/2", "A2+3/4" }.Select(n => PaperSize.GetByName(n).Width));
         }
 
         [Fact]

@@ -74,6 +74,13 @@ namespace Peldatro.Plugin.Tests.Geometry
             var tick = ArrowheadFactory.CreateArrowhead(ArrowheadStyle.ArchitecturalTick, shaft, shaft.PointAtEnd, 100);
             Assert.IsType<ArchitecturalTickArrowhead>(tick);
             Assert.NotEmpty(tick.Body);
+            foreach (var style in new[] { ArrowheadStyle.OpenArrowhead, ArrowheadStyle.ClosedFilled, ArrowheadStyle.FilledDot, ArrowheadStyle.ArchitecturalTick })
+            {
+                var head = ArrowheadFactory.CreateArrowhead(style, shaft, shaft.PointAtEnd, 100);
+                head.ParentLayers = new[] { "图纸" };
+                head.GenerateSegments();
+                Assert.NotEmpty(head.Segments);
+            }
         }
     }
 }

@@ -53,6 +53,9 @@ namespace Peldatro.Plugin.Tests.Geometry
             };
             var groups = await curves.GroupByIntersectionAsync();
             Assert.Equal(new[] { 1, 2 }, groups.Select(g => g.Count).OrderBy(c => c));
+            // A curve touching only a later hit of the first is in its group too.
+            var chain = curves.Take(2).Concat(new Curve[] { new LineCurve(new Point3d(8, -5, 0), new Point3d(8, 5, 0)), new LineCurve(new Point3d(7, 4, 0), new Point3d(20, 4, 0)) });
+            Assert.Equal(4, Assert.Single(await chain.GroupByIntersectionAsync()).Count);
 
             var sets = SieveOperation.SieveMutuallyOrthogonalSets(new List<Line>
             {
