@@ -1123,34 +1123,34 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             }
         }
 
-        double num = maxDistance + 1;
-        double num2 = 10000000;
-        double num3 = 20000000;
+        double minDistance = maxDistance + 1;
+        double nearestDis = 10000000;
+        double secondNearestDis = 20000000;
         foreach (KeyValuePair<Point3d, List<WallOutputDto>> item in dictionary)
         {
             Point3d point = new Point3d(currPoint);
             point.Z = item.Key.Z;
             // Only a point where at least two walls meet and that lies within maxDistance of the
             // cursor is considered.
-            if (item.Value.Count > 1 && currPoint.DistanceTo(item.Key) < num)
+            if (item.Value.Count > 1 && currPoint.DistanceTo(item.Key) < minDistance)
             {
-                foreach (WallOutputDto item2 in item.Value)
+                foreach (WallOutputDto w in item.Value)
                 {
-                    Point3d point15 = item2.BaseCurve.ClosestFiftyPoint(point);
-                    double num4 = point.DistanceTo(point15);
+                    Point3d p = w.BaseCurve.ClosestFiftyPoint(point);
+                    double dis = point.DistanceTo(p);
                     // This keeps the nearest and second-nearest walls across all qualifying
                     // junctions. A new nearest pushes the old one to second.
-                    if (num4 < num2)
+                    if (dis < nearestDis)
                     {
-                        num3 = num2;
+                        secondNearestDis = nearestDis;
                         secondWall = wall;
-                        num2 = num4;
-                        wall = item2;
+                        nearestDis = dis;
+                        wall = w;
                     }
-                    else if (num4 < num3 && item2 != wall)
+                    else if (dis < secondNearestDis && w != wall)
                     {
-                        num3 = num4;
-                        secondWall = item2;
+                        secondNearestDis = dis;
+                        secondWall = w;
                     }
 
                     if (wall != null && secondWall != null && item.Value.Contains(wall) && item.Value.Contains(secondWall))
