@@ -58,15 +58,15 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
                 foreach (var curve in grid.Horizontals.Union(grid.Verticals))
                 {
                     // The closest point is searched only within 100 units of the cursor.
-                    if(curve.ClosestPoint(_currPoint, out double num, 100))
+                    if(curve.ClosestPoint(_currPoint, out double t, 100))
                     {
-                        curve.ClosestPoint(curve.PointAtStart, out double num1);
-                        curve.ClosestPoint(curve.PointAtEnd, out double num2);
+                        curve.ClosestPoint(curve.PointAtStart, out double startT);
+                        curve.ClosestPoint(curve.PointAtEnd, out double endT);
                         // The foot must lie between the parameters of the line's ends. A cursor
                         // beyond either end does not select that line.
-                        if (num >= num1 && num <= num2)
+                        if (t >= startT && t <= endT)
                         {
-                            var distance = (curve.PointAt(num) - this._currPoint).Length;
+                            var distance = (curve.PointAt(t) - this._currPoint).Length;
                             if (distance < min)
                             {
                                 min = distance;
