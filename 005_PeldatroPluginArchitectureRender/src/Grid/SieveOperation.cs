@@ -86,46 +86,46 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                 {
                     continue;
                 }
-                List<int> list = new List<int>();
-                List<int> list2 = new List<int>();
-                bool flag = false;
+                List<int> parallels = new List<int>();
+                List<int> perpendiculars = new List<int>();
+                bool hasPerpendicular = false;
                 for (int c = i + 1; c < directions.Count; c++)
                 {
                     // Only indices after i are tested. An earlier line that is perpendicular to i
                     // was already marked visited when its own pass ran.
                     if (Math.Abs(Vector3d.Multiply(directions[c], directions[i]) - 0.0) < 0.001)
                     {
-                        flag = true;
-                        list2.Add(c);
+                        hasPerpendicular = true;
+                        perpendiculars.Add(c);
                         visited.Add(c);
                     }
                 }
-                if (!flag)
+                if (!hasPerpendicular)
                 {
                     continue;
                 }
-                list.Add(i);
-                for (int i3 = i + 1; i3 < directions.Count; i3++)
+                parallels.Add(i);
+                for (int j = i + 1; j < directions.Count; j++)
                 {
                     // Parallel lines count in either direction, so a line drawn end to start still
                     // joins i's set.
-                    if ((!directions[i3].EpsilonEquals(directions[i], 0.001)) && !(-directions[i3]).EpsilonEquals(directions[i], 0.001))
+                    if ((!directions[j].EpsilonEquals(directions[i], 0.001)) && !(-directions[j]).EpsilonEquals(directions[i], 0.001))
                     {
                         continue;
                     }
-                    list.Add(i3);
-                    visited.Add(i3);
+                    parallels.Add(j);
+                    visited.Add(j);
                 }
                 // The cross product with X has length |sin| of the angle to X. Up to 45 degrees
                 // the i set is taken as the X-like first item. For example, a direction of (1,1)
                 // gives about 0.707, which still lands in the first branch.
                 if (Math.Abs(Vector3d.CrossProduct(Vector3d.XAxis, directions[i]).Length) <= Math.Sin(Math.PI / 4.0))
                 {
-                    result.Add((list, list2));
+                    result.Add((parallels, perpendiculars));
                 }
                 else
                 {
-                    result.Add((list2, list));
+                    result.Add((perpendiculars, parallels));
                 }
             }
             return result;
