@@ -40,30 +40,30 @@ internal class GridConverter
             return (null, null);
         }
 
-        var temp1 = new List<Line>();
-        var temp2 = new List<Line>();
+        var horizontalLines = new List<Line>();
+        var verticalLines = new List<Line>();
 
         foreach (var index in bestResult.Item1)
         {
-            temp1.Add(lines[index]);
+            horizontalLines.Add(lines[index]);
         }
 
         foreach (var index in bestResult.Item2)
         {
-            temp2.Add(lines[index]);
+            verticalLines.Add(lines[index]);
         }
 
-        // Lines are first oriented along X, then ordered by position along Y, so temp1[0] is the
+        // Lines are first oriented along X, then ordered by position along Y, so horizontalLines[0] is the
         // lowest horizontal line.
-        temp1.UnifyDirection(Vector3d.XAxis);
-        OrderingOperation.SortLines(ref temp1, Vector3d.YAxis);
+        horizontalLines.UnifyDirection(Vector3d.XAxis);
+        OrderingOperation.SortLines(ref horizontalLines, Vector3d.YAxis);
 
-        // Vertical lines are oriented along Y and ordered along X, so temp2[0] is the leftmost
+        // Vertical lines are oriented along Y and ordered along X, so verticalLines[0] is the leftmost
         // one.
-        temp2.UnifyDirection(Vector3d.YAxis);
-        OrderingOperation.SortLines(ref temp2, Vector3d.XAxis);
+        verticalLines.UnifyDirection(Vector3d.YAxis);
+        OrderingOperation.SortLines(ref verticalLines, Vector3d.XAxis);
 
-        return (temp1, temp2);
+        return (horizontalLines, verticalLines);
     }
 
     public static Point3d? GetGridOrigin(List<Line> inputLines)
@@ -114,39 +114,39 @@ internal class GridConverter
             return (false, "每个方向上至少需要两条线");
         }
 
-        var temp1 = new List<Line>();
-        var temp2 = new List<Line>();
+        var horizontalLines = new List<Line>();
+        var verticalLines = new List<Line>();
 
         foreach (var index in bestResult.Item1)
         {
-            temp1.Add(lines[index]);
+            horizontalLines.Add(lines[index]);
             // Every line used for the grid is recorded so the caller can drop it from the sketch.
             removeLines.Add(index);
         }
 
         foreach (var index in bestResult.Item2)
         {
-            temp2.Add(lines[index]);
+            verticalLines.Add(lines[index]);
             removeLines.Add(index);
         }
 
-        temp1.UnifyDirection(Vector3d.XAxis);
-        OrderingOperation.SortLines(ref temp1, Vector3d.YAxis);
+        horizontalLines.UnifyDirection(Vector3d.XAxis);
+        OrderingOperation.SortLines(ref horizontalLines, Vector3d.YAxis);
 
-        temp2.UnifyDirection(Vector3d.YAxis);
-        OrderingOperation.SortLines(ref temp2, Vector3d.XAxis);
-        Intersection.LineLine(temp1[0], temp2[0], out double t1, out double t2);
+        verticalLines.UnifyDirection(Vector3d.YAxis);
+        OrderingOperation.SortLines(ref verticalLines, Vector3d.XAxis);
+        Intersection.LineLine(horizontalLines[0], verticalLines[0], out double t1, out double t2);
 
-        var origin = temp1[0].PointAt(t1);
-        var verticalDir = temp1[0].Direction;
-        var horiztalDir = temp2[0].Direction;
+        var origin = horizontalLines[0].PointAt(t1);
+        var verticalDir = horizontalLines[0].Direction;
+        var horiztalDir = verticalLines[0].Direction;
         // With exists false the world XY plane is used, so locations are measured from the world
         // origin instead of the grid corner.
         plane = exists ? new Plane(origin, verticalDir, horiztalDir) : new Plane(Plane.WorldXY);
 
 
         //获取所有线组
-        foreach (var line in temp1)
+        foreach (var line in horizontalLines)
         {
             // Rounding keeps near-integer coordinates from dropping a unit, e.g. v = 2999.9999
             // becomes 3000 instead of 2999.
@@ -155,7 +155,7 @@ internal class GridConverter
             horizontalLocations.Add((int)Math.Round(v1));
         }
 
-        foreach (var line in temp2)
+        foreach (var line in verticalLines)
         {
             plane.ClosestParameter(line.From, out var u2, out var v2);
             // Vertical line positions are taken from the u (first-axis) parameter of the plane.
