@@ -73,8 +73,7 @@ internal class GridConverter
         // origin then.
         if (result.Item1 == null || result.Item2 == null) return null;
         Intersection.LineLine(result.Item1![0], result.Item2![0], out double t1, out double t2);
-        var point = result.Item1[0].PointAt(t1);
-        return point;
+        return result.Item1[0].PointAt(t1);
     }
 
     /// <summary>
