@@ -278,10 +278,10 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
             tempRegion.Transform(moveTransform);
             // A tolerance of 1 is used, and only closed overlaps with an area above 1 block the
             // move. Edges that touch or thin slivers are allowed.
-            var xxx = Curve.CreateBooleanIntersection(tempRegion, sourceOutput.Region, 1);
-            if (xxx != null)
+            var overlaps = Curve.CreateBooleanIntersection(tempRegion, sourceOutput.Region, 1);
+            if (overlaps != null)
             {
-                if (xxx.Any(c => c.IsClosed && AreaMassProperties.Compute(c).Area > 1))
+                if (overlaps.Any(c => c.IsClosed && AreaMassProperties.Compute(c).Area > 1))
                 {
                     MessageBox.Show("复制副本框不能与源本框有重合区域");
                     return;
@@ -307,8 +307,8 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
 
         private void GetPoint_OnGetPointDynamicDrawOfCopy(object sender, GetPointDrawEventArgs e)
         {
-            var sourceOutput = Input as CopyInputDTO;
-            var region = sourceOutput.Region.DeepClone();
+            var copyInput = Input as CopyInputDTO;
+            var region = copyInput.Region.DeepClone();
 
             // The preview only translates a clone of the region from the base point to the cursor
             // and does not commit anything.
@@ -466,9 +466,9 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
         {
             var region = _sourceOutput.Region.DeepClone();
 
-            var moveTransform = GetMirror(_basePoint, e.CurrentPoint);
+            var mirror = GetMirror(_basePoint, e.CurrentPoint);
 
-            region.Transform(moveTransform);
+            region.Transform(mirror);
             e.Display.DrawCurve(region, Color.Red);
         }
 
