@@ -133,13 +133,11 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
         {
             // Deletion looks at the target floor inside the copy region. Unlike the source query,
             // extended sketches are not filtered out.
-            var sketches = Workspace.Instance.Shapes.OfType<SketchBaseOutputDto>()
+            return Workspace.Instance.Shapes.OfType<SketchBaseOutputDto>()
                 .Where(x => x.TypicalFloorId == copyInput.TypicalFloorId && deleteDisciplines.Contains(x.Discipline))
                 .ToList()
                 .Where(x => x.InRegion(copyInput.Region))
                 .Select(x => x.GetShapeInput() as SketchBaseInputDto).ToArray();
-
-            return sketches;
         }
 
         protected override void SetMenuHandlerMap()
@@ -385,9 +383,7 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
             var direction = pointA - pointB;
             direction.Unitize();
             direction.Rotate(Math.PI / 2.0, Vector3d.ZAxis);
-            var mirror = Transform.Mirror(_basePoint, direction);//平面和点的形式
-
-            return mirror;
+            return Transform.Mirror(_basePoint, direction);//平面和点的形式
         }
 
         private void GetPoint_OnGetPointDynamicDrawOfMirror(object sender, GetPointDrawEventArgs e)
