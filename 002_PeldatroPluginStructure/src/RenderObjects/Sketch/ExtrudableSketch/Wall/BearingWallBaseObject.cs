@@ -355,8 +355,8 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
                     }
                     else
                     {
-                        wallOutputDto.BaseCurve.ClosestPoint(e.CurrentPoint, out var mytest);
-                        _endPoint = wallOutputDto.BaseCurve.PointAt(mytest).Round(0);
+                        wallOutputDto.BaseCurve.ClosestPoint(e.CurrentPoint, out var t);
+                        _endPoint = wallOutputDto.BaseCurve.PointAt(t).Round(0);
                         // Length tip is shown without snapping so it does not override the point
                         // found on the wall.
                         this.WallLengthTip(_startPoint, _endPoint, false);
@@ -385,8 +385,8 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Wall
                     {
                         //DynamicLocate 动态寻址 
                         var snapPoint = wallOutputDto.DynamicLocate(e, MouseLocateDirectionType.Both);
-                        wallOutputDto.BaseCurve.ClosestPoint(snapPoint, out var mytest);
-                        _startPoint = wallOutputDto.BaseCurve.PointAt(mytest).Round(0);
+                        wallOutputDto.BaseCurve.ClosestPoint(snapPoint, out var t);
+                        _startPoint = wallOutputDto.BaseCurve.PointAt(t).Round(0);
                     }
                 }
                 else
