@@ -155,9 +155,9 @@ namespace Peldatro.Plugin.Sketch
                                 // First throws when the id is not in Workspace.Shapes; that
                                 // exception and any others here are swallowed, so the menu
                                 // silently does not appear.
-                                IShapeOutput outout = Workspace.Instance.Shapes.First(x => x.Id == sketchInput.Id);
-                                _selectedShape = outout;
-                                BoundingBox boundingBox = outout.Segments.GetBoundingBox();
+                                IShapeOutput output = Workspace.Instance.Shapes.First(x => x.Id == sketchInput.Id);
+                                _selectedShape = output;
+                                BoundingBox boundingBox = output.Segments.GetBoundingBox();
                                 Point3d max = boundingBox.Max;
                                 Point2d p = Workspace.Instance.GetSketchViewScreenPoint(max);
                                 // The popup sits 10 px to the right of the shape's bounding-box
