@@ -717,21 +717,21 @@ namespace Peldatro.Plugin.Sketch
                     });
                     break;
                 case PeldatroObjectType.WallOpening:
-                    WallOpeningInputDTO wall = wallOpeningInput as WallOpeningInputDTO;
+                    WallOpeningInputDTO wallOpening = wallOpeningInput as WallOpeningInputDTO;
                     try
                     {
-                        sketchBaseObject.Build(wall);
-                        newShapes.Add(wall);
+                        sketchBaseObject.Build(wallOpening);
+                        newShapes.Add(wallOpening);
                         count++;
                     }
                     catch { }
                     sameSNOpenings.ForEach(m =>
                     {
-                        if (m is WallOpeningOutputDTO wallOutput)
+                        if (m is WallOpeningOutputDTO wallOpeningOutput)
                         {
-                            WallOpeningInputDTO shape = wallOutput.GetShapeInput() as WallOpeningInputDTO;
-                            shape.Height = wall.Height;
-                            shape.Width = wall.Width;
+                            WallOpeningInputDTO shape = wallOpeningOutput.GetShapeInput() as WallOpeningInputDTO;
+                            shape.Height = wallOpening.Height;
+                            shape.Width = wallOpening.Width;
                             try
                             {
                                 sketchBaseObject.Build(shape);
