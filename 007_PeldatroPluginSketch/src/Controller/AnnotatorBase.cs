@@ -325,26 +325,26 @@ namespace Peldatro.Plugin.Sketch.Controller {
 
 		private void DrawEdit(Point3d originalPoint, string text, int aIndex, int cIndex, bool isEditable)
 		{
-			var my = new DynamicInput();
-			var window = new WindowInteropHelper(my);
+			var dynamicInput = new DynamicInput();
+			var window = new WindowInteropHelper(dynamicInput);
 			window.Owner = RhinoWinApp.MainWindow.Handle;
 			var point = Workspace.Instance.GetSketchViewScreenPoint(originalPoint);
-			my.SetText(text);
-			my.Enable(false);
-			my.ShowActivated = false;
+			dynamicInput.SetText(text);
+			dynamicInput.Enable(false);
+			dynamicInput.ShowActivated = false;
 			// Shown without activation so the Rhino window keeps keyboard focus; position is set
 			// after Show for the same sizing reason as above.
-			my.Show();
+			dynamicInput.Show();
 
-			my.Left = point.X - my.ActualWidth / 2;
-			my.Top = point.Y - my.ActualHeight / 2;
+			dynamicInput.Left = point.X - dynamicInput.ActualWidth / 2;
+			dynamicInput.Top = point.Y - dynamicInput.ActualHeight / 2;
 
-			my.AIndex = aIndex;
-			my.CIndex = cIndex;
-			my.IsEditable = isEditable;
-			my.OnSelected += DynamicInput_OnSelected;
+			dynamicInput.AIndex = aIndex;
+			dynamicInput.CIndex = cIndex;
+			dynamicInput.IsEditable = isEditable;
+			dynamicInput.OnSelected += DynamicInput_OnSelected;
 			// Add throws on a duplicate key, so one draw is expected per annotation per session.
-			_editMap.Add((cIndex, aIndex), (my, originalPoint));
+			_editMap.Add((cIndex, aIndex), (dynamicInput, originalPoint));
 		}
 
 		private void DynamicInput_OnSelected(int cIndex, int aIndex)
