@@ -135,12 +135,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         newInput.BaseCurve = shape.BaseCurve;
                         newInput.Width = shape.Width;
                         newInput.IsConversionFromDifferentDoorType = true;
-                        if (newInput is UnequalDoubleDoorInputDTO doubleColumns)
+                        if (newInput is UnequalDoubleDoorInputDTO unequalDoubleDoor)
                         {
                             // Unequal double door: the right leaf is fixed at 300 and the left
                             // takes the rest, so a 1000 wide door gives 700 and 300.
-                            doubleColumns.RightWidth = 300;
-                            doubleColumns.LeftWidth = doubleColumns.Width - 300;
+                            unequalDoubleDoor.RightWidth = 300;
+                            unequalDoubleDoor.LeftWidth = unequalDoubleDoor.Width - 300;
                         }
 
                         else if (newInput is SingleDoorInputDTO)
@@ -155,12 +155,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                             // Built by the object registered for the new type, because this object
                             // may be of the old type.
                             obj.Build(newInput);
-                            var gbj = obj as WallOpeningBaseObject;
+                            var openingObject = obj as WallOpeningBaseObject;
                             // An error against the door being replaced is ignored, since the old
                             // door will be removed.
-                            if (gbj.ErrorMsg != null && gbj.CompetitorId != shape.Id)
+                            if (openingObject.ErrorMsg != null && openingObject.CompetitorId != shape.Id)
                             {
-                                errors.Add(gbj.ErrorMsg.ToLower());
+                                errors.Add(openingObject.ErrorMsg.ToLower());
                                 successs = false;
                                 continue;
                             }
