@@ -32,7 +32,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
         /// Maps each grid to the lines the box caught in it. GetPlanes passes both lists to
         /// PlanesAtGridCurves.
         /// </summary>
-        protected Dictionary<OrthogonalGridOutputDTO, (List<Curve> vertical, List<Curve> horizontal)> _selectedGrid;
+        protected Dictionary<OrthogonalGridOutputDTO, (List<Curve> horizontal, List<Curve> vertical)> _selectedGrid;
         protected override bool _needGetPoint => true;
         public override bool IsBuildInputObject => false;
 
@@ -44,7 +44,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
         {
             // Keeps only planes whose origin is strictly inside the box, at tolerance 1. Origins
             // on the box edge are dropped.
-            return _selectedGrid.SelectMany(x => x.Key.PlanesAtGridCurves(x.Value.vertical, x.Value.horizontal)).Where(x => this._rectangle.Contains(x.Origin, Plane.WorldXY, 1) == PointContainment.Inside).ToList();
+            return _selectedGrid.SelectMany(x => x.Key.PlanesAtGridCurves(x.Value.horizontal, x.Value.vertical)).Where(x => this._rectangle.Contains(x.Origin, Plane.WorldXY, 1) == PointContainment.Inside).ToList();
         }
         public void SetInput(IShapeInput input)
         {
@@ -85,7 +85,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
             {
                _rectangle = new Rectangle3d(Plane.WorldXY, _startPoint, _endPoint).ToPolyline().ToPolylineCurve();
                 var ortho = SketchPlugin.GetOrthogonalGridOutputDTOs();
-                _selectedGrid = new Dictionary<OrthogonalGridOutputDTO, (List<Curve> vertical, List<Curve> horizontal)>();
+                _selectedGrid = new Dictionary<OrthogonalGridOutputDTO, (List<Curve> horizontal, List<Curve> vertical)>();
                 foreach (var grid in ortho)
                 {
                     foreach (var curve in grid.Horizontals)
@@ -101,7 +101,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
                         }
                         if (_selectedGrid.ContainsKey(grid))
                         {
-                            _selectedGrid[grid].vertical.Add(curve);
+                            _selectedGrid[grid].horizontal.Add(curve);
                         }
                         else
                         {
@@ -119,7 +119,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
                         }
                         if (_selectedGrid.ContainsKey(grid))
                         {
-                            _selectedGrid[grid].horizontal.Add(curve);
+                            _selectedGrid[grid].vertical.Add(curve);
                         }
                         else
                         {
