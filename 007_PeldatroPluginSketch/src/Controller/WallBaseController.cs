@@ -598,7 +598,7 @@ public class WallBaseController : ControllerBase
             }
         }
 
-        foreach (var (adjacentWall, adjacentVector, adjacentFarPoint, adjacentBorder, opacity, isA, isLeft) in walls)
+        foreach (var (adjacentWall, adjacentVector, adjacentFarPoint, adjacentBorder, sideWidth, isA, isLeft) in walls)
         {
             if (adjacentWall == null)
             {
@@ -615,7 +615,6 @@ public class WallBaseController : ControllerBase
             // 假若变化值大于长度的话
             // 就不使用变更值了
             var adjuestedLength = length - (adjacentLength - val);
-            var adjustedOpacity = opacity;
 
             // 值有效
             if (adjacentLength != val)
@@ -624,8 +623,8 @@ public class WallBaseController : ControllerBase
                 // distance or the resulting neighbour length is positive but shorter than the
                 // neighbour's thickness minus this wall's side width. For example, thickness 240
                 // and side width 120 refuse values from 1 to 119.
-                if ((val < width - adjustedOpacity && val > 0) || val < 0
-                    || (adjuestedLength < width - adjustedOpacity && adjuestedLength > 0))
+                if ((val < width - sideWidth && val > 0) || val < 0
+                    || (adjuestedLength < width - sideWidth && adjuestedLength > 0))
                 {
                     Log.Error("值无效");
                     return false;
