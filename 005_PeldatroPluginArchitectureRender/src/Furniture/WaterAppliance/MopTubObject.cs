@@ -20,13 +20,13 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
             var length = input.Length;
             var width = input.Width;
             var thickness = 30;
-            var innerRadius = 50;
-            var outerRadius = 40;
+            var outerRadius = 50;
+            var innerRadius = 40;
 
             // Radius 50 and radius 40, both centred at (0, Width / 2), which is where the
             // diagonals cross.
-            var outerCircle = new Rhino.Geometry.Circle(innerRadius);
-            var innerCircle = new Rhino.Geometry.Circle(outerRadius);
+            var outerCircle = new Rhino.Geometry.Circle(outerRadius);
+            var innerCircle = new Rhino.Geometry.Circle(innerRadius);
             var translate = new Rhino.Geometry.Vector3d(0, width / 2, 0);
 
             outerCircle.Translate(translate);
