@@ -44,7 +44,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
             var outerCircle = new Rhino.Geometry.Circle(outerCircleRadius);
             // The y offset is (Width - 120) / 2 + 60 = Width / 2, so both circles are centred
             // across the tub. The x offset puts them stepWidth / 2 inside the inset left edge.
-            var translate = new Rhino.Geometry.Vector3d(-length / 2 + step + stepWidth / 2, (width - 2 * step) / 2 + innerCircleRadius, 0);
+            var translate = new Rhino.Geometry.Vector3d(-length / 2 + step + stepWidth / 2, (width - 2 * step) / 2 + step, 0);
             innerCircle.Translate(translate);
             outerCircle.Translate(translate);
             var innerArcCurve = new Rhino.Geometry.ArcCurve(innerCircle);
