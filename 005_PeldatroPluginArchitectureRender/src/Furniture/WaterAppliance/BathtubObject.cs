@@ -23,8 +23,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
             // This is half the inner basin width. For example, Width 700 gives (700 - 120) / 2 =
             // 290.
             var stepWidth = (width - step * 2) / 2;
-            var innerCircleRadius = 60;
-            var outerCircleRadius = 40;
+            var outerCircleRadius = 60;
+            var innerCircleRadius = 40;
 
             var rectTub = new Rhino.Geometry.Rectangle3d(
                 Rhino.Geometry.Plane.WorldXY,
@@ -40,24 +40,24 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture.WaterAppli
             // right side at y = (Width - 120) / 2 + 60. For Width 700 that is y = 350.
             var arc = new Rhino.Geometry.Arc(new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, step, 0), new Rhino.Geometry.Point3d(length / 2 - step, (width - 2 * step) / 2 + step, 0), new Rhino.Geometry.Point3d(length / 2 - step - stepWidth, width - step, 0));
 
-            var innerCircle = new Rhino.Geometry.Circle(innerCircleRadius);
             var outerCircle = new Rhino.Geometry.Circle(outerCircleRadius);
+            var innerCircle = new Rhino.Geometry.Circle(innerCircleRadius);
             // The y offset is (Width - 120) / 2 + 60 = Width / 2, so both circles are centred
             // across the tub. The x offset puts them stepWidth / 2 inside the inset left edge.
             var translate = new Rhino.Geometry.Vector3d(-length / 2 + step + stepWidth / 2, (width - 2 * step) / 2 + step, 0);
-            innerCircle.Translate(translate);
             outerCircle.Translate(translate);
-            var innerArcCurve = new Rhino.Geometry.ArcCurve(innerCircle);
-            var arcCurve = new Rhino.Geometry.ArcCurve(arc);
+            innerCircle.Translate(translate);
             var outerArcCurve = new Rhino.Geometry.ArcCurve(outerCircle);
+            var arcCurve = new Rhino.Geometry.ArcCurve(arc);
+            var innerArcCurve = new Rhino.Geometry.ArcCurve(innerCircle);
 
             input.Body.Add(rectTub.ToNurbsCurve());
             input.Body.Add(leftStep);
             input.Body.Add(rightStep);
             input.Body.Add(leftVerticalLine);
-            input.Body.Add(innerArcCurve);
-            input.Body.Add(arcCurve);
             input.Body.Add(outerArcCurve);
+            input.Body.Add(arcCurve);
+            input.Body.Add(innerArcCurve);
             AddGripHelperLine();
             _width = length;
 
