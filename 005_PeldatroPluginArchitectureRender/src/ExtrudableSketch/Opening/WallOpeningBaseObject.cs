@@ -543,13 +543,13 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             //找到此墙线段是否在房间中
             var midPoint = lines[i].GetMidPoint();
 
-            int foundWallIndex = -1;
             int foundRoomIndex = -1;
+            int foundFloorRoomIndex = -1;
             for (int j = 0; j < rooms.Count; j++)
             {
                 if (rooms[j].Boundary.Contains(midPoint, Plane.WorldXY, 5) == PointContainment.Coincident)
                 {
-                    foundWallIndex = j;
+                    foundRoomIndex = j;
                     break;
                 }
             }
@@ -558,13 +558,13 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             {
                 if (floorRooms[j].Contour.Contains(midPoint, Plane.WorldXY, 5) == PointContainment.Coincident)
                 {
-                    foundRoomIndex = j;
+                    foundFloorRoomIndex = j;
                     break;
                 }
             }
 
             //如果不在房间里,只要墙的底部高程和门窗一致,则为带线
-            if (foundWallIndex == -1 && foundRoomIndex == -1)
+            if (foundRoomIndex == -1 && foundFloorRoomIndex == -1)
             {
                 if (bottomHeight != _wallBase.BottomHeight)
                 {
@@ -572,17 +572,17 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                 }
             }
             //如果线在楼板筒里,为带线
-            else if (foundRoomIndex != -1)
+            else if (foundFloorRoomIndex != -1)
             {
                 curves.Add(new LineCurve(lines[i]));
             }
             //如果线在房间里,墙是外墙,添加带线
-            else if (rooms[foundWallIndex].IsExterior)
+            else if (rooms[foundRoomIndex].IsExterior)
             {
                 curves.Add(new LineCurve(lines[i]));
             }
             //如果线在房间里,墙不是外墙,墙的底部高程和门窗一致,不是带线
-            else if (bottomHeight != rooms[foundWallIndex].BottomHeight)
+            else if (bottomHeight != rooms[foundRoomIndex].BottomHeight)
             {
                 curves.Add(new LineCurve(lines[i]));
             }
