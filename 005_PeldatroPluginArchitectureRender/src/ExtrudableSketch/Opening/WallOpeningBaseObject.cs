@@ -739,7 +739,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             if (wallOpeningBaseOutputDTOs.Any())
             {
                 //获得壁龛的线, 分割其他洞口对中线的分割点
-                var polyLine = _wallBase.PlaneAtBorder(_getPointDrawEventArgs.CurrentPoint,
+                var borderPlane = _wallBase.PlaneAtBorder(_getPointDrawEventArgs.CurrentPoint,
                                                        out var wallLine);
                 if (wallLine != null)
                 {
@@ -827,7 +827,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                                     // The label lines sit 300 off the wall along the border plane
                                     // Y, and the text is 100 high. The arrows run from 200 either
                                     // side of the midpoint out to the segment ends.
-                                    lineTemp.Translate(polyLine.YAxis * 300);
+                                    lineTemp.Translate(borderPlane.YAxis * 300);
                                     Point3d midPoint = lineTemp.MidPoint();
                                     var textPoint = midPoint.MoveBy(lineTemp, -200);
                                     var textPoint1 = midPoint.MoveBy(lineTemp, 200);
@@ -839,7 +839,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                                                                              Color.LightGray);
                                     _getPointDrawEventArgs.Display.Draw3dText(
                                         Math.Round(lineTemp.GetLength()).ToString(), Color.LightGray,
-                                        new Plane(midPoint, polyLine.Normal), 100, null, false, false,
+                                        new Plane(midPoint, borderPlane.Normal), 100, null, false, false,
                                         TextHorizontalAlignment.Center, TextVerticalAlignment.Middle);
                                 }
                                 return;
@@ -1011,12 +1011,12 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             {
                 direction = curve.PointAtStart - newOrigin;
                 direction.Unitize();
-                Point3d random = new Point3d(newOrigin);
-                random.Transform(Transform.Translation(direction * width * 0.5));
-                Point3d random1 = new Point3d(newOrigin);
-                random1.Transform(Transform.Translation(-direction * width * 0.5));
+                Point3d startSidePoint = new Point3d(newOrigin);
+                startSidePoint.Transform(Transform.Translation(direction * width * 0.5));
+                Point3d endSidePoint = new Point3d(newOrigin);
+                endSidePoint.Transform(Transform.Translation(-direction * width * 0.5));
                 splitPoints = new List<Point3d>()
-                    { curve.PointAtStart, random, random1, curve.PointAtEnd };
+                    { curve.PointAtStart, startSidePoint, endSidePoint, curve.PointAtEnd };
             }
 
             return true;
@@ -1334,16 +1334,16 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
 
                 int width = wallOutputDto.LeftWidth + wallOutputDto.RightWidth;
                 int height = GetCopingHeight();
-                Curve lintelCurve = dto.BaseCurve.DuplicateCurve();
+                Curve copingCurve = dto.BaseCurve.DuplicateCurve();
                 int extendWidth = GetCopingExtendWidth();
-                lintelCurve = lintelCurve.ExtendByLength(extendWidth, extendWidth);
-                lintelCurve.Translate(Vector3d.ZAxis * (dto.BottomHeight -
+                copingCurve = copingCurve.ExtendByLength(extendWidth, extendWidth);
+                copingCurve.Translate(Vector3d.ZAxis * (dto.BottomHeight -
                                                         (dto.Plane.Origin.Z - _currentPoint.Z)));
                 // A coping hangs below the sill. With bottom 900 and width 1200, the height is 120
                 // and the coping bottom is 780. It is kept only if that bottom is not negative.
                 copingInputDTO.BottomHeight = dto.BottomHeight - height;
                 copingInputDTO.DisplayHeight = dto.BottomHeight - height;
-                copingInputDTO.BaseCurve = new LineCurve(lintelCurve.PointAtStart, lintelCurve.PointAtEnd);
+                copingInputDTO.BaseCurve = new LineCurve(copingCurve.PointAtStart, copingCurve.PointAtEnd);
                 copingInputDTO.RodSection = new SolidRectangleSection { Width = width, Height = height };
                 if (height <= dto.BottomHeight)
                 {
