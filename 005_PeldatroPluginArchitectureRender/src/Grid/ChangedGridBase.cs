@@ -56,11 +56,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
         public void SetProcessedCurves()
         {
             var input = Input as OrthogonalGridInputDTO;
-            var inputDTO = SketchPlugin.GetOrthogonalGridOutputDTOs().Where(x => x.Id == Input.Id).FirstOrDefault();
-            if(inputDTO != null)
+            var gridOutput = SketchPlugin.GetOrthogonalGridOutputDTOs().Where(x => x.Id == Input.Id).FirstOrDefault();
+            if(gridOutput != null)
             {
-                _choosedCurve = input.IsShowHorizontalTab ? inputDTO.Horizontals : inputDTO.Verticals;
-                _notChoosedCurve = input.IsShowHorizontalTab ? inputDTO.Verticals : inputDTO.Horizontals;
+                _choosedCurve = input.IsShowHorizontalTab ? gridOutput.Horizontals : gridOutput.Verticals;
+                _notChoosedCurve = input.IsShowHorizontalTab ? gridOutput.Verticals : gridOutput.Horizontals;
             }
         }
         /// <summary>

@@ -39,12 +39,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             base.OnCommandRun(doc, mode);
             Status = SetStatus.WaitChoosePoint;
             var gridDTOs = SketchPlugin.GetOrthogonalGridOutputDTOs();
-            var inputDTO = gridDTOs.Where(x => x.Id == Input.Id).FirstOrDefault();
-            if(inputDTO != null)
+            var gridOutput = gridDTOs.Where(x => x.Id == Input.Id).FirstOrDefault();
+            if(gridOutput != null)
             {
                 _gridCurves = new List<Curve>();
-                _gridCurves.AddRange(inputDTO.Horizontals);
-                _gridCurves.AddRange(inputDTO.Verticals);
+                _gridCurves.AddRange(gridOutput.Horizontals);
+                _gridCurves.AddRange(gridOutput.Verticals);
             }
             _intersectionPoints =  GetIntersectionPoints(gridDTOs, Input.Id);
             if(_intersectionPoints.Count == 0)
@@ -67,16 +67,16 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             List<Point3d> intersectionPoints = new List<Point3d>();
             if (grids == null)
                 return intersectionPoints;
-            var inputDTO = grids.Where(x => x.Id == gridId).FirstOrDefault();
-            if(inputDTO != null)
+            var gridOutput = grids.Where(x => x.Id == gridId).FirstOrDefault();
+            if(gridOutput != null)
             {
                 var vertialLines = new List<Line>();
                 var horizontalLines = new List<Line>();
-                foreach(var line in inputDTO.Horizontals)
+                foreach(var line in gridOutput.Horizontals)
                 {
                     horizontalLines.Add(new Line(line.PointAtStart, line.PointAtEnd));
                 }
-                foreach(var line in inputDTO.Verticals)
+                foreach(var line in gridOutput.Verticals)
                 {
                     vertialLines.Add(new Line(line.PointAtStart, line.PointAtEnd));
                 }

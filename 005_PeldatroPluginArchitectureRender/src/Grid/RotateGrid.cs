@@ -39,12 +39,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
             // Grid lines are captured once for preview; if no output matches Input.Id, _gridCurves
             // stays null and the third-point preview would throw.
-            var input = SketchPlugin.GetOrthogonalGridOutputDTOs().Where(x => x.Id == Input.Id).FirstOrDefault();
-            if (input is not null)
+            var gridOutput = SketchPlugin.GetOrthogonalGridOutputDTOs().Where(x => x.Id == Input.Id).FirstOrDefault();
+            if (gridOutput is not null)
             {
                 _gridCurves = new List<Curve>();
-                _gridCurves.AddRange(input.Horizontals);
-                _gridCurves.AddRange(input.Verticals);
+                _gridCurves.AddRange(gridOutput.Horizontals);
+                _gridCurves.AddRange(gridOutput.Verticals);
             }
             Status = SetStatus.WaitFirstPointSet;
 
