@@ -89,10 +89,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             }
             else if (eventName == "ChoosedPointChangedGrid")
             {
-                ChoosedPointChangedGrid deleteGrid = new ChoosedPointChangedGrid();
-                deleteGrid.SetInput(parameters.First() as OrthogonalGridInputDTO);
-                deleteGrid.RecordId = (parameters.First() as OrthogonalGridInputDTO).Id;
-                deleteGrid.ExcuteCommand();
+                ChoosedPointChangedGrid choosedPointChangedGrid = new ChoosedPointChangedGrid();
+                choosedPointChangedGrid.SetInput(parameters.First() as OrthogonalGridInputDTO);
+                choosedPointChangedGrid.RecordId = (parameters.First() as OrthogonalGridInputDTO).Id;
+                choosedPointChangedGrid.ExcuteCommand();
             }
             else if (eventName == "RotateGrid")
             {
