@@ -357,9 +357,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
                 var a = input.BottomExtendLength;
                 var b = input.TopExtendLength;
-                var point1 = new Line(new Point3d(0, -a, 0), new Point3d(0, distance + b, 0));
-                if(real)point1.Transform(Transform.PlaneToPlane(Plane.WorldXY, Plane));
-                return point1;
+                var line = new Line(new Point3d(0, -a, 0), new Point3d(0, distance + b, 0));
+                if(real)line.Transform(Transform.PlaneToPlane(Plane.WorldXY, Plane));
+                return line;
             }
 
         }
