@@ -62,10 +62,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             //复制出用于参考的移动距离
             var referCurve = _notChoosedCurve[0].DeepClone();
             //判断是横向轴线还是纵向轴线
-            var isH = (Input as OrthogonalGridInputDTO);
+            var gridInput = (Input as OrthogonalGridInputDTO);
             // The reference axis is shifted along the tab direction by the cursor's distance, so
             // it crosses the neighbouring axes at the cursor's level.
-            var direction = isH.IsShowHorizontalTab ? Plane.XAxis : Plane.YAxis;
+            var direction = gridInput.IsShowHorizontalTab ? Plane.XAxis : Plane.YAxis;
             //计算出需要移动的距离
             referCurve.Transform(Transform.Translation((direction) * distance));
             //计算出与新的参考线与相邻线交点
@@ -114,7 +114,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             //复制出用于参考的移动距离
             referCurve = firstAdjacent.DeepClone();
             //计算出需要移动的距离
-            referCurve.Transform(Transform.Translation((isH.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * distance));
+            referCurve.Transform(Transform.Translation((gridInput.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * distance));
             e.Display.DrawCurve(referCurve, Color.Red);
 
             // _realPoint stores the snapped point, not the raw cursor, and OnGetPoint uses it.
@@ -133,8 +133,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             //复制出用于参考的移动距离
             var referCurve = _notChoosedCurve[0].DeepClone();
             //判断是横向轴线还是纵向轴线
-            var isH = (Input as OrthogonalGridInputDTO);
-            var direction = isH.IsShowHorizontalTab ? Plane.XAxis : Plane.YAxis;
+            var gridInput = (Input as OrthogonalGridInputDTO);
+            var direction = gridInput.IsShowHorizontalTab ? Plane.XAxis : Plane.YAxis;
             //计算出需要移动的距离
             referCurve.Transform(Transform.Translation((direction) * distance));
             //计算出与新的参考线与相邻线交点
@@ -149,7 +149,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
             // A 10000-unit ray stands in for the missing second neighbour, so a snap point past
             // that length does not fall inside the span.
-            point2.Transform(Transform.Translation((isH.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * 10000));
+            point2.Transform(Transform.Translation((gridInput.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * 10000));
 
             var rc = new PolylineCurve(new List<Point3d> { point1, point2 });
             var jd = rc.ClosestFiftyPoint(mousePoint);
@@ -177,7 +177,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
                 //复制出用于参考的移动距离
                 referCurve = firstAdjacent.DeepClone();
                 //计算出需要移动的距离
-                referCurve.Transform(Transform.Translation((isH.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * distance));
+                referCurve.Transform(Transform.Translation((gridInput.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * distance));
                 e.Display.DrawCurve(referCurve, Color.Red);
                 _realPoint = jd;
                 return true;
