@@ -270,11 +270,11 @@ public class MoveCurveGrid : ChangedGridBase
     private bool ChangeSpacingGroup()
     {
         var obj = Input as OrthogonalGridInputDTO;
-        List<(int, int)> verticalSpacingGroup = new List<(int, int)>();
+        List<(int, int)> spacingGroups = new List<(int, int)>();
 
         if (_serialNumber > 0)
         {
-            var vectorList = new List<int>();
+            var spacings = new List<int>();
 
             for (int i = 1; i < _choosedCurve.Count; i++)
             {
@@ -284,7 +284,7 @@ public class MoveCurveGrid : ChangedGridBase
                     // The span before the moved line is measured from its previous line to the new
                     // snapped position.
                     int length = (int)Math.Round(line1.DistanceTo(_realPoint, false));
-                    vectorList.Add(length);
+                    spacings.Add(length);
                     continue;
                 }
                 else if (i == _serialNumber + 1)
@@ -299,27 +299,27 @@ public class MoveCurveGrid : ChangedGridBase
                     var distance = (int)Math.Round(temp.DistanceTo(_realPoint, false));
                     temp.Transform(Transform.Translation((obj.IsShowHorizontalTab ? Plane.YAxis : Plane.XAxis) * distance));
                     length = temp.DistanceTo(_choosedCurve[i].PointAtStart, false);
-                    vectorList.Add((int)Math.Round(length));
+                    spacings.Add((int)Math.Round(length));
                     continue;
                 }
                 else
                 {
                     int length = (int)Math.Round(line1.DistanceTo(_choosedCurve[i].PointAtStart, false));
-                    vectorList.Add(length);
+                    spacings.Add(length);
                     continue;
                 }
             }
 
             // Equal consecutive spans are run-length grouped as (spacing, count), e.g. 3000, 3000,
             // 4500 gives (3000, 2), (4500, 1).
-            int individualLength = vectorList[0];
+            int individualLength = spacings[0];
             int individualGroup = 0;
 
-            foreach (var l in vectorList)
+            foreach (var l in spacings)
             {
                 if (l != individualLength)
                 {
-                    verticalSpacingGroup.Add((individualLength, individualGroup));
+                    spacingGroups.Add((individualLength, individualGroup));
                     individualLength = l;
                     individualGroup = 1;
                 }
@@ -331,16 +331,16 @@ public class MoveCurveGrid : ChangedGridBase
 
             // The last run is added after the loop, since the loop only closes a run when the
             // value changes.
-            verticalSpacingGroup.Add((individualLength, individualGroup));
+            spacingGroups.Add((individualLength, individualGroup));
 
             // The horizontal tab writes horizontal groups; otherwise vertical groups are replaced.
             if (obj.IsShowHorizontalTab)
             {
-                obj.HorizontalSpacingGroups = verticalSpacingGroup;
+                obj.HorizontalSpacingGroups = spacingGroups;
             }
             else
             {
-                obj.VerticalSpacingGroups = verticalSpacingGroup;
+                obj.VerticalSpacingGroups = spacingGroups;
             }
 
             return true;
