@@ -110,7 +110,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
 
             var orthogonalGrid = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.OrthogonalGrid);
 
-            var (flag,msg) = GridConverter.ConvertToOrthogonalothGrid(lineCurves, orthogonalGrid != null, out Plane basePlane,out var xAxisLines,out var yAxisLines,out var checkList);
+            var (flag,msg) = GridConverter.ConvertToOrthogonalothGrid(lineCurves, orthogonalGrid != null, out Plane basePlane,out var verticalLocations,out var horizontalLocations,out var removeLines);
             if (!flag)
             {
                 Log.Information(msg);
@@ -124,17 +124,17 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             List<int> yGap = new List<int>();
             // At least two lines per axis are needed to get one gap; otherwise nothing is
             // committed.
-            if (xAxisLines.Count <= 1 || yAxisLines.Count <= 1)
+            if (verticalLocations.Count <= 1 || horizontalLocations.Count <= 1)
             { 
                 return; 
             }
-            for (int i = 0; i < xAxisLines.Count - 1; i++)
+            for (int i = 0; i < verticalLocations.Count - 1; i++)
             {
-                xGap.Add(xAxisLines[i + 1] - xAxisLines[i]);
+                xGap.Add(verticalLocations[i + 1] - verticalLocations[i]);
             }
-            for (int i = 0; i < yAxisLines.Count - 1; i++)
+            for (int i = 0; i < horizontalLocations.Count - 1; i++)
             {
-                yGap.Add(yAxisLines[i + 1] - yAxisLines[i]);
+                yGap.Add(horizontalLocations[i + 1] - horizontalLocations[i]);
             }
             amount = 0;
             // Run-length encodes the gaps into (spacing, repeat) pairs. For example, gaps
@@ -181,9 +181,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Grid
             var cos = Vector3d.Multiply(Vector3d.XAxis, basePlane.XAxis);
             (Input as OrthogonalGridInputDTO).RotationAngle = Math.Acos(cos) * 180 / Math.PI * (basePlane.XAxis.Y < 0 ? -1 : 1);
 
-            // checkList holds indices into the selection; those source objects are deleted once
+            // removeLines holds indices into the selection; those source objects are deleted once
             // the grid has been derived.
-            foreach (var item in checkList)
+            foreach (var item in removeLines)
             {
                 doc.Objects.Delete(go.Object(item), false, true);
             }
