@@ -224,7 +224,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
 
             // Only the id is used. When a stair already stands in a room containing the new
             // origin, the new stair takes that stair's InstanceId; otherwise it takes 0.
-            IsNewStairInstance(pl.Origin, out long stairInstanceId);
+            TryFindStairInstance(pl.Origin, out long stairInstanceId);
             long upTypicalFloorId = Workspace.Instance.UpTypicalFloor?.Id ?? 0;
             string upTypicalFloorName = Workspace.Instance.UpTypicalFloor?.Name;
 
@@ -355,7 +355,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             landings.Add(new RectangleLandingDTO { Depth = endLandingDepth });
             landings.Add(new RectangleLandingDTO { Depth = endLandingDepth });
 
-            IsNewStairInstance(pl.Origin, out long stairInstanceId);
+            TryFindStairInstance(pl.Origin, out long stairInstanceId);
             long upTypicalFloorId = Workspace.Instance.UpTypicalFloor?.Id ?? 0;
             string upTypicalFloorName = Workspace.Instance.UpTypicalFloor?.Name;
 
@@ -656,7 +656,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
             return ExistPlanes.Where(x => !(contour.Contains(x.Origin, Plane.WorldXY, 1) == PointContainment.Outside)).Any();
         }
 
-        private bool IsNewStairInstance(Point3d p, out long instanceId)
+        private bool TryFindStairInstance(Point3d p, out long instanceId)
         {
             // Searches rooms on every floor. The floor is matched only between a room and the
             // stairs inside it.
