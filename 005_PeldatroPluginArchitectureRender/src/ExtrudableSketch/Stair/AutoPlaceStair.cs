@@ -555,11 +555,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                 }
                 // Each flight width is half of what remains after the 200 well. A 2600 wide room
                 // gives (2600 - 200) / 2 = 1200.
-                var houseWidth = (width - minWidth) / 2;
+                var flightWidth = (width - minWidth) / 2;
 
                 (var risersHeight, var risersCount, var flightsCount) = GetRiserParameters(height);
                 var stepRiserList = GetEachFlightRiserCount(risersCount, flightsCount);//每跑的级数
-                parameters = new Parameters(risersCount, risersHeight, stepRiserList, flightsCount, length, width, height, edges, houseWidth, minWidth);
+                parameters = new Parameters(risersCount, risersHeight, stepRiserList, flightsCount, length, width, height, edges, flightWidth, minWidth);
                 return (true, message);
             }
             return (false, message);
