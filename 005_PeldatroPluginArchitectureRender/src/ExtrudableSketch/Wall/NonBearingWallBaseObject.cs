@@ -31,25 +31,25 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Wal
             if (_isStartSet)
             {
                 // Looks for a non-bearing wall within 200 of the cursor.
-                var pointInfo = SketchPlugin.FindNoBearingWall(e.CurrentPoint, default, 200);
-                if (pointInfo != null)
+                var nearWall = SketchPlugin.FindNoBearingWall(e.CurrentPoint, default, 200);
+                if (nearWall != null)
                 {
                     // Within 50 of an existing wall's end, snap to that end; otherwise project the
                     // cursor onto the wall.
-                    if ((e.CurrentPoint - pointInfo.BaseCurve.PointAtStart).Length < 50)
+                    if ((e.CurrentPoint - nearWall.BaseCurve.PointAtStart).Length < 50)
                     {
-                        _endPoint = pointInfo.BaseCurve.PointAtStart.Round(0);
+                        _endPoint = nearWall.BaseCurve.PointAtStart.Round(0);
                     }
 
 
-                    else if ((e.CurrentPoint - pointInfo.BaseCurve.PointAtEnd).Length < 50)
+                    else if ((e.CurrentPoint - nearWall.BaseCurve.PointAtEnd).Length < 50)
                     {
-                        _endPoint = pointInfo.BaseCurve.PointAtEnd.Round(0);
+                        _endPoint = nearWall.BaseCurve.PointAtEnd.Round(0);
                     }
                     else
                     {
-                        pointInfo.BaseCurve.ClosestPoint(e.CurrentPoint, out var t);
-                        _endPoint = pointInfo.BaseCurve.PointAt(t).Round(0);
+                        nearWall.BaseCurve.ClosestPoint(e.CurrentPoint, out var t);
+                        _endPoint = nearWall.BaseCurve.PointAt(t).Round(0);
                         WallLengthTip(_startPoint, _endPoint, false);
                     }
                 }
@@ -66,27 +66,27 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Wal
             }
             else
             {
-                var pointInfo =
+                var nearWall =
                     SketchPlugin.FindNoBearingWall(e.CurrentPoint, default, 200);
-                if (pointInfo != null)
+                if (nearWall != null)
                 {
-                    if ((e.CurrentPoint - pointInfo.BaseCurve.PointAtStart).Length < 50)
+                    if ((e.CurrentPoint - nearWall.BaseCurve.PointAtStart).Length < 50)
                     {
-                        _startPoint = pointInfo.BaseCurve.PointAtStart.Round(0);
+                        _startPoint = nearWall.BaseCurve.PointAtStart.Round(0);
                         // Return early so the projection below does not override the endpoint
                         // snap.
                         return;
                     }
 
-                    if ((e.CurrentPoint - pointInfo.BaseCurve.PointAtEnd).Length < 50)
+                    if ((e.CurrentPoint - nearWall.BaseCurve.PointAtEnd).Length < 50)
                     {
-                        _startPoint = pointInfo.BaseCurve.PointAtEnd.Round(0);
+                        _startPoint = nearWall.BaseCurve.PointAtEnd.Round(0);
                         return;
                     }
 
-                    var point = pointInfo.DynamicLocate(e, 0);
-                    pointInfo.BaseCurve.ClosestPoint(point, out var t);
-                    _startPoint = pointInfo.BaseCurve.PointAt(t).Round(0);
+                    var point = nearWall.DynamicLocate(e, 0);
+                    nearWall.BaseCurve.ClosestPoint(point, out var t);
+                    _startPoint = nearWall.BaseCurve.PointAt(t).Round(0);
                 }
                 else
                 {
@@ -103,16 +103,16 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Wal
             if (input.BaseCurve != null)
             {
                 // Passes this wall's own Id when searching, unlike the end grip, which passes 0.
-                var pointInfo = SketchPlugin.FindNoBearingWall(point, Input.Id, 200);
-                if (pointInfo != null)
+                var nearWall = SketchPlugin.FindNoBearingWall(point, Input.Id, 200);
+                if (nearWall != null)
                 {
-                    if ((point - pointInfo.BaseCurve.PointAtStart).Length < pointFindTolerance)
+                    if ((point - nearWall.BaseCurve.PointAtStart).Length < pointFindTolerance)
                     {
-                        _startPoint = pointInfo.BaseCurve.PointAtStart;
+                        _startPoint = nearWall.BaseCurve.PointAtStart;
                     }
-                    else if ((point - pointInfo.BaseCurve.PointAtEnd).Length < pointFindTolerance)
+                    else if ((point - nearWall.BaseCurve.PointAtEnd).Length < pointFindTolerance)
                     {
-                        _startPoint = pointInfo.BaseCurve.PointAtEnd;
+                        _startPoint = nearWall.BaseCurve.PointAtEnd;
                     }
                     else
                     {
@@ -141,17 +141,17 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Wal
                 _isStartSet = true;
                 _isGrip = true;
 
-                var pointInfo = SketchPlugin.FindNoBearingWall(point, 0, 200);
+                var nearWall = SketchPlugin.FindNoBearingWall(point, 0, 200);
 
-                if (pointInfo !=null )
+                if (nearWall !=null )
                 {
-                    if ((point - pointInfo.BaseCurve.PointAtStart).Length < pointFindTolerance)
+                    if ((point - nearWall.BaseCurve.PointAtStart).Length < pointFindTolerance)
                     {
-                        _endPoint = pointInfo.BaseCurve.PointAtStart;
+                        _endPoint = nearWall.BaseCurve.PointAtStart;
                     }
-                    else if ((point - pointInfo.BaseCurve.PointAtEnd).Length < pointFindTolerance)
+                    else if ((point - nearWall.BaseCurve.PointAtEnd).Length < pointFindTolerance)
                     {
-                        _endPoint = pointInfo.BaseCurve.PointAtEnd;
+                        _endPoint = nearWall.BaseCurve.PointAtEnd;
                     }
                     else
                     {
