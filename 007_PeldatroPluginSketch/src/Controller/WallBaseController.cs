@@ -391,10 +391,10 @@ public class WallBaseController : ControllerBase
         input.BaseCurve = new LineCurve(line);
         // The clone keeps the old id and is passed as the second argument. The input with its id
         // cleared is passed as the first, new shape.
-        var extSide = input.DeepClone();
+        var deleteWall = input.DeepClone();
         input.Id = 0;
 
-        Workspace.Instance.CommitAsync(input, extSide);
+        Workspace.Instance.CommitAsync(input, deleteWall);
     }
 
     private void MoveWall(int val)
