@@ -68,7 +68,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                 var inputs = new List<IShapeInput>();
 
-                var bayWindowJSONs = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes
+                var existingBayWindows = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes
                  .OfType<BayWindowOutputDTO>()
                  .Where(x => x.TypicalFloorId == typicalFloor.Id);
 
@@ -128,7 +128,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                             // floor.
                             if (!inputs.Any(i => ((WallOpeningBaseInputDTO)i).Plane.Origin.EpsilonEquals(bayWindowInput.Plane.Origin, 1)))
                             {
-                                if (!bayWindowJSONs.Any(x => x.Plane.Origin.EpsilonEquals(bayWindowInput.Plane.Origin, 1)))
+                                if (!existingBayWindows.Any(x => x.Plane.Origin.EpsilonEquals(bayWindowInput.Plane.Origin, 1)))
                                 {
                                     inputs.Add(Input);
                                 }
@@ -499,13 +499,13 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                 if (bayWindowInputDTO.Id != 0)
                 {
-                    var lintelJSON = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes
+                    var lintelOutput = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes
                                                               .OfType<LintelOutputDTO>()
                                                               .Where(x => x.Id == bayWindowInputDTO.LintelId).FirstOrDefault();
 
-                    if (lintelJSON != null)
+                    if (lintelOutput != null)
                     {
-                        lintelInputDTO = lintelJSON.GetShapeInput() as LintelInputDTO;
+                        lintelInputDTO = lintelOutput.GetShapeInput() as LintelInputDTO;
                     }
                 }
 
@@ -598,11 +598,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                 if (bayWindowInputDTO.Id != 0)
                 {
-                    var accessorySlabJSON = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes.OfType<AccessorySlabOutputDTO>().Where(x => x.Id == bayWindowInputDTO.AccessorySlabId).FirstOrDefault();
+                    var accessorySlabOutput = Peldatro.Plugin.Graphics.Workspace.Instance.Shapes.OfType<AccessorySlabOutputDTO>().Where(x => x.Id == bayWindowInputDTO.AccessorySlabId).FirstOrDefault();
 
-                    if (accessorySlabJSON != null)
+                    if (accessorySlabOutput != null)
                     {
-                        accessorySlabInputDTO = accessorySlabJSON.GetShapeInput() as AccessorySlabInputDTO;
+                        accessorySlabInputDTO = accessorySlabOutput.GetShapeInput() as AccessorySlabInputDTO;
                     }
                 }
 
