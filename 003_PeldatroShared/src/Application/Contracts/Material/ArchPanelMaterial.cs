@@ -99,9 +99,9 @@ public class ArchPanelMaterial
 
         // The key must match MaterialTexturing's own key pattern. For example, TexturingId 12
         // reads MaterialTexturing:12.
-        var generalDrawingKeyPattern = $"MaterialTexturing:{this.TexturingId}";
+        var keyPattern = $"MaterialTexturing:{this.TexturingId}";
         // The Lazy provider is created on the first lookup, not when it is set.
-        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(generalDrawingKeyPattern))?.Value;
+        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(keyPattern))?.Value;
     }
 
     /// <summary>

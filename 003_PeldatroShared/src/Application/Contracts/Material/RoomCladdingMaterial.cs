@@ -107,9 +107,9 @@ public class RoomCladdingMaterial
 
         // The key must match MaterialTexturing's pattern. For example, TexturingId 7 reads
         // MaterialTexturing:7.
-        var generalDrawingKeyPattern = $"MaterialTexturing:{this.TexturingId}";
+        var keyPattern = $"MaterialTexturing:{this.TexturingId}";
         // The Lazy provider is created on the first lookup, not when it is set.
-        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(generalDrawingKeyPattern))?.Value;
+        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(keyPattern))?.Value;
     }
 
     /// <summary>

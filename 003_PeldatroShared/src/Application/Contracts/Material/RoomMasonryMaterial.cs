@@ -105,9 +105,9 @@ public class RoomMasonryMaterial
 
         // The key must match MaterialTexturing's pattern. For example, TexturingId 3 reads
         // MaterialTexturing:3.
-        var generalDrawingKeyPattern = $"MaterialTexturing:{this.TexturingId}";
+        var keyPattern = $"MaterialTexturing:{this.TexturingId}";
         // The Lazy provider is created on the first lookup, not when it is set.
-        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(generalDrawingKeyPattern))?.Value;
+        return (await this._cacheProvider.Value.GetAsync<MaterialTexturing>(keyPattern))?.Value;
     }
 
     /// <summary>
