@@ -107,8 +107,7 @@ namespace Peldatro.Shared.Application.Contracts.Material
 
             // Key example: TexturingId 7 gives "MaterialTexturing:7".
             var key = $"MaterialTexturing:{TexturingId}";
-            var cachedUserInfo = (await _cacheProvider.Value.GetAsync<MaterialTexturing>(key))?.Value;
-            return cachedUserInfo;
+            return (await _cacheProvider.Value.GetAsync<MaterialTexturing>(key))?.Value;
         }
 
         /// <summary>
@@ -125,8 +124,7 @@ namespace Peldatro.Shared.Application.Contracts.Material
             // The general and detail hatch lookups share the "MaterialHatchPattern:" prefix, so
             // they differ only by id.
             var key = $"MaterialHatchPattern:{GeneralDrawingHatchPatternId}";
-            var cachedUserInfo = (await _cacheProvider.Value.GetAsync<MaterialHatchPattern>(key))?.Value;
-            return cachedUserInfo;
+            return (await _cacheProvider.Value.GetAsync<MaterialHatchPattern>(key))?.Value;
         }
 
         /// <summary>
@@ -141,8 +139,7 @@ namespace Peldatro.Shared.Application.Contracts.Material
             }
 
             var key = $"MaterialHatchPattern:{DetailDrawingHatchPatternId}";
-            var cachedUserInfo = (await _cacheProvider.Value.GetAsync<MaterialHatchPattern>(key))?.Value;
-            return cachedUserInfo;
+            return (await _cacheProvider.Value.GetAsync<MaterialHatchPattern>(key))?.Value;
         }
     }
 }
