@@ -153,8 +153,7 @@ public static class OrthogonalGridExtensions
 
     public static BoundingBox GetBoundingBox(this OrthogonalGridOutputDTO orthogonalGrid,out Box box)
     {
-        var lines = orthogonalGrid.Horizontals.Union(orthogonalGrid.Verticals).GetBoundingBox(orthogonalGrid.Plane,out box) ;
-        return lines;
+        return orthogonalGrid.Horizontals.Union(orthogonalGrid.Verticals).GetBoundingBox(orthogonalGrid.Plane,out box) ;
     }
 
     /// <summary>
