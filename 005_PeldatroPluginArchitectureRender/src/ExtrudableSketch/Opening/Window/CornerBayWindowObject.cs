@@ -425,9 +425,8 @@ public class CornerBayWindowObject : WallOpeningBaseObject
         var plane = new Plane((_cornerPoint + thatPoint) / 2, v, unit2);
 
         var tmpPt = (_cornerPoint + thatPoint) / 2;
-        var roomId = Workspace.Instance.CurrentTypicalFloor.Id;
 
-        var v3 = SketchPlugin.FindToRoomVector(tmpPt, roomId, 500);
+        var v3 = SketchPlugin.FindToRoomVector(tmpPt, Workspace.Instance.CurrentTypicalFloor.Id, 500);
         v3.Unitize();
         if (v3.IsParallelTo(plane.YAxis, 0.01) == -1) plane.Rotate(Math.PI, Vector3d.ZAxis);
 
