@@ -139,12 +139,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is BayWindowOutputDTO wall)
+                        if (m is BayWindowOutputDTO opening)
                         {
                             // GetShapeInput yields the input DTO that is edited and rebuilt for
                             // this linked opening. Only Height, SlabWidth and Width follow the
                             // edited one.
-                            var newDto = wall.GetShapeInput() as BayWindowInputDTO;
+                            var newDto = opening.GetShapeInput() as BayWindowInputDTO;
                             newDto.Height = bayWindowInput.Height;
                             newDto.SlabWidth = bayWindowInput.SlabWidth;
                             newDto.Width = bayWindowInput.Width;
@@ -173,10 +173,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is CornerWindowOutputDTO wall)
+                        if (m is CornerWindowOutputDTO opening)
                         {
                             // Height, Width and both side widths follow the edited corner window.
-                            var newDto = wall.GetShapeInput() as CornerWindowInputDTO;
+                            var newDto = opening.GetShapeInput() as CornerWindowInputDTO;
                             newDto.Height = cornerWindowInput.Height;
                             newDto.Width = cornerWindowInput.Width;
                             newDto.FirstWidth = cornerWindowInput.FirstWidth;
@@ -209,10 +209,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is UnequalDoubleDoorOutputDTO wall)
+                        if (m is UnequalDoubleDoorOutputDTO opening)
                         {
                             // Height, Width and the two leaf widths follow the edited door.
-                            var newDto = wall.GetShapeInput() as UnequalDoubleDoorInputDTO;
+                            var newDto = opening.GetShapeInput() as UnequalDoubleDoorInputDTO;
                             newDto.Height = unequalDoubleDoorInput.Height;
                             newDto.Width = unequalDoubleDoorInput.Width;
                             newDto.LeftWidth = unequalDoubleDoorInput.LeftWidth;
@@ -242,9 +242,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is SingleDoorOutputDTO wall)
+                        if (m is SingleDoorOutputDTO opening)
                         {
-                            var newDto = wall.GetShapeInput() as SingleDoorInputDTO;
+                            var newDto = opening.GetShapeInput() as SingleDoorInputDTO;
                             newDto.Height = singleDoorInput.Height;
                             newDto.Width = singleDoorInput.Width;
                             newDto.LeftWidth = singleDoorInput.LeftWidth;
@@ -274,9 +274,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is DoubleDoorOutputDTO wall)
+                        if (m is DoubleDoorOutputDTO opening)
                         {
-                            var newDto = wall.GetShapeInput() as DoubleDoorInputDTO;
+                            var newDto = opening.GetShapeInput() as DoubleDoorInputDTO;
                             newDto.Height = doubleDoorInput.Height;
                             newDto.Width = doubleDoorInput.Width;
                             newDto.LeftWidth = doubleDoorInput.LeftWidth;
@@ -317,11 +317,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is SlideDoorOutputDTO wall)
+                        if (m is SlideDoorOutputDTO opening)
                         {
                             // LeavesCount and IsInsideWall are shared across the serial number
                             // along with the size.
-                            var newDto = wall.GetShapeInput() as SlideDoorInputDTO;
+                            var newDto = opening.GetShapeInput() as SlideDoorInputDTO;
                             newDto.Height = slidingDoorInput.Height;
                             newDto.Width = slidingDoorInput.Width;
                             newDto.LeavesCount = slidingDoorInput.LeavesCount;
@@ -351,9 +351,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     }
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is WallOpeningOutputDTO wall)
+                        if (m is WallOpeningOutputDTO opening)
                         {
-                            var newDto = wall.GetShapeInput() as WallOpeningInputDTO;
+                            var newDto = opening.GetShapeInput() as WallOpeningInputDTO;
                             newDto.Height = plainOpeningInput.Height;
                             newDto.Width = plainOpeningInput.Width;
                             try
@@ -382,9 +382,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                     allOpenings.ForEach((m) =>
                     {
-                        if (m is WindowOutputDTO wall)
+                        if (m is WindowOutputDTO opening)
                         {
-                            var newDto = wall.GetShapeInput() as WindowInputDTO;
+                            var newDto = opening.GetShapeInput() as WindowInputDTO;
                             newDto.Height = windowInput.Height;
                             newDto.Width = windowInput.Width;
                             try
