@@ -135,12 +135,12 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                     {
                         vector3D = _currentPoint - wall.BaseCurve.PointAtEnd;
                     }
-                    var dotVector = Vector3d.CrossProduct(leftPlane.XAxis, vector3D);
-                    var dotVector1 = Vector3d.CrossProduct(vector3D, -rightPlane.XAxis);
+                    var leftCross = Vector3d.CrossProduct(leftPlane.XAxis, vector3D);
+                    var rightCross = Vector3d.CrossProduct(vector3D, -rightPlane.XAxis);
                     // Both cross products are positive only when the cursor lies between the two
                     // walls' directions. Then the stair aligns to the right wall, otherwise to the
                     // left.
-                    if (dotVector.Z > 0 && dotVector1.Z > 0)
+                    if (leftCross.Z > 0 && rightCross.Z > 0)
                     {
                         // Turns the plane by 90 degrees so its Y axis, the stair's climbing
                         // direction, runs along the wall instead of across it.

@@ -167,9 +167,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                         {
                             vector3D = _currentPoint - wall.BaseCurve.PointAtEnd;
                         }
-                        var dotVector = Vector3d.CrossProduct(leftPlane.XAxis, vector3D);
-                        var dotVector1 = Vector3d.CrossProduct(vector3D, -rightPlane.XAxis);
-                        if (dotVector.Z > 0 && dotVector1.Z > 0)
+                        var leftCross = Vector3d.CrossProduct(leftPlane.XAxis, vector3D);
+                        var rightCross = Vector3d.CrossProduct(vector3D, -rightPlane.XAxis);
+                        if (leftCross.Z > 0 && rightCross.Z > 0)
                         {
                             rightPlane.Rotate(Math.PI / 2, Vector3d.ZAxis);
                             return rightPlane;
