@@ -122,8 +122,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
         {
             var slideDoor = inputDTO as SlideDoorInputDTO;
             var slideDoorWidth = slideDoor.Width;
-            var centerLine = new Rectangle3d(inputDTO.Plane, new Interval(slideDoorWidth / 2, -slideDoorWidth / 2), new Interval(inputDTO.Thickness / 2, -inputDTO.Thickness / 2));
-            slideDoor.Contour = centerLine.ToPolyline().ToPolylineCurve();
+            var contourRectangle = new Rectangle3d(inputDTO.Plane, new Interval(slideDoorWidth / 2, -slideDoorWidth / 2), new Interval(inputDTO.Thickness / 2, -inputDTO.Thickness / 2));
+            slideDoor.Contour = contourRectangle.ToPolyline().ToPolylineCurve();
         }
 
         protected override void GenerateFrameShapes(WallOpeningBaseInputDTO inputDTO)
