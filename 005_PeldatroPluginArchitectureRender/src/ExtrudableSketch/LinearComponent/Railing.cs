@@ -219,17 +219,17 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
             if ((Input as RailingInputDto).BaseCurve.TryGetPolyline(out var polyline))
             {
                 var resultPoints = new List<Point3d>();
-                foreach (var editPolyline in polyline)
+                foreach (var vertex in polyline)
                 {
                     // Vertices within 1 unit of the dragged grip all move, so close vertices can
                     // move together.
-                    if (editPolyline.EpsilonEquals(original,1))//和预览夹点与编辑的夹点相同就使用新的点
+                    if (vertex.EpsilonEquals(original,1))//和预览夹点与编辑的夹点相同就使用新的点
                     {
                         resultPoints.Add(point);
                     }
                     else 
                     {
-                        resultPoints.Add(editPolyline);
+                        resultPoints.Add(vertex);
                     }
                 }
                 Polyline newPolyline = new Polyline(resultPoints);
@@ -248,18 +248,18 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
             if (railingInput.BaseCurve.TryGetPolyline(out var polyline))
             {
                 var resultPoints = new List<Point3d>();
-                foreach (var editPolyline in polyline)
+                foreach (var vertex in polyline)
                 {
                     // Each vertex takes the first grip found within 1 unit of it; unmatched
                     // vertices stay in place.
-                    var targetGrip = grips.FirstOrDefault(x => x.OriginalLocation.EpsilonEquals(editPolyline, 1));
+                    var targetGrip = grips.FirstOrDefault(x => x.OriginalLocation.EpsilonEquals(vertex, 1));
                     if (targetGrip != null)
                     {
                         resultPoints.Add(targetGrip.CurrentLocation);
                     }
                     else 
                     {
-                        resultPoints.Add(editPolyline);
+                        resultPoints.Add(vertex);
                     }
                 }
                 Polyline newPolyline = new Polyline(resultPoints);
