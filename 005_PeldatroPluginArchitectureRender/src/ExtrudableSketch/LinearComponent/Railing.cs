@@ -114,11 +114,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
             railingInputDto.BaseCurve.Translate(Vector3d.ZAxis * (targetZ - CurveMinZ));
  
             //设置坐标
-            railingInputDto.Plane = SetPlane(railingInputDto.BaseCurve);
+            railingInputDto.Plane = GetPlane(railingInputDto.BaseCurve);
             Input = railingInputDto;
         }
 
-        private Plane SetPlane(Curve baseCurve)
+        private Plane GetPlane(Curve baseCurve)
         {
             if (baseCurve.TryGetPolyline(out var polyline) && polyline.Count > 1)
             {
@@ -184,7 +184,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
                 // absolute Z from the floor elevation.
                 polylineCurve.Translate(Vector3d.ZAxis * bottomHeight);
                 (Input as RailingInputDto).BaseCurve = polylineCurve;
-                (Input as RailingInputDto).Plane = SetPlane(polylineCurve);
+                (Input as RailingInputDto).Plane = GetPlane(polylineCurve);
                 // The method is async void, so the caller cannot await the commit or catch its
                 // failures.
                 await Workspace.Instance.CommitInputAsync(Input, "add", "input");
@@ -266,7 +266,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Lin
                 newPolyline.MergeColinearSegments(0.01, true);
                 //重新设置Input
                 railingInput.BaseCurve = newPolyline.ToPolylineCurve();
-                railingInput.Plane = SetPlane(railingInput.BaseCurve);
+                railingInput.Plane = GetPlane(railingInput.BaseCurve);
                
                 Double CurveMinZ = Double.MaxValue;
                 for (int i = 0; i < newPolyline.Count; i++)
