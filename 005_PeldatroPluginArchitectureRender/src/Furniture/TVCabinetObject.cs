@@ -52,24 +52,24 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
 
             // Each side polyline runs from (∓465, 55) down to (∓465, 40), then slants to (∓400, 0)
             // on the base cabinet's back edge.
-            var topCabinetLeftPoints = new Rhino.Geometry.Point3d(-(topCabinetDepth + topCabinetGap), topCabinetTop + topCabinetHeight, 0);
+            var topCabinetLeftPoint = new Rhino.Geometry.Point3d(-(topCabinetDepth + topCabinetGap), topCabinetTop + topCabinetHeight, 0);
             var topCabinetLeft = new Rhino.Geometry.Polyline(new List<Rhino.Geometry.Point3d>
             {
-                topCabinetLeftPoints,
+                topCabinetLeftPoint,
                 new Rhino.Geometry.Point3d(-(topCabinetDepth + topCabinetGap), topCabinetTop, 0),
                 new Rhino.Geometry.Point3d(new Rhino.Geometry.Point3d(-topCabinetDepth, 0, 0))
             });
 
-            var topCabinetRightPoints = new Rhino.Geometry.Point3d(topCabinetDepth + topCabinetGap, topCabinetTop + topCabinetHeight, 0);
+            var topCabinetRightPoint = new Rhino.Geometry.Point3d(topCabinetDepth + topCabinetGap, topCabinetTop + topCabinetHeight, 0);
             var topCabinetRight = new Rhino.Geometry.Polyline(new List<Rhino.Geometry.Point3d>
             {
-                topCabinetRightPoints,
+                topCabinetRightPoint,
                 new Rhino.Geometry.Point3d(topCabinetDepth + topCabinetGap, topCabinetTop, 0),
                 new Rhino.Geometry.Point3d(new Rhino.Geometry.Point3d(topCabinetDepth, 0, 0))
             });
 
             // Joins the two side polylines at y = 40, from x = -465 to 465.
-            var topCabinetMiddlePoints = new Rhino.Geometry.LineCurve(
+            var topCabinetMiddleLine = new Rhino.Geometry.LineCurve(
                 new Rhino.Geometry.Point3d(-(topCabinetDepth + topCabinetGap), topCabinetTop, 0),
                 new Rhino.Geometry.Point3d(topCabinetDepth + topCabinetGap, topCabinetTop, 0));
 
@@ -78,7 +78,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
             input.Body.Add(topCabinet.ToNurbsCurve());
             input.Body.Add(topCabinetLeft.ToNurbsCurve());
             input.Body.Add(topCabinetRight.ToNurbsCurve());
-            input.Body.Add(topCabinetMiddlePoints);
+            input.Body.Add(topCabinetMiddleLine);
 
             AddGripHelperLine();
 
