@@ -33,10 +33,10 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
             var sideWidth = 60;
             var handWidth = 50;
             var delta = 15;
-            var grip = new Rectangle3d(Plane.WorldXY, new Interval(-length / 2, length / 2),
+            var mainBody = new Rectangle3d(Plane.WorldXY, new Interval(-length / 2, length / 2),
                 new Interval(0, middleWidth));
             var deltaScreen = new Rectangle3d(Plane.WorldXY, new Interval(-(length/2-delta), length/2-delta), new Interval(middleWidth, middleWidth + downLineToBack));
-            var grip2 = new Rectangle3d(Plane.WorldXY, new Interval(-length / 2, length / 2), new Interval(middleWidth + downLineToBack, middleWidth + downLineToBack + downPartWidth));
+            var backStrip = new Rectangle3d(Plane.WorldXY, new Interval(-length / 2, length / 2), new Interval(middleWidth + downLineToBack, middleWidth + downLineToBack + downPartWidth));
             // The piece spans x from Length/2 - 110 to Length/2 - 50 and y from width to width +
             // 20.
             var leftSide = new Rectangle3d(Plane.WorldXY, new Interval(length/2-sideWidth-handWidth, length/2-handWidth),
@@ -47,9 +47,9 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
             var back = new LineCurve(new Point3d(-length/2, 0, 0),
                 new Point3d(length/2, middleWidth, 0));
 
-            dto.Body.Add(grip.ToNurbsCurve());
+            dto.Body.Add(mainBody.ToNurbsCurve());
             dto.Body.Add(deltaScreen.ToNurbsCurve());
-            dto.Body.Add(grip2.ToNurbsCurve());
+            dto.Body.Add(backStrip.ToNurbsCurve());
             dto.Body.Add(leftSide.ToNurbsCurve());
             dto.Body.Add(forward);
             dto.Body.Add(back);
