@@ -736,14 +736,14 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Elevator
 
         private void SetPropertiesOnFindInstance(ElevatorFloorOutputDTO station)
         {
-            var stepInput = Input as ElevatorFloorInputDTO;
-            stepInput.ElevatorInstanceId = station.ElevatorInstanceId;
-            stepInput.ElevatorInstanceName = station.ElevatorInstanceName;
-            stepInput.ElevatorPrototypeId = station.ElevatorPrototypeId;
-            stepInput.ElevatorPrototypeName = station.ElevatorPrototypeName;
-            stepInput.HaveBarrierFree = station.HaveBarrierFree;
-            stepInput.HaveEmergencyElevator = station.HaveEmergencyElevator;
-            stepInput.RatedSpeed = station.RatedSpeed;
+            var elevatorInput = Input as ElevatorFloorInputDTO;
+            elevatorInput.ElevatorInstanceId = station.ElevatorInstanceId;
+            elevatorInput.ElevatorInstanceName = station.ElevatorInstanceName;
+            elevatorInput.ElevatorPrototypeId = station.ElevatorPrototypeId;
+            elevatorInput.ElevatorPrototypeName = station.ElevatorPrototypeName;
+            elevatorInput.HaveBarrierFree = station.HaveBarrierFree;
+            elevatorInput.HaveEmergencyElevator = station.HaveEmergencyElevator;
+            elevatorInput.RatedSpeed = station.RatedSpeed;
         }
         #endregion
 
