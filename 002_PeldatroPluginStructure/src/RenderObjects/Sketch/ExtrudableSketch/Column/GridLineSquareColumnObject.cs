@@ -59,7 +59,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
                     inputDTO.Contour = new Rectangle3d(plane, new Interval(-0.5 * inputDTO.XLength + inputDTO.XDeviation, 0.5 * inputDTO.XLength + inputDTO.XDeviation), new Interval(-0.5 * inputDTO.YLength + inputDTO.YDeviation, 0.5 * inputDTO.YLength + inputDTO.YDeviation)).ToPolyline().ToPolylineCurve();
                     // The same input object is overwritten on every pass, so each column is stored
                     // as a deep clone. Otherwise every entry would share the last contour.
-                    input.Add(inputDTO.DeepClone() as SquareColumnInputDTO);
+                    input.Add(inputDTO.DeepClone());
                 }
                 Workspace.Instance.CommitInputAsync(input.ToArray(), "add", "input");
             }

@@ -113,7 +113,7 @@ namespace Peldatro.Plugin.Structure.RenderObjects.Sketch.ExtrudableSketch.Column
             // When no grid was found, world X and Y are used.
             if (!GetPlane(out Plane plane))
             {
-                plane = _findGrid == null ? new Plane(_currPoint, Vector3d.XAxis, Vector3d.YAxis) : new Plane(_currPoint, (_findGrid as GridBaseOutputDTO).Plane.XAxis, (_findGrid as GridBaseOutputDTO).Plane.YAxis);
+                plane = _findGrid == null ? new Plane(_currPoint, Vector3d.XAxis, Vector3d.YAxis) : new Plane(_currPoint, _findGrid.Plane.XAxis, _findGrid.Plane.YAxis);
             }
             inputDTO.Plane = plane;
             Build(inputDTO);
