@@ -384,11 +384,11 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
 
                 // One copy is offset half the thickness to +Y and the other to -Y, so together
                 // they span both wall faces.
-                curve.Translate(doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5);
+                curve.Translate(doorInput.Plane.YAxis * inputDTO.Thickness * 0.5);
                 pts.Add(curve.PointAtStart);
                 pts.Add(curve.PointAtEnd);
 
-                curve2.Translate(-doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5);
+                curve2.Translate(-doorInput.Plane.YAxis * inputDTO.Thickness * 0.5);
 
                 // The -Y points are added end first so the polyline goes round the rectangle. The
                 // repeated first point closes it.
@@ -417,7 +417,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     var arc = new ArcCurve(new Arc(
                         new Point3d(doorInput.DoorLeftWidth - 0.5 * doorInput.DoorWidth, 0,
                             0), Plane.WorldXY.YAxis, new Point3d(-0.5 * doorInput.DoorWidth,
-                            (double)doorInput.DoorLeftWidth,
+                            doorInput.DoorLeftWidth,
                             0)));
                     arc.Transform(Transform.PlaneToPlane(Plane.WorldXY, doorInput.Plane));
                     inputDTO.FrameShape.Add(arc);
@@ -495,8 +495,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     windowEnd.Transform(Transform.Translation(-doorInput.Plane.XAxis * doorInput.LeftWindowWidth));
                     var line1 = new Line(windowStart, windowEnd);
                     var line2 = new Line(windowStart, windowEnd);
-                    line1.Transform(Transform.Translation(doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
-                    line2.Transform(Transform.Translation(-doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
+                    line1.Transform(Transform.Translation(doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
+                    line2.Transform(Transform.Translation(-doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
 
                     // Adds a cross line joining both wall faces at the window's door-side end.
                     inputDTO.SillLine.Add(new LineCurve(line2.From,
@@ -515,8 +515,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                     windowEnd.Transform(Transform.Translation(doorInput.Plane.XAxis * doorInput.RightWindowWidth));
                     var line1 = new Line(windowStart, windowEnd);
                     var line2 = new Line(windowStart, windowEnd);
-                    line1.Transform(Transform.Translation(doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
-                    line2.Transform(Transform.Translation(-doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
+                    line1.Transform(Transform.Translation(doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
+                    line2.Transform(Transform.Translation(-doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
 
                     inputDTO.SillLine.Add(new LineCurve(line2.From,
                         line1.From));
@@ -532,8 +532,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                 windowEnd2.Transform(Transform.Translation(doorInput.Plane.XAxis * doorInput.DoorWidth));
                 var line1_2 = new Line(windowStart2, windowEnd2);
                 var line2_2 = new Line(windowStart2, windowEnd2);
-                line1_2.Transform(Transform.Translation(doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
-                line2_2.Transform(Transform.Translation(-doorInput.Plane.YAxis * (double)inputDTO.Thickness * 0.5));
+                line1_2.Transform(Transform.Translation(doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
+                line2_2.Transform(Transform.Translation(-doorInput.Plane.YAxis * inputDTO.Thickness * 0.5));
                 inputDTO.SillLine.AddRange(
                     SelectSillLine(new List<Line>() { line1_2, line2_2 }, doorInput.BottomHeight));
             }
