@@ -463,21 +463,21 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
                 return;
             }
 
-            WallBaseInputDto typicalFloorInput = Input as WallBaseInputDto;
+            WallBaseInputDto wallInput = Input as WallBaseInputDto;
             // Build is skipped until a start point exists. The base line is rebuilt from the
             // current start and end points each time.
-            typicalFloorInput.BaseCurve = new LineCurve(_startPoint, _endPoint) as Curve;
-            if (!typicalFloorInput.BaseCurve.IsValid)
+            wallInput.BaseCurve = new LineCurve(_startPoint, _endPoint) as Curve;
+            if (!wallInput.BaseCurve.IsValid)
             {
                 return;
             }
 
-            Build(typicalFloorInput);
-            if (typicalFloorInput.BaseCurve != null && typicalFloorInput.LeftBorder != null && typicalFloorInput.RightBorder != null)
+            Build(wallInput);
+            if (wallInput.BaseCurve != null && wallInput.LeftBorder != null && wallInput.RightBorder != null)
             {
-                _previewGeometries.Add(typicalFloorInput.BaseCurve);
-                _previewGeometries.Add(typicalFloorInput.LeftBorder);
-                _previewGeometries.Add(typicalFloorInput.RightBorder);
+                _previewGeometries.Add(wallInput.BaseCurve);
+                _previewGeometries.Add(wallInput.LeftBorder);
+                _previewGeometries.Add(wallInput.RightBorder);
             }
 
         }
