@@ -466,7 +466,7 @@ namespace Peldatro.Plugin.Sketch.RenderObjects
             WallBaseInputDto wallInput = Input as WallBaseInputDto;
             // Build is skipped until a start point exists. The base line is rebuilt from the
             // current start and end points each time.
-            wallInput.BaseCurve = new LineCurve(_startPoint, _endPoint) as Curve;
+            wallInput.BaseCurve = new LineCurve(_startPoint, _endPoint);
             if (!wallInput.BaseCurve.IsValid)
             {
                 return;
