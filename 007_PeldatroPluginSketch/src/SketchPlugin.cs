@@ -127,7 +127,7 @@ namespace Peldatro.Plugin.Sketch
                     {
                         // The menu works on a deep clone, so edits made through it do not alter
                         // the selected input until they are committed.
-                        menu.Input = (IShapeInput)sketchInput.DeepClone();
+                        menu.Input = sketchInput.DeepClone();
                         if (menu.MenuHandlerMap != null && menu.MenuHandlerMap.Any())
                         {
                             try
@@ -785,7 +785,7 @@ namespace Peldatro.Plugin.Sketch
             IShapeOutput unitdividing = Workspace.Instance.Shapes.FirstOrDefault(x => x.ObjectType == PeldatroObjectType.UnitDividing);
             // The first UnitDividing shape is returned; if that shape is not a
             // UnitDividingOutputDTO the result is null.
-            return unitdividing != null ? unitdividing as UnitDividingOutputDTO : null;
+            return unitdividing as UnitDividingOutputDTO;
         }
 
         /// <summary>
