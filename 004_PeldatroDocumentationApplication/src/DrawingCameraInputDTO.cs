@@ -32,7 +32,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
                 if (Id > 999)
                     return str.Substring(str.Length - 4);
                 else
-                    return str.ToString();
+                    return str;
             }
         }
         public abstract string DisplayName { get; }

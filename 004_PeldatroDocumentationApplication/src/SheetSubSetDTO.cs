@@ -271,8 +271,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
                     return stringId.Substring(stringId.Length - 4);
                 }
 
-                // Calling ToString on a string returns the same string.
-                return stringId.ToString();
+                return stringId;
             }
         }
 
