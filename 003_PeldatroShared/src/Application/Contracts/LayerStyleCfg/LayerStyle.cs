@@ -64,8 +64,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
         {
             var colorString = Regex.Replace(color, @"(.*\()(.*)(\).*)", "$2");
             var argbArr = colorString.Split(new[] { "," }, StringSplitOptions.None);
-            var argbColor = Color.FromArgb(int.Parse(argbArr[3]), int.Parse(argbArr[0]), int.Parse(argbArr[1]), int.Parse(argbArr[2]));
-            return argbColor;
+            return Color.FromArgb(int.Parse(argbArr[3]), int.Parse(argbArr[0]), int.Parse(argbArr[1]), int.Parse(argbArr[2]));
         }
 
         private Color GetColorFromAlphaHexString(string hex)
@@ -75,8 +74,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
             var g = (byte)Convert.ToUInt32(hex.Substring(2, 2), 16);
             var b = (byte)Convert.ToUInt32(hex.Substring(4, 2), 16);
             var a = (byte)Convert.ToUInt32(hex.Substring(6, 2), 16);
-            var argbColor = Color.FromArgb(a, r, g, b);
-            return argbColor;
+            return Color.FromArgb(a, r, g, b);
         }
 
         /// <summary>
@@ -88,8 +86,7 @@ namespace Peldatro.Shared.Application.Contracts.LayerStyleCfg
             int r = int.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
             int g = int.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
             int b = int.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-            var argbColor = Color.FromArgb(r, g, b);
-            return argbColor;
+            return Color.FromArgb(r, g, b);
         }
 
         /// <summary>
