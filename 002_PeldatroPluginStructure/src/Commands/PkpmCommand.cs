@@ -144,9 +144,8 @@ namespace Peldatro.Plugin.Structure.Commands
         /// </summary>
         private List<TypicalFloorsDto> GetTypicalFloors(long buildingId)
         {
-            var typicalFloors = PeldatroClientCommunication
+            return PeldatroClientCommunication
                 .HttpGet<List<TypicalFloorsDto>>($"/proj/buildings/{buildingId}/floorsdetail");
-            return typicalFloors;
         }
     }
 }

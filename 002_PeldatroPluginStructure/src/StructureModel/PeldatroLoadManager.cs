@@ -247,10 +247,9 @@ namespace Peldatro.Plugin.Structure.StructureModel
         {
             var solidSelf = Workspace.Instance.Shapes.OfType<SolidColumnOutputDTO>()
                 .Where(x => x.SketchId == columnBase.Id).OrderBy(x => x.PhysicalFloorId).First();
-            var cladding = CalculateCladdingLoad(solidSelf);
             // The column cladding is returned as a total, not per length like beams and shear
             // walls.
-            return (cladding);
+            return CalculateCladdingLoad(solidSelf);
         }
     }
 }
