@@ -1224,8 +1224,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
     {
         // The clone stands for the original until the interactive command ends. It is cleared
         // afterwards so a later pick adds rather than replaces.
-        IShapeInput deleteDto = Input.DeepClone();
-        DeleteDto = deleteDto;
+        DeleteDto = Input.DeepClone();
         RunCommand(Workspace.Instance.RhinoDoc, RunMode.Interactive);
         DeleteDto = null;
     }
@@ -1380,11 +1379,10 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
             Workspace.Instance.KeyEvent -= Shift_Key;
             return;
         }
-        var shapeOutput = shapeOutputs;
 
-        if (shapeOutput != null)
+        if (shapeOutputs != null)
         {
-            if (shapeOutput.Any(x => x is WallOpeningBaseOutputDTO))
+            if (shapeOutputs.Any(x => x is WallOpeningBaseOutputDTO))
             {
                 Workspace.Instance.KeyEvent -= Shift_Key;
             }
