@@ -92,9 +92,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                 .ToList().Select(x => (x.Id, x.WallId, x.BaseCurve, x.TypicalFloorId)).Where(x => x.TypicalFloorId == currentTypicalFloorWorkspaceId).ToList();
             var slideDoors = Workspace.Instance.Shapes.OfType<SlideDoorOutputDTO>()
                 .ToList().Select(x => (x.Id, x.WallId, x.BaseCurve, x.TypicalFloorId)).Where(x => x.TypicalFloorId == currentTypicalFloorWorkspaceId).ToList();
-            var existPlanes = Workspace.Instance.Shapes.OfType<StairBaseOutputDTO>()
+            ExistPlanes = Workspace.Instance.Shapes.OfType<StairBaseOutputDTO>()
                 .Where(x => x.TypicalFloorId == currentTypicalFloorWorkspaceId).Select(x => x.Plane).ToList();
-            ExistPlanes = existPlanes;
             AllRooms = allRooms;
             var stairRooms = new List<SimplifiedRoom>();
             allRooms.ForEach(x =>

@@ -709,9 +709,7 @@ public class CornerBayWindowObject : WallOpeningBaseObject
                 _lintelBaseCurve.Offset(p1, Vector3d.ZAxis, 0.5 * cornerBayWindowInputDto.SlabWidth, 1,
                     CurveOffsetCornerStyle.Sharp);
 
-                var lintelBaseCurveTemp = _lintelBaseCurve.DeepClone();
-
-                inputData.BaseCurve = lintelBaseCurveTemp;
+                inputData.BaseCurve = _lintelBaseCurve.DeepClone();
             }
 
             // The section profile is drawn in world XY around the origin, then shifted by half the
