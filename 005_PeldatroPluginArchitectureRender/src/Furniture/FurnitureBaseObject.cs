@@ -427,8 +427,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
                     }
                     else
                     {
-                        var dis = backDistance / 50.0;
-                        backDistance = 50 * (int)Math.Round(dis);
+                        backDistance = 50 * (int)Math.Round(backDistance / 50.0);
                     }
                 }
                 var specifiedCurvePoint = edge.ClosestFiftyPoint(closestPoint);

@@ -457,8 +457,7 @@ public abstract partial class WaterApplianceBaseObject : SketchBaseObject, IGrip
                 }
                 else
                 {
-                    var tempInt = upValue / 50.0;
-                    upValue = 50 * (int)Math.Round(tempInt);
+                    upValue = 50 * (int)Math.Round(upValue / 50.0);
                 }
             }
 
