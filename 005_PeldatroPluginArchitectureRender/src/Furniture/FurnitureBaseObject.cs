@@ -54,10 +54,8 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.Furniture
                     return null;
                 }
 
-                var body = input.Body;
-
                 // Null when Body is null; Last() throws if Body is empty.
-                return body?.Last();
+                return input.Body?.Last();
             }
         }
 
