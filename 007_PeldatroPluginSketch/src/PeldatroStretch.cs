@@ -560,8 +560,7 @@ namespace Peldatro.Plugin.Sketch
         {
             if (!_optionToggle.CurrentValue)
             {
-                var needRemoveShapes = _currSelectedShapes;
-                foreach (var sh in needRemoveShapes)
+                foreach (var sh in _currSelectedShapes)
                 {
                     // Every grip entry for a shape is removed; a shape picked by several
                     // rectangles may have several entries.
