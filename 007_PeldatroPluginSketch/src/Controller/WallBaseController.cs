@@ -198,7 +198,7 @@ public class WallBaseController : ControllerBase
             var adjacentLine = new Line(adjacentBorder.PointAtStart, adjacentBorder.PointAtEnd);
 
             // 若该线平行于吸附边 则跳过
-            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, 0.01) != 0)
+            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, PeldatroGeometryDoc.AngleTolerance) != 0)
             {
                 return;
             }
@@ -228,7 +228,7 @@ public class WallBaseController : ControllerBase
             var adjacentLine = new Line(adjacentBorder.PointAtStart, adjacentBorder.PointAtEnd);
 
             // 若该线平行于吸附边 则跳过
-            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, 0.01) != 0)
+            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, PeldatroGeometryDoc.AngleTolerance) != 0)
             {
                 return;
             }
@@ -263,7 +263,7 @@ public class WallBaseController : ControllerBase
             var adjacentLine = new Line(adjacentBorder.PointAtStart, adjacentBorder.PointAtEnd);
 
             // 若该线平行于吸附边 则跳过
-            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, 0.01) != 0)
+            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, PeldatroGeometryDoc.AngleTolerance) != 0)
             {
                 return;
             }
@@ -285,7 +285,7 @@ public class WallBaseController : ControllerBase
             var adjacentLine = new Line(adjacentBorder.PointAtStart, adjacentBorder.PointAtEnd);
 
             // 若该线平行于吸附边 则跳过
-            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, 0.01) != 0)
+            if (adjacentLine.UnitTangent.IsParallelTo(baseCurve.TangentAtStart, PeldatroGeometryDoc.AngleTolerance) != 0)
             {
                 return;
             }
@@ -631,7 +631,7 @@ public class WallBaseController : ControllerBase
                 }
 
                 // 与自己的变动方向平行
-                if (_moveVector.IsParallelTo(adjacentVector, 0.01) == -1)
+                if (_moveVector.IsParallelTo(adjacentVector, PeldatroGeometryDoc.AngleTolerance) == -1)
                 {
                     // 当前A B端有投缘
                     // 则要与AB端的吸附矩阵也发生相同变化 再生成增添

@@ -241,7 +241,7 @@ public static class WallBaseExtensions
             {
                 if (vector1 != vector2)
                 {
-                    var t = vector1.IsParallelTo(vector2, 0.01);
+                    var t = vector1.IsParallelTo(vector2, PeldatroGeometryDoc.AngleTolerance);
                     if (t == 0)
                         return false;
                 }

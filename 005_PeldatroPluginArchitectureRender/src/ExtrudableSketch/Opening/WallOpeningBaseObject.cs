@@ -154,7 +154,7 @@ public abstract class WallOpeningBaseObject : ExtrudableSketchBaseObject
                 Vector3d vector3D = SketchPlugin.FindToRoomVector(wall.BaseCurve.MidPoint(), wall.TypicalFloorId);
                 vector3D.Unitize();
                 //当墙体外部存在一个房间, 且墙Y方向和门窗法向不平行.则会翻转Plane
-                if (vector3D.IsParallelTo(plane.YAxis, 0.01) == -1)
+                if (vector3D.IsParallelTo(plane.YAxis, PeldatroGeometryDoc.AngleTolerance) == -1)
                 {
                     plane.Rotate(Math.PI, Vector3d.ZAxis);
                 }

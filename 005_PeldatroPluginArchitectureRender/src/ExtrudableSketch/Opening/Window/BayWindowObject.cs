@@ -243,7 +243,7 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Ope
                         // If the origin lies in the opposite direction to the plane's X axis from
                         // the wall start, start and end are swapped so "start" is always on the
                         // window's left (negative X) side.
-                        if ((origin - wallOutput.BaseCurve.PointAtStart).IsParallelTo(bayWindowInputDTO1.Plane.XAxis, 0.01) == -1)
+                        if ((origin - wallOutput.BaseCurve.PointAtStart).IsParallelTo(bayWindowInputDTO1.Plane.XAxis, Peldatro.Geometry.PeldatroGeometryDoc.AngleTolerance) == -1)
                         {
                             start = wallOutput.BaseCurve.PointAtEnd;
 

@@ -428,7 +428,7 @@ public class CornerBayWindowObject : WallOpeningBaseObject
 
         var v3 = SketchPlugin.FindToRoomVector(tmpPt, Workspace.Instance.CurrentTypicalFloor.Id, 500);
         v3.Unitize();
-        if (v3.IsParallelTo(plane.YAxis, 0.01) == -1) plane.Rotate(Math.PI, Vector3d.ZAxis);
+        if (v3.IsParallelTo(plane.YAxis, PeldatroGeometryDoc.AngleTolerance) == -1) plane.Rotate(Math.PI, Vector3d.ZAxis);
 
         return plane;
     }
@@ -629,7 +629,7 @@ public class CornerBayWindowObject : WallOpeningBaseObject
             var segments = polyline.GetSegments();
             foreach (var line in segments)
             {
-                var result1 = line.Direction.IsParallelTo(_unitVect1, 0.01);
+                var result1 = line.Direction.IsParallelTo(_unitVect1, PeldatroGeometryDoc.AngleTolerance);
                 if (result1 is 1 or -1)
                 {
                     if (curve70 is null || curve70.GetLength() < line.Length)
@@ -637,7 +637,7 @@ public class CornerBayWindowObject : WallOpeningBaseObject
                 }
                 else
                 {
-                    var result2 = line.Direction.IsParallelTo(_unitVect2, 0.01);
+                    var result2 = line.Direction.IsParallelTo(_unitVect2, PeldatroGeometryDoc.AngleTolerance);
                     if (result2 is 1 or -1)
                         if (curve12 is null || curve12.GetLength() < line.Length)
                             curve12 = new LineCurve(line);

@@ -173,7 +173,7 @@ public class CornerWindowObject : WallOpeningBaseObject
         res.Unitize();
         // If the plane's Y axis points away from the room, the plane is turned half a turn about Z
         // so that Y faces the room.
-        if (res.IsParallelTo(plane.YAxis, 1e-2) == -1)
+        if (res.IsParallelTo(plane.YAxis, PeldatroGeometryDoc.AngleTolerance) == -1)
         {
             plane.Rotate(Math.PI, Vector3d.ZAxis);
         }
