@@ -102,12 +102,12 @@ namespace Peldatro.Plugin.Graphics
 
 
         /// <summary>
-        /// Undo and redo entries pair the shapes removed and added by one operation with the
+        /// Undo and redo entries pair the shapes added and removed by one operation with the
         /// document objects involved; the capacity of 10 is only an initial size, since Stack grows
         /// without limit.
         /// </summary>
-        private Stack<(Guid, string, IShapeOutput[] delete, IShapeOutput[] add, PeldatroObject[] objects)> _unDohistories = new Stack<(Guid, string, IShapeOutput[], IShapeOutput[], PeldatroObject[])>(10);
-        private Stack<(Guid, string, IShapeOutput[] delete, IShapeOutput[] add, PeldatroObject[] objects)> _reDohistories = new Stack<(Guid, string, IShapeOutput[], IShapeOutput[], PeldatroObject[])>(10);
+        private Stack<(Guid commitId, string commitType, IShapeOutput[] added, IShapeOutput[] deleted, PeldatroObject[] objects)> _unDohistories = new Stack<(Guid, string, IShapeOutput[], IShapeOutput[], PeldatroObject[])>(10);
+        private Stack<(Guid commitId, string commitType, IShapeOutput[] added, IShapeOutput[] deleted, PeldatroObject[] objects)> _reDohistories = new Stack<(Guid, string, IShapeOutput[], IShapeOutput[], PeldatroObject[])>(10);
         /// <summary>
         /// Update history keeps the prior state of each changed shape keyed by its id, so a change
         /// can be rolled back per shape; 20 is likewise only an initial capacity.
