@@ -173,10 +173,7 @@ namespace Peldatro.Plugin.Graphics
                 // then remove it.
                 var needDeletes = result.DeleteSketchList.ToArray();
                 DeleteShapes(needDeletes);
-                needDeletes = result.NewSketchList.ToArray();
-                // The variable name is reused here, but it now holds the new shapes to draw, not
-                // shapes to delete.
-                await NewShapesAsync(needDeletes);
+                await NewShapesAsync(result.NewSketchList.ToArray());
 
                 Log.Information("计算完成");
             }
@@ -341,8 +338,7 @@ namespace Peldatro.Plugin.Graphics
                 // draw the new ones.
                 var needDeletes = result.DeleteSketchList.ToArray();
                 DeleteShapes(needDeletes);
-                needDeletes = result.NewSketchList.ToArray();
-                await NewShapesAsync(needDeletes);
+                await NewShapesAsync(result.NewSketchList.ToArray());
 
                 Log.Information("计算完成");
 
