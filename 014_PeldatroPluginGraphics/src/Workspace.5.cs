@@ -267,17 +267,15 @@ namespace Peldatro.Plugin.Graphics
                     var vertical = new DrawingCamera.VerticalCameraObject();
                     vertical.SetDrawingId(drawing.Id);
                     // The height is the sum of the physical floor heights across all the drawing's
-                    // floors. For example, two typical floors with physical floors of 3.0, 3.0 and
-                    // 3.5 give 9.5, which is truncated to 9.
-                    vertical.SetHeight((int)GetFloorsHeight(Navigations.Floorlist.Where(x => drawing.TypicalFloorIds.Contains(x.Id))));
+                    // floors.
+                    vertical.SetHeight(GetFloorsHeight(Navigations.Floorlist.Where(x => drawing.TypicalFloorIds.Contains(x.Id))));
                     vertical.ExcuteCommand(RhinoDoc);
                 }
             }
         }
         private int GetFloorsHeight(IEnumerable<FloorData> floorDatas)
         {
-            // The sum is truncated to int, so fractional heights are dropped rather than rounded.
-            return (int)floorDatas.SelectMany(x => x.PhysicalFloors).Sum(x => x.Height);
+            return floorDatas.SelectMany(x => x.PhysicalFloors).Sum(x => x.Height);
         }
 
         private void Navigations_OnSetHorizontalCamera(DrawingDTO drawing)
