@@ -260,10 +260,10 @@ namespace Peldatro.Plugin.Graphics
             {
                 // The floor with the lowest elevation among the drawing's floors is made current
                 // before the vertical camera is set up.
-                var layer = Navigations.Floorlist.Where(x => drawing.TypicalFloorIds.Contains(x.Id)).OrderBy(x => x.Elevation).FirstOrDefault();
-                if (layer != null)
+                var floor = Navigations.Floorlist.Where(x => drawing.TypicalFloorIds.Contains(x.Id)).OrderBy(x => x.Elevation).FirstOrDefault();
+                if (floor != null)
                 {
-                    Navigations.SwitchFloor(layer);
+                    Navigations.SwitchFloor(floor);
                     var vertical = new DrawingCamera.VerticalCameraObject();
                     vertical.SetDrawingId(drawing.Id);
                     // The height is the sum of the physical floor heights across all the drawing's
@@ -286,10 +286,10 @@ namespace Peldatro.Plugin.Graphics
             {
                 //定位图层
                 var floorId = drawing.TypicalFloorIds[0];
-                var layer = Navigations.Floorlist.FirstOrDefault(x => x.Id == floorId);
-                if (layer != null)
+                var floor = Navigations.Floorlist.FirstOrDefault(x => x.Id == floorId);
+                if (floor != null)
                 {
-                    SwitchFloor(layer);
+                    SwitchFloor(floor);
                     var horizontal = new DrawingCamera.HorizontalCameraObject();
                     horizontal.SetDrawingId(drawing.Id);
                     horizontal.ExcuteCommand(RhinoDoc);
