@@ -229,7 +229,7 @@ namespace Peldatro.Plugin.Graphics
             {
                 // Maps Curve to Curve by returning the same reference, so Mapster hands curves
                 // through unchanged instead of trying to copy them member by member.
-                Mapster.TypeAdapterConfig<Curve, Curve>.NewConfig().MapWith(json => json);
+                Mapster.TypeAdapterConfig<Curve, Curve>.NewConfig().MapWith(curve => curve);
                 _isGeneralDrawing = isGeneralDrawing;
                 _sketchHost = sketchHost;
                 _solidHost = solidHost;
@@ -345,14 +345,14 @@ namespace Peldatro.Plugin.Graphics
         /// </summary>
         public async void DrawPolygonSection()
         {
-            var json = await PolygonGraphicsService.GetDefault("");
-            if (json == null)
+            var section = await PolygonGraphicsService.GetDefault("");
+            if (section == null)
             {
                 RhinoApp.WriteLine("初始化数据失败，请重试");
                 return;
             }
 
-            DrawPolygonSectionDTO(json);
+            DrawPolygonSectionDTO(section);
         }
 
         /// <summary>
