@@ -76,19 +76,19 @@ public abstract class CameraObjectBase : RenderObjectBase
 
 
             v.Unitize();
-            var plane = v;
-            plane.Rotate(Math.PI * 0.5, Vector3d.ZAxis);
+            var side = v;
+            side.Rotate(Math.PI * 0.5, Vector3d.ZAxis);
             // The label sits 2000 units to the left of the wall direction, rotated a quarter turn
             // about Z.
-            pointMid += plane * 2000;
+            pointMid += side * 2000;
 
             var cplane =
                 new Plane(pointMid, Vector3d.XAxis, Vector3d.YAxis);
             _getPointDrawEventArgs.Display.Draw3dText(Math.Round(wallLine.Length).ToString(), Color.White, cplane, 1400,
                 null,
                 false, false, TextHorizontalAlignment.Center, TextVerticalAlignment.Middle);
-            var aa = wallLine.From + plane * 2000;
-            var bb = wallLine.To + plane * 2000;
+            var aa = wallLine.From + side * 2000;
+            var bb = wallLine.To + side * 2000;
             // Arrows run from near the label out to each offset end, leaving a gap around the
             // text; 3500 and 2500 differ, so the gap is not centred.
             var ss = pointMid - v * 3500;
