@@ -70,8 +70,7 @@ public abstract class CameraObjectBase : RenderObjectBase
             }
 
 
-            var ab = startPoint + wallLine.To;
-            var pointMid = ab / 2;
+            var pointMid = (startPoint + wallLine.To) / 2;
             var v = wallLine.UnitTangent;
 
 
