@@ -53,12 +53,12 @@ namespace Peldatro.Geometry
         /// </summary>
         public static async Task<bool> IntersectedWithAreaAsync(this Curve curveA, Curve curveB)
         {
-            var fillet = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
-            if (fillet == null)
+            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
+            if (overlaps == null)
             {
                 return false;
             }
-            foreach (var item in fillet)
+            foreach (var item in overlaps)
             {
                 item.TryGetPolyline(out var polyline);
                 var area = polyline != null ? polyline.ComputePolylineArea() : AreaMassProperties.Compute(item)?.Area ?? 0.0;
@@ -76,12 +76,12 @@ namespace Peldatro.Geometry
         /// </summary>
         public static async Task<(bool HasA, double Ratio)> IntersectedWithAreaRatioAsync(this Curve curveA, Curve curveB)
         {
-            var fillet = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
-            if (fillet == null)
+            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
+            if (overlaps == null)
             {
                 return (false, 0.0);
             }
-            foreach (var item in fillet)
+            foreach (var item in overlaps)
             {
                 item.TryGetPolyline(out var polyline);
                 var area = polyline != null ? polyline.ComputePolylineArea() : AreaMassProperties.Compute(item)?.Area ?? 0.0;
