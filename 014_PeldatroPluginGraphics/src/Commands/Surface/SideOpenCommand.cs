@@ -282,8 +282,8 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             // vertices farthest from it. On a rectangular face these are the two corners of the
             // opposite edge.
             Point3d midPoint = hingeAxis.MidPoint();
-            Point3d one = Point3d.Origin;
-            Point3d two = Point3d.Origin;
+            Point3d farthest = Point3d.Origin;
+            Point3d secondFarthest = Point3d.Origin;
 
             var allEdgePoint = new List<Point3d>();
             foreach (int adjacentIndex in openLeaf.AdjacentEdges())
@@ -298,29 +298,29 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
             // The loop keeps the two largest distances. When a new maximum is found, the old
             // maximum moves to second place. A point within 1 unit of the current farthest point
             // is skipped, because each shared vertex shows up once for every edge that meets it.
-            double oneMax = 0;
-            double twoMin = 0;
+            double farthestDistance = 0;
+            double secondDistance = 0;
             foreach (Point3d point in allEdgePoint)
             {
                 // Both points are rounded before measuring, so the ranking ignores tiny coordinate
                 // noise.
                 var length = midPoint.Round().DistanceTo(point.Round());
-                if (oneMax < length)
+                if (farthestDistance < length)
                 {
-                    twoMin = oneMax;
-                    oneMax = length;
-                    two = one;
-                    one = point;
+                    secondDistance = farthestDistance;
+                    farthestDistance = length;
+                    secondFarthest = farthest;
+                    farthest = point;
                 }
-                else if (twoMin < length && !one.EpsilonEquals(point, 1))
+                else if (secondDistance < length && !farthest.EpsilonEquals(point, 1))
                 {
-                    twoMin = length;
-                    two = point;
+                    secondDistance = length;
+                    secondFarthest = point;
                 }
             }
             _markLine = new List<Curve>
             {
-                new PolylineCurve(new List<Point3d> { one, midPoint, two })
+                new PolylineCurve(new List<Point3d> { farthest, midPoint, secondFarthest })
             };
         }
 
