@@ -32,13 +32,13 @@ namespace Peldatro.Plugin.Graphics
             {
                 // First throws if any of the three group names is absent, so all three root nodes
                 // must exist once the tree is filled.
-                var subNode = Navigations.Instance.SolidTypeNodes
+                var skeletonNodes = Navigations.Instance.SolidTypeNodes
                         .First(x => x.NodeName == "土建骨架").Nodes
                         .SelectMany(x => x.Nodes)
                         .ToList();
-                var nodes = subNode
+                var skeletonChildNodes = skeletonNodes
                             .Where(x => x.Nodes.Count != 0).SelectMany(x => x.Nodes).ToList();
-                var skeletonNodes = new List<Node>();
+                var skinNodes = new List<Node>();
                 Navigations.Instance.SolidTypeNodes
                     .First(x => x.NodeName == "建筑表皮").Nodes.ToList()
                     .ForEach(n => {
@@ -48,32 +48,32 @@ namespace Peldatro.Plugin.Graphics
 
                                 if (childNode.Nodes == null || childNode.Nodes.Count == 0)
                                 {
-                                    skeletonNodes.Add(childNode);
+                                    skinNodes.Add(childNode);
                                     return;
                                 }
                                 // Union removes duplicates, so a leaf reached through more than
                                 // one branch is kept only once.
-                                skeletonNodes = skeletonNodes.Union(childNode.Nodes.ToList()).ToList();
+                                skinNodes = skinNodes.Union(childNode.Nodes.ToList()).ToList();
                             });
                         }
                         else
                         {
-                            skeletonNodes.Add(n);
+                            skinNodes.Add(n);
                         }
                        
                     });
 
-                var accSupport = Navigations.Instance.SolidTypeNodes
+                var accessoryNodes = Navigations.Instance.SolidTypeNodes
                     .First(x => x.NodeName == "附属构件").Nodes.ToList();
 
-                var totalNode = subNode.Union(nodes).Union(skeletonNodes).Union(accSupport).ToList();
+                var totalNode = skeletonNodes.Union(skeletonChildNodes).Union(skinNodes).Union(accessoryNodes).ToList();
                 // "SolidRailing" and "Louvers" have no node of their own and follow the "Rails"
                 // node.
-                var layer = totalNode.FirstOrDefault(x => (x.EnglishName == layerItem) || (x.EnglishName == "Rails" && (layerItem == "SolidRailing" || layerItem == "Louvers")));
+                var node = totalNode.FirstOrDefault(x => (x.EnglishName == layerItem) || (x.EnglishName == "Rails" && (layerItem == "SolidRailing" || layerItem == "Louvers")));
 
-                if (layer != null)
+                if (node != null)
                 {
-                    return layer.IsSelected;
+                    return node.IsSelected;
                 }
                 else
                 {
