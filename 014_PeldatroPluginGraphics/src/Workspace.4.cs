@@ -266,8 +266,8 @@ public partial class Workspace
                         BrepObject brepObject = GetEditCladdingObject();
                         if (brepObject != null)
                         {
-                            SideOpenCommand drawHorizontalObject = new SideOpenCommand(isListenDeleteEvent: false);
-                            drawHorizontalObject.ExcuteCommand(RhinoDoc);
+                            SideOpenCommand sideOpenObject = new SideOpenCommand(isListenDeleteEvent: false);
+                            sideOpenObject.ExcuteCommand(RhinoDoc);
                         }
                     }
 
@@ -287,8 +287,8 @@ public partial class Workspace
                         BrepObject brepObject = GetEditCladdingObject();
                         if (brepObject != null)
                         {
-                            SlideOpenCommand drawHorizontalObject = new SlideOpenCommand(isListenDeleteEvent: false);
-                            drawHorizontalObject.ExcuteCommand(RhinoDoc);
+                            SlideOpenCommand slideOpenObject = new SlideOpenCommand(isListenDeleteEvent: false);
+                            slideOpenObject.ExcuteCommand(RhinoDoc);
                         }
                     }
 
