@@ -504,11 +504,11 @@ public partial class Workspace
     private static string GetMaterialFilePath(string materialName)
     {
         string folderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-        string exeFolderPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(folderPath, "PeldatroCloud"));
-        string filePath = System.IO.Path.GetFullPath(System.IO.Path.Combine(exeFolderPath, materialName + ".rmtl"));
+        string cacheFolderPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(folderPath, "PeldatroCloud"));
+        string filePath = System.IO.Path.GetFullPath(System.IO.Path.Combine(cacheFolderPath, materialName + ".rmtl"));
         // The path is accepted only if it stays inside the cache folder, so a material name
         // holding ".." or a rooted path yields null.
-        string basePrefix = exeFolderPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar)
+        string basePrefix = cacheFolderPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar)
                             + System.IO.Path.DirectorySeparatorChar;
         return filePath.StartsWith(basePrefix, StringComparison.OrdinalIgnoreCase) ? filePath : null;
     }
