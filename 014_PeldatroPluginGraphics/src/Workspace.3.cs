@@ -30,7 +30,7 @@ namespace Peldatro.Plugin.Graphics
             {
                 // Only sketch shapes on the current typical floor are candidates; shapes on other
                 // floors are never added to the selection here.
-                var boundaryTypes = Shapes.OfType<SketchBaseOutputDto>().Where(x => x.TypicalFloorId == CurrentTypicalFloor.Id).ToList();
+                var floorSketches = Shapes.OfType<SketchBaseOutputDto>().Where(x => x.TypicalFloorId == CurrentTypicalFloor.Id).ToList();
                 #region 获取选择的节点
 
                 //后台数据有的
@@ -67,7 +67,7 @@ namespace Peldatro.Plugin.Graphics
                 {
                     // A node matches shapes whose object type name equals its Key exactly; unknown
                     // keys select nothing.
-                    boundaryTypes.Where(s => s.ObjectType.ToString() == curNode.Key).ForEach(x => SelectedShapes.Add(x.GetShapeInput()));
+                    floorSketches.Where(s => s.ObjectType.ToString() == curNode.Key).ForEach(x => SelectedShapes.Add(x.GetShapeInput()));
                 }
                 SelectedShapes.ForEach(x => x.IsDrawn = true);
                 // A shape input that is not an IPropertyWindow becomes null here, and
@@ -127,9 +127,9 @@ namespace Peldatro.Plugin.Graphics
 
                 // Everything on the current floor, grids included, is deselected first so only the
                 // clicked node's shapes remain selected.
-                var boundaryTypes = Shapes.OfType<SketchBaseOutputDto>().Where(x =>x.TypicalFloorId==CurrentTypicalFloor.Id).ToList();
+                var floorSketches = Shapes.OfType<SketchBaseOutputDto>().Where(x =>x.TypicalFloorId==CurrentTypicalFloor.Id).ToList();
 
-                SelectPeldatroShape(boundaryTypes.Select(x => x.Id).ToArray(), false);
+                SelectPeldatroShape(floorSketches.Select(x => x.Id).ToArray(), false);
 
                 SelectPeldatroShape(Shapes.OfType<OrthogonalGridOutputDTO>().Select(x => x.Id).ToArray(), false);
 
@@ -141,7 +141,7 @@ namespace Peldatro.Plugin.Graphics
                 // goes through the else branch.
                 if (selectedDatas == null)
                 {
-                    SelectPeldatroShape(boundaryTypes.Select(x => x.Id).ToArray(), false);
+                    SelectPeldatroShape(floorSketches.Select(x => x.Id).ToArray(), false);
                 }
                 else
                 {
