@@ -201,17 +201,17 @@ public class ElevatorFloorInputDTO : SketchBaseInputDto
     public FieldAttribute PrototypeChangeForbidden()
     {
         var descr = this.GetType().GetProperties().First(x => x.Name == "ElevatorPrototypeName");
-        var hAtt = descr.GetCustomAttribute<FieldAttribute>();
+        var attribute = descr.GetCustomAttribute<FieldAttribute>();
         if (IsNew())
         {
-            hAtt.ReadOnly = false;
+            attribute.ReadOnly = false;
         }
         else
         {
-            hAtt.ReadOnly = true;
+            attribute.ReadOnly = true;
         }
 
-        return hAtt;
+        return attribute;
 
     }
 
