@@ -165,14 +165,14 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
             // Risers are split evenly, and the last flight takes the remainder. For example, 21
             // risers over 2 flights give 10 and 11. This assumes FlightSettingsView.Count equals
             // FlightsCount.
-            var mianage = RisersCount / FlightsCount;
-            var secondmianage = RisersCount - mianage * (FlightsCount - 1);
+            var risersPerFlight = RisersCount / FlightsCount;
+            var lastFlightRisers = RisersCount - risersPerFlight * (FlightsCount - 1);
             for (int i = 0; i < this.FlightSettingsView.Count; i++)
             {
                 if (i == this.FlightSettingsView.Count - 1)
-                    this.FlightSettingsView[i].RisersCount = secondmianage;
+                    this.FlightSettingsView[i].RisersCount = lastFlightRisers;
                 else
-                    this.FlightSettingsView[i].RisersCount = mianage;
+                    this.FlightSettingsView[i].RisersCount = risersPerFlight;
             }
             // Flights are rebuilt from the view, so any plane on an earlier flight is lost.
             this.Flights = FlightSettingsView.Select(x => new StraightFlightDTO() { RisersCount = x.RisersCount, PreFlatLength = x.PreFlatLength, PostFlatLength = x.PostFlatLength, Length = (x.RisersCount - 1) * TreadWidth + x.PreFlatLength + x.PostFlatLength }).ToList();
