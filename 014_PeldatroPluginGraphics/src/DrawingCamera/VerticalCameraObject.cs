@@ -37,9 +37,9 @@ public class VerticalCameraObject : CameraObjectBase
     /// </summary>
     private Plane GetRectanglePlane()
     {
-        var dis = _endPoint - _startPoint;
-        dis.Unitize();
-        var p = new Plane(_startPoint, dis, Vector3d.ZAxis);
+        var direction = _endPoint - _startPoint;
+        direction.Unitize();
+        var p = new Plane(_startPoint, direction, Vector3d.ZAxis);
         return p;
     }
 
