@@ -39,8 +39,7 @@ public class VerticalCameraObject : CameraObjectBase
     {
         var direction = _endPoint - _startPoint;
         direction.Unitize();
-        var p = new Plane(_startPoint, direction, Vector3d.ZAxis);
-        return p;
+        return new Plane(_startPoint, direction, Vector3d.ZAxis);
     }
 
     /// <summary>
