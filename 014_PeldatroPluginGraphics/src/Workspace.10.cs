@@ -146,7 +146,7 @@ namespace Peldatro.Plugin.Graphics
             bool isCuttingGeometry = false;
             // Unlike the floor lookup above, this test is for an upper-case "F" and marks paths
             // whose sketch visibility in the "草图" view depends on the tree selection.
-            var needConvexGrahicsChange = layers.Where(x => x != null).Any(x => Regex.Match(x, @"\S*\d+F").Success);
+            var isFloorDependent = layers.Where(x => x != null).Any(x => Regex.Match(x, @"\S*\d+F").Success);
 
             if (layers.Any())
             {
@@ -247,7 +247,7 @@ namespace Peldatro.Plugin.Graphics
                         {
                             if (isSketch && view.ActiveViewport.Name == "草图")
                             {
-                                if (needConvexGrahicsChange)
+                                if (isFloorDependent)
                                 {
                                     // In the sketch view, floor-dependent sketch layers show only
                                     // on the current typical floor, and then only if the layer or
