@@ -179,12 +179,12 @@ public abstract class RenderObjectBase : Command
     protected virtual void OnGetPoint(Point3d point, out bool isSuccess)
     {
         var typicalFloorId = Workspace.Instance.CurrentTypicalFloor.Id;
-        var zoneCurves = Workspace.Instance.Shapes
+        var activeCopyRegions = Workspace.Instance.Shapes
             .OfType<CopyOutputDTO>()
             .Where(x => x.TypicalFloorId == typicalFloorId &&
                        x.IsActivate);
         //点是否在区域内
-        if (zoneCurves.Any(c =>
+        if (activeCopyRegions.Any(c =>
         {
             // The point is moved to the region's height so the containment test is done in its
             // plane with tolerance 1.
