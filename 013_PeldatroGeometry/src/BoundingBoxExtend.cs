@@ -66,7 +66,7 @@ namespace Peldatro.Geometry
 
             // The rectangle is centred on the box centre, so each interval runs symmetrically from
             // minus to plus the half-extent.
-            return new Rectangle3d(new Plane(boundingBox.Center, plane.XAxis, plane.YAxis), new Interval(-(double)height, (double)height), new Interval(-(double)width, (double)width));
+            return new Rectangle3d(new Plane(boundingBox.Center, plane.XAxis, plane.YAxis), new Interval(-height, height), new Interval(-width, width));
         }
 
         /// <summary>
