@@ -32,7 +32,7 @@ public partial class Workspace
         // Looks up the shape by the input's Id first. When no loaded shape matches, it falls back
         // to the opening frame stored by "EditOpen". If that is also null, the method returns
         // without doing anything.
-        IShapeOutput shapeOutput = Shapes.FirstOrDefault((IShapeOutput x) => ((IOutput)x).Id == ((IInput)shapeInput).Id);
+        IShapeOutput shapeOutput = Shapes.FirstOrDefault((IShapeOutput x) => x.Id == shapeInput.Id);
         if (shapeOutput == null)
         {
             shapeOutput = _editOpeningFrame;
@@ -143,7 +143,7 @@ public partial class Workspace
         if (CladdingEditView == null)
         {
             RhinoView claddingEdtiView = CreateViewForEditCladding();
-            Layer layer2 = RhinoDoc.Layers.FirstOrDefault((Layer x) => ((ModelComponent)x).Name == _editCladdingLayerName);
+            Layer layer2 = RhinoDoc.Layers.FirstOrDefault((Layer x) => x.Name == _editCladdingLayerName);
             if (layer2 != null)
             {
                 RhinoObject[] objects = RhinoDoc.Objects.FindByLayer(layer2);
@@ -154,7 +154,7 @@ public partial class Workspace
 
             // The copy is created under the input's original Id, not the fresh DTO Id, so later
             // edits can be tied back to the source element.
-            await CreateEditCladdingAsync(((IInput)shapeInput).Id, shapeOutput);
+            await CreateEditCladdingAsync(shapeInput.Id, shapeOutput);
             RhinoApp.RunScript("SetDisplayMode 使用中的 渲染模式", echo: false);
         }
     }
@@ -166,7 +166,7 @@ public partial class Workspace
     /// </summary>
     public BrepObject GetEditCladdingObject()
     {
-        Layer layer = RhinoDoc.Layers.FirstOrDefault((Layer x) => ((ModelComponent)x).Name == _editCladdingLayerName);
+        Layer layer = RhinoDoc.Layers.FirstOrDefault((Layer x) => x.Name == _editCladdingLayerName);
         if (layer != null)
         {
             RhinoObject[] rhinoObjects = RhinoDoc.Objects.FindByLayer(layer);
@@ -232,7 +232,7 @@ public partial class Workspace
                     _editOpeningFrame = shapeOut;
                     EditCladdingShape = new EditCladdingShape
                     {
-                        Id = ((IOutput)shapeOut).Id,
+                        Id = shapeOut.Id,
                         Shape = shapeOut
                     };
                     IShapeInput shapeInput = shapeOut.GetShapeInput();
@@ -325,7 +325,7 @@ public partial class Workspace
                                 // The flag passed to the command is true only when the input's
                                 // ObjectType is Brep. The same rule applies to the vertical-line,
                                 // erase-line and draw-line commands.
-                                DrawHorizontalLineCommand drawHorizontalObject = new DrawHorizontalLineCommand(((IInput)shapeInput2).ObjectType == PeldatroObjectType.Brep);
+                                DrawHorizontalLineCommand drawHorizontalObject = new DrawHorizontalLineCommand(shapeInput2.ObjectType == PeldatroObjectType.Brep);
                                 drawHorizontalObject.ExcuteCommand(RhinoDoc);
                             }
                         }
@@ -345,7 +345,7 @@ public partial class Workspace
                             BrepObject brepObject = GetEditCladdingObject();
                             if (brepObject != null)
                             {
-                                DrawVerticalLineCommand drawVerticalObject = new DrawVerticalLineCommand(((IInput)shapeInput3).ObjectType == PeldatroObjectType.Brep);
+                                DrawVerticalLineCommand drawVerticalObject = new DrawVerticalLineCommand(shapeInput3.ObjectType == PeldatroObjectType.Brep);
                                 drawVerticalObject.ExcuteCommand(RhinoDoc);
                             }
                         }
@@ -365,7 +365,7 @@ public partial class Workspace
                             BrepObject brepObject = GetEditCladdingObject();
                             if (brepObject != null)
                             {
-                                EraseLineCommand eraseLineObject = new EraseLineCommand(((IInput)shapeInput4).ObjectType == PeldatroObjectType.Brep);
+                                EraseLineCommand eraseLineObject = new EraseLineCommand(shapeInput4.ObjectType == PeldatroObjectType.Brep);
                                 eraseLineObject.ExcuteCommand(RhinoDoc);
                             }
                         }
@@ -385,7 +385,7 @@ public partial class Workspace
                             BrepObject brepObject = GetEditCladdingObject();
                             if (brepObject != null)
                             {
-                                DrawLineCommand drawLineObject = new DrawLineCommand(((IInput)shapeInput5).ObjectType == PeldatroObjectType.Brep);
+                                DrawLineCommand drawLineObject = new DrawLineCommand(shapeInput5.ObjectType == PeldatroObjectType.Brep);
                                 drawLineObject.ExcuteCommand(RhinoDoc);
                             }
                         }
@@ -442,7 +442,7 @@ public partial class Workspace
         // The old edit-open layer and its objects are deleted first, and its LayerMap entry is
         // dropped, so that NewShapesAsync creates the layer fresh and earlier opens are not drawn
         // twice.
-        Layer layer = RhinoDoc.Layers.FirstOrDefault((Layer x) => ((ModelComponent)x).Name == _editOpenLayerName);
+        Layer layer = RhinoDoc.Layers.FirstOrDefault((Layer x) => x.Name == _editOpenLayerName);
         if (layer != null)
         {
             RhinoObject[] rhinoObjects = RhinoDoc.Objects.FindByLayer(layer);
