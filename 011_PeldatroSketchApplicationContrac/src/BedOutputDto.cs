@@ -20,8 +20,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos
         /// </summary>
         public override IShapeInput GetShapeInput()
         {
-            var spaceGenerationInput = PeldatroAutoMapper.MapTo<BedOutputDto, BedInputDto>(this);
-            return spaceGenerationInput;
+            return PeldatroAutoMapper.MapTo<BedOutputDto, BedInputDto>(this);
         }
     }
 }

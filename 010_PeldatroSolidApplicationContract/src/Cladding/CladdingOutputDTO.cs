@@ -21,8 +21,7 @@ namespace Peldatro.Solid.Application.Contracts.Dtos.Cladding
         {
             // Only settable members such as Id, Body and the floor ids can carry saved values; the
             // fixed display flags come from CladdingInputDTO itself.
-            var inputDto = this.MapTo<CladdingInputDTO>();
-            return inputDto;
+            return this.MapTo<CladdingInputDTO>();
         }
     }
 }

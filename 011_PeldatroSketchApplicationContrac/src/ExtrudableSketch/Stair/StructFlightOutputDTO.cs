@@ -59,8 +59,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Stair
         /// </summary>
         public override IShapeInput GetShapeInput()
         {
-            var result = this.MapTo<StructFlightOutputDTO, StructFlightInputDTO>();
-            return result;
+            return this.MapTo<StructFlightOutputDTO, StructFlightInputDTO>();
         }
 
         /// <summary>

@@ -14,8 +14,6 @@ public class WallOpeningOutputDTO : DoorBaseOutputDTO
     /// </summary>
     public override IShapeInput GetShapeInput()
     {
-        var result = this.MapTo<WallOpeningOutputDTO, WallOpeningInputDTO>();
-
-        return result;
+        return this.MapTo<WallOpeningOutputDTO, WallOpeningInputDTO>();
     }
 }

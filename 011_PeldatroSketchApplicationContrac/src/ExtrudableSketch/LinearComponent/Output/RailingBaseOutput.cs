@@ -46,8 +46,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
     {
         public override IShapeInput GetShapeInput()
         {
-            var shapeInput = this.MapTo<RailingOutputDto, RailingInputDto>();
-            return shapeInput;
+            return this.MapTo<RailingOutputDto, RailingInputDto>();
         }
     }
 
@@ -62,8 +61,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.LinearComp
 
         public override IShapeInput GetShapeInput()
         {
-            var shapeInput = this.MapTo<StairRailingOutputDto, StairRailingInputDto>();
-            return shapeInput;
+            return this.MapTo<StairRailingOutputDto, StairRailingInputDto>();
         }
     }
 
