@@ -135,8 +135,7 @@ public class ElevatorFloorInputDTO : SketchBaseInputDto
         {
             if (Prototypes != null)
             {
-                var a = Prototypes.Where(x => x.Id == ElevatorPrototypeId).FirstOrDefault();
-                return a;
+                return Prototypes.Where(x => x.Id == ElevatorPrototypeId).FirstOrDefault();
             }
             else
             {
