@@ -25,9 +25,8 @@ namespace Peldatro.Geometry
             // width or height.
             var plane = new Plane(rectangle.Center, rectangle.Plane.XAxis, rectangle.Plane.YAxis);
             plane.Transform(transform);
-            var result = new Rectangle3d(plane, new Interval(-rectangle.Width / 2, rectangle.Width / 2),
+            return new Rectangle3d(plane, new Interval(-rectangle.Width / 2, rectangle.Width / 2),
                 new Interval(-rectangle.Height / 2, rectangle.Height / 2));
-            return result;
         }
 
         #endregion
@@ -293,8 +292,7 @@ namespace Peldatro.Geometry
                 }
             }
 
-            var curves1 = result.Select(x => new LineCurve(x)).ToArray();
-            return curves1;
+            return result.Select(x => new LineCurve(x)).ToArray();
         }
 
         public static bool CheckTrimByContour(this PolylineCurve curve, List<Curve> shapes)
@@ -501,12 +499,11 @@ namespace Peldatro.Geometry
 
             // The result is deferred: merging runs, and mutates the stored polylines, each time
             // the enumerable is iterated.
-            var result = polylines.Select(x =>
+            return polylines.Select(x =>
             {
                 x.MergeColinearSegments(angleTolerance, true);
                 return new PolylineCurve(x);
             });
-            return result;
         }
 
         public static Plane GetPlane(this LineCurve lineCurve)
@@ -591,8 +588,7 @@ namespace Peldatro.Geometry
             }
 
             points.Add(lastPoint);
-            var newCurve = new PolylineCurve(points);
-            return newCurve;
+            return new PolylineCurve(points);
         }
 
         public static PolylineCurve LineToContour(this PolylineCurve polylineCurve, Plane plane, double offset1,
@@ -658,8 +654,7 @@ namespace Peldatro.Geometry
             }
 
             points.Add(lastPoint);
-            var newCurve = new PolylineCurve(points);
-            return newCurve;
+            return new PolylineCurve(points);
         }
 
         public static PolylineCurve LineToContour(this PolylineCurve polylineCurve, Plane plane, int offset1,

@@ -169,8 +169,7 @@ namespace Peldatro.Geometry
 
             var unionOs = (await oProjections.CreatePlanarUnionAsync(pl, 1))?.ToList();
             // If the union fails, the projections are subtracted one by one.
-            var aDifference = (await new List<Brep> { aProjection }.CreatePlanarDifferenceAsync(unionOs == null ? oProjections : unionOs, pl, 1)).ToList();
-            return aDifference;
+            return (await new List<Brep> { aProjection }.CreatePlanarDifferenceAsync(unionOs == null ? oProjections : unionOs, pl, 1)).ToList();
         }
         #endregion Visibility Analysis
     }

@@ -23,9 +23,7 @@ public static class SolidSection
         });
         // Segments whose ends lie within 1.0 of each other are joined, so small gaps between
         // pieces still close.
-        var result= Curve.JoinCurves(polylineCurves, 1.0);
-        
-        return result;
+        return Curve.JoinCurves(polylineCurves, 1.0);
     }
 
     public static async Task<Curve[]> BrepSectionAsync(this IEnumerable<Brep> breps, Plane clippingPlane)
