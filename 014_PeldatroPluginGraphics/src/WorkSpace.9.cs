@@ -405,8 +405,7 @@ public partial class Workspace
         // The material is looked up again by index so the returned instance is the one held by the
         // document table.
         var index = RhinoDoc.Materials.Add(newMaterial);
-        var material = RhinoDoc.Materials.FindIndex(index);
-        return material;
+        return RhinoDoc.Materials.FindIndex(index);
     }
 
     public async Task<(Material material, bool setFace)> GetBrepMaterialAsync(Brep brep)

@@ -443,14 +443,12 @@ namespace Peldatro.Plugin.Graphics
         {
             // Only the first hatch is kept when the boundary gives several; null when none is
             // made. The geometry must be a Curve or the cast throws.
-            var hatch = Hatch.Create((Curve)geometry, hatchPatternIndex, 0, scale, 1).FirstOrDefault();
-            return hatch;
+            return Hatch.Create((Curve)geometry, hatchPatternIndex, 0, scale, 1).FirstOrDefault();
         }
 
         private Hatch CreateHatch(IEnumerable<Curve> curves, int hatchPatternIndex, int scale)
         {
-            var hatch = Hatch.Create(curves, hatchPatternIndex, 0, scale, 1).FirstOrDefault();
-            return hatch;
+            return Hatch.Create(curves, hatchPatternIndex, 0, scale, 1).FirstOrDefault();
         }
 
         /// <summary>

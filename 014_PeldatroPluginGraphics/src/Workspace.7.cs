@@ -190,8 +190,7 @@ namespace Peldatro.Plugin.Graphics
             var type = typeof(MessageBox);
             var methodInfo = type.GetMethod("ShowCore", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.InvokeMethod);
             // Cancel is the default result, so closing the box counts as cancel.
-            var tmp = methodInfo.Invoke(null, new object[] { RhinoWindows.RhinoWinApp.MainWindow.Handle, message, title, MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, MessageBoxOptions.None });
-            return (MessageBoxResult)tmp;
+            return (MessageBoxResult)methodInfo.Invoke(null, new object[] { RhinoWindows.RhinoWinApp.MainWindow.Handle, message, title, MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, MessageBoxOptions.None });
         }
         /// <summary>
         /// 服务端socket异常

@@ -215,8 +215,7 @@ namespace Peldatro.Plugin.Graphics
 
             // Except and Union remove duplicates by equality, so a base that arrives both directly
             // and through its frame is returned once.
-            var result = shapes.Except(solidOpeningFrames).Union(remainSolidOpeningBases).ToArray();
-            return result;
+            return shapes.Except(solidOpeningFrames).Union(remainSolidOpeningBases).ToArray();
         }
 
         /// <summary>
@@ -329,8 +328,7 @@ namespace Peldatro.Plugin.Graphics
                 }
             }
 
-            var result = shapes.Except(detailedRailings).Union(remainTempRailings).ToArray();
-            return result;
+            return shapes.Except(detailedRailings).Union(remainTempRailings).ToArray();
         }
 
         private async Task NewShapesAsync(IEnumerable<IShapeOutput> shapes)
