@@ -98,8 +98,7 @@ namespace Peldatro.Plugin.Graphics.Services
         {
             // Commands are written with a "cm:" prefix and no delimiter, so the reader must be
             // able to split one command from the next.
-            var cc = "cm:" + command;
-            var bs = Encoding.UTF8.GetBytes(cc);
+            var bs = Encoding.UTF8.GetBytes("cm:" + command);
             // Throws if Start failed, because the stream is then null.
             _writeStream.Write(bs, 0, bs.Length);
             _writeStream.Flush();
