@@ -53,7 +53,7 @@ namespace Peldatro.Geometry
         /// </summary>
         public static async Task<bool> IntersectedWithAreaAsync(this Curve curveA, Curve curveB)
         {
-            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
+            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, PeldatroGeometryDoc.Tolerance);
             if (overlaps == null)
             {
                 return false;
@@ -76,7 +76,7 @@ namespace Peldatro.Geometry
         /// </summary>
         public static async Task<(bool HasA, double Ratio)> IntersectedWithAreaRatioAsync(this Curve curveA, Curve curveB)
         {
-            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, 1);
+            var overlaps = await BooleanOperation.CurveIntersectionAsync(new List<Curve> { curveA }, new List<Curve> { curveB }, PeldatroGeometryDoc.Tolerance);
             if (overlaps == null)
             {
                 return (false, 0.0);
@@ -224,7 +224,7 @@ namespace Peldatro.Geometry
                 ls = SewUpOneGap(ls, out _);
             }
 
-            var joinedCurve = Curve.JoinCurves(ls.Select(x => new LineCurve(x)), 1)
+            var joinedCurve = Curve.JoinCurves(ls.Select(x => new LineCurve(x)), PeldatroGeometryDoc.Tolerance)
                 .FirstOrDefault();
             if (joinedCurve is object)
             {
