@@ -1,10 +1,10 @@
 // Stand-in for RhinoCommon's Curve.ClosestPoint instance members, which Rhino3dm's Curve lacks (see
 // README.md, "Stand-ins"). It sits in namespace Peldatro, not Rhino.Geometry, because the plug-in's
-// 013 declares its own two-argument extension ClosestPoint (a chord projection) in
-// Peldatro.Geometry: an extension reached through `using Rhino.Geometry` loses to that one wherever
+// Peldatro.Geometry declares its own two-argument extension ClosestPoint (a chord projection) in
+// that namespace: an extension reached through `using Rhino.Geometry` loses to that one wherever
 // a file imports Peldatro.Geometry, while Rhino's instance member would win. For code in Peldatro.*
 // namespace Peldatro is searched before the file's usings, so those calls bind here as they would
-// to Rhino's member; code in Peldatro.Geometry itself (013) still finds 013's own first.
+// to Rhino's member; code in Peldatro.Geometry itself still finds its own first.
 using System;
 using Rhino.Geometry;
 
