@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Peldatro.Abstract;
+using Peldatro.Common;
 using Peldatro.Documentation.Application.Contracts.DTOs;
 using Peldatro.Geometry;
 using Peldatro.Plugin.Graphics.Extensions;
@@ -25,6 +26,23 @@ public abstract class CameraObjectBase : RenderObjectBase
     public void SetDrawingId(long drawingId)
     {
         ((DrawingCameraInputDTO)Input).DrawingId = drawingId;
+    }
+
+    /// <summary>
+    /// Posts the camera to the route and raises the drawing change once the server has stored it;
+    /// a failed post is logged.
+    /// </summary>
+    protected async void PostCameraAsync(string route)
+    {
+        try
+        {
+            await PeldatroClientCommunication.HttpPostAsync(route, Input, null);
+            Events.DrawingChange();
+        }
+        catch (Exception e)
+        {
+            Log.Information(e.ToString());
+        }
     }
 
     /// <summary>

@@ -113,31 +113,7 @@ public class HorizontalCameraObject : CameraObjectBase
         {
             _endPoint = point;
             _stopGetPoint = true;
-            try
-            {
-                // The post runs in the helper, which raises the change event once it has finished.
-                PostCameraAsync();
-            }
-            catch (Exception e)
-            {
-                Log.Information(e.ToString());
-            }
-        }
-    }
-
-    private async void PostCameraAsync()
-    {
-        try
-        {
-            await PeldatroClientCommunication
-                .HttpPostAsync("/documentation/sheetset/horizontalcamera/add",
-                    Input,
-                    null);
-            Events.DrawingChange();
-        }
-        catch (Exception e)
-        {
-            Log.Information(e.ToString());
+            PostCameraAsync("/documentation/sheetset/horizontalcamera/add");
         }
     }
 

@@ -159,25 +159,7 @@ public class VerticalCameraObject : CameraObjectBase
         {
             _viewPoint = point;
             _stopGetPoint = true;
-            try
-            {
-                // The drawing change is raised on the UI thread once the post completes; failures are logged.
-                PeldatroClientCommunication
-                    .HttpPostAsync("/documentation/sheetset/verticalcamera/add",
-                        Input,
-                        null)
-                    .ContinueWith(t =>
-                    {
-                        if (t.IsFaulted)
-                            Log.Information(t.Exception.ToString());
-                        else if (!t.IsCanceled)
-                            Rhino.RhinoApp.InvokeOnUiThread(new Action(() => Events.DrawingChange()));
-                    });
-            }
-            catch (Exception e)
-            {
-                Log.Information(e.ToString());
-            }
+            PostCameraAsync("/documentation/sheetset/verticalcamera/add");
         }
     }
 
