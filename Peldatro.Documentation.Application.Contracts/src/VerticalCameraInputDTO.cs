@@ -114,7 +114,7 @@ namespace Peldatro.Documentation.Application.Contracts.DTOs
                     }
                     else
                     {
-                        FloorIds = AllFloorInfo.Where(f => floorNameStr.Contains(f.Name)).Select(f => f.Id).ToList();
+                        OnSelectdFloorChanged();
                     }
 
                 }
