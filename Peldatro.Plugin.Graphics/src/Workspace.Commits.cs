@@ -418,7 +418,6 @@ namespace Peldatro.Plugin.Graphics
                     await InitClientSocketAsync();
                 }
 
-                isWallBase = false;
                 if (news.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn) || deletes.Where(x => x != null).Any(x => x.ObjectType == PeldatroObjectType.Wall || x.ObjectType == PeldatroObjectType.Slab || x.ObjectType == PeldatroObjectType.SquareColumn))
                 {
                     isWallBase = true;

@@ -73,11 +73,7 @@ namespace Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.Column
                 // All floors are fetched on each switch, and the one matching TypicalFloorId gives
                 // the height; with no match, the current height is kept.
                 var floors = PeldatroClientCommunication.HttpGet<List<TypicalFloorsDto>>("/proj/buildings/myfloors");      
-                var floor = floors.FirstOrDefault(x => x.Id == TypicalFloorId);
-                if (floor != null)
-                {
-                    Height = floor.Height;
-                }
+                Height = floors.FirstOrDefault(x => x.Id == TypicalFloorId)?.Height ?? Height;
             }
             else
             {
