@@ -88,9 +88,9 @@ namespace Peldatro.Geometry
             {
                 return false;
             }
-            // The overlap must exceed a volume of 100000 model units cubed, so boxes that only
-            // touch or barely overlap count as apart and skip the boolean.
-            return boundingBoxCommon.Volume > 100000;
+            // The overlap must have a volume, so boxes that only touch count as apart and skip the
+            // boolean.
+            return boundingBoxCommon.Volume > 0;
         }
 
         /// <summary>
@@ -126,14 +126,13 @@ namespace Peldatro.Geometry
                 }
             }
 
-            // Every first solid goes to the service, including those that do not overlap; those
-            // are still added back after the loop.
-            var breps = BrepCompute.CreateSolidDifference(firstSets, secondSets, tolerance);
+            // Only the overlapping solids go to the service; the others are added back after the
+            // loop.
+            var breps = BrepCompute.CreateSolidDifference(firstSetsIsect, secondSets, tolerance);
             if (breps == null)
             {
-                // A failed difference keeps only the solids that did not overlap, so overlapping
-                // ones are dropped rather than returned unchanged.
-                return firstSetsNotIsect;
+                // A failed difference returns every first solid unchanged.
+                return firstSets;
             }
 
             List<Brep> resultBreps = new List<Brep>();

@@ -755,9 +755,12 @@ namespace Peldatro.Geometry
                 result.Add(remainline.From);
             }
 
-            // Last throws when every segment was removed. Remaining segments are chained by their
-            // From points, so gaps where segments were removed are bridged by straight jumps.
-            result.Add(remainlines.Last().To);
+            // Remaining segments are chained by their From points, so gaps where segments were
+            // removed are bridged by straight jumps. With every segment removed, no point is left.
+            if (remainlines.Any())
+            {
+                result.Add(remainlines.Last().To);
+            }
 
             return new PolylineCurve(result);
         }

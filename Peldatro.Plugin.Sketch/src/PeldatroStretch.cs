@@ -584,6 +584,7 @@ namespace Peldatro.Plugin.Sketch
                             // shared and each IGrip holds its own Input and previews.
                             var newGrip = (IGrip)Activator.CreateInstance(grip.GetType());
                             newGrip.Input = shape.GetShapeInput();
+                            (newGrip as RenderObjectBase).CancelRegisterEvents();
                             // Only handler points inside some add rectangle become grips, so
                             // points outside stay fixed when stretching.
                             var actions = newGrip.GripHandlerMap.Where(x => _selectRectangles.Any(s => s.Contains(x.Key) == PointContainment.Inside));
@@ -619,6 +620,7 @@ namespace Peldatro.Plugin.Sketch
                     {
                        var newGrip = (IGrip)Activator.CreateInstance(grip.GetType());
                         newGrip.Input = shape.GetShapeInput();
+                        (newGrip as RenderObjectBase).CancelRegisterEvents();
                         var actions = newGrip.GripHandlerMap.Where(x => grips.Any(g => g.OriginalLocation.EpsilonEquals(x.Key, 1)));
                         var peldatroGrips = new List<PeldatroGrip>();
                         foreach (var action in actions)

@@ -51,12 +51,20 @@ namespace Peldatro.Plugin.Tests.Geometry
         [Fact]
         public async Task Solid_difference_cuts_a_box_through_a_wall()
         {
-            // Millimetres: overlaps under 0.1 litre are taken for touching.
             var wall = SolidBuilder.ExtrudeBrep(Rectangle(0, 0, 10000, 200), new Vector3d(0, 0, 3000));
             var opening = SolidBuilder.ExtrudeBrep(Rectangle(2000, -100, 1000, 400), new Vector3d(0, 0, 2000));
             opening.Translate(0, 0, 500);
             var rest = (await BooleanOperation.SolidDifferenceAsync(new[] { wall }, new[] { opening })).ToList();
             Assert.Equal(10000.0 * 200 * 3000 - 1000.0 * 200 * 2000, rest.Sum(b => b.GetVolume()), 0);
+            // A wall the opening misses comes back once, beside the cut one.
+            var farWall = SolidBuilder.ExtrudeBrep(Rectangle(0, 5000, 10000, 200), new Vector3d(0, 0, 3000));
+            var both = (await BooleanOperation.SolidDifferenceAsync(new[] { wall, farWall }, new[] { opening })).ToList();
+            Assert.Equal(2 * 10000.0 * 200 * 3000 - 1000.0 * 200 * 2000, both.Sum(b => b.GetVolume()), 0);
+            // A small sleeve through the wall (a box overlap of 0.08 litre) still cuts it.
+            var sleeve = SolidBuilder.ExtrudeBrep(Rectangle(5000, 0, 20, 200), new Vector3d(0, 0, 20));
+            sleeve.Translate(0, 0, 1000);
+            var sleeved = (await BooleanOperation.SolidDifferenceAsync(new[] { wall }, new[] { sleeve })).ToList();
+            Assert.Equal(10000.0 * 200 * 3000 - 20.0 * 200 * 20, sleeved.Sum(b => b.GetVolume()), 0);
             var outside = (await BooleanOperation.SolidDifferenceAsync(new[] { opening }, new[] { wall })).ToList();
             Assert.Equal(2, outside.Count);
             Assert.Equal(2 * 1000.0 * 100 * 2000, outside.Sum(b => b.GetVolume()), 0);

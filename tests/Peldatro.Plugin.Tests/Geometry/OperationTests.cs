@@ -30,6 +30,15 @@ namespace Peldatro.Plugin.Tests.Geometry
         }
 
         [Fact]
+        public void Removing_a_path_s_segments_keeps_the_others()
+        {
+            var path = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 10, 0), new Point3d(0, 10, 0) });
+            var rest = path.Remove(new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0) }));
+            Assert.Equal(new[] { new Point3d(10, 0, 0), new Point3d(10, 10, 0), new Point3d(0, 10, 0) }, rest.ToPolyline());
+            Assert.Equal(0, path.Remove(path).PointCount);
+        }
+
+        [Fact]
         public void Lines_are_ordered_along_the_direction()
         {
             var lines = new List<Line>

@@ -76,29 +76,23 @@ public class WallOpeningResponseManager
                 {
                     if (Plugin.Sketch.SketchPlugin.SketchBaseObjectMap.TryGetValue(dto.ObjectType, out var baseObject))
                     {
-                        // Corner openings are selected above but are not rebuilt or committed
-                        // here.
-                        if (dto is not global::Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.CornerBayWindowOutputDTO &&
-                            dto is not global::Peldatro.Sketch.Application.Contracts.Dtos.ExtrudableSketch.WallOpening.CornerWindowOutputDTO)
+                        Abstract.IShapeInput input = dto.GetShapeInput();
+
+                        baseObject.Build(input);
+
+                        // The cast assumes every mapped builder for an opening type is a wall
+                        // opening builder.
+                        WallOpeningBaseObject wallOpeningBaseObject = baseObject as WallOpeningBaseObject;
+
+                        // An opening whose rebuild reports an error is logged and left out of
+                        // the commit, so the rest still go through.
+                        if (wallOpeningBaseObject.ErrorMsg != null)
                         {
-                            Abstract.IShapeInput input = dto.GetShapeInput();
-
-                            baseObject.Build(input);
-
-                            // The cast assumes every mapped builder for an opening type is a wall
-                            // opening builder.
-                            WallOpeningBaseObject wallOpeningBaseObject = baseObject as WallOpeningBaseObject;
-
-                            // An opening whose rebuild reports an error is logged and left out of
-                            // the commit, so the rest still go through.
-                            if (wallOpeningBaseObject.ErrorMsg != null)
-                            {
-                                errors.Add(wallOpeningBaseObject.ErrorMsg);
-                            }
-                            else
-                            {
-                                commitDtos.Add(input);
-                            }
+                            errors.Add(wallOpeningBaseObject.ErrorMsg);
+                        }
+                        else
+                        {
+                            commitDtos.Add(input);
                         }
                     }
                 }

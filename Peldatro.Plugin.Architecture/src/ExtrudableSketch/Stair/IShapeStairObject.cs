@@ -116,8 +116,14 @@ namespace Peldatro.Plugin.Architecture.RenderObjects.Sketch.ExtrudableSketch.Sta
                     WallOutputDto secondClosetWall = null;
                     var getPt = wallEndPoint.DeepClone();
                     Plugin.Sketch.SketchPlugin.FindTwoIntersectingWalls(_currentPoint, 500, searchRange + 50, ref getPt, ref closetWall, ref secondClosetWall);
-                    // Assumes FindTwoIntersectingWalls filled both walls. Unlike the scissor
-                    // stair, this version has no null check.
+                    // Without both walls a corner cannot be formed, so a single wall face is used
+                    // instead, as the scissor stair does.
+                    if (closetWall == null || secondClosetWall == null)
+                    {
+                        var wallPlane = wall.PlaneAtBorder(wallEndPoint, out var wallCurve);
+                        wallPlane.Rotate(Math.PI / 2, Vector3d.ZAxis);
+                        return wallPlane;
+                    }
                     var baseCurvePlane = closetWall.PlaneAtBorder(wallEndPoint, out var balanceCurve);
                     var intersectCurvePlane = secondClosetWall.PlaneAtBorder(wallEndPoint, out balanceCurve);
                     // The sign of Z shows which wall turns counterclockwise from the other. That

@@ -25,6 +25,14 @@ public class WallObject : NonBearingWallBaseObject
         Workspace.Instance.OnDelete += Instance_OnDelete;
     }
 
+    public override void CancelRegisterEvents()
+    {
+        base.CancelRegisterEvents();
+        Workspace.Instance.OnReceivedFromCAD -= Instance_OnReceivedFromCAD;
+        Workspace.Instance.OnDraw -= Instance_OnDraw;
+        Workspace.Instance.OnDelete -= Instance_OnDelete;
+    }
+
     private void Instance_OnDelete(IShapeOutput obj)
     {
     }

@@ -193,13 +193,12 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                 yAxis.Rotate(-System.Math.PI / 2, normal);
                 Plane xplane = new Plane(center, yAxis, zAxis);
 
-                // FirstOrDefault over an int array returns 0, never -1, when nothing matches. In
-                // that case edge 0 of the brep becomes the hinge.
+                // With no edge on the wanted side the index stays -1 and nothing is marked.
                 int resultIndex = -1;
                 switch (openDir)
                 {
                     case OpenDirection.Upward:
-                        resultIndex = brepEdgesIndex.FirstOrDefault(i =>
+                        resultIndex = brepEdgesIndex.Where(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
                             brepEdge.ClosestPoint(polyline.CenterPoint(), out var t);
@@ -212,10 +211,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                                 return true;
                             }
                             return false;
-                        });
+                        }).DefaultIfEmpty(-1).First();
                         break;
                     case OpenDirection.Bottomward:
-                        resultIndex = brepEdgesIndex.FirstOrDefault(i =>
+                        resultIndex = brepEdgesIndex.Where(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
                             brepEdge.ClosestPoint(polyline.CenterPoint(), out var t);
@@ -225,10 +224,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                                 return true;
                             }
                             return false;
-                        });
+                        }).DefaultIfEmpty(-1).First();
                         break;
                     case OpenDirection.Rightward:
-                        resultIndex = brepEdgesIndex.FirstOrDefault(i =>
+                        resultIndex = brepEdgesIndex.Where(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
                             brepEdge.ClosestPoint(polyline.CenterPoint(), out var t);
@@ -238,10 +237,10 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                                 return true;
                             }
                             return false;
-                        });
+                        }).DefaultIfEmpty(-1).First();
                         break;
                     case OpenDirection.Leftward:
-                        resultIndex = brepEdgesIndex.FirstOrDefault(i =>
+                        resultIndex = brepEdgesIndex.Where(i =>
                         {
                             BrepEdge brepEdge = _brepObject.BrepGeometry.Edges[i];
                             brepEdge.ClosestPoint(polyline.CenterPoint(), out var t);
@@ -251,7 +250,7 @@ namespace Peldatro.Plugin.Graphics.Commands.Surface
                                 return true;
                             }
                             return false;
-                        });
+                        }).DefaultIfEmpty(-1).First();
                         break;
                     default:
                         break;
