@@ -109,8 +109,8 @@ namespace Peldatro.Geometry
             }
 
             // Each first solid is tested against one box enclosing all subtractors, not against
-            // each subtractor; the query is lazy and reruns on every enumeration.
-            var firstSetsIsect = firstSets.Where(b => IsIntersect(b.GetBoundingBox(false), BoundingBoxExtend.GetBoundingBox(secondSets)));
+            // each subtractor; the test runs once, as both the split below and the service read it.
+            var firstSetsIsect = firstSets.Where(b => IsIntersect(b.GetBoundingBox(false), BoundingBoxExtend.GetBoundingBox(secondSets))).ToList();
             // Except compares by reference and drops duplicates, so the same Brep listed twice
             // comes back once.
             var firstSetsNotIsect = firstSets.Except(firstSetsIsect);
